@@ -1,0 +1,19 @@
+using System;
+
+namespace Zenvimex.Core.Carousels
+{
+	/// <summary>
+	/// Layout styles for a category tree.
+	/// </summary>
+	[Serializable]
+	public enum CategoryTreeType
+	{
+		DEFAULT,
+		CAROUSEL,
+		IMAGE_TEXT_LIST,
+		GRID,
+		IMAGE_LIST,
+		TEXT_LIST_GROUPED,
+		TEXT_LIST
+	}
+}

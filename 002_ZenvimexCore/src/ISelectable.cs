@@ -1,0 +1,10 @@
+namespace Zenvimex.Core
+{
+	/// <summary>
+	/// Selection flag for list items.
+	/// </summary>
+	public interface ISelectable
+	{
+		bool Selected { get; set; }
+	}
+}

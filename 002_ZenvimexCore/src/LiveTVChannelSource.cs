@@ -1,0 +1,11 @@
+namespace Zenvimex.Core
+{
+	/// <summary>
+	/// Explicit values, so stored numbers stay stable.
+	/// </summary>
+	public enum LiveTVChannelSource
+	{
+		IP = 0,
+		TERRESTRIAL = 1
+	}
+}

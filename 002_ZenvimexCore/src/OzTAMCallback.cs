@@ -1,0 +1,10 @@
+namespace Zenvimex.Core
+{
+	/// <summary>
+	/// Gives OzTAM the current media position.
+	/// </summary>
+	public interface OzTAMCallback
+	{
+		float GetMediaPosition();
+	}
+}

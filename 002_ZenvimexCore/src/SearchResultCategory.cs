@@ -1,0 +1,14 @@
+namespace Zenvimex.Core
+{
+	/// <summary>
+	/// Search result filter; ALL is the default.
+	/// </summary>
+	public enum SearchResultCategory
+	{
+		ALL,
+		LIVE_TV,
+		ON_DEMAND,
+		ON_DEMAND_TV,
+		ON_DEMAND_MOVIES
+	}
+}

@@ -1,0 +1,15 @@
+using Zenvimex.Core.Authentication;
+using Zenvimex.Core.Responses;
+
+namespace Zenvimex.Core
+{
+    /// <summary>
+    /// Kinds of change to a user's saved list.
+    /// </summary>
+    public enum UserCatalogChangeType
+    {
+        SAVE,
+        REMOVE,
+        UPDATE
+    }
+}

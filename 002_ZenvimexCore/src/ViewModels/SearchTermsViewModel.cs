@@ -1,0 +1,16 @@
+using Phoenix.Core;
+using Zenvimex.Core.Models;
+using MvvmCross.Core.ViewModels;
+
+namespace Zenvimex.Core.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands of its own beyond the base view model.
+    /// </summary>
+    public class SearchTermsViewModel : PhxViewModel
+    {
+        public SearchTermsViewModel()
+        {
+        }
+    }
+}

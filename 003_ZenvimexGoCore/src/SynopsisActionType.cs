@@ -1,0 +1,13 @@
+namespace Zenvimex.Go.Core
+{
+    /// <summary>
+    /// Actions offered on the programme detail screen.
+    /// </summary>
+    public enum SynopsisActionType
+    {
+        WATCH_ASSET,
+        WATCH_CHANNEL,
+        BACK,
+        UPGRADE_NOW
+    }
+}

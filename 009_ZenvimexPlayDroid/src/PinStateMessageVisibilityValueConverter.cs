@@ -1,0 +1,24 @@
+using System;
+using System.Globalization;
+using MvvmCross.Platform.Converters;
+using Phoenix.Core;
+
+namespace Zenvimex.Play.Droid
+{
+    /// <summary>
+    /// The message is shown only in the Confirm and Success states, the complement of the pin pad
+    /// states.
+    /// </summary>
+    public class PinStateMessageVisibilityValueConverter : MvxValueConverter<PinFlowState, string>
+    {
+        protected override string Convert(PinFlowState value, Type targetType, object parameter, CultureInfo cultureInfo)
+        {
+            if (value == PinFlowState.Confirm || value == PinFlowState.Success)
+            {
+                return "visible";
+            }
+
+            return "gone";
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace OBSAFEN.Core
+{
+    /// <summary>
+    /// Unset status fields read as INACTIVE, the first member. Reordering members changes their
+    /// numeric values.
+    /// </summary>
+    public enum MELVOTRAPlayerStatus
+    {
+        INACTIVE,
+        LOADING,
+        PLAYING,
+        PAUSED,
+        BUFFERING,
+        SEEKING,
+        STOPPED
+    }
+}

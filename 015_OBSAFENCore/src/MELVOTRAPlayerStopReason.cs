@@ -1,0 +1,14 @@
+namespace OBSAFEN.Core
+{
+    /// <summary>
+    /// This is why playback stopped. An unset field reads as User, the first member and zero value.
+    /// </summary>
+    public enum MELVOTRAPlayerStopReason
+    {
+        User,
+        Error,
+        EndOfStream,
+        NewAssetToPlay,
+        ConnectionDrop
+    }
+}

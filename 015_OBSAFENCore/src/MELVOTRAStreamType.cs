@@ -1,0 +1,15 @@
+namespace OBSAFEN.Core
+{
+    /// <summary>
+    /// FREE_TO_AIR is the zero value, so it is the default stream type.
+    /// </summary>
+    public enum MELVOTRAStreamType
+    {
+        FREE_TO_AIR,
+        HLS,
+        PLAYREADY_HLS,
+        FPS_HLS,
+        DASH,
+        SMOOTHSTREAM
+    }
+}
