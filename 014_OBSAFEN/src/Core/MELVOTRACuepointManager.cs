@@ -355,7 +355,7 @@ namespace OBSAFEN.Core
 					continue;
 				}
 
-				ret += $"ad type = {cuepoint.Id}, State = {cuepoint.State}, StartTime = {cuepoint.StartTime}";
+				ret += $"ad type = {ad.Id}, State = {ad.State}, StartTime = {ad.StartTime}";
 				ret += Environment.NewLine;
 			}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 
 namespace OBSAFEN.Core
 {
@@ -31,9 +32,10 @@ namespace OBSAFEN.Core
 				{
 					foreach(EventHandler ev in SeekEnded.GetInvocationList())
 					{
-						// Each handler is started through BeginInvoke, so SetState returns without
-						// waiting for handlers.
-						ev.BeginInvoke(this, EventArgs.Empty, null, null);
+						// Each handler runs on the thread pool, so SetState returns without waiting
+						// for handlers.
+						var handler = ev;
+						Task.Run(() => handler(this, EventArgs.Empty));
 					}
 				}
 			}
