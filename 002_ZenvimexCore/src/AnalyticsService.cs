@@ -9,10 +9,7 @@ using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 
 using Zenvimex.API;
-using Zenvimex.API.DataAccess;
 using Phoenix.Core;
-using Phoenix.Core.Exceptions;
-using Zenvimex.API.Models.Business;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Segment;

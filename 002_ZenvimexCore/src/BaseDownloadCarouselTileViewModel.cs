@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
 
-using Zenvimex.Core.Exceptions;
 using Zenvimex.Core.Interfaces;
 using MvvmCross.Platform;
 

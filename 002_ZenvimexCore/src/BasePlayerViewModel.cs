@@ -4,17 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using Analytics;
-using Zenvimex.Core.Helpers;
 using MvvmCross.Platform;
 using Phoenix.Core;
-using Phoenix.Core.AppConfig;
-using Phoenix.Core.Foundation.Carousel;
-using Phoenix.Core.Interfaces.Player;
-using Phoenix.Core.Playback.Abstractions;
-using Phoenix.Core.Services.Identity;
-using Phoenix.Core.Services.Player;
-using Phoenix.Core.Foundation.Playlist;
 
 using Polly;
 
@@ -22,7 +13,6 @@ using OBSAFEN;
 using OBSAFEN.Core;
 
 using PlaybackPreferences = OBSAFEN.Core.PlaybackPreferences;
-using SimplePlayerStates = Phoenix.Core.PlayerStates;
 using MELVOTRAPlayerStateChangedEventArgs = OBSAFEN.Core.MELVOTRAPlayerStateChangedEventArgs;
 using MELVOTRAVideoItem = OBSAFEN.Core.MELVOTRAVideoItem;
 using MELVOTRAPlayerErrorEventArgs = OBSAFEN.Core.MELVOTRAPlayerErrorEventArgs;

@@ -3,10 +3,8 @@ using System.Threading.Tasks;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
-using Phoenix.Core.Navigation;
 using Phoenix.Core.Authentication;
 using Zenvimex.API.Authentication;
-using Phoenix.Core.Messages;
 
 namespace Zenvimex.Core
 {

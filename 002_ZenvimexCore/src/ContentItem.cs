@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Xml.Linq;
 using MvvmCross.Core.ViewModels;
 using Phoenix.Core;
-using Zenvimex.Core.Models;
 using System.Linq.Expressions;
 using Zenvimex.API.Authentication;
 using MvvmCross.Platform;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Phoenix.Core;
-using Phoenix.Core.Extensions;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -62,7 +61,7 @@ namespace Zenvimex.Core
 			return this;
 		}
 
-        public async override Task<HttpResponseMessage> GetAsync(LogLevel logLevel = LogLevel.Information)
+        public async override Task<HttpResponseMessage> GetAsync(LogLevel logLevel = LogLevel.Info)
         {
             WithQueryParameter("appID", ApplicationProperties.ProductName);
 			// Event lookups replace whatever URL an earlier With call set, so they always go to

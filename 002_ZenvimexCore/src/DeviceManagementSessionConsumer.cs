@@ -8,7 +8,6 @@ using OBSAFEN.Core;
 using Phoenix.Core;
 using Zenvimex.API;
 using Zenvimex.API.Authentication;
-using Phoenix.Core.Utilities;
 
 namespace Zenvimex.Core
 {

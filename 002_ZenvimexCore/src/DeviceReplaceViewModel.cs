@@ -1,6 +1,6 @@
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
-using Phoenix.Core.Services;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Core
 {

@@ -1,5 +1,4 @@
 using Phoenix.Core;
-using Phoenix.Core.Services;
 
 namespace Zenvimex.Core
 {

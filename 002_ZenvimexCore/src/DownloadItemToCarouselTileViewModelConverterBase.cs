@@ -2,7 +2,6 @@ using Zenvimex.Core.Interfaces;
 using Phoenix.Core;
 
 using Zenvimex.Core.Services;
-using Zenvimex.Core.Exceptions;
 
 namespace Zenvimex.Core
 {

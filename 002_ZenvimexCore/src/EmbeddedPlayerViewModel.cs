@@ -3,7 +3,6 @@ using OBSAFEN.Core;
 using MvvmCross.Platform.Core;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
-using Phoenix.Core.Time;
 using System;
 using MvvmCross.Platform;
 

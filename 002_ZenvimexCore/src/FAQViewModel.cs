@@ -1,4 +1,3 @@
-using Zenvimex.API.ServiceInterface;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Phoenix.Core;

@@ -1,4 +1,3 @@
-using Zenvimex.NexGenSDK;
 using System.Threading.Tasks;
 using System;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Net.Http;
-using Zenvimex.Core.RequestParams;
-using Zenvimex.Core.Responses;
 using Newtonsoft.Json;
 using Phoenix.Core;
 

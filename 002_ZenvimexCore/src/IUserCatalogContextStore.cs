@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Zenvimex.API;
 
 namespace Zenvimex.Core
 {

@@ -1,5 +1,6 @@
 using System;
 using Phoenix.Core;
+using Zenvimex.API;
 
 namespace Zenvimex.Core
 {

@@ -1,4 +1,5 @@
 using Phoenix.Core;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Core
 {

@@ -11,6 +11,7 @@ using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using Polly;
 using Polly.Retry;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Core
 {

@@ -5,7 +5,6 @@ using Zenvimex.API.Authentication;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
 using OBSAFEN.Core;
-using OBSAFEN.DataRights;
 
 namespace Zenvimex.Core
 {

@@ -9,7 +9,6 @@ using MvvmCross.Plugins.Messenger;
 using PCLStorage;
 using Phoenix.Core;
 using Zenvimex.Core.Interfaces;
-using Phoenix.Core.Analytics;
 using System.Diagnostics;
 
 namespace Zenvimex.Core

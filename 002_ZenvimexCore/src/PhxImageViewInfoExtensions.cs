@@ -1,6 +1,4 @@
 using Zenvimex.Core;
-using ZenvimexAppModels = Zenvimex.API.App2Models;
-using ZenvimexModels = Zenvimex.API.Models;
 using MvvmCross.Platform;
 using Phoenix.Core;
 

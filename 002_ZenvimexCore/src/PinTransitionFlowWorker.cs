@@ -4,7 +4,6 @@ using MvvmCross.Plugins.Messenger;
 using MvvmCross.Platform;
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
-using Phoenix.Core.Navigation;
 using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Core

@@ -4,7 +4,6 @@ namespace Zenvimex.Core
 
     using Zenvimex.API;
     using Phoenix.Core;
-    using Phoenix.Core.PCL;
     using Phoenix.Core.Security;
 
     using MvvmCross.Platform;

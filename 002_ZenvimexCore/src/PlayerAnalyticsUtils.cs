@@ -3,7 +3,6 @@ using System;
 using Phoenix.Core;
 using Zenvimex.API;
 using Zenvimex.Core.Services;
-using Phoenix.Core.Utilities;
 using MvvmCross.Platform;
 using OBSAFEN.Core;
 

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Zenvimex.API.Authentication;
 using Phoenix.Core;
 using MvvmCross.Platform;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Core
 {

@@ -3,6 +3,7 @@ using MvvmCross.Platform;
 using Phoenix.Core;
 using System;
 using System.Threading.Tasks;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Core
 {

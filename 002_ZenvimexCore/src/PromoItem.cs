@@ -4,7 +4,6 @@ using System.Xml.Linq;
 using MvvmCross.Platform.Converters;
 using Newtonsoft.Json.Linq;
 using Phoenix.Core;
-using Phoenix.Core.Time;
 
 namespace Zenvimex.Core
 {

@@ -4,6 +4,8 @@ using MvvmCross.Platform;
 using System.Threading.Tasks;
 using Zenvimex.API;
 using Phoenix.Core;
+using Zenvimex.Core.ViewModels;
+
 namespace Zenvimex.Core
 {
 	/// <summary>

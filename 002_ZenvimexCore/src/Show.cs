@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Xml.Linq;
 using MvvmCross.Platform.Converters;
 using Phoenix.Core;
-using Phoenix.Core.Time;
 
 namespace Zenvimex.Core
 {

@@ -1,4 +1,3 @@
-using Zenvimex.API.Pill;
 
 namespace Zenvimex.Core
 {

@@ -3,7 +3,6 @@ using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
-using Phoenix.Core.Dependency;
 using System.Runtime.CompilerServices;
 
 namespace Zenvimex.Core

@@ -1,5 +1,4 @@
 using Phoenix.Core;
-using Phoenix.Core.Dependency;
 using System;
 using System.Threading.Tasks;
 

@@ -1,5 +1,4 @@
 using Zenvimex.Core.Authentication;
-using Zenvimex.Core.Responses;
 
 namespace Zenvimex.Core
 {

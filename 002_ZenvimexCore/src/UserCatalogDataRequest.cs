@@ -1,9 +1,7 @@
 using Phoenix.Core;
 using System.Collections.Generic;
 using Zenvimex.API;
-using Zenvimex.API.Common;
 using Zenvimex.API.Authentication;
-using Zenvimex.API.Constants;
 using MvvmCross.Platform;
 
 namespace Zenvimex.Core

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
-using Phoenix.Core.Dependency;
 using Zenvimex.API.Authentication;
 using MvvmCross.Platform.Core;
 using Akavache;

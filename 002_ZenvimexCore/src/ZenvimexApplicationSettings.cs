@@ -15,7 +15,6 @@ namespace Zenvimex.Core
 
 	using Phoenix.Core.IoC;
 
-	using Phoenix.Core.PCL;
 
 	using Zenvimex.API.Authentication;
 
@@ -27,7 +26,6 @@ namespace Zenvimex.Core
 
 	using System.Threading.Tasks;
 	using System.Threading;
-	using Phoenix.Core.Logging;
 
 	/// <summary>
 	/// Holds the app's local settings in memory and moves them to and from the "settings.xml" file.

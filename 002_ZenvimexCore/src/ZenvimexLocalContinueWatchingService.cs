@@ -4,7 +4,6 @@ using MvvmCross.Platform.Logging;
 using System.Linq;
 using Phoenix.Core;
 using Phoenix.Core.Carousels;
-using Phoenix.Core.Extensions;
 using System.Threading.Tasks;
 using PCLStorage;
 using SQLite;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Phoenix.Core.Models;
 using PCLStorage;
 
 namespace Zenvimex.Core 

@@ -1,7 +1,6 @@
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
-using Phoenix.Core.Services;
 using System.Collections.Generic;
 
 namespace Zenvimex.Core

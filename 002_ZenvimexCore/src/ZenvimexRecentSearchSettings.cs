@@ -1,7 +1,6 @@
 using MvvmCross.Platform;
 using PCLStorage;
 using Phoenix.Core;
-using Phoenix.Core.Models;
 using Phoenix.Core.Security;
 using System;
 using System.Collections.Generic;

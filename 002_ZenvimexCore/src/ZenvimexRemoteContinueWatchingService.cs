@@ -4,13 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Zenvimex.API.Authentication;
-using Zenvimex.API.Data.Context;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
 using Phoenix.Core.Carousels;
-using Phoenix.Core.Time;
 using Newtonsoft.Json;
+using Zenvimex.API;
 
 namespace Zenvimex.Core
 {

@@ -1,12 +1,11 @@
 using Zenvimex.API.Authentication;
-using Zenvimex.API.Constants;
-using Zenvimex.API.Http;
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Zenvimex.API;
 
 namespace Zenvimex.Core
 {

@@ -1,4 +1,3 @@
-using Zenvimex.API.API.Requests;
 using Zenvimex.API.Authentication;
 
 using Phoenix.Core;

@@ -19,6 +19,8 @@ namespace Zenvimex.Core.Carousels
 
         public AssetBase Asset => base.Asset as AssetBase;
 
+        public virtual AssetBase AssetBase => Asset;
+
         public CatalogItemViewModel(AssetBase asset) : base(asset)
         {
         }

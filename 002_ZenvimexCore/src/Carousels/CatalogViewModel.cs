@@ -1,4 +1,3 @@
-using Analytics;
 using Phoenix.Core;
 using Phoenix.Core.Carousels;
 using System.Linq;

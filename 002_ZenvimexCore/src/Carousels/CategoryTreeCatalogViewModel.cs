@@ -1,5 +1,4 @@
 using Phoenix.Core.Carousels;
-using Phoenix.Core.Logging;
 
 namespace Zenvimex.Core.Carousels
 {

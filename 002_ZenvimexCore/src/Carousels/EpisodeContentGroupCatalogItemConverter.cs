@@ -1,6 +1,5 @@
 using System;
 using Phoenix.Core.Carousels;
-using Phoenix.Core.Data;
 
 namespace Zenvimex.Core.Carousels
 {

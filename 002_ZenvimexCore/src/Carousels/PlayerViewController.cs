@@ -1,5 +1,4 @@
 using Phoenix.Core;
-using Zenvimex.Core.Responses;
 using Phoenix.Core.Carousels;
 using Polly;
 using PCLStorage;

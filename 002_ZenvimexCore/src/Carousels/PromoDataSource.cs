@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Phoenix.Core;
-using Zenvimex.Core.Responses;
 using Phoenix.Core.Carousels;
 using Polly;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using MvvmCross.Platform.Converters;
 using Phoenix.Core;
-using Phoenix.Core.Logging;
 
 namespace Zenvimex.Core.Carousels
 {

@@ -1,4 +1,3 @@
-using Phoenix.Core.Logging;
 using System.Collections.Generic;
 using System.Linq;
 using Phoenix.Core.Carousels;

@@ -1,5 +1,4 @@
 using Phoenix.Core;
-using Zenvimex.Core.Models;
 using MvvmCross.Core.ViewModels;
 
 namespace Zenvimex.Core.ViewModels

@@ -75,7 +75,7 @@ namespace Zenvimex.API
 			return this;
 		}
 		
-		public async Task< HttpResponseMessage > GetAsync(LogLevel logLevel = LogLevel.NORMAL)
+		public async Task< HttpResponseMessage > GetAsync(LogLevel logLevel = LogLevel.Normal)
 		{
 			// Each call yields a new response, so disposing one does not affect the next.
 			return await Task.FromResult( new HttpResponseMessage(System.Net.HttpStatusCode.OK){ Content = new StringContent("<fake></fake>") });

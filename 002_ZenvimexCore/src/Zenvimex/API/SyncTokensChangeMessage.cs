@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Phoenix.Core;
+using Zenvimex.Core;
 
 namespace Zenvimex.API
 {

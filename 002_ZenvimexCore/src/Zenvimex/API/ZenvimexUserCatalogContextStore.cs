@@ -6,6 +6,7 @@ using MvvmCross.Plugins.Messenger;
 
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
+using Zenvimex.Core;
 
 namespace Zenvimex.API
 {

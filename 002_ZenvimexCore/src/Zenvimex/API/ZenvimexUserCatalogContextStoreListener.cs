@@ -6,6 +6,7 @@ using MvvmCross.Plugins.Messenger;
 
 using Phoenix.Core;
 using Phoenix.Core.Carousels;
+using Zenvimex.Core;
 
 namespace Zenvimex.API
 {

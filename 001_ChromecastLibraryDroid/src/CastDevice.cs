@@ -1,0 +1,6 @@
+namespace ChromecastLibrary
+{
+    public class CastDevice
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zenvimex.Core.Authentication
+{
+    public class ZenvimexAuthenticationSession
+    {
+    }
+}

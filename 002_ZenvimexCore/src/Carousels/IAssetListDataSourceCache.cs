@@ -1,0 +1,6 @@
+namespace Zenvimex.Core.Carousels
+{
+    public interface IAssetListDataSourceCache
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using Phoenix.Core;
+namespace Zenvimex.Core
+{
+    public class ForceUpdateViewModel : PhxFlowViewModel
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using Phoenix.Core;
+namespace Zenvimex.Core
+{
+    public class PinViewModel : PhxFlowViewModel
+    {
+        protected virtual void BackCommandExecute()
+        {
+            throw new System.NotImplementedException();
+        }
+        protected virtual void CloseCommandExecute()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zenvimex.Core.Services
+{
+    public class DownloadItemContentInfo
+    {
+    }
+}

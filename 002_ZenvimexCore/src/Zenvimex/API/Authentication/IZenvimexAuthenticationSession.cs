@@ -1,0 +1,6 @@
+namespace Zenvimex.API.Authentication
+{
+    public interface IZenvimexAuthenticationSession
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zenvimex
+{
+    public interface ISearchTerm
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace OBSAFEN.Core
+{
+    public class MELVOTRAActivator
+    {
+        public virtual bool CanResolve<T>()
+        {
+            throw new System.NotImplementedException();
+        }
+        public virtual T Resolve<T>()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

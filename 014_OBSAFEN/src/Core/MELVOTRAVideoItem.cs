@@ -1,0 +1,6 @@
+namespace OBSAFEN.Core
+{
+    public class MELVOTRAVideoItem
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Carousels
+{
+    public interface IPhxObjectListConverter<T1, T2>
+    {
+    }
+}

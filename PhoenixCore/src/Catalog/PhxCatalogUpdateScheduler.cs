@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Carousels
+{
+    public class PhxCatalogUpdateScheduler
+    {
+    }
+}

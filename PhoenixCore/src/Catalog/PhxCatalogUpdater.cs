@@ -1,0 +1,10 @@
+namespace Phoenix.Core.Carousels
+{
+    public class PhxCatalogUpdater
+    {
+        public virtual void Finish()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

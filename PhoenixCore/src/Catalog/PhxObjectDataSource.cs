@@ -1,0 +1,17 @@
+using System.Threading.Tasks;
+
+namespace Phoenix.Core.Carousels
+{
+    public class PhxObjectDataSource<T>
+    {
+        public virtual bool Synchronous { get; }
+        public virtual T Fetch()
+        {
+            throw new System.NotImplementedException();
+        }
+        public virtual Task<T> FetchAsync()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

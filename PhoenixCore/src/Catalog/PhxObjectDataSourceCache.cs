@@ -1,0 +1,10 @@
+namespace Phoenix.Core.Carousels
+{
+    public class PhxObjectDataSourceCache<T1, T2>
+    {
+        public virtual bool Contains(T1 key)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Phoenix.Core
+{
+    public class BaseApp
+    {
+        protected virtual void FillFlowFactory(IFlowFactory flowFactory)
+        {
+            throw new System.NotImplementedException();
+        }
+        public virtual void Initialize()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace Phoenix.Core
+{
+    public class BaseFlowWorker
+    {
+        public virtual Task<IFlowReceipt> ExecuteAsync()
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

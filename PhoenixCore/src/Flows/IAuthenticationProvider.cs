@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Authentication
+{
+    public interface IAuthenticationProvider
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Phoenix.Core
+{
+    public enum PinFlowContext
+    {
+        ACCESS,
+        NAVIGATION
+    }
+}

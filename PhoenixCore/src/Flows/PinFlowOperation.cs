@@ -1,0 +1,9 @@
+namespace Phoenix.Core
+{
+    public enum PinFlowOperation
+    {
+        SET,
+        CHANGE,
+        VERIFY
+    }
+}

@@ -1,0 +1,10 @@
+namespace Phoenix.Core
+{
+    public class PromptOption
+    {
+    }
+
+    public class PromptOption<T>
+    {
+    }
+}

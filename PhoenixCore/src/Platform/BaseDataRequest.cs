@@ -1,0 +1,13 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace Phoenix.Core
+{
+    public class BaseDataRequest
+    {
+        public virtual Task<HttpResponseMessage> GetAsync(LogLevel logLevel = LogLevel.Info)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

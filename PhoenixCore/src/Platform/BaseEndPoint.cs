@@ -1,0 +1,14 @@
+namespace Phoenix.Core
+{
+    public class BaseEndPoint
+    {
+        public virtual string ServerBase(string customPath = "")
+        {
+            throw new System.NotImplementedException();
+        }
+        public virtual string SecureServerBase(string customPath = "")
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Security
+{
+    public interface ISHA1Hasher
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Phoenix.Core
+{
+    public enum LogLevel
+    {
+        All,
+        Full,
+        Debug,
+        Headers,
+        Info,
+        Normal,
+        Warning
+    }
+}

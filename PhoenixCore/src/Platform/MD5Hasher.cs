@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Security
+{
+    public class MD5Hasher
+    {
+    }
+}

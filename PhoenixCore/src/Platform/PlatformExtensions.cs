@@ -1,0 +1,6 @@
+namespace Phoenix.Core.IoC
+{
+    public class PlatformExtensions
+    {
+    }
+}

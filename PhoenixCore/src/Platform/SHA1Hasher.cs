@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Security
+{
+    public class SHA1Hasher
+    {
+    }
+}

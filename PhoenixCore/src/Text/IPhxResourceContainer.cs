@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Theme
+{
+    public interface IPhxResourceContainer
+    {
+    }
+}

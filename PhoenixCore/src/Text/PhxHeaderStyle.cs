@@ -1,0 +1,6 @@
+namespace Phoenix.Core.Theme.Styles
+{
+    public class PhxHeaderStyle
+    {
+    }
+}

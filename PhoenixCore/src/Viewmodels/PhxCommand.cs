@@ -1,0 +1,10 @@
+namespace Phoenix.Core
+{
+    public class PhxCommand
+    {
+    }
+
+    public class PhxCommand<T>
+    {
+    }
+}

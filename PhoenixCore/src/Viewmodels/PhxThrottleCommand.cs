@@ -1,0 +1,10 @@
+namespace Phoenix.Core
+{
+    public class PhxThrottleCommand
+    {
+    }
+
+    public class PhxThrottleCommand<T>
+    {
+    }
+}
