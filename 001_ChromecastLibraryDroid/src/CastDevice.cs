@@ -1,6 +1,6 @@
 namespace ChromecastLibrary
 {
-    public class CastDevice
+    public partial class CastDevice
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace ChromecastLibrary
 {
-    public interface IChromeCastService
+    public partial interface IChromeCastService
     {
     }
 }

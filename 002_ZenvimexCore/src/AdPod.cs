@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class AdPod
+    public partial class AdPod
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ApplicationErrorFlowWorker
+    public partial class ApplicationErrorFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ApplicationSnapshot
+    public partial class ApplicationSnapshot
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class AssetBase
+    public partial class AssetBase
     {
     }
 }

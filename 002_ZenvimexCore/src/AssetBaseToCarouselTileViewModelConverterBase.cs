@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class AssetBaseToCarouselTileViewModelConverterBase
+    public partial class AssetBaseToCarouselTileViewModelConverterBase
     {
     }
 }

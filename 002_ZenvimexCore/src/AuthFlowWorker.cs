@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class AuthFlowWorker
+    public partial class AuthFlowWorker
     {
     }
 }

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Zenvimex.Core
 {
-    public class BasePlayTileViewModel
+    public partial class BasePlayTileViewModel
     {
         protected virtual bool ShouldUpdateProgressForRecentWatchedTiles()
         {

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class BrowserLoginFlowWorker
+    public partial class BrowserLoginFlowWorker
     {
     }
 }

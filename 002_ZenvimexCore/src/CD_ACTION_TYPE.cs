@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class CD_ACTION_TYPE
+    public partial class CD_ACTION_TYPE
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class CIQDevice
+    public partial class CIQDevice
     {
     }
 }

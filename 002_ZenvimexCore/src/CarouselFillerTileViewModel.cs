@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class CarouselFillerTileViewModel
+    public partial class CarouselFillerTileViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class CarouselLoadingTileViewModel
+    public partial class CarouselLoadingTileViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class Channel
+    public partial class Channel
     {
     }
 }

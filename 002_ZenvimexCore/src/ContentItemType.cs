@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ContentItemType
+    public partial class ContentItemType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class DiscoConsumer
+    public partial class DiscoConsumer
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class DownloadCarouselTileViewModel
+    public partial class DownloadCarouselTileViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class EPGItem
+    public partial class EPGItem
     {
     }
 }

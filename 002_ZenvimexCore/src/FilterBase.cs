@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class FilterBase
+    public partial class FilterBase
     {
     }
 }

@@ -1,7 +1,7 @@
 using Phoenix.Core;
 namespace Zenvimex.Core
 {
-    public class ForceUpdateViewModel : PhxFlowViewModel
+    public partial class ForceUpdateViewModel : PhxFlowViewModel
     {
     }
 }

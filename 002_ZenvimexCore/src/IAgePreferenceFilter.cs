@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IAgePreferenceFilter
+    public partial interface IAgePreferenceFilter
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IDiscoConsumer
+    public partial interface IDiscoConsumer
     {
     }
 }

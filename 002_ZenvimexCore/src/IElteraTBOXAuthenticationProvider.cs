@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IElteraTBOXAuthenticationProvider
+    public partial interface IElteraTBOXAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IFreeAssetsForLoggedInUserFilter
+    public partial interface IFreeAssetsForLoggedInUserFilter
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface ISegmentAnalyticsProvider
+    public partial interface ISegmentAnalyticsProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IZenvimexAPIFactory
+    public partial interface IZenvimexAPIFactory
     {
     }
 }

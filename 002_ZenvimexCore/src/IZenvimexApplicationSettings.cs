@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IZenvimexApplicationSettings
+    public partial interface IZenvimexApplicationSettings
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IZenvimexAuthenticationProvider
+    public partial interface IZenvimexAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IZenvimexAuthenticationProviderFactory
+    public partial interface IZenvimexAuthenticationProviderFactory
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public interface IZenvimexGoAuthenticationProvider
+    public partial interface IZenvimexGoAuthenticationProvider
     {
     }
 }

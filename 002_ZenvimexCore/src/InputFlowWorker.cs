@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class InputFlowWorker
+    public partial class InputFlowWorker
     {
     }
 }

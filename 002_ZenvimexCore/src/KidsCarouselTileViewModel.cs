@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class KidsCarouselTileViewModel
+    public partial class KidsCarouselTileViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class LogoutFlowWorker
+    public partial class LogoutFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class NativeAppFlowWorker
+    public partial class NativeAppFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class NativeLoginFlowWorker
+    public partial class NativeLoginFlowWorker
     {
     }
 }

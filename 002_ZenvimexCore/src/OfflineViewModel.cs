@@ -1,7 +1,7 @@
 using Phoenix.Core;
 namespace Zenvimex.Core
 {
-    public class OfflineViewModel : PhxFlowViewModel
+    public partial class OfflineViewModel : PhxFlowViewModel
     {
         public virtual string FlowName()
         {

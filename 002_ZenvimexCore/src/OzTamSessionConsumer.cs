@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class OzTamSessionConsumer
+    public partial class OzTamSessionConsumer
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PinFlowWorker
+    public partial class PinFlowWorker
     {
     }
 }

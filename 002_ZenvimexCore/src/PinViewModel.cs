@@ -1,7 +1,7 @@
 using Phoenix.Core;
 namespace Zenvimex.Core
 {
-    public class PinViewModel : PhxFlowViewModel
+    public partial class PinViewModel : PhxFlowViewModel
     {
         protected virtual void BackCommandExecute()
         {

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PlaybackConfigResponse
+    public partial class PlaybackConfigResponse
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PlaybackSessionService
+    public partial class PlaybackSessionService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PlayerAnalyticsSessionConsumer
+    public partial class PlayerAnalyticsSessionConsumer
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PlayerSnapshot
+    public partial class PlayerSnapshot
     {
     }
 }

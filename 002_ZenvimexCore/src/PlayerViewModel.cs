@@ -1,7 +1,7 @@
 using Phoenix.Core;
 namespace Zenvimex.Core
 {
-    public class PlayerViewModel : PhxViewModel
+    public partial class PlayerViewModel : PhxViewModel
     {
         public virtual bool AreControlsVisible { get; set; }
         public virtual bool IsPresentedFullScreen { get; set; }

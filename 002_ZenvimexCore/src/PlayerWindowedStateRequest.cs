@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class PlayerWindowedStateRequest
+    public partial class PlayerWindowedStateRequest
     {
     }
 }

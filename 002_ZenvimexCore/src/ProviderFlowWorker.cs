@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ProviderFlowWorker
+    public partial class ProviderFlowWorker
     {
     }
 }

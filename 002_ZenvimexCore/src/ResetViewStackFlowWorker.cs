@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ResetViewStackFlowWorker
+    public partial class ResetViewStackFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class SearchResultRecord
+    public partial class SearchResultRecord
     {
     }
 }

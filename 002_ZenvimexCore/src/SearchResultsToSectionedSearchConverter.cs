@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class SearchResultsToSectionedSearchConverter
+    public partial class SearchResultsToSectionedSearchConverter
     {
     }
 }

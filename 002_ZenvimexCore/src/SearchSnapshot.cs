@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class SearchSnapshot
+    public partial class SearchSnapshot
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class SearchTerm
+    public partial class SearchTerm
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class TerrestrialChannel
+    public partial class TerrestrialChannel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class WatchlistSnapshot
+    public partial class WatchlistSnapshot
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexAPIHomeBundleResponse
+    public partial class ZenvimexAPIHomeBundleResponse
     {
     }
 }

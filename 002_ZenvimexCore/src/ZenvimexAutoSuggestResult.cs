@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexAutoSuggestResult
+    public partial class ZenvimexAutoSuggestResult
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexBundleUtils
+    public partial class ZenvimexBundleUtils
     {
     }
 }

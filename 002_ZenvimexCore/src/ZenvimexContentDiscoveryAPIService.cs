@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexContentDiscoveryAPIService
+    public partial class ZenvimexContentDiscoveryAPIService
     {
     }
 }

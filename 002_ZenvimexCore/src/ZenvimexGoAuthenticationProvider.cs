@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexGoAuthenticationProvider
+    public partial class ZenvimexGoAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexImageSourceType
+    public partial class ZenvimexImageSourceType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexLanguageConstants
+    public partial class ZenvimexLanguageConstants
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexPlayerUtil
+    public partial class ZenvimexPlayerUtil
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexQueryDOptKeyPair
+    public partial class ZenvimexQueryDOptKeyPair
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexTBOXAuthenticationProvider
+    public partial class ZenvimexTBOXAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexThemeConstants
+    public partial class ZenvimexThemeConstants
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core
 {
-    public class ZenvimexUrlImageBuilder
+    public partial class ZenvimexUrlImageBuilder
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Authentication
 {
-    public class ZenvimexAuthenticationSession
+    public partial class ZenvimexAuthenticationSession
     {
     }
 }

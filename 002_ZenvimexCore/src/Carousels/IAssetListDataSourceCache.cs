@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Carousels
 {
-    public interface IAssetListDataSourceCache
+    public partial interface IAssetListDataSourceCache
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Carousels
 {
-    public interface IDiscoImageDataSourceCache
+    public partial interface IDiscoImageDataSourceCache
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Carousels
 {
-    public interface IUserCatalogDataSourceCache
+    public partial interface IUserCatalogDataSourceCache
     {
     }
 }

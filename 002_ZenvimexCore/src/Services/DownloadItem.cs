@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Services
 {
-    public class DownloadItem
+    public partial class DownloadItem
     {
     }
 }

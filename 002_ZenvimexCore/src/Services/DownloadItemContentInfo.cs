@@ -1,6 +1,6 @@
 namespace Zenvimex.Core.Services
 {
-    public class DownloadItemContentInfo
+    public partial class DownloadItemContentInfo
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Zenvimex
 {
-    public interface ISearchTerm
+    public partial interface ISearchTerm
     {
     }
 }

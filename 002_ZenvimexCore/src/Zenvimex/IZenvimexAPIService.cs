@@ -1,6 +1,6 @@
 namespace Zenvimex
 {
-    public interface IZenvimexAPIService
+    public partial interface IZenvimexAPIService
     {
     }
 }

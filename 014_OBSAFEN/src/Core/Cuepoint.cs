@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class Cuepoint
+    public partial class Cuepoint
     {
     }
 }

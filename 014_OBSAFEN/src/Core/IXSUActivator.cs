@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public interface IXSUActivator
+    public partial interface IXSUActivator
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public interface IXSUPlayer
+    public partial interface IXSUPlayer
     {
     }
 }

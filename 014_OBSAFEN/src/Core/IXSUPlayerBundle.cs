@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public interface IXSUPlayerBundle
+    public partial interface IXSUPlayerBundle
     {
     }
 }

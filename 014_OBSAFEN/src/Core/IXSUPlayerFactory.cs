@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public interface IXSUPlayerFactory
+    public partial interface IXSUPlayerFactory
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRAActivator
+    public partial class MELVOTRAActivator
     {
         public virtual bool CanResolve<T>()
         {

@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRACoreAbstractPlayerFactory
+    public partial class MELVOTRACoreAbstractPlayerFactory
     {
         protected virtual TPlayer ResolveType<TPlayer>(System.Type t)
         {

@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRAPlayerBundle
+    public partial class MELVOTRAPlayerBundle
     {
     }
 }

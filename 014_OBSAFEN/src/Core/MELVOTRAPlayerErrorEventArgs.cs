@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRAPlayerErrorEventArgs
+    public partial class MELVOTRAPlayerErrorEventArgs
     {
     }
 }

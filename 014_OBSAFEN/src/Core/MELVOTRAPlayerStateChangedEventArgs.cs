@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRAPlayerStateChangedEventArgs
+    public partial class MELVOTRAPlayerStateChangedEventArgs
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class MELVOTRAVideoItem
+    public partial class MELVOTRAVideoItem
     {
     }
 }

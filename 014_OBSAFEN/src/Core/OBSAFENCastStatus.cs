@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class OBSAFENCastStatus
+    public partial class OBSAFENCastStatus
     {
     }
 }

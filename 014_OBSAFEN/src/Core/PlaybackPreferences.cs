@@ -1,6 +1,6 @@
 namespace OBSAFEN.Core
 {
-    public class PlaybackPreferences
+    public partial class PlaybackPreferences
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class CarouselChangeMessage
+    public partial class CarouselChangeMessage
     {
     }
 }

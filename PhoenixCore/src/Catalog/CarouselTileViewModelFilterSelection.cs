@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class CarouselTileViewModelFilterSelection
+    public partial class CarouselTileViewModelFilterSelection
     {
     }
 }

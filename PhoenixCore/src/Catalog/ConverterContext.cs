@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ConverterContext
+    public partial class ConverterContext
     {
     }
 }

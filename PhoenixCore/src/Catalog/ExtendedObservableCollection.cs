@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ExtendedObservableCollection<T>
+    public partial class ExtendedObservableCollection<T>
     {
     }
 }

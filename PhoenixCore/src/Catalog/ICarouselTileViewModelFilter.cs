@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICarouselTileViewModelFilter
+    public partial interface ICarouselTileViewModelFilter
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICarouselTileViewModelFilterSelection
+    public partial interface ICarouselTileViewModelFilterSelection
     {
     }
 }

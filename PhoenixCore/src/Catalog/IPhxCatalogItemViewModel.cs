@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public interface IPhxCatalogItemViewModel
+    public partial interface IPhxCatalogItemViewModel
     {
     }
 }

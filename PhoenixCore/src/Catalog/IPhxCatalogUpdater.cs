@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public interface IPhxCatalogUpdater
+    public partial interface IPhxCatalogUpdater
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public interface IPhxCatalogViewModel
+    public partial interface IPhxCatalogViewModel
     {
     }
 }

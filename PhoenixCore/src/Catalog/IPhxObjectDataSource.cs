@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public interface IPhxObjectDataSource<T>
+    public partial interface IPhxObjectDataSource<T>
     {
     }
 }

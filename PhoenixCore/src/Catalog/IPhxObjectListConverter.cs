@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public interface IPhxObjectListConverter<T1, T2>
+    public partial interface IPhxObjectListConverter<T1, T2>
     {
     }
 }

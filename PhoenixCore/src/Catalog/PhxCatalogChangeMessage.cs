@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogChangeMessage
+    public partial class PhxCatalogChangeMessage
     {
     }
 }

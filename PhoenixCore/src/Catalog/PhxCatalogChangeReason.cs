@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogChangeReason
+    public partial class PhxCatalogChangeReason
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogContentMode
+    public partial class PhxCatalogContentMode
     {
     }
 }

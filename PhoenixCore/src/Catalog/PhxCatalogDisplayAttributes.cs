@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogDisplayAttributes
+    public partial class PhxCatalogDisplayAttributes
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogItemBadge
+    public partial class PhxCatalogItemBadge
     {
     }
 }

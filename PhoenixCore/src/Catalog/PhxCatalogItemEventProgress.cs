@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogItemEventProgress
+    public partial class PhxCatalogItemEventProgress
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogItemMetaCommandArgs
+    public partial class PhxCatalogItemMetaCommandArgs
     {
     }
 }

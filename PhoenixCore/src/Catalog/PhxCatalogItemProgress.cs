@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogItemProgress
+    public partial class PhxCatalogItemProgress
     {
     }
 }

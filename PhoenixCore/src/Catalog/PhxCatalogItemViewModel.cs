@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogItemViewModel
+    public partial class PhxCatalogItemViewModel
     {
         protected virtual void OnDisplayAttributesChanged(PhxCatalogDisplayAttributes displayAttributes)
         {

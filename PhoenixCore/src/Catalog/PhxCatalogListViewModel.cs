@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogListViewModel<T>
+    public partial class PhxCatalogListViewModel<T>
     {
         protected virtual void InitializeList(IEnumerable<IPhxCatalogViewModel> items)
         {

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogTypeInvalidator
+    public partial class PhxCatalogTypeInvalidator
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogUpdateScheduler
+    public partial class PhxCatalogUpdateScheduler
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogUpdater
+    public partial class PhxCatalogUpdater
     {
         public virtual void Finish()
         {

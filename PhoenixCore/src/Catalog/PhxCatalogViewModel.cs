@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxCatalogViewModel<T1, T2>
+    public partial class PhxCatalogViewModel<T1, T2>
     {
         protected virtual void ExecuteMetaCommand(PhxCatalogItemMetaCommandArgs args)
         {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core.Carousels
 {
-    public class PhxDefaultObjectDataSource<T>
+    public partial class PhxDefaultObjectDataSource<T>
     {
         public virtual T Fetch()
         {

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core.Carousels
 {
-    public class PhxObjectDataSource<T>
+    public partial class PhxObjectDataSource<T>
     {
         public virtual bool Synchronous { get; }
         public virtual T Fetch()

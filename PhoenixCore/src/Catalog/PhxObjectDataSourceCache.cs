@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Carousels
 {
-    public class PhxObjectDataSourceCache<T1, T2>
+    public partial class PhxObjectDataSourceCache<T1, T2>
     {
         public virtual bool Contains(T1 key)
         {

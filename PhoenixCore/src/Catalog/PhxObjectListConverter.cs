@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core.Carousels
 {
-    public class PhxObjectListConverter<T1, T2>
+    public partial class PhxObjectListConverter<T1, T2>
     {
         public virtual Task<IEnumerable<T2>> ConvertAsync(T1 raw)
         {

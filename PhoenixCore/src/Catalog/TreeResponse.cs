@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class TreeResponse
+    public partial class TreeResponse
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AuthenticationChangeMessage
+    public partial class AuthenticationChangeMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class BaseFlowFactory
+    public partial class BaseFlowFactory
     {
     }
 }

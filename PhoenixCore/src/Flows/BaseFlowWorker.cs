@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class BaseFlowWorker
+    public partial class BaseFlowWorker
     {
         public virtual Task<IFlowReceipt> ExecuteAsync()
         {

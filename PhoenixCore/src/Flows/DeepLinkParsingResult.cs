@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class DeepLinkParsingResult
+    public partial class DeepLinkParsingResult
     {
     }
 }

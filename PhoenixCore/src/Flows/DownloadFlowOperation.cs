@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class DownloadFlowOperation
+    public partial class DownloadFlowOperation
     {
     }
 }

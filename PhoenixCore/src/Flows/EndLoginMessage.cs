@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EndLoginMessage
+    public partial class EndLoginMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EntitlementBase
+    public partial class EntitlementBase
     {
     }
 }

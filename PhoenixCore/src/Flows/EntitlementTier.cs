@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EntitlementTier
+    public partial class EntitlementTier
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EntitlementType
+    public partial class EntitlementType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ErrorMessage
+    public partial class ErrorMessage
     {
     }
 }

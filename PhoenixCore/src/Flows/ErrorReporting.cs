@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ErrorReporting
+    public partial class ErrorReporting
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class FlowReceipt
+    public partial class FlowReceipt
     {
     }
 }

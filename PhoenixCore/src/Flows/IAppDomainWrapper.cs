@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppDomainWrapper
+    public partial interface IAppDomainWrapper
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppResumeFlowWorker
+    public partial interface IAppResumeFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppSetupFlowWorker
+    public partial interface IAppSetupFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IApplicationErrorFlowWorker
+    public partial interface IApplicationErrorFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IApplicationLifecycleCallbacks
+    public partial interface IApplicationLifecycleCallbacks
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IApplicationLifecycleManager
+    public partial interface IApplicationLifecycleManager
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAssetFlowWorker
+    public partial interface IAssetFlowWorker
     {
     }
 }

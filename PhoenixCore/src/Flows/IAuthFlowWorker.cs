@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAuthFlowWorker
+    public partial interface IAuthFlowWorker
     {
     }
 }

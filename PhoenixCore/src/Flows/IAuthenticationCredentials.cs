@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAuthenticationCredentials
+    public partial interface IAuthenticationCredentials
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Authentication
 {
-    public interface IAuthenticationProvider
+    public partial interface IAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAuthenticationResult
+    public partial interface IAuthenticationResult
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IBrowserLoginFlowWorker
+    public partial interface IBrowserLoginFlowWorker
     {
     }
 }

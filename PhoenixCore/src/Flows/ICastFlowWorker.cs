@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICastFlowWorker
+    public partial interface ICastFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDeepLinkConverter
+    public partial interface IDeepLinkConverter
     {
     }
 }

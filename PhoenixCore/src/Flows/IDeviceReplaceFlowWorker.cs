@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDeviceReplaceFlowWorker
+    public partial interface IDeviceReplaceFlowWorker
     {
     }
 }

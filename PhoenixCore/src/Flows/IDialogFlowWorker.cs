@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDialogFlowWorker
+    public partial interface IDialogFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDownloadFlowWorker
+    public partial interface IDownloadFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IEntitlementFlowWorker
+    public partial interface IEntitlementFlowWorker
     {
     }
 }

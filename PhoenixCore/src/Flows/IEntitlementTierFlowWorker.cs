@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IEntitlementTierFlowWorker
+    public partial interface IEntitlementTierFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IExitFlowWorker
+    public partial interface IExitFlowWorker
     {
     }
 }

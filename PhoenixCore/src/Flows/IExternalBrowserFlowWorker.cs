@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IExternalBrowserFlowWorker
+    public partial interface IExternalBrowserFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IFlowFactory
+    public partial interface IFlowFactory
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IFlowReceipt
+    public partial interface IFlowReceipt
     {
     }
 }

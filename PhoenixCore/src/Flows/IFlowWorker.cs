@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IFlowWorker
+    public partial interface IFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IGatedFlowWorker
+    public partial interface IGatedFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IInputFlowWorker
+    public partial interface IInputFlowWorker
     {
     }
 }

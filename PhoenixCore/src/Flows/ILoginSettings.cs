@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ILoginSettings
+    public partial interface ILoginSettings
     {
     }
 }

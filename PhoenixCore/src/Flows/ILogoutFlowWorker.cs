@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ILogoutFlowWorker
+    public partial interface ILogoutFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IMediaFlowWorker
+    public partial interface IMediaFlowWorker
     {
     }
 }

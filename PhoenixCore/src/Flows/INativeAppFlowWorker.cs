@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface INativeAppFlowWorker
+    public partial interface INativeAppFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface INativeApplicationLifecycle
+    public partial interface INativeApplicationLifecycle
     {
     }
 }

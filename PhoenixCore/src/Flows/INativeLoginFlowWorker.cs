@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface INativeLoginFlowWorker
+    public partial interface INativeLoginFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface INavigationTransactionFlowWorker
+    public partial interface INavigationTransactionFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IOfflineFlowWorker
+    public partial interface IOfflineFlowWorker
     {
     }
 }

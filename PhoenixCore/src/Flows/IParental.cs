@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IParental
+    public partial interface IParental
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IParentalFlow
+    public partial interface IParentalFlow
     {
     }
 }

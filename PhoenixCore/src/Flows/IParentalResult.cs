@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IParentalResult
+    public partial interface IParentalResult
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxDeepLinkingFlowWorker
+    public partial interface IPhxDeepLinkingFlowWorker
     {
     }
 }

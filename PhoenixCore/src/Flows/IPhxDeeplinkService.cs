@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxDeeplinkService
+    public partial interface IPhxDeeplinkService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNotificationUserCategoryBuilder
+    public partial interface IPhxNotificationUserCategoryBuilder
     {
     }
 }

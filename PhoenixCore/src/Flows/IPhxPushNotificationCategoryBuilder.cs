@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxPushNotificationCategoryBuilder
+    public partial interface IPhxPushNotificationCategoryBuilder
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxPushNotificationHandler
+    public partial interface IPhxPushNotificationHandler
     {
     }
 }

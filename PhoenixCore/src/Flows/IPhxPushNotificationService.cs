@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxPushNotificationService
+    public partial interface IPhxPushNotificationService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPinFlowWorker
+    public partial interface IPinFlowWorker
     {
     }
 }

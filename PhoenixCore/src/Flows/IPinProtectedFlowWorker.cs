@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPinProtectedFlowWorker
+    public partial interface IPinProtectedFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPlaybackTimeoutFlowWorker
+    public partial interface IPlaybackTimeoutFlowWorker
     {
     }
 }

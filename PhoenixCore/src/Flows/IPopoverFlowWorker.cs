@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPopoverFlowWorker
+    public partial interface IPopoverFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPromptFlowWorker
+    public partial interface IPromptFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPromptOption
+    public partial interface IPromptOption
     {
     }
 }

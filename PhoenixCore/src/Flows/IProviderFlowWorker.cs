@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IProviderFlowWorker
+    public partial interface IProviderFlowWorker
     {
     }
 }

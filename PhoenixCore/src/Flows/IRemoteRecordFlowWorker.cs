@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IRemoteRecordFlowWorker
+    public partial interface IRemoteRecordFlowWorker
     {
     }
 }

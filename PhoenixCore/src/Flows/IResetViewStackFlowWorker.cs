@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IResetViewStackFlowWorker
+    public partial interface IResetViewStackFlowWorker
     {
     }
 }

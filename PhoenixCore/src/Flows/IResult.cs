@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IResult
+    public partial interface IResult
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ITourFlowWorker
+    public partial interface ITourFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IWatchlistActionFlowWorker
+    public partial interface IWatchlistActionFlowWorker
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class LoginTokenChangeMessage
+    public partial class LoginTokenChangeMessage
     {
     }
 }

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class PhxApplicationLifecycleManager
+    public partial class PhxApplicationLifecycleManager
     {
         public virtual Task OnStartAsync()
         {

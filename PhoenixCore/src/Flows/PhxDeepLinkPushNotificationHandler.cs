@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxDeepLinkPushNotificationHandler
+    public partial class PhxDeepLinkPushNotificationHandler
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxDeeplinkService
+    public partial class PhxDeeplinkService
     {
     }
 }

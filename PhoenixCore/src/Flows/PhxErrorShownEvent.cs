@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxErrorShownEvent
+    public partial class PhxErrorShownEvent
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxNavigableFlowConfig
+    public partial class PhxNavigableFlowConfig
     {
     }
 }

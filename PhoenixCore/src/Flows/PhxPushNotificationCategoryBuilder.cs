@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxPushNotificationCategoryBuilder
+    public partial class PhxPushNotificationCategoryBuilder
     {
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Phoenix.Core
 {
-    public class PhxPushPropertyConverterBase<T>
+    public partial class PhxPushPropertyConverterBase<T>
     {
         public virtual IEnumerable<string> Convert()
         {

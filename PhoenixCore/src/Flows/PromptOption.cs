@@ -1,10 +1,10 @@
 namespace Phoenix.Core
 {
-    public class PromptOption
+    public partial class PromptOption
     {
     }
 
-    public class PromptOption<T>
+    public partial class PromptOption<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PushMessage
+    public partial class PushMessage
     {
     }
 }

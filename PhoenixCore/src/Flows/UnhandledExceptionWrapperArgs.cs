@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class UnhandledExceptionWrapperArgs
+    public partial class UnhandledExceptionWrapperArgs
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class CastContentType
+    public partial class CastContentType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class CastMedia
+    public partial class CastMedia
     {
     }
 }

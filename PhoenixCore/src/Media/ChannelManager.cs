@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ChannelManager
+    public partial class ChannelManager
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EPGChange
+    public partial class EPGChange
     {
     }
 }

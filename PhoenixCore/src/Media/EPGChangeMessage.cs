@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EPGChangeMessage
+    public partial class EPGChangeMessage
     {
     }
 }

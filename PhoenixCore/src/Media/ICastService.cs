@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICastService
+    public partial interface ICastService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IChannelManager
+    public partial interface IChannelManager
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IContentDiscoveryEndpoint
+    public partial interface IContentDiscoveryEndpoint
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IContentDiscoveryImageEndpoint
+    public partial interface IContentDiscoveryImageEndpoint
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDownloadService
+    public partial interface IDownloadService
     {
     }
 }

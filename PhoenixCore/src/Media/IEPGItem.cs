@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IEPGItem
+    public partial interface IEPGItem
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IEPGService
+    public partial interface IEPGService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPlayerPositionSessionConsumer
+    public partial interface IPlayerPositionSessionConsumer
     {
     }
 }

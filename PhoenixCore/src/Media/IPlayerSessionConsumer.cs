@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPlayerSessionConsumer
+    public partial interface IPlayerSessionConsumer
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPlayerViewModel
+    public partial interface IPlayerViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class OnCastMediaChangedEventArgs
+    public partial class OnCastMediaChangedEventArgs
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlaybackConfig
+    public partial class PlaybackConfig
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlaybackFailedAuthRequiredMessage
+    public partial class PlaybackFailedAuthRequiredMessage
     {
     }
 }

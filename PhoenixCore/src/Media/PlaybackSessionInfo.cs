@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlaybackSessionInfo
+    public partial class PlaybackSessionInfo
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlayerControl
+    public partial class PlayerControl
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlayerSessionEvent
+    public partial class PlayerSessionEvent
     {
     }
 }

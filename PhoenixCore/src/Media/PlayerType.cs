@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlayerType
+    public partial class PlayerType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PlayerUIConfig
+    public partial class PlayerUIConfig
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class RemoteRecordStatus
+    public partial class RemoteRecordStatus
     {
     }
 }

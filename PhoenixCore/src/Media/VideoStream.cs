@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class VideoStream
+    public partial class VideoStream
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AnalyticsMessage
+    public partial class AnalyticsMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AnalyticsMessageExtensions
+    public partial class AnalyticsMessageExtensions
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class BaseData
+    public partial class BaseData
     {
     }
 }

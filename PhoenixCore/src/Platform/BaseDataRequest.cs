@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class BaseDataRequest
+    public partial class BaseDataRequest
     {
         public virtual Task<HttpResponseMessage> GetAsync(LogLevel logLevel = LogLevel.Info)
         {

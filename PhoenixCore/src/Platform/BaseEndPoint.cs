@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class BaseEndPoint
+    public partial class BaseEndPoint
     {
         public virtual string ServerBase(string customPath = "")
         {

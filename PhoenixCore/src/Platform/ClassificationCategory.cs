@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ClassificationCategory
+    public partial class ClassificationCategory
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class DateTimeExtensions
+    public partial class DateTimeExtensions
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class DeviceInfo
+    public partial class DeviceInfo
     {
     }
 }

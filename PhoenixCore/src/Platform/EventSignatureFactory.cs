@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class EventSignatureFactory
+    public partial class EventSignatureFactory
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class HttpContentType
+    public partial class HttpContentType
     {
     }
 }

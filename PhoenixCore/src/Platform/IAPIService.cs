@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAPIService
+    public partial interface IAPIService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAnalyticsMessageBuilder
+    public partial interface IAnalyticsMessageBuilder
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAnalyticsService
+    public partial interface IAnalyticsService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppHeadendService
+    public partial interface IAppHeadendService
     {
     }
 }

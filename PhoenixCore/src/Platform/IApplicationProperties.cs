@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IApplicationProperties
+    public partial interface IApplicationProperties
     {
     }
 }

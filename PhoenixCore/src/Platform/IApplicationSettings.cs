@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IApplicationSettings
+    public partial interface IApplicationSettings
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IArchiveService
+    public partial interface IArchiveService
     {
     }
 }

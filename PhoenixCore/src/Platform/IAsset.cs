@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAsset
+    public partial interface IAsset
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAutoSuggestResult
+    public partial interface IAutoSuggestResult
     {
     }
 }

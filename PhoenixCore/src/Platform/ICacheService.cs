@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICacheService
+    public partial interface ICacheService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IConfigSettings
+    public partial interface IConfigSettings
     {
     }
 }

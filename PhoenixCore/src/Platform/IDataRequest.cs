@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDataRequest
+    public partial interface IDataRequest
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDetailedAssetRequest
+    public partial interface IDetailedAssetRequest
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDeviceInfo
+    public partial interface IDeviceInfo
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IDeviceManagementSessionController
+    public partial interface IDeviceManagementSessionController
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IEndPoint
+    public partial interface IEndPoint
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IHttpClientFactory
+    public partial interface IHttpClientFactory
     {
     }
 }

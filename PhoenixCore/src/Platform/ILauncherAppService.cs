@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ILauncherAppService
+    public partial interface ILauncherAppService
     {
     }
 }

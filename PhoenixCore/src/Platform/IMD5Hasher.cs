@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Security
 {
-    public interface IMD5Hasher
+    public partial interface IMD5Hasher
     {
     }
 }

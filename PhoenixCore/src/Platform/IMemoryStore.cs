@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IMemoryStore
+    public partial interface IMemoryStore
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IMvxValueConverter<TFrom, TTo>
+    public partial interface IMvxValueConverter<TFrom, TTo>
     {
     }
 }

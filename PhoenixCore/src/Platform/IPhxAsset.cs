@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxAsset
+    public partial interface IPhxAsset
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxBehaviours
+    public partial interface IPhxBehaviours
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxEventAnalytics
+    public partial interface IPhxEventAnalytics
     {
     }
 }

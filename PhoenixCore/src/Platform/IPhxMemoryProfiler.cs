@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxMemoryProfiler
+    public partial interface IPhxMemoryProfiler
     {
     }
 }

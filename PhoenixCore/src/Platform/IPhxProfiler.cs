@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxProfiler
+    public partial interface IPhxProfiler
     {
     }
 }

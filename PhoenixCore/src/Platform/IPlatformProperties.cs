@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPlatformProperties
+    public partial interface IPlatformProperties
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IRecentSearchSettings<T>
+    public partial interface IRecentSearchSettings<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Security
 {
-    public interface ISHA1Hasher
+    public partial interface ISHA1Hasher
     {
     }
 }

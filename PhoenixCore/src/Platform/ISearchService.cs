@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISearchService
+    public partial interface ISearchService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISendRequestAdapter
+    public partial interface ISendRequestAdapter
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISettings
+    public partial interface ISettings
     {
     }
 }

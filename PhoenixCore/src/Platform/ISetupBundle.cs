@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISetupBundle
+    public partial interface ISetupBundle
     {
     }
 }

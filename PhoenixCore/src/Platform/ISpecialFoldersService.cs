@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISpecialFoldersService
+    public partial interface ISpecialFoldersService
     {
     }
 }

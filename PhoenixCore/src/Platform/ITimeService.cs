@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ITimeService
+    public partial interface ITimeService
     {
     }
 }

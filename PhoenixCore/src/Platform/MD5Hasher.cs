@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Security
 {
-    public class MD5Hasher
+    public partial class MD5Hasher
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class OfflineUnsupportedSendRequestAdapter
+    public partial class OfflineUnsupportedSendRequestAdapter
     {
     }
 }

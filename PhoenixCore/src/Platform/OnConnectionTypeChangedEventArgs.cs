@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class OnConnectionTypeChangedEventArgs
+    public partial class OnConnectionTypeChangedEventArgs
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PathExtensions
+    public partial class PathExtensions
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxContentRating
+    public partial class PhxContentRating
     {
     }
 }

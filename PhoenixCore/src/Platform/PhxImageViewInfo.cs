@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxImageViewInfo
+    public partial class PhxImageViewInfo
     {
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Phoenix.Core
 {
-    public class PhxProfiler
+    public partial class PhxProfiler
     {
         public virtual List<string> GenerateProfile()
         {

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.IoC
 {
-    public class PlatformExtensions
+    public partial class PlatformExtensions
     {
     }
 }

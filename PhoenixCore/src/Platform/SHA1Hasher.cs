@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Security
 {
-    public class SHA1Hasher
+    public partial class SHA1Hasher
     {
     }
 }

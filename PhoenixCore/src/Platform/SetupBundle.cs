@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class SetupBundle
+    public partial class SetupBundle
     {
     }
 }

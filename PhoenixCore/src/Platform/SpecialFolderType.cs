@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class SpecialFolderType
+    public partial class SpecialFolderType
     {
     }
 }

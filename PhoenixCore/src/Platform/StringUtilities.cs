@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class StringUtilities
+    public partial class StringUtilities
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class SwitchEventSignature
+    public partial class SwitchEventSignature
     {
     }
 }

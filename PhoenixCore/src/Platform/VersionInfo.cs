@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class VersionInfo
+    public partial class VersionInfo
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AppCopyManager
+    public partial class AppCopyManager
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AppCopySetter
+    public partial class AppCopySetter
     {
     }
 }

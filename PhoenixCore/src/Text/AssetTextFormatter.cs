@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AssetTextFormatter
+    public partial class AssetTextFormatter
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public struct Color
+    public partial struct Color
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class DateTimeTextFormatter
+    public partial class DateTimeTextFormatter
     {
     }
 }

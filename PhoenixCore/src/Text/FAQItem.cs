@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class FAQItem
+    public partial class FAQItem
     {
     }
 }

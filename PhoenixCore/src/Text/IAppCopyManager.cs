@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppCopyManager
+    public partial interface IAppCopyManager
     {
     }
 }

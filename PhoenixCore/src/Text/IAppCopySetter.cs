@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IAppCopySetter
+    public partial interface IAppCopySetter
     {
     }
 }

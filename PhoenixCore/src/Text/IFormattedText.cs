@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IFormattedText
+    public partial interface IFormattedText
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IFormattedTextFactory
+    public partial interface IFormattedTextFactory
     {
     }
 }

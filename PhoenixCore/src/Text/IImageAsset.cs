@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IImageAsset
+    public partial interface IImageAsset
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IImageSource
+    public partial interface IImageSource
     {
     }
 }

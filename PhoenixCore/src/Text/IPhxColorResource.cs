@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxColorResource
+    public partial interface IPhxColorResource
     {
     }
 }

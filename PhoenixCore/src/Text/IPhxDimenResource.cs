@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxDimenResource
+    public partial interface IPhxDimenResource
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxImageLoader
+    public partial interface IPhxImageLoader
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme
 {
-    public interface IPhxResourceContainer
+    public partial interface IPhxResourceContainer
     {
     }
 }

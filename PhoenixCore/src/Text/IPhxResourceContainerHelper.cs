@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxResourceContainerHelper
+    public partial interface IPhxResourceContainerHelper
     {
     }
 }

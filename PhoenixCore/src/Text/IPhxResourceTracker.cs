@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxResourceTracker
+    public partial interface IPhxResourceTracker
     {
     }
 }

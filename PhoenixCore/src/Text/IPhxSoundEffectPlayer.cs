@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxSoundEffectPlayer
+    public partial interface IPhxSoundEffectPlayer
     {
     }
 }

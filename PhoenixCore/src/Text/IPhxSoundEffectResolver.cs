@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxSoundEffectResolver
+    public partial interface IPhxSoundEffectResolver
     {
     }
 }

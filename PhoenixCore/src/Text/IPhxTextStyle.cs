@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public interface IPhxTextStyle
+    public partial interface IPhxTextStyle
     {
     }
 }

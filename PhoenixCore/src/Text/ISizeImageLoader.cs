@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ISizeImageLoader
+    public partial interface ISizeImageLoader
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ImageAspectType
+    public partial class ImageAspectType
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ImageInfo
+    public partial class ImageInfo
     {
     }
 }

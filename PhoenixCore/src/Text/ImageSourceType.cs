@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ImageSourceType
+    public partial class ImageSourceType
     {
     }
 }

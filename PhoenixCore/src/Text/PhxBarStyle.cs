@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxBarStyle
+    public partial class PhxBarStyle
     {
     }
 }

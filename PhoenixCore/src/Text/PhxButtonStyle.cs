@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxButtonStyle
+    public partial class PhxButtonStyle
     {
     }
 }

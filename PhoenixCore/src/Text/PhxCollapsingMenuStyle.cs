@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public class PhxCollapsingMenuStyle
+    public partial class PhxCollapsingMenuStyle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxColorResource
+    public partial class PhxColorResource
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxDimenResource
+    public partial class PhxDimenResource
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxFormattedText
+    public partial class PhxFormattedText
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxFormattedTextFactory
+    public partial class PhxFormattedTextFactory
     {
     }
 }

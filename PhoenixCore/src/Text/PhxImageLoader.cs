@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxImageLoader
+    public partial class PhxImageLoader
     {
     }
 }

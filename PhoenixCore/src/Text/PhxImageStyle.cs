@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxImageStyle
+    public partial class PhxImageStyle
     {
     }
 }

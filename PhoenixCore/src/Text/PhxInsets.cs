@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public class PhxInsets
+    public partial class PhxInsets
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxListItemStyle
+    public partial class PhxListItemStyle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxProgressStyle
+    public partial class PhxProgressStyle
     {
     }
 }

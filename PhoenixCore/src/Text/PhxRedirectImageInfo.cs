@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxRedirectImageInfo
+    public partial class PhxRedirectImageInfo
     {
     }
 }

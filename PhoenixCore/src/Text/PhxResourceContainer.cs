@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxResourceContainer
+    public partial class PhxResourceContainer
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public class PhxSegmentStyle
+    public partial class PhxSegmentStyle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxSoundEffect
+    public partial class PhxSoundEffect
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxSoundEffectPlayer
+    public partial class PhxSoundEffectPlayer
     {
     }
 }

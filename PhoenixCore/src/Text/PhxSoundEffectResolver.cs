@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxSoundEffectResolver
+    public partial class PhxSoundEffectResolver
     {
     }
 }

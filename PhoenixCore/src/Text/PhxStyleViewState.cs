@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxStyleViewState<T>
+    public partial class PhxStyleViewState<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public class PhxTabMenuLayoutStyle
+    public partial class PhxTabMenuLayoutStyle
     {
     }
 }

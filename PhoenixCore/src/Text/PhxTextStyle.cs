@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxTextStyle
+    public partial class PhxTextStyle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxThemeConstants
+    public partial class PhxThemeConstants
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxViewState
+    public partial class PhxViewState
     {
     }
 }

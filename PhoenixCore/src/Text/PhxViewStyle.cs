@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxViewStyle
+    public partial class PhxViewStyle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class AlarmMessage
+    public partial class AlarmMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class CollapsableState
+    public partial class CollapsableState
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ConnectionMessage
+    public partial class ConnectionMessage
     {
     }
 }

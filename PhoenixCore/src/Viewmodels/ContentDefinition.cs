@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class ContentDefinition
+    public partial class ContentDefinition
     {
     }
 }

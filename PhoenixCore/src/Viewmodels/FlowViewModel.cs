@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class FlowViewModel
+    public partial class FlowViewModel
     {
     }
 }

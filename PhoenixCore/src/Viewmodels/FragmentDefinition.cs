@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class FragmentDefinition
+    public partial class FragmentDefinition
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class HeaderLocation
+    public partial class HeaderLocation
     {
     }
 }

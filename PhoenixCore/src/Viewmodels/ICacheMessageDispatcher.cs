@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface ICacheMessageDispatcher
+    public partial interface ICacheMessageDispatcher
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IHomeViewModel
+    public partial interface IHomeViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface INavigationService
+    public partial interface INavigationService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPeriodicTimerService
+    public partial interface IPeriodicTimerService
     {
     }
 }

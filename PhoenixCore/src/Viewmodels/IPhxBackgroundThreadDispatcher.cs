@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxBackgroundThreadDispatcher
+    public partial interface IPhxBackgroundThreadDispatcher
     {
     }
 }

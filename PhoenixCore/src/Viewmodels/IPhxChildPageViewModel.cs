@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxChildPageViewModel
+    public partial interface IPhxChildPageViewModel
     {
     }
 }

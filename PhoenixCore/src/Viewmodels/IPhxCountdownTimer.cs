@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxCountdownTimer
+    public partial interface IPhxCountdownTimer
     {
     }
 }

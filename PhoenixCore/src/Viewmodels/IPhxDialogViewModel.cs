@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxDialogViewModel
+    public partial interface IPhxDialogViewModel
     {
     }
 }

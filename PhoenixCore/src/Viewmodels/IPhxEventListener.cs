@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxEventListener
+    public partial interface IPhxEventListener
     {
     }
 }

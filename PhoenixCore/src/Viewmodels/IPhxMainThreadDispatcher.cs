@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxMainThreadDispatcher
+    public partial interface IPhxMainThreadDispatcher
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNavigationCache
+    public partial interface IPhxNavigationCache
     {
     }
 }

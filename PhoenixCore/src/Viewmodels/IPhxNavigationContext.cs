@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNavigationContext
+    public partial interface IPhxNavigationContext
     {
     }
 }

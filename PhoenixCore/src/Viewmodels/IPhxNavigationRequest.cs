@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNavigationRequest
+    public partial interface IPhxNavigationRequest
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNavigationSelector
+    public partial interface IPhxNavigationSelector
     {
     }
 }

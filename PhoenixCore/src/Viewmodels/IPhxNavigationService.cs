@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxNavigationService
+    public partial interface IPhxNavigationService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxPopoverViewModel
+    public partial interface IPhxPopoverViewModel
     {
     }
 }

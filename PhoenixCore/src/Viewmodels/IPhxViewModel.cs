@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IPhxViewModel
+    public partial interface IPhxViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public interface IUpdateProperties<T>
+    public partial interface IUpdateProperties<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class LiveResetMessage
+    public partial class LiveResetMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class MenuItem
+    public partial class MenuItem
     {
     }
 }

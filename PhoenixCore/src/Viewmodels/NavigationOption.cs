@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class NavigationOption
+    public partial class NavigationOption
     {
     }
 }

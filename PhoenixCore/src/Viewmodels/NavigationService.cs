@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class NavigationService
+    public partial class NavigationService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PeriodFlags
+    public partial class PeriodFlags
     {
     }
 }

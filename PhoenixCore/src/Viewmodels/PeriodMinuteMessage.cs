@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PeriodMinuteMessage
+    public partial class PeriodMinuteMessage
     {
     }
 }

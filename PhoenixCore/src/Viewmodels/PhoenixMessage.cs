@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhoenixMessage
+    public partial class PhoenixMessage
     {
     }
 }

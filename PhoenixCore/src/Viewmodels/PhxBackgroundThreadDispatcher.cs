@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxBackgroundThreadDispatcher
+    public partial class PhxBackgroundThreadDispatcher
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxCacheNativeMessageDispatcher
+    public partial class PhxCacheNativeMessageDispatcher
     {
     }
 }

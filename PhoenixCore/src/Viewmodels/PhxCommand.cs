@@ -1,10 +1,10 @@
 namespace Phoenix.Core
 {
-    public class PhxCommand
+    public partial class PhxCommand
     {
     }
 
-    public class PhxCommand<T>
+    public partial class PhxCommand<T>
     {
     }
 }

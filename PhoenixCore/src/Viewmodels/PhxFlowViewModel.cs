@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class PhxFlowViewModel : PhxViewModel
+    public partial class PhxFlowViewModel : PhxViewModel
     {
         protected virtual void BackCommandExecute()
         {

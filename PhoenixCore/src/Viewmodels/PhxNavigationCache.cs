@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxNavigationCache
+    public partial class PhxNavigationCache
     {
     }
 }

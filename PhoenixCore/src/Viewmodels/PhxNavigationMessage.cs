@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxNavigationMessage
+    public partial class PhxNavigationMessage
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxNavigationSelector
+    public partial class PhxNavigationSelector
     {
     }
 }

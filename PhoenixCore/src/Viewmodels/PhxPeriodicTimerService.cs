@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxPeriodicTimerService
+    public partial class PhxPeriodicTimerService
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxTailThrottle
+    public partial class PhxTailThrottle
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxTask
+    public partial class PhxTask
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxThrottle
+    public partial class PhxThrottle
     {
     }
 }

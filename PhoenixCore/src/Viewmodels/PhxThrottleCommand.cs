@@ -1,10 +1,10 @@
 namespace Phoenix.Core
 {
-    public class PhxThrottleCommand
+    public partial class PhxThrottleCommand
     {
     }
 
-    public class PhxThrottleCommand<T>
+    public partial class PhxThrottleCommand<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxToolbarTitleStateUpdateEvent
+    public partial class PhxToolbarTitleStateUpdateEvent
     {
     }
 }

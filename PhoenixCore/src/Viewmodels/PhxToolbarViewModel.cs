@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class PhxToolbarViewModel : PhxViewModel
+    public partial class PhxToolbarViewModel : PhxViewModel
     {
         public virtual string Context { get; }
         public virtual Task Initialize()

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public class PhxViewModel : MvxViewModel, IPhxViewModel
+    public partial class PhxViewModel : MvxViewModel, IPhxViewModel
     {
         protected virtual void ViewVisibilityChanged(bool becameVisible)
         {

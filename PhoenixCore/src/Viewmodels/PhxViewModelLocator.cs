@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class PhxViewModelLocator
+    public partial class PhxViewModelLocator
     {
     }
 }

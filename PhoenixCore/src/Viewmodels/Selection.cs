@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class Selection<T>
+    public partial class Selection<T>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class Timer
+    public partial class Timer
     {
     }
 }

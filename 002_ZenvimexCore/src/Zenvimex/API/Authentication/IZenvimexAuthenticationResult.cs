@@ -1,6 +1,6 @@
 namespace Zenvimex.API.Authentication
 {
-    public interface IZenvimexAuthenticationResult
+    public partial interface IZenvimexAuthenticationResult
     {
     }
 }

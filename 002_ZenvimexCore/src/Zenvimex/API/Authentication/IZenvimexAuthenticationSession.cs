@@ -1,6 +1,6 @@
 namespace Zenvimex.API.Authentication
 {
-    public interface IZenvimexAuthenticationSession
+    public partial interface IZenvimexAuthenticationSession
     {
     }
 }

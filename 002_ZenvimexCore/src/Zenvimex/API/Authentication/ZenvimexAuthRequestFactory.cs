@@ -1,6 +1,6 @@
 namespace Zenvimex.API.Authentication
 {
-    public class ZenvimexAuthRequestFactory
+    public partial class ZenvimexAuthRequestFactory
     {
     }
 }

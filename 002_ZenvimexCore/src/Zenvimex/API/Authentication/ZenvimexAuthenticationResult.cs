@@ -1,6 +1,6 @@
 namespace Zenvimex.API.Authentication
 {
-    public class ZenvimexAuthenticationResult
+    public partial class ZenvimexAuthenticationResult
     {
     }
 }

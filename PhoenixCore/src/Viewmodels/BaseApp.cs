@@ -1,6 +1,6 @@
 namespace Phoenix.Core
 {
-    public class BaseApp
+    public partial class BaseApp
     {
         protected virtual void FillFlowFactory(IFlowFactory flowFactory)
         {
