@@ -465,8 +465,8 @@ namespace Zenvimex.Core
 		private AsyncLock _updateLock = new AsyncLock();
 		private object _subscriptionLock = new object();
 
-		private ITimer _updateTimer;
-		private ITimer UpdateTimer
+		private Phoenix.Core.Timer _updateTimer;
+		private Phoenix.Core.Timer UpdateTimer
 		{
 			get
 			{

@@ -11,11 +11,11 @@ namespace Zenvimex.Core
 		/// </summary>
 		const double DEMOTION_SCALE_VALUE = 0.8f;
 
-        public static PhxImageViewInfo CreateImage (ImageInfo image, string localPlaceholder, string localFailurePlaceholder) {
+        public static PhxImageViewInfo CreateImage (this ImageInfo image, string localPlaceholder, string localFailurePlaceholder) {
             return CreateImage(image, localPlaceholder, localFailurePlaceholder, ImageAspectType.ORIGINAL);
 		}
 
-        public static PhxImageViewInfo CreateImage(ImageInfo image, string localPlaceholder, string localFailurePlaceholder, ImageAspectType imageAspectType) {
+        public static PhxImageViewInfo CreateImage(this ImageInfo image, string localPlaceholder, string localFailurePlaceholder, ImageAspectType imageAspectType) {
             // The profile is read on every call, so a change to it affects images created
             // afterwards.
             var memProfile = Mvx.Resolve<IPhxMemoryProfiler>().GetMemoryProfile() == MemoryProfile.DEMOTED;

@@ -1,6 +1,8 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public partial class PhxFontStyle
+    public enum PhxFontStyle
     {
+        Normal,
+        Bold
     }
 }

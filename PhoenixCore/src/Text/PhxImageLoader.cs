@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial class PhxImageLoader
+    /// <summary>
+    /// The image loader registered for IPhxImageLoader.
+    /// </summary>
+    public partial class PhxImageLoader : IPhxImageLoader
     {
     }
 }

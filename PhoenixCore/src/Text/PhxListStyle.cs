@@ -1,6 +1,12 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public partial class PhxListStyle
+    /// <summary>
+    /// Style of a list: background, row separators and the colour of a section index.
+    /// </summary>
+    public partial class PhxListStyle : PhxViewStyle
     {
+        public IPhxColorResource SeparatorColor { get; set; }
+
+        public IPhxColorResource SectionIndexColor { get; set; }
     }
 }

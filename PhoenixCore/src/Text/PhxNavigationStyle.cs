@@ -1,6 +1,10 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public partial class PhxNavigationStyle
+    /// <summary>
+    /// Style of a navigation item, shown as an image (e.g. the logo in the title bar).
+    /// </summary>
+    public partial class PhxNavigationStyle : PhxViewStyle
     {
+        public PhxImageStyle NavigationImage { get; set; }
     }
 }
