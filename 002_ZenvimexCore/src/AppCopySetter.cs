@@ -13,7 +13,7 @@ namespace Phoenix.Core
     /// service rather than in Phoenix. Registrations and lookups may come from any thread; the
     /// apply callback runs on the thread that finishes the refresh.
     /// </summary>
-    public class AppCopySetter : IAppCopySetter
+    public partial class AppCopySetter : IAppCopySetter
     {
         private readonly IZenvimexAPIService _apiService;
         private readonly object _lock = new object();

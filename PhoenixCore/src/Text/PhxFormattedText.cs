@@ -10,6 +10,7 @@ namespace Phoenix.Core
     public partial class PhxFormattedText : IFormattedText
     {
         private ContentDefinition _contentValue;
+        private ContentDefinition _emptyContent;
         private object[] _copyParams;
 
         public PhxFormattedText()
@@ -39,10 +40,6 @@ namespace Phoenix.Core
         }
 
         /// <summary>
-        /// Copy looked up under an id that the copy does not have: IdFailure is set and the text
-        /// is empty, so callers can fall back to text of their own.
-        /// </summary>
-        /// <summary>
         /// An empty text, for places that need a value but have nothing to show.
         /// </summary>
         public static PhxFormattedText Empty()
@@ -50,6 +47,10 @@ namespace Phoenix.Core
             return new PhxFormattedText(string.Empty);
         }
 
+        /// <summary>
+        /// Copy looked up under an id that the copy does not have: IdFailure is set and the text
+        /// is empty, so callers can fall back to text of their own.
+        /// </summary>
         internal static PhxFormattedText ForMissingId(string id)
         {
             return new PhxFormattedText(id, null) { IdFailure = true };
@@ -69,8 +70,7 @@ namespace Phoenix.Core
             {
                 if (RawValue == null)
                 {
-                    // Text made from content only: the content speaks for itself.
-                    return _contentValue?.ToString() ?? string.Empty;
+                    return ContentText(_contentValue);
                 }
                 return ApplyCopyParams(RawValue, _copyParams);
             }
@@ -80,11 +80,15 @@ namespace Phoenix.Core
         {
             get
             {
-                if (_contentValue == null)
+                if (_contentValue != null)
                 {
-                    _contentValue = new ContentDefinition();
+                    return _contentValue;
                 }
-                return _contentValue;
+                if (_emptyContent == null)
+                {
+                    _emptyContent = new ContentDefinition();
+                }
+                return _emptyContent;
             }
         }
 
@@ -128,6 +132,19 @@ namespace Phoenix.Core
                 _contentValue = _contentValue,
                 _copyParams = _copyParams
             };
+        }
+
+        /// <summary>
+        /// The plain text of styled content, as the content gives it through ToString; empty when
+        /// there is no content or the content does not describe itself.
+        /// </summary>
+        private static string ContentText(ContentDefinition content)
+        {
+            if (content == null || content.GetType().GetMethod(nameof(ToString), Type.EmptyTypes)?.DeclaringType == typeof(object))
+            {
+                return string.Empty;
+            }
+            return content.ToString() ?? string.Empty;
         }
 
         /// <summary>
