@@ -1,6 +1,12 @@
 namespace Zenvimex.Core
 {
-    public partial class CD_ACTION_TYPE
+    /// <summary>
+    /// How a viewing that is reported to the content discovery service happened: on a live
+    /// channel or on demand.
+    /// </summary>
+    public enum CD_ACTION_TYPE
     {
+        LIVE,
+        VOD
     }
 }

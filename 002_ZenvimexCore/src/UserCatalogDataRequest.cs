@@ -136,7 +136,7 @@ namespace Zenvimex.Core
 		{
 			string siteId = asset.IsLinear ? ApplicationProperties.LiveSiteID : ApplicationProperties.VODSiteID;
 			// Any method type other than SaveItem is treated as a removal.
-			string action = type == UserCatalogMethodType.SaveItem ? "saveItem" : "removeItem";
+			string action = type == UserCatalogMethodType.Save ? "saveItem" : "removeItem";
 
 			WithUrl(Endpoint.SecureServerBase(BaseApiUrl + "/" + action + "/" + siteId + "/" + asset.CatalogName));
 

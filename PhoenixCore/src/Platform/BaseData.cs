@@ -1,6 +1,12 @@
+using MvvmCross.Core.ViewModels;
+
 namespace Phoenix.Core
 {
-    public partial class BaseData
+    /// <summary>
+    /// Base of the data objects that views bind to directly: setting a property through
+    /// SetProperty raises PropertyChanged.
+    /// </summary>
+    public abstract class BaseData : MvxNotifyPropertyChanged
     {
     }
 }

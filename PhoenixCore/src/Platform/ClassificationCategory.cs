@@ -1,6 +1,25 @@
 namespace Phoenix.Core
 {
-    public partial class ClassificationCategory
+    /// <summary>
+    /// Content classification, ordered from least to most restrictive so that ratings and
+    /// parental levels compare with &lt; and &gt;. Unknown (also spelt Unknwon, UNKNOWN, Missing)
+    /// means no rating was given; NONE is content that is not classified (NC). General is G and
+    /// Code15 is MA15+.
+    /// </summary>
+    public enum ClassificationCategory
     {
+        Unknown = 0,
+        Unknwon = Unknown,
+        UNKNOWN = Unknown,
+        Missing = Unknown,
+        NONE = 1,
+        G = 2,
+        General = G,
+        PG = 3,
+        M = 4,
+        MA15_PLUS = 5,
+        Code15 = MA15_PLUS,
+        AV = 6,
+        R18_PLUS = 7
     }
 }

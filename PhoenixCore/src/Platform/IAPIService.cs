@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IAPIService
+    /// <summary>
+    /// The product's API service, as the platform sees it; the product extends it with its own
+    /// calls.
+    /// </summary>
+    public interface IAPIService
     {
     }
 }

@@ -1,6 +1,13 @@
 namespace Phoenix.Core
 {
-    public partial interface IAppHeadendService
+    /// <summary>
+    /// Builds the requests the app setup sends to the product's server.
+    /// </summary>
+    public interface IAppHeadendService
     {
+        /// <summary>
+        /// The request for the client configuration of this device.
+        /// </summary>
+        IDataRequest CreateConfigRequest();
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IAsset
+    /// <summary>
+    /// Anything that can be played or downloaded: it is known by its id.
+    /// </summary>
+    public interface IAsset
     {
+        string Id { get; }
     }
 }

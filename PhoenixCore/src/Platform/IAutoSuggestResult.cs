@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IAutoSuggestResult
+    /// <summary>
+    /// The suggestions a search service offers for partly typed text. The product's result type
+    /// carries the suggested terms.
+    /// </summary>
+    public interface IAutoSuggestResult
     {
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface ICacheService
+    /// <summary>
+    /// The app's local data cache. It is told of the application's life cycle, so it can set
+    /// itself up on start and clear out stale entries when the app resumes.
+    /// </summary>
+    public interface ICacheService : IApplicationLifecycleCallbacks
     {
     }
 }

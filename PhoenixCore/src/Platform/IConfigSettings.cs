@@ -1,6 +1,13 @@
 namespace Phoenix.Core
 {
-    public partial interface IConfigSettings
+    /// <summary>
+    /// Configuration the server tells the client about itself, reloaded during app setup.
+    /// </summary>
+    public interface IConfigSettings : ISettings
     {
+        /// <summary>
+        /// The client's IPv6 address as the server saw it; null until known.
+        /// </summary>
+        string IPAddressV6 { get; }
     }
 }

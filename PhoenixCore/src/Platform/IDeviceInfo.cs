@@ -1,6 +1,20 @@
 namespace Phoenix.Core
 {
-    public partial interface IDeviceInfo
+    /// <summary>
+    /// A device registered to the user's account.
+    /// </summary>
+    public interface IDeviceInfo
     {
+        string DeviceId { get; }
+
+        /// <summary>
+        /// The name the device was registered under.
+        /// </summary>
+        string DeviceNickname { get; }
+
+        /// <summary>
+        /// A static device (such as a set-top box) can never be deregistered to make room.
+        /// </summary>
+        bool IsStaticDevice { get; }
     }
 }

@@ -1,6 +1,13 @@
+using System.Net.Http;
+
 namespace Phoenix.Core
 {
-    public partial interface IHttpClientFactory
+    /// <summary>
+    /// Gives requests the HttpClient they send with, so all requests share one client and its
+    /// connections.
+    /// </summary>
+    public interface IHttpClientFactory
     {
+        HttpClient CreateClient();
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxAsset
+    /// <summary>
+    /// An item a catalog can show; its kind of content decides how it is drawn.
+    /// </summary>
+    public interface IPhxAsset
     {
+        PhxContentItemType ContentType { get; }
     }
 }

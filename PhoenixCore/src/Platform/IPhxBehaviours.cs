@@ -1,6 +1,17 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxBehaviours
+    /// <summary>
+    /// Feature switches by key, such as "gated_login" or "support_deeplink". Each app sets its
+    /// switches at start-up; a switch that was never set is off.
+    /// </summary>
+    public interface IPhxBehaviours
     {
+        /// <summary>
+        /// Whether the switch is on. <paramref name="input"/> lets an implementation decide by
+        /// context; the plain implementation ignores it.
+        /// </summary>
+        bool BoolBehaviourForKey(string key, object input = null);
+
+        void SetBoolBehaviourForKey(string key, bool value);
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxEventAnalytics
+    /// <summary>
+    /// Receives typed analytics events, such as an error shown to the user.
+    /// </summary>
+    public interface IPhxEventAnalytics
     {
+        void LogEvent(object analyticsEvent);
     }
 }

@@ -1,6 +1,16 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxMemoryProfiler
+    /// <summary>
+    /// Tells how much memory the app may use on this device; the platform layer registers the
+    /// implementation.
+    /// </summary>
+    public interface IPhxMemoryProfiler
     {
+        MemoryProfile GetMemoryProfile();
+
+        /// <summary>
+        /// Measures the device once the first page has loaded and settles the profile.
+        /// </summary>
+        void InitialiseProfile();
     }
 }

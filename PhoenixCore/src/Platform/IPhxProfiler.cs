@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+
 namespace Phoenix.Core
 {
-    public partial interface IPhxProfiler
+    /// <summary>
+    /// Reports the state of the running app, one line a measurement, for diagnostics.
+    /// </summary>
+    public interface IPhxProfiler
     {
+        List<string> GenerateProfile();
     }
 }

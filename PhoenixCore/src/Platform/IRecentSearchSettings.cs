@@ -1,6 +1,19 @@
+using System.Collections.Generic;
+
 namespace Phoenix.Core
 {
-    public partial interface IRecentSearchSettings<T>
+    /// <summary>
+    /// The user's recent searches, newest first, kept between runs.
+    /// </summary>
+    public interface IRecentSearchSettings<T> : ISettings
     {
+        IList<T> GetRecentSearches();
+
+        /// <summary>
+        /// Puts the term first, moving it there if it was already in the list.
+        /// </summary>
+        void AddRecentSearch(T term);
+
+        void ClearRecentSearches();
     }
 }

@@ -1,6 +1,13 @@
 namespace Phoenix.Core.Security
 {
-    public partial interface ISHA1Hasher
+    /// <summary>
+    /// Hashes text with SHA1, for ids and tokens that must not be sent or stored in the clear.
+    /// </summary>
+    public interface ISHA1Hasher
     {
+        /// <summary>
+        /// The SHA1 hash of the UTF-8 bytes of <paramref name="text"/>, as lower-case hex.
+        /// </summary>
+        string ToHashedHexString(string text);
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface ISearchService
+    /// <summary>
+    /// A search over the product's content; the product's search service extends it with its
+    /// lookups.
+    /// </summary>
+    public interface ISearchService
     {
     }
 }

@@ -1,6 +1,15 @@
+using System.Threading.Tasks;
+
 namespace Phoenix.Core
 {
-    public partial interface ISettings
+    /// <summary>
+    /// Settings that are kept between runs: <see cref="ReloadAsync"/> reads them from their store
+    /// and <see cref="PersistAsync"/> writes them back.
+    /// </summary>
+    public interface ISettings
     {
+        Task ReloadAsync();
+
+        Task PersistAsync();
     }
 }

@@ -1,6 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Phoenix.Core
 {
-    public partial class PathExtensions
+    /// <summary>
+    /// Building and taking apart URLs and slash-separated paths.
+    /// </summary>
+    public static class PathExtensions
     {
+        /// <summary>
+        /// Joins path parts with exactly one '/' between them: "a/".UrlCombine("/b/", "c")
+        /// gives "a/b/c". A trailing '/' on the last part is kept; null parts count as empty.
+        /// </summary>
+        public static string UrlCombine(this string basePath, params string[] parts)
+        {
+            var result = basePath ?? string.Empty;
+            if (parts == null)
+            {
+                return result;
+            }
+
+            foreach (var part in parts)
+            {
+                result = result.TrimEnd('/') + "/" + (part ?? string.Empty).TrimStart('/');
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Adds one query parameter, escaped, to a URL: "collection?".WithQueryParameter("a", "b c")
+        /// gives "collection?a=b%20c". A null value is sent empty.
+        /// </summary>
+        public static string WithQueryParameter(this string url, string key, string value)
+        {
+            var result = url ?? string.Empty;
+            var separator = result.IndexOf('?') < 0 ? "?" : (result.EndsWith("?", StringComparison.Ordinal) || result.EndsWith("&", StringComparison.Ordinal) ? string.Empty : "&");
+            return result + separator + Uri.EscapeDataString(key ?? string.Empty) + "=" + Uri.EscapeDataString(value ?? string.Empty);
+        }
+
+        /// <summary>
+        /// The query parameters of a URL or path, unescaped: "a?x=1&amp;y=%20" gives
+        /// { x: "1", y: " " }. A key without '=' has an empty value; a repeated key keeps its last
+        /// value. Empty when there is no query.
+        /// </summary>
+        public static Dictionary<string, string> ParseQueryParameters(this string url)
+        {
+            var result = new Dictionary<string, string>();
+            if (string.IsNullOrEmpty(url))
+            {
+                return result;
+            }
+
+            var start = url.IndexOf('?');
+            if (start < 0)
+            {
+                return result;
+            }
+
+            var query = url.Substring(start + 1);
+            var fragment = query.IndexOf('#');
+            if (fragment >= 0)
+            {
+                query = query.Substring(0, fragment);
+            }
+
+            foreach (var pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var equals = pair.IndexOf('=');
+                var key = Unescape(equals < 0 ? pair : pair.Substring(0, equals));
+                var value = equals < 0 ? string.Empty : Unescape(pair.Substring(equals + 1));
+                if (key.Length > 0)
+                {
+                    result[key] = value;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Builds a query string from parameters, escaped, skipping null values:
+        /// { a: "1", b: "x y" } gives "a=1&amp;b=x%20y".
+        /// </summary>
+        internal static string ToQueryString(this IEnumerable<KeyValuePair<string, string>> parameters)
+        {
+            if (parameters == null)
+            {
+                return string.Empty;
+            }
+            return string.Join("&", parameters
+                .Where(x => !string.IsNullOrEmpty(x.Key) && x.Value != null)
+                .Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value)));
+        }
+
+        private static string Unescape(string text)
+        {
+            return Uri.UnescapeDataString(text.Replace('+', ' '));
+        }
     }
 }

@@ -1,0 +1,8 @@
+using Phoenix.Core;
+
+namespace Zenvimex.Core
+{
+    public partial class ZenvimexAutoSuggestResult : IAutoSuggestResult
+    {
+    }
+}
