@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// watchlist state) together with who the user is and what the device is. Built and
     /// published by an <see cref="IAnalyticsMessageBuilder"/>.
     /// </summary>
-    public class AnalyticsMessage : PhoenixMessage
+    public partial class AnalyticsMessage : PhoenixMessage
     {
         public AnalyticsMessage(object sender)
             : base(sender)

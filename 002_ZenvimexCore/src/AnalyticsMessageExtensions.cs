@@ -2,7 +2,7 @@ using MvvmCross.Platform;
 
 namespace Phoenix.Core
 {
-    public static class AnalyticsMessageExtensions
+    public static partial class AnalyticsMessageExtensions
     {
         /// <summary>
         /// Starts an analytics message sent by <paramref name="sender"/> for the event

@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// <see cref="WithSender"/>, filled by the other With... methods and sent with
     /// <see cref="Publish"/>.
     /// </summary>
-    public interface IAnalyticsMessageBuilder
+    public partial interface IAnalyticsMessageBuilder
     {
         IAnalyticsMessageBuilder WithSender(object sender);
 

@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// devices play at once. The player fills in the session before it starts playing; a
     /// refusal or failure later in the session is raised through <see cref="Error"/>.
     /// </summary>
-    public interface IDeviceManagementSessionController
+    public partial interface IDeviceManagementSessionController
     {
         AssetBase Asset { get; set; }
 

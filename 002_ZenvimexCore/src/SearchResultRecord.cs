@@ -5,7 +5,7 @@ namespace Zenvimex.Core
     /// <summary>
     /// The assets one search term found in one category of results.
     /// </summary>
-    public class SearchResultRecord : ISearchResultRecord
+    public partial class SearchResultRecord : ISearchResultRecord
     {
         public SearchResultRecord(ISearchTerm searchTerm, IList<AssetBase> assetsFound)
         {

@@ -12,7 +12,7 @@ namespace Zenvimex.Core
     /// a day, followed by one "On Demand" section with the other results in the order given.
     /// Empty sections are left out.
     /// </summary>
-    public class SearchResultsToSectionedSearchConverter : IMvxValueConverter<IEnumerable<AssetBase>, List<SearchSection>>
+    public partial class SearchResultsToSectionedSearchConverter : IMvxValueConverter<IEnumerable<AssetBase>, List<SearchSection>>
     {
         public const string TodayTitle = "Today";
         public const string TomorrowTitle = "Tomorrow";

@@ -4,7 +4,7 @@ namespace Zenvimex.Core
     /// A search term: a suggestion the search service offered for what the user typed, or a
     /// search the user made.
     /// </summary>
-    public class SearchTerm : ISearchTerm
+    public partial class SearchTerm : ISearchTerm
     {
         public SearchTerm(string queryTerm, string term, double score, string field, string programId, int index)
         {

@@ -6,7 +6,7 @@ using Phoenix.Core;
 
 namespace Zenvimex.Core
 {
-    public static class UserCatalogSyncTokenExtensions
+    public static partial class UserCatalogSyncTokenExtensions
     {
         /// <summary>
         /// The sync tokens of a getSyncTokens response: one <see cref="UserCatalog"/> for every

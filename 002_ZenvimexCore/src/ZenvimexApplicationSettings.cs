@@ -13,14 +13,12 @@ namespace Zenvimex.Core
 	using Phoenix.Core.Authentication;
 	using Phoenix.Core.Security;
 
-	using Phoenix.Core.IoC;
 
 
 	using Zenvimex.API.Authentication;
 
 	using OBSAFEN.Core;
 
-	using PlatformExtensions = Phoenix.Core.IoC.PlatformExtensions;
 
 	using Polly;
 

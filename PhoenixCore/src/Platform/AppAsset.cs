@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// An app on the device: its package id, how to launch it and how to show it in an app row.
     /// </summary>
-    public class AppAsset
+    public partial class AppAsset
     {
         /// <summary>
         /// The package id, such as "au.com.zenvimex".

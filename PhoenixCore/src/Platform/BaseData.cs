@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Base of the data objects that views bind to directly: setting a property through
     /// SetProperty raises PropertyChanged.
     /// </summary>
-    public abstract class BaseData : MvxNotifyPropertyChanged
+    public abstract partial class BaseData : MvxNotifyPropertyChanged
     {
     }
 }

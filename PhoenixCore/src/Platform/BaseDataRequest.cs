@@ -31,7 +31,7 @@ namespace Phoenix.Core
     /// turned off), and answers it whatever its age when <see cref="ConfigureOfflineCache"/> was
     /// called and the server cannot be reached.
     /// </summary>
-    public class BaseDataRequest : IDataRequest
+    public partial class BaseDataRequest : IDataRequest
     {
         public const int DefaultNumberOfRetries = 2;
 

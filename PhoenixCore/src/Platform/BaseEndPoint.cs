@@ -13,7 +13,7 @@ namespace Phoenix.Core
     /// the scheme and the host part of <see cref="Host"/> for both plain and secure addresses;
     /// any path in Host and the endpoint's Path are kept.
     /// </summary>
-    public class BaseEndPoint : IEndPoint
+    public partial class BaseEndPoint : IEndPoint
     {
         /// <summary>
         /// The name of the environment variable that <see cref="BaseAddressOverride"/> starts from.

@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// the session. Each request sets its own method, address, headers and body, so the shared
     /// client holds no per-request state.
     /// </summary>
-    public class BaseHttpClientFactory : IHttpClientFactory
+    public partial class BaseHttpClientFactory : IHttpClientFactory
     {
         /// <summary>
         /// How long one attempt of a request may take.

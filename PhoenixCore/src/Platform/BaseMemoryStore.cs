@@ -8,7 +8,7 @@ namespace Phoenix.Core
     /// An <see cref="IMemoryStore"/> shared by every instance in the process, so an app may
     /// register it per resolve and still see one store.
     /// </summary>
-    public class BaseMemoryStore : IMemoryStore
+    public partial class BaseMemoryStore : IMemoryStore
     {
         private static readonly ConcurrentDictionary<string, byte[]> Store = new ConcurrentDictionary<string, byte[]>();
 

@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Converts classifications to and from the short codes the server and the screens use
     /// ("G", "PG", "M", "MA15+", "AV15+", "R18+", "NC").
     /// </summary>
-    public static class ClassificationCategoryExtensions
+    public static partial class ClassificationCategoryExtensions
     {
         /// <summary>
         /// The display and server code of a classification; empty for Unknown.

@@ -2,7 +2,7 @@ using System;
 
 namespace Phoenix.Core
 {
-    public static class ConnectionTypeExtensions
+    public static partial class ConnectionTypeExtensions
     {
         /// <summary>
         /// Reads a connection type written by <c>ToString()</c> or by hand ("wifi", "Mobile",

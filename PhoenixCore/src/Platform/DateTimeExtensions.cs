@@ -2,7 +2,7 @@ using System;
 
 namespace Phoenix.Core
 {
-    public static class DateTimeExtensions
+    public static partial class DateTimeExtensions
     {
         /// <summary>
         /// The Unix epoch, 1 January 1970 00:00 UTC, from which server times are counted.

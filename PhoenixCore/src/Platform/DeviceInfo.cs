@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// its DeviceID, DeviceNickname and IsStaticDevice, each given as a child element or an
     /// attribute.
     /// </summary>
-    public class DeviceInfo : IDeviceInfo
+    public partial class DeviceInfo : IDeviceInfo
     {
         public string DeviceId { get; set; }
 

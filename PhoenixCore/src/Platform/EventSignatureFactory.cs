@@ -17,7 +17,7 @@ namespace Phoenix.Core
     /// to every event (an event's own parameter of the same name wins). Values are templates, see
     /// <see cref="SwitchEventSignature"/>.
     /// </summary>
-    public class EventSignatureFactory
+    public partial class EventSignatureFactory
     {
         /// <summary>
         /// The inclusion filter that reports every event.

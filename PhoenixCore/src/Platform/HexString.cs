@@ -2,7 +2,7 @@ using System.Text;
 
 namespace Phoenix.Core.Security
 {
-    internal static class HexString
+    internal static partial class HexString
     {
         /// <summary>
         /// The bytes as lower-case hex, two digits a byte.

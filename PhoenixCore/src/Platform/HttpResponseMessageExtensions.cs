@@ -5,7 +5,7 @@ using System.Xml.Linq;
 
 namespace Phoenix.Core
 {
-    public static class HttpResponseMessageExtensions
+    public static partial class HttpResponseMessageExtensions
     {
         /// <summary>
         /// Parses the response body as an XML document. A missing response or body throws

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// The product's API service, as the platform sees it; the product extends it with its own
     /// calls.
     /// </summary>
-    public interface IAPIService
+    public partial interface IAPIService
     {
     }
 }

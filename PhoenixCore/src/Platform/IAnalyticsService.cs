@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// Turns the app's analytics messages into reports. It is configured once the setup bundle
     /// is known, from the bundle's logging section in whichever form the bundle has.
     /// </summary>
-    public interface IAnalyticsService
+    public partial interface IAnalyticsService
     {
         void SetupWithXMLConfig(XElement config);
 

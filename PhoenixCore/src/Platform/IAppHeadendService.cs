@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Builds the requests the app setup sends to the product's server.
     /// </summary>
-    public interface IAppHeadendService
+    public partial interface IAppHeadendService
     {
         /// <summary>
         /// The request for the client configuration of this device.

@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// What the app knows about itself: its name, version, product and the server site ids it
     /// asks for content with. Each app registers its own implementation.
     /// </summary>
-    public interface IApplicationProperties
+    public partial interface IApplicationProperties
     {
         /// <summary>
         /// The name shown to the user, such as "Zenvimex Go".

@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// The user's and the app's persisted settings. Changes are kept in memory until
     /// <see cref="PersistAsync"/> writes them; <see cref="ReloadAsync"/> reads them back.
     /// </summary>
-    public interface IApplicationSettings
+    public partial interface IApplicationSettings
     {
         /// <summary>
         /// When the current run of the app started.

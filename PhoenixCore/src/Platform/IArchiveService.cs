@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Unpacks archives, such as the zipped setup bundle.
     /// </summary>
-    public interface IArchiveService
+    public partial interface IArchiveService
     {
         /// <summary>
         /// Extracts every entry of the archive in <paramref name="archive"/> below the folder

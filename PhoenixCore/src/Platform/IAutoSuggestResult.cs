@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// The suggestions a search service offers for partly typed text. The product's result type
     /// carries the suggested terms.
     /// </summary>
-    public interface IAutoSuggestResult
+    public partial interface IAutoSuggestResult
     {
     }
 }

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// The app's local data cache. It is told of the application's life cycle, so it can set
     /// itself up on start and clear out stale entries when the app resumes.
     /// </summary>
-    public interface ICacheService : IApplicationLifecycleCallbacks
+    public partial interface ICacheService : IApplicationLifecycleCallbacks
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Phoenix.Core
     /// A request to a server, put together with the fluent With... methods and sent with
     /// <see cref="GetAsync"/>. Every With... method changes this request and returns it.
     /// </summary>
-    public interface IDataRequest
+    public partial interface IDataRequest
     {
         /// <summary>
         /// The address the request goes to, with its query parameters.

@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// A request for the full details of one asset, looked up by exactly one of its ids.
     /// </summary>
-    public interface IDetailedAssetRequest : IDataRequest
+    public partial interface IDetailedAssetRequest : IDataRequest
     {
         IDetailedAssetRequest WithAssetId(string assetId);
 

@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// A device registered to the user's account.
     /// </summary>
-    public interface IDeviceInfo
+    public partial interface IDeviceInfo
     {
         string DeviceId { get; }
 

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// Where a server is: its host and the path below which its API lives. The app registers one
     /// instance per server it talks to.
     /// </summary>
-    public interface IEndPoint
+    public partial interface IEndPoint
     {
         /// <summary>
         /// The host, optionally with a port and a leading path, such as "api.example/sd/".

@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Gives requests the HttpClient they send with, so all requests share one client and its
     /// connections.
     /// </summary>
-    public interface IHttpClientFactory
+    public partial interface IHttpClientFactory
     {
         HttpClient CreateClient();
     }

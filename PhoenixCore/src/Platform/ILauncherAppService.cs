@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// <summary>
     /// The apps installed on a launcher device; the platform layer registers the implementation.
     /// </summary>
-    public interface ILauncherAppService
+    public partial interface ILauncherAppService
     {
         /// <summary>
         /// The installed apps that can be launched. Apps named in <paramref name="knownApps"/>

@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// Keeps the content of streams in memory under a key for the life of the app, so files that
     /// are expensive to read (such as FAQ and terms text) are read once.
     /// </summary>
-    public interface IMemoryStore
+    public partial interface IMemoryStore
     {
         Task<bool> ContainsKey(string key);
 

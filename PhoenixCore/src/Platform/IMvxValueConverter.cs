@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// A value converter with typed input and output, still usable wherever MvvmCross expects
     /// its untyped converter.
     /// </summary>
-    public interface IMvxValueConverter<TFrom, TTo> : MvvmCross.Platform.Converters.IMvxValueConverter
+    public partial interface IMvxValueConverter<TFrom, TTo> : MvvmCross.Platform.Converters.IMvxValueConverter
     {
         TTo Convert(TFrom value, Type targetType, object parameter, CultureInfo culture);
     }

@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Receives typed analytics events, such as an error shown to the user.
     /// </summary>
-    public interface IPhxEventAnalytics
+    public partial interface IPhxEventAnalytics
     {
         void LogEvent(object analyticsEvent);
     }

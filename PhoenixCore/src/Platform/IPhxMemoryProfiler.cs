@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// Tells how much memory the app may use on this device; the platform layer registers the
     /// implementation.
     /// </summary>
-    public interface IPhxMemoryProfiler
+    public partial interface IPhxMemoryProfiler
     {
         MemoryProfile GetMemoryProfile();
 

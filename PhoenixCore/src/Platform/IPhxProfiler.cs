@@ -5,7 +5,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Reports the state of the running app, one line a measurement, for diagnostics.
     /// </summary>
-    public interface IPhxProfiler
+    public partial interface IPhxProfiler
     {
         List<string> GenerateProfile();
     }

@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// What the app knows about the device it runs on: identity, operating system, form factor
     /// and the current network. The platform layer registers the implementation.
     /// </summary>
-    public interface IPlatformProperties
+    public partial interface IPlatformProperties
     {
         /// <summary>
         /// A stable identifier of this device, sent to the server with every device-bound call.

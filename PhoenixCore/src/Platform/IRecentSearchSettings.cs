@@ -5,7 +5,7 @@ namespace Phoenix.Core
     /// <summary>
     /// The user's recent searches, newest first, kept between runs.
     /// </summary>
-    public interface IRecentSearchSettings<T> : ISettings
+    public partial interface IRecentSearchSettings<T> : ISettings
     {
         IList<T> GetRecentSearches();
 

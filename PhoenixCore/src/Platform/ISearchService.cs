@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// A search over the product's content; the product's search service extends it with its
     /// lookups.
     /// </summary>
-    public interface ISearchService
+    public partial interface ISearchService
     {
     }
 }

@@ -8,7 +8,7 @@ namespace Phoenix.Core
     /// The last step of every <see cref="BaseDataRequest"/>: sends the prepared request, or
     /// decides what happens to it when the device has no network.
     /// </summary>
-    public interface ISendRequestAdapter
+    public partial interface ISendRequestAdapter
     {
         /// <summary>
         /// Sends <paramref name="request"/> with <paramref name="client"/>. When

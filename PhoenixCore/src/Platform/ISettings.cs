@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Settings that are kept between runs: <see cref="ReloadAsync"/> reads them from their store
     /// and <see cref="PersistAsync"/> writes them back.
     /// </summary>
-    public interface ISettings
+    public partial interface ISettings
     {
         Task ReloadAsync();
 

@@ -5,7 +5,7 @@ namespace Phoenix.Core
     /// <summary>
     /// The configuration the app downloads at start-up: menu, on-screen copy and version rules.
     /// </summary>
-    public interface ISetupBundle
+    public partial interface ISetupBundle
     {
         /// <summary>
         /// True when the bundle could not be loaded and holds the built-in defaults instead.

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// Finds the platform's folders for app files; the platform layer registers the
     /// implementation.
     /// </summary>
-    public interface ISpecialFoldersService
+    public partial interface ISpecialFoldersService
     {
         /// <summary>
         /// The full path of the folder of the given type, created when it does not exist yet.

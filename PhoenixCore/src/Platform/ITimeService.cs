@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Alarms that survive the app going to the background: when an alarm is due, the service
     /// publishes an <see cref="AlarmMessage"/> carrying its tag on the messenger.
     /// </summary>
-    public interface ITimeService
+    public partial interface ITimeService
     {
         /// <summary>
         /// Schedules an alarm for <paramref name="time"/> (UTC), marked with

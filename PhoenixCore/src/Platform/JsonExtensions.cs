@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// Null-safe navigation of JSON documents by dotted paths, such as
     /// <c>settings.GetNodeAtPath("player.stillWatchingTimeout").ValueOrDefault(10)</c>.
     /// </summary>
-    public static class JsonExtensions
+    public static partial class JsonExtensions
     {
         /// <summary>
         /// The node at a dotted path of property names below this node, such as "a.b.c"; a

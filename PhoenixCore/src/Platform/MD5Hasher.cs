@@ -2,7 +2,7 @@ using System.Security.Cryptography;
 
 namespace Phoenix.Core.Security
 {
-    public class MD5Hasher : IMD5Hasher
+    public partial class MD5Hasher : IMD5Hasher
     {
         public string ToHashedHexString(string text)
         {

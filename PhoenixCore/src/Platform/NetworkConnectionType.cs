@@ -5,7 +5,7 @@ namespace Phoenix.Core
     /// <see cref="ConnectionType"/>, so they compare directly with
     /// <see cref="OnConnectionTypeChangedEventArgs.NewConnectionType"/>.
     /// </summary>
-    public static class NetworkConnectionType
+    public static partial class NetworkConnectionType
     {
         public const ConnectionType NoNetwork = ConnectionType.None;
         public const ConnectionType WiFi = ConnectionType.Wifi;

@@ -8,7 +8,7 @@ namespace Phoenix.Core
     /// Sends requests only while the device is online: offline, a request gets no response
     /// (null) without touching the network.
     /// </summary>
-    public class OfflineUnsupportedSendRequestAdapter : ISendRequestAdapter
+    public partial class OfflineUnsupportedSendRequestAdapter : ISendRequestAdapter
     {
         public async Task<HttpResponseMessage> SendAsync(HttpClient client, HttpRequestMessage request, bool isOffline, CancellationToken cancellationToken)
         {

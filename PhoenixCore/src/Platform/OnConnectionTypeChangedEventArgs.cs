@@ -6,7 +6,7 @@ namespace Phoenix.Core
     /// Raised by <see cref="IPlatformProperties.onConnectionChanged"/> when the device moves
     /// from one kind of network to another.
     /// </summary>
-    public class OnConnectionTypeChangedEventArgs : EventArgs
+    public partial class OnConnectionTypeChangedEventArgs : EventArgs
     {
         public OnConnectionTypeChangedEventArgs(ConnectionType oldConnectionType, ConnectionType newConnectionType)
         {

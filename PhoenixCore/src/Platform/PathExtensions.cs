@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Building and taking apart URLs and slash-separated paths.
     /// </summary>
-    public static class PathExtensions
+    public static partial class PathExtensions
     {
         /// <summary>
         /// Joins path parts with exactly one '/' between them: "a/".UrlCombine("/b/", "c")

@@ -3,11 +3,13 @@ using System.Collections.Concurrent;
 namespace Phoenix.Core
 {
     /// <summary>
-    /// Feature switches held in memory. Apps may derive from it to decide some switches in code.
+    /// Feature switches and settings held in memory. Apps may derive from it to decide some of
+    /// them in code.
     /// </summary>
-    public class PhxBehaviours : IPhxBehaviours
+    public partial class PhxBehaviours : IPhxBehaviours
     {
         private readonly ConcurrentDictionary<string, bool> _boolBehaviours = new ConcurrentDictionary<string, bool>();
+        private readonly ConcurrentDictionary<string, int> _intBehaviours = new ConcurrentDictionary<string, int>();
 
         public virtual bool BoolBehaviourForKey(string key, object input = null)
         {
@@ -20,6 +22,20 @@ namespace Phoenix.Core
             if (key != null)
             {
                 _boolBehaviours[key] = value;
+            }
+        }
+
+        public virtual int IntBehaviourForKey(string key, object input = null)
+        {
+            int value;
+            return key != null && _intBehaviours.TryGetValue(key, out value) ? value : 0;
+        }
+
+        public virtual void SetIntBehaviourForKey(string key, int value)
+        {
+            if (key != null)
+            {
+                _intBehaviours[key] = value;
             }
         }
     }

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// One content rating as a product presents it: the code the server uses, its place in the
     /// order of ratings, and how it is shown.
     /// </summary>
-    public class PhxContentRating
+    public partial class PhxContentRating
     {
         public string ApiValue { get; set; }
 

@@ -4,7 +4,7 @@ namespace Phoenix.Core
     /// What an image view needs to show one image: where it comes from, how to scale it, and
     /// what to show while it loads and when it fails.
     /// </summary>
-    public class PhxImageViewInfo
+    public partial class PhxImageViewInfo
     {
         public IImageSource ImageSource { get; set; }
 

@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// Reports the memory, garbage collections, threads and uptime of the process. Products
     /// derive from it to add their own measurements.
     /// </summary>
-    public class PhxProfiler : IPhxProfiler
+    public partial class PhxProfiler : IPhxProfiler
     {
         public virtual List<string> GenerateProfile()
         {

@@ -2,7 +2,7 @@ using System.Security.Cryptography;
 
 namespace Phoenix.Core.Security
 {
-    public class SHA1Hasher : ISHA1Hasher
+    public partial class SHA1Hasher : ISHA1Hasher
     {
         public string ToHashedHexString(string text)
         {

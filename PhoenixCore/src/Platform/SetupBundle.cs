@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// members when it parses its download and refreshes a live bundle with
     /// <see cref="UpdateProperties"/>.
     /// </summary>
-    public class SetupBundle : ISetupBundle
+    public partial class SetupBundle : ISetupBundle
     {
         public SetupBundle()
         {

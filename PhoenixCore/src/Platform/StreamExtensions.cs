@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
-    public static class StreamExtensions
+    public static partial class StreamExtensions
     {
         /// <summary>
         /// Reads the rest of the stream as UTF-8 text. The stream is left open.

@@ -8,7 +8,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Small text helpers, usable as StringUtilities.X(text) or as text.X().
     /// </summary>
-    public static class StringUtilities
+    public static partial class StringUtilities
     {
         /// <summary>
         /// Capitalises each word of the text, words being split on <paramref name="separator"/>.

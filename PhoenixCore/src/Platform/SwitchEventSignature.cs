@@ -19,7 +19,7 @@ namespace Phoenix.Core
     /// <see cref="SWITCH_URL_POST"/> chooses a form POST over a GET with a query string. Nothing
     /// is sent while the address is empty.
     /// </summary>
-    public class SwitchEventSignature
+    public partial class SwitchEventSignature
     {
         public static bool SWITCH_URL_POST = true;
         public static string SWITCH_URL_BASE = string.Empty;

@@ -7,7 +7,7 @@ namespace Phoenix.Core
     /// Reads the text of a setting as the type of its default value, for the ValueOrDefault
     /// helpers on XML and JSON nodes.
     /// </summary>
-    internal static class ValueConversion
+    internal static partial class ValueConversion
     {
         /// <summary>
         /// Converts <paramref name="text"/> to <typeparamref name="T"/>, or gives

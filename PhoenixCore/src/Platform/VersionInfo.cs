@@ -16,7 +16,7 @@ namespace Phoenix.Core
     /// properties, of those names. The running app's version comes from the application
     /// properties given to the constructor, or resolved when none were given.
     /// </summary>
-    public class VersionInfo
+    public partial class VersionInfo
     {
         private IPlatformProperties _platformProperties;
         private IApplicationProperties _applicationProperties;

@@ -9,7 +9,7 @@ namespace Phoenix.Core
     /// the default, so a chain such as
     /// <c>root.ElementNullSafe("a").AttributeNullSafe("b").ValueOrDefault(1)</c> never throws.
     /// </summary>
-    public static class XmlExtensions
+    public static partial class XmlExtensions
     {
         /// <summary>
         /// The attribute's value, or <paramref name="defaultValue"/> when the attribute is

@@ -8,7 +8,7 @@ namespace Zenvimex.API
     /// The values the Zenvimex API expects for the device and for progress: platform, form
     /// factor, operating system and connection codes, and completion as a percentage.
     /// </summary>
-    public static class ZenvimexAPIExtensions
+    public static partial class ZenvimexAPIExtensions
     {
         /// <summary>
         /// The platform code sent as "plt": the operating system and the form factor, such as

@@ -1,6 +1,0 @@
-namespace Phoenix.Core.IoC
-{
-    public partial class PlatformExtensions
-    {
-    }
-}
