@@ -26,10 +26,10 @@ namespace Phoenix.Core
     /// unless <see cref="WithNumberOfRetries"/> says otherwise.
     ///
     /// Good responses are kept in a cache shared by all requests, keyed by method, address and
-    /// body. A kept response answers a later identical request without the network while the
+    /// body. A kept GET response answers a later identical GET without the network while the
     /// server's Cache-Control max-age or Expires allows (unless <see cref="CacheResponse"/> was
-    /// turned off), and answers it whatever its age when <see cref="ConfigureOfflineCache"/> was
-    /// called and the server cannot be reached.
+    /// turned off); any kept response answers an identical request whatever its age when
+    /// <see cref="ConfigureOfflineCache"/> was called and the server cannot be reached.
     /// </summary>
     public partial class BaseDataRequest : IDataRequest
     {
@@ -207,7 +207,7 @@ namespace Phoenix.Core
                 _invalidateCache = false;
             }
 
-            if (_cacheResponse && ResponseCache.TryGetValue(cacheKey, out cached) && cached.IsFresh)
+            if (_cacheResponse && method == HttpMethod.Get && ResponseCache.TryGetValue(cacheKey, out cached) && cached.IsFresh)
             {
                 Log(logLevel, LogLevel.Normal, "{0} {1} answered from cache", method, url);
                 return cached.ToResponse(new HttpRequestMessage(method, address));
