@@ -2,40 +2,32 @@ using System.Threading.Tasks;
 
 namespace Zenvimex.Core
 {
-    public partial class BasePlayTileViewModel
+    /// <summary>
+    /// Carousel tile that can be played from the tile and, where the asset can be downloaded,
+    /// offers a download button. Tiles holding content of their own (downloads) delete it in
+    /// <see cref="ExecuteDeleteCommandAsync"/>.
+    /// </summary>
+    public partial class BasePlayTileViewModel : CarouselTileViewModel
     {
-        protected virtual bool ShouldUpdateProgressForRecentWatchedTiles()
+        private bool _showDownloadButton;
+
+        public BasePlayTileViewModel()
         {
-            throw new System.NotImplementedException();
         }
-        public virtual AssetBase Asset { get; set; }
-        public virtual void UpdateTileFields(AssetBase asset, Channel channelForTile = null, bool isRecentlyWatchedOrChannelTile = false, bool isOtherEpisodesTile = false, bool isPresentingInKidsView = false, bool replace = true, IZenvimexSetupBundle setupBundle = null)
+
+        public bool ShowDownloadButton
         {
-            throw new System.NotImplementedException();
+            get { return _showDownloadButton; }
+            set { SetProperty(ref _showDownloadButton, value); }
         }
-        protected virtual Task ExecuteSelection(CarouselTileViewModel tile)
-        {
-            throw new System.NotImplementedException();
-        }
-        protected virtual Task ExecutePlayCommand(CarouselTileViewModel tile)
-        {
-            throw new System.NotImplementedException();
-        }
+
+        /// <summary>
+        /// Deletes what the tile holds on the device. A plain play tile holds nothing, so there is
+        /// nothing to delete.
+        /// </summary>
         protected virtual Task ExecuteDeleteCommandAsync()
         {
-            throw new System.NotImplementedException();
-        }
-        public virtual void Cleanup()
-        {
-            throw new System.NotImplementedException();
-        }
-        public virtual void CleanupAssetSubscriptions()
-        {
-            throw new System.NotImplementedException();
-        }
-        protected virtual void UpdateTileProgress()
-        {
-            throw new System.NotImplementedException();
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,6 +1,19 @@
 namespace Zenvimex.Core
 {
-    public partial class CarouselFillerTileViewModel
+    /// <summary>
+    /// Empty tile the page bundle places after a portrait tile so multi-row layouts line up.
+    /// </summary>
+    public partial class CarouselFillerTileViewModel : CarouselTileViewModelBase
     {
+        public CarouselFillerTileViewModel()
+        {
+        }
+
+        /// <summary>
+        /// A filler shows no asset, so it has no progress.
+        /// </summary>
+        protected override void UpdateTileProgress()
+        {
+        }
     }
 }

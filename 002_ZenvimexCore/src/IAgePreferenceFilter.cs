@@ -1,6 +1,11 @@
+using Phoenix.Core;
+
 namespace Zenvimex.Core
 {
-    public partial interface IAgePreferenceFilter
+    /// <summary>
+    /// Keeps only tiles whose asset suits the user's age preference.
+    /// </summary>
+    public partial interface IAgePreferenceFilter : ICarouselTileViewModelFilter
     {
     }
 }

@@ -1,6 +1,11 @@
+using Phoenix.Core;
+
 namespace Zenvimex.Core
 {
-    public partial interface IFreeAssetsForLoggedInUserFilter
+    /// <summary>
+    /// Hides assets offered free to signed-out users once the user has signed in.
+    /// </summary>
+    public partial interface IFreeAssetsForLoggedInUserFilter : ICarouselTileViewModelFilter
     {
     }
 }

@@ -1,6 +1,11 @@
 namespace Phoenix.Core.Carousels
 {
-    public partial class PhxCatalogContentMode
+    /// <summary>
+    /// Whether a row's content is fixed once loaded (STATIC) or changes while shown (DYNAMIC).
+    /// </summary>
+    public enum PhxCatalogContentMode
     {
+        STATIC,
+        DYNAMIC
     }
 }

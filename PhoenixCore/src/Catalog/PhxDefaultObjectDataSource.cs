@@ -2,21 +2,46 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core.Carousels
 {
-    public partial class PhxDefaultObjectDataSource<T>
+    /// <summary>
+    /// Data source that starts from a default object: fetching returns it as it is. Subclasses
+    /// fetch a refreshed copy of it instead.
+    /// </summary>
+    public partial class PhxDefaultObjectDataSource<T> : PhxObjectDataSource<T>
     {
-        public virtual T Fetch()
+        /// <summary>
+        /// The default object given at construction.
+        /// </summary>
+        protected readonly T _baseData;
+
+        public PhxDefaultObjectDataSource(T baseData)
         {
-            throw new System.NotImplementedException();
+            _baseData = baseData;
         }
-        public virtual void Finish()
+
+        public override bool Synchronous
         {
-            throw new System.NotImplementedException();
+            get { return true; }
         }
-        public virtual bool Synchronous { get; }
-        public virtual Task<T> FetchAsync()
+
+        public override bool Dynamic
         {
-            throw new System.NotImplementedException();
+            get { return false; }
         }
-        public virtual bool Dynamic { get; }
+
+        public override T Fetch()
+        {
+            OnFetch(_baseData);
+            return _baseData;
+        }
+
+        public override Task<T> FetchAsync()
+        {
+            return Task.FromResult(Fetch());
+        }
+
+        public override void Finish()
+        {
+            base.Finish();
+        }
     }
 }

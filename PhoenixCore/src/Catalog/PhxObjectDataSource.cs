@@ -1,17 +1,75 @@
+using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Phoenix.Core.Carousels
 {
-    public partial class PhxObjectDataSource<T>
+    /// <summary>
+    /// Base of data sources: keeps the last fetched data, tells listeners about changes, and
+    /// cancels its work when finished.
+    /// </summary>
+    public abstract partial class PhxObjectDataSource<T> : IPhxObjectDataSource<T>
     {
-        public virtual bool Synchronous { get; }
-        public virtual T Fetch()
+        private readonly CancellationTokenSource _cancellationSource;
+
+        /// <summary>
+        /// Cancelled by <see cref="Finish"/>.
+        /// </summary>
+        protected readonly CancellationToken _cancellationToken;
+
+        protected PhxObjectDataSource()
         {
-            throw new System.NotImplementedException();
+            _cancellationSource = new CancellationTokenSource();
+            _cancellationToken = _cancellationSource.Token;
         }
-        public virtual Task<T> FetchAsync()
+
+        public event Action<T, int> DataSourceChanged;
+
+        public virtual bool Synchronous
         {
-            throw new System.NotImplementedException();
+            get { return false; }
+        }
+
+        public virtual bool Dynamic
+        {
+            get { return false; }
+        }
+
+        public T CachedData { get; protected set; }
+
+        public abstract T Fetch();
+
+        public abstract Task<T> FetchAsync();
+
+        public virtual void Finish()
+        {
+            if (!_cancellationSource.IsCancellationRequested)
+            {
+                _cancellationSource.Cancel();
+            }
+        }
+
+        /// <summary>
+        /// Called by subclasses with the data a fetch produced, before returning it.
+        /// </summary>
+        protected virtual void OnFetch(T data)
+        {
+            CachedData = data;
+        }
+
+        /// <summary>
+        /// Called by subclasses when the element at <paramref name="index"/> of
+        /// <paramref name="data"/> changed; ignored once finished.
+        /// </summary>
+        protected virtual void OnDataSourceChanged(T data, int index)
+        {
+            if (_cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+
+            CachedData = data;
+            DataSourceChanged?.Invoke(data, index);
         }
     }
 }
