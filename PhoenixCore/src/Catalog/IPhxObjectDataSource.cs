@@ -22,11 +22,6 @@ namespace Phoenix.Core.Carousels
         bool Dynamic { get; }
 
         /// <summary>
-        /// The data of the last fetch.
-        /// </summary>
-        T CachedData { get; }
-
-        /// <summary>
         /// Raised with the changed data and the index of the changed element.
         /// </summary>
         event Action<T, int> DataSourceChanged;

@@ -38,13 +38,7 @@ namespace Phoenix.Core.Carousels
             {
                 _items = value ?? new ObservableCollection<IPhxCatalogViewModel>();
                 RaisePropertyChanged();
-                RaisePropertyChanged(nameof(ItemCount));
             }
-        }
-
-        public int ItemCount
-        {
-            get { return _items.Count; }
         }
 
         public override async Task Initialize()

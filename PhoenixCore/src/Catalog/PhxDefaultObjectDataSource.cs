@@ -38,10 +38,5 @@ namespace Phoenix.Core.Carousels
         {
             return Task.FromResult(Fetch());
         }
-
-        public override void Finish()
-        {
-            base.Finish();
-        }
     }
 }

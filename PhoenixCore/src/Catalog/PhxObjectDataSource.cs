@@ -35,6 +35,9 @@ namespace Phoenix.Core.Carousels
             get { return false; }
         }
 
+        /// <summary>
+        /// The data of the last fetch, changed in place by dynamic sources.
+        /// </summary>
         public T CachedData { get; protected set; }
 
         public abstract T Fetch();

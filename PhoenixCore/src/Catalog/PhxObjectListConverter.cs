@@ -62,8 +62,11 @@ namespace Phoenix.Core.Carousels
         /// </summary>
         protected virtual T2 CreateCatalogItemViewModel(IPhxAsset asset)
         {
-            object item = new PhxCatalogItemViewModel(asset);
-            return item is T2 typed ? typed : default(T2);
+            if (!typeof(T2).IsAssignableFrom(typeof(PhxCatalogItemViewModel)))
+            {
+                return default(T2);
+            }
+            return (T2)(object)new PhxCatalogItemViewModel(asset);
         }
     }
 }
