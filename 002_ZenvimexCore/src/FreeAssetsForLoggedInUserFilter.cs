@@ -1,3 +1,4 @@
+using Phoenix.Core;
 using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Core

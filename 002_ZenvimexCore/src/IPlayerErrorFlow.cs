@@ -5,7 +5,7 @@ namespace Zenvimex.Core
 	/// <summary>
 	/// Error flow built from the playback config response that failed.
 	/// </summary>
-	public interface IPlayerErrorFlow : IFlowWorker
+	public interface IPlayerErrorFlow : IAssetFlowWorker
 	{
 		IPlayerErrorFlow WithPlaybackConfigResponse(PlaybackConfigResponse response);
 	}

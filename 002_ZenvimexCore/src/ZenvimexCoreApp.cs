@@ -403,6 +403,8 @@ namespace Zenvimex.Core
             flowFactory.RegisterFlowWorker<IWatchlistActionFlowWorker, WatchlistActionFlowWorker>("WATCHLISTACTIONFLOW");
 
             flowFactory.RegisterFlowWorker<IPhxDeepLinkingFlowWorker, PhxDeepLinkingFlowWorker>("DEEPLINKINGFLOW");
+
+            flowFactory.RegisterFlowWorker<INavigationTransactionFlowWorker, NavigationTransactionFlowWorker>("NAVIGATIONTRANSACTIONFLOW");
         }
 	}
 }

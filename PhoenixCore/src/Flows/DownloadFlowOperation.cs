@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial class DownloadFlowOperation
+    /// <summary>
+    /// What a download flow does to its asset.
+    /// </summary>
+    public enum DownloadFlowOperation
     {
+        DeleteAssociatedContent
     }
 }

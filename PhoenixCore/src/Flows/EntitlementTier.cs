@@ -1,6 +1,11 @@
 namespace Phoenix.Core
 {
-    public partial class EntitlementTier
+    /// <summary>
+    /// Entitlement tiers an account may hold; the session lists them by name.
+    /// </summary>
+    public enum EntitlementTier
     {
+        CHROMECAST = 1,
+        DOWNLOAD = 2
     }
 }

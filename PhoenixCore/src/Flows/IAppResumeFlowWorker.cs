@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IAppResumeFlowWorker
+    /// <summary>
+    /// Runs when the app comes back to the foreground.
+    /// </summary>
+    public partial interface IAppResumeFlowWorker : IFlowWorker
     {
     }
 }

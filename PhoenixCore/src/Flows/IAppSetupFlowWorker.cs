@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IAppSetupFlowWorker
+    /// <summary>
+    /// Brings the app from launch to ready: setup bundle, start-up checks, session restore.
+    /// </summary>
+    public partial interface IAppSetupFlowWorker : IFlowWorker
     {
     }
 }

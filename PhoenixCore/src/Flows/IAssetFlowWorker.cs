@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IAssetFlowWorker
+    /// <summary>
+    /// A flow that works on one asset.
+    /// </summary>
+    public partial interface IAssetFlowWorker : IFlowWorker
     {
+        IAssetFlowWorker WithAsset(IAsset asset);
     }
 }

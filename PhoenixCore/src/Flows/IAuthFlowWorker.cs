@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IAuthFlowWorker
+    /// <summary>
+    /// Signs the user in with the selected provider's sign-in flow; the receipt succeeds once the
+    /// session is authenticated.
+    /// </summary>
+    public partial interface IAuthFlowWorker : IFlowWorker
     {
     }
 }

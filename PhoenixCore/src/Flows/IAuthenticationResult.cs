@@ -1,6 +1,15 @@
 namespace Phoenix.Core
 {
-    public partial interface IAuthenticationResult
+    /// <summary>
+    /// The outcome of a sign-in, renewal or sign-out request.
+    /// </summary>
+    public partial interface IAuthenticationResult : IResult
     {
+        /// <summary>
+        /// True for the renewal of an existing sign-in.
+        /// </summary>
+        bool IsRenewal { get; }
+
+        string ErrorCode { get; }
     }
 }

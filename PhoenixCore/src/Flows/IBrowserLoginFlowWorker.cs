@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IBrowserLoginFlowWorker
+    /// <summary>
+    /// Signs in through a partner's web sign-in page.
+    /// </summary>
+    public partial interface IBrowserLoginFlowWorker : IFlowWorker
     {
     }
 }

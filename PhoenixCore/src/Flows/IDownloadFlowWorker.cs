@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IDownloadFlowWorker
+    /// <summary>
+    /// Runs a download operation on an asset.
+    /// </summary>
+    public partial interface IDownloadFlowWorker : IAssetFlowWorker
     {
+        IDownloadFlowWorker WithDownloadFlowOperation(DownloadFlowOperation operation);
     }
 }

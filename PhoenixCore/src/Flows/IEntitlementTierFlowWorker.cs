@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IEntitlementTierFlowWorker
+    /// <summary>
+    /// Checks that the session holds every required entitlement tier.
+    /// </summary>
+    public partial interface IEntitlementTierFlowWorker : IFlowWorker
     {
+        IEntitlementTierFlowWorker RequireEntitlementsTiers(params int[] requiredTiers);
     }
 }

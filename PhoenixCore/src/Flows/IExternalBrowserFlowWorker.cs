@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IExternalBrowserFlowWorker
+    /// <summary>
+    /// Opens the "url" parameter in the device's browser.
+    /// </summary>
+    public partial interface IExternalBrowserFlowWorker : IFlowWorker
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface ILogoutFlowWorker
+    /// <summary>
+    /// Signs the user out after they confirm.
+    /// </summary>
+    public partial interface ILogoutFlowWorker : IFlowWorker
     {
     }
 }

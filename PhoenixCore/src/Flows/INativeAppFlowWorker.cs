@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface INativeAppFlowWorker
+    /// <summary>
+    /// Launches the installed app named by the "id" parameter.
+    /// </summary>
+    public partial interface INativeAppFlowWorker : IFlowWorker
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface INativeLoginFlowWorker
+    /// <summary>
+    /// Signs in with a username and password typed into the app's own sign-in screen.
+    /// </summary>
+    public partial interface INativeLoginFlowWorker : IFlowWorker
     {
     }
 }

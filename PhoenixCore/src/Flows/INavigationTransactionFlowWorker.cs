@@ -1,6 +1,17 @@
+using System;
+
 namespace Phoenix.Core
 {
-    public partial interface INavigationTransactionFlowWorker
+    /// <summary>
+    /// Navigates to a path with an action before and an action after; the after-action learns
+    /// whether the navigation went through.
+    /// </summary>
+    public partial interface INavigationTransactionFlowWorker : IFlowWorker
     {
+        INavigationTransactionFlowWorker WithPreNavigationAction(Action action);
+
+        INavigationTransactionFlowWorker WithNavigationPath(string navigationPath);
+
+        INavigationTransactionFlowWorker WithPostNavigationAction(Action<bool> action);
     }
 }

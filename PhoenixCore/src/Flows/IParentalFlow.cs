@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IParentalFlow
+    /// <summary>
+    /// Guards the parental settings, or sets up a PIN on the fly.
+    /// </summary>
+    public partial interface IParentalFlow : IFlowWorker
     {
+        IParentalFlow WithOperation(ParentalOperation operation);
     }
 }

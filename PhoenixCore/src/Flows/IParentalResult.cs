@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IParentalResult
+    /// <summary>
+    /// The outcome of a parental PIN or level request.
+    /// </summary>
+    public partial interface IParentalResult : IResult
     {
     }
 }

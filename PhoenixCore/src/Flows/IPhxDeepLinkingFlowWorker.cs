@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxDeepLinkingFlowWorker
+    /// <summary>
+    /// Turns a deep link into a route and navigates to it.
+    /// </summary>
+    public partial interface IPhxDeepLinkingFlowWorker : IFlowWorker
     {
+        IPhxDeepLinkingFlowWorker WithDeepLink(string deeplink);
     }
 }

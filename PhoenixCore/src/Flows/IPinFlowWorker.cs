@@ -1,6 +1,12 @@
 namespace Phoenix.Core
 {
-    public partial interface IPinFlowWorker
+    /// <summary>
+    /// Shows the PIN screen to set, change or verify the parental PIN.
+    /// </summary>
+    public partial interface IPinFlowWorker : IFlowWorker
     {
+        IPinFlowWorker WithOperation(PinFlowOperation operation);
+
+        IPinFlowWorker WithContext(PinFlowContext context);
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IPlaybackTimeoutFlowWorker
+    /// <summary>
+    /// Asks whether the viewer is still watching and stops playback when nobody answers.
+    /// </summary>
+    public partial interface IPlaybackTimeoutFlowWorker : IFlowWorker
     {
     }
 }

@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IPopoverFlowWorker
+    /// <summary>
+    /// A prompt shown as a popover of the given type.
+    /// </summary>
+    public partial interface IPopoverFlowWorker : IPromptFlowWorker
     {
+        IPopoverFlowWorker WithPopoverType(PhxPopoverType popoverType);
     }
 }

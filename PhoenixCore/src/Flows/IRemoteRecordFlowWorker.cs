@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IRemoteRecordFlowWorker
+    /// <summary>
+    /// Records an asset on a paired set-top box.
+    /// </summary>
+    public partial interface IRemoteRecordFlowWorker : IAssetFlowWorker
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IResetViewStackFlowWorker
+    /// <summary>
+    /// Drops every open screen and returns to the root of the main navigation.
+    /// </summary>
+    public partial interface IResetViewStackFlowWorker : IFlowWorker
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface ITourFlowWorker
+    /// <summary>
+    /// Shows the product tour.
+    /// </summary>
+    public partial interface ITourFlowWorker : IFlowWorker
     {
     }
 }

@@ -1,6 +1,12 @@
 namespace Phoenix.Core
 {
-    public partial interface IWatchlistActionFlowWorker
+    /// <summary>
+    /// Adds an asset to the watchlist or removes it.
+    /// </summary>
+    public partial interface IWatchlistActionFlowWorker : IAssetFlowWorker
     {
+        WatchlistAction WatchlistAction { get; }
+
+        IWatchlistActionFlowWorker WithAction(WatchlistAction action);
     }
 }

@@ -1,6 +1,20 @@
 namespace Phoenix.Core
 {
+    /// <summary>
+    /// A yes/no setting that may also be left unset, in which case the default applies.
+    /// </summary>
     public enum TriStateBool
     {
+        Unset,
+        True,
+        False
+    }
+
+    public static class TriStateBoolExtensions
+    {
+        public static TriStateBool ToTriStateBool(this bool value)
+        {
+            return value ? TriStateBool.True : TriStateBool.False;
+        }
     }
 }
