@@ -62,7 +62,7 @@ namespace Zenvimex.Core
 
                 var offlineVM = await _navigationService.NavigateToAsync("offline");
                 //assume flow has already gone true at this point (eg duplicate dialog, so don't wait for flow receipt)
-                var ret = receipt;
+                IFlowReceipt ret = receipt;
                 // If navigation did not return an OfflineViewModel, for example because an offline
                 // screen is already shown, the method does not wait for a receipt.
                 if (offlineVM is OfflineViewModel)
