@@ -17,6 +17,7 @@ using System.Collections;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Zenvimex.API.Authentication;
+using ITimer = Phoenix.Core.ITimer;
 
 namespace Zenvimex.Core
 {

@@ -1,6 +1,11 @@
 namespace Phoenix.Core
 {
-    public partial class CollapsableState
+    /// <summary>
+    /// Whether a collapsable panel (such as the player's pause menu) is open.
+    /// </summary>
+    public enum CollapsableState
     {
+        Expanded,
+        Collapsed,
     }
 }

@@ -1,6 +1,11 @@
 namespace Phoenix.Core
 {
-    public partial class HeaderLocation
+    /// <summary>
+    /// Where a carousel's header sits relative to its tiles.
+    /// </summary>
+    public enum HeaderLocation
     {
+        TOP,
+        LEFT,
     }
 }

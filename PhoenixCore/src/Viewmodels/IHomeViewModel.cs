@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IHomeViewModel
+    /// <summary>
+    /// Marks the app's home screen.
+    /// </summary>
+    public partial interface IHomeViewModel : IPhxViewModel
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxChildPageViewModel
+    /// <summary>
+    /// Marks a view model shown as a page inside the dialog or deck that is already open.
+    /// </summary>
+    public partial interface IPhxChildPageViewModel : IPhxViewModel
     {
     }
 }

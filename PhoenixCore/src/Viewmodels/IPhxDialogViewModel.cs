@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxDialogViewModel
+    /// <summary>
+    /// Marks a view model shown as a dialog over the current screen.
+    /// </summary>
+    public partial interface IPhxDialogViewModel : IPhxViewModel
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IPhxPopoverViewModel
+    /// <summary>
+    /// Marks a view model shown as a popover anchored to the element that opened it.
+    /// </summary>
+    public partial interface IPhxPopoverViewModel : IPhxViewModel
     {
     }
 }

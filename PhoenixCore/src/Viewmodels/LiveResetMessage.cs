@@ -1,6 +1,13 @@
 namespace Phoenix.Core
 {
-    public partial class LiveResetMessage
+    /// <summary>
+    /// Tells live screens to drop their current live state before a new live player is shown.
+    /// </summary>
+    public partial class LiveResetMessage : PhoenixMessage
     {
+        public LiveResetMessage(object sender, object context = null, string tag = null)
+            : base(sender, context, tag)
+        {
+        }
     }
 }

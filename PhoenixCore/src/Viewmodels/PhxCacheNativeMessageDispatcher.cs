@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial class PhxCacheNativeMessageDispatcher
+    /// <summary>
+    /// The default cache message dispatcher; it adds nothing to the contract.
+    /// </summary>
+    public partial class PhxCacheNativeMessageDispatcher : ICacheMessageDispatcher
     {
     }
 }

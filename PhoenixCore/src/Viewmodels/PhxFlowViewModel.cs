@@ -2,23 +2,57 @@ using System.Threading.Tasks;
 
 namespace Phoenix.Core
 {
+    /// <summary>
+    /// A screen that is a step of a flow. The flow worker navigates to it and awaits
+    /// <see cref="FlowCompletionSource"/>; the screen completes it with its receipt. Leaving the
+    /// screen by back or close, or its being closed by navigation, completes it unsuccessfully, so
+    /// the worker never waits on a screen that is gone.
+    /// </summary>
     public partial class PhxFlowViewModel : PhxViewModel
     {
-        protected virtual void BackCommandExecute()
+        public PhxFlowViewModel()
         {
-            throw new System.NotImplementedException();
+            FlowCompletionSource = new TaskCompletionSource<IFlowReceipt>(TaskCreationOptions.RunContinuationsAsynchronously);
         }
-        protected virtual void CloseCommandExecute()
-        {
-            throw new System.NotImplementedException();
-        }
+
+        public TaskCompletionSource<IFlowReceipt> FlowCompletionSource { get; private set; }
+
+        /// <summary>The name of the flow written into the receipts; the route name unless overridden.</summary>
         public virtual string FlowName()
         {
-            throw new System.NotImplementedException();
+            return NavigationRequest?.Name ?? GetType().Name;
         }
-        public virtual System.Threading.Tasks.Task Initialize()
+
+        public override Task Initialize()
         {
-            throw new System.NotImplementedException();
+            return base.Initialize();
+        }
+
+        protected override void BackCommandExecute()
+        {
+            CompleteUnsuccessfully();
+            base.BackCommandExecute();
+        }
+
+        protected override void CloseCommandExecute()
+        {
+            CompleteUnsuccessfully();
+            base.CloseCommandExecute();
+        }
+
+        public override async Task Finalize()
+        {
+            CompleteUnsuccessfully();
+            await base.Finalize();
+        }
+
+        /// <summary>Completes the flow with an unsuccessful receipt unless it has completed already.</summary>
+        protected void CompleteUnsuccessfully()
+        {
+            if (!FlowCompletionSource.Task.IsCompleted)
+            {
+                FlowCompletionSource.TrySetResult(new FlowReceipt(FlowName(), false));
+            }
         }
     }
 }

@@ -1,6 +1,12 @@
 namespace Phoenix.Core.Theme.Styles
 {
-    public partial class PhxMenuScrollMode
+    /// <summary>
+    /// How a menu list scrolls: by itself to keep the selection in view, or only when the user
+    /// scrolls it.
+    /// </summary>
+    public enum PhxMenuScrollMode
     {
+        Automatic,
+        Manual,
     }
 }
