@@ -45,7 +45,7 @@ namespace Phoenix.Core
         public const string NavigationNameKey = "NavigationName";
         public const string NavigationPathKey = "NavigationPath";
         public const string AnimatedKey = "Animated";
-        public const string NavigateBackKey = "NavigateBack";
+        public const string ReshowKey = "Reshow";
         public const string AwaitCloseOption = "AwaitClose";
         public const string AnimateCloseOption = "AnimateClose";
 
@@ -290,6 +290,12 @@ namespace Phoenix.Core
             var entry = FindEntry(viewModel);
             if (entry == null)
             {
+                if ((viewModel as PhxViewModel)?.IsFinalized == true)
+                {
+                    // Already closed (for instance by the screen itself before its flow closes it).
+                    return false;
+                }
+
                 // Not opened here (an embedded view model): only its view is asked to close.
                 return SendCloseHint(viewModel, animated);
             }
@@ -754,7 +760,8 @@ namespace Phoenix.Core
             return viewModel;
         }
 
-        private void Show(NavigationEntry entry, bool navigateBack)
+        // With reshow, the view model is already shown and its view is to be brought forward.
+        private void Show(NavigationEntry entry, bool reshow)
         {
             IMvxViewDispatcher dispatcher;
             if (!Mvx.TryResolve(out dispatcher))
@@ -766,7 +773,7 @@ namespace Phoenix.Core
             var request = new MvxViewModelInstanceRequest(entry.ViewModel)
             {
                 ParameterValues = new Dictionary<string, string>(entry.Request.Parameters),
-                PresentationValues = PresentationValues(entry.Request, entry.Config, navigateBack),
+                PresentationValues = PresentationValues(entry.Request, entry.Config, reshow),
                 RequestedBy = MvxRequestedBy.UserAction,
             };
 
@@ -776,7 +783,7 @@ namespace Phoenix.Core
             }
         }
 
-        private static IDictionary<string, string> PresentationValues(IPhxNavigationRequest request, PhxNavigableViewModelConfig config, bool navigateBack)
+        private static IDictionary<string, string> PresentationValues(IPhxNavigationRequest request, PhxNavigableViewModelConfig config, bool reshow)
         {
             var values = new Dictionary<string, string>
             {
@@ -808,9 +815,9 @@ namespace Phoenix.Core
             }
 
             values[AnimatedKey] = animated;
-            if (navigateBack)
+            if (reshow)
             {
-                values[NavigateBackKey] = bool.TrueString;
+                values[ReshowKey] = bool.TrueString;
             }
 
             return values;

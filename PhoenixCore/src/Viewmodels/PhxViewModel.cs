@@ -88,7 +88,7 @@ namespace Phoenix.Core
         }
 
         /// <summary>True once <see cref="Finalize"/> has run.</summary>
-        protected bool IsFinalized
+        protected internal bool IsFinalized
         {
             get { return Volatile.Read(ref _finalized) == 1; }
         }
