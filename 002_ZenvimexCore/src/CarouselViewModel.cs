@@ -466,8 +466,8 @@ namespace Zenvimex.Core
 		private AsyncLock _updateLock = new AsyncLock();
 		private object _subscriptionLock = new object();
 
-		private Phoenix.Core.Timer _updateTimer;
-		private Phoenix.Core.Timer UpdateTimer
+		private ITimer _updateTimer;
+		private ITimer UpdateTimer
 		{
 			get
 			{

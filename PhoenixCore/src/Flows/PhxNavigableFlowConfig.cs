@@ -13,16 +13,5 @@ namespace Phoenix.Core
         }
 
         public string FlowWorkerId { get; private set; }
-
-        /// <summary>
-        /// Builds the worker from the factory and runs it with the route's parameters and context.
-        /// </summary>
-        public System.Threading.Tasks.Task<IFlowReceipt> ExecuteAsync(IFlowFactory flowFactory, System.Collections.Generic.Dictionary<string, string> parameters, IPhxNavigationContext navigationContext)
-        {
-            return flowFactory.ResolveFlowWorker(FlowWorkerId)
-                              .WithParameters(parameters)
-                              .WithNavigationContext(navigationContext)
-                              .ExecuteAsync();
-        }
     }
 }

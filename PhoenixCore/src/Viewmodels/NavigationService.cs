@@ -586,10 +586,10 @@ namespace Phoenix.Core
                 return;
             }
 
-            var worker = flowFactory.ResolveFlowWorker(flow.FlowId);
+            var worker = flowFactory.ResolveFlowWorker(flow.FlowWorkerId);
             if (worker == null)
             {
-                MvxTrace.Error("No flow worker is registered for the flow id {0} of the route {1}", flow.FlowId, segment.Name);
+                MvxTrace.Error("No flow worker is registered for the flow id {0} of the route {1}", flow.FlowWorkerId, segment.Name);
                 return;
             }
 
