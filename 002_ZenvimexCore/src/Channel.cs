@@ -1,6 +1,154 @@
+using System;
+using System.Globalization;
+using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+
 namespace Zenvimex.Core
 {
+    /// <summary>
+    /// A live channel of the setup bundle. Id is the channel's asset id (what listings and live
+    /// assets carry as their channel asset id), ChannelId the headend's channel id, Code the short
+    /// channel code that listings are tagged with.
+    /// </summary>
     public partial class Channel
     {
+        public string Id { get; set; }
+        public string ChannelId { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string SmallImage { get; set; }
+        public string LargeImage { get; set; }
+        /// <summary>
+        /// Free to air: playable without an entitlement, and also receivable by the TV tuner.
+        /// </summary>
+        public bool IsFTA { get; set; }
+        public bool IsKids { get; set; }
+        public bool IsLive { get; set; }
+        public string DefaultRating { get; set; }
+        /// <summary>
+        /// Logical channel number of the broadcast channel, for matching tuner channels.
+        /// </summary>
+        public string LCN { get; set; }
+        /// <summary>
+        /// Channels sharing a slot number are variants (for example SD and HD) of one channel.
+        /// </summary>
+        public int SlotNumber { get; set; }
+        /// <summary>
+        /// Whether the tuner's own guide may stand in for missing listings.
+        /// </summary>
+        public bool TunerEPG { get; set; }
+
+        /// <summary>
+        /// Reads a channel element: attributes id, channelId, code, name, smallImage, largeImage,
+        /// fta, kids, live, defaultRating, lcn, slot, tunerEPG. Missing flags are false, except live
+        /// which is true.
+        /// </summary>
+        public static Channel FromXml(XElement x)
+        {
+            return new Channel
+            {
+                Id = (string)x.Attribute("id"),
+                ChannelId = (string)x.Attribute("channelId"),
+                Code = (string)x.Attribute("code"),
+                Name = (string)x.Attribute("name"),
+                SmallImage = (string)x.Attribute("smallImage"),
+                LargeImage = (string)x.Attribute("largeImage"),
+                IsFTA = ParseBool((string)x.Attribute("fta"), false),
+                IsKids = ParseBool((string)x.Attribute("kids"), false),
+                IsLive = ParseBool((string)x.Attribute("live"), true),
+                DefaultRating = (string)x.Attribute("defaultRating"),
+                LCN = (string)x.Attribute("lcn"),
+                SlotNumber = ParseInt((string)x.Attribute("slot")),
+                TunerEPG = ParseBool((string)x.Attribute("tunerEPG"), false),
+            };
+        }
+
+        /// <summary>
+        /// Reads a channel object with the same names as the XML attributes.
+        /// </summary>
+        public static Channel FromJson(JToken j)
+        {
+            return new Channel
+            {
+                Id = (string)j["id"],
+                ChannelId = (string)j["channelId"],
+                Code = (string)j["code"],
+                Name = (string)j["name"],
+                SmallImage = (string)j["smallImage"],
+                LargeImage = (string)j["largeImage"],
+                IsFTA = ParseBool((string)j["fta"], false),
+                IsKids = ParseBool((string)j["kids"], false),
+                IsLive = ParseBool((string)j["live"], true),
+                DefaultRating = (string)j["defaultRating"],
+                LCN = (string)j["lcn"],
+                SlotNumber = ParseInt((string)j["slot"]),
+                TunerEPG = ParseBool((string)j["tunerEPG"], false),
+            };
+        }
+
+        /// <summary>
+        /// Writes the channel back as an element that FromXml reads.
+        /// </summary>
+        public XElement ToXml()
+        {
+            var x = new XElement("channel");
+            SetAttribute(x, "id", Id);
+            SetAttribute(x, "channelId", ChannelId);
+            SetAttribute(x, "code", Code);
+            SetAttribute(x, "name", Name);
+            SetAttribute(x, "smallImage", SmallImage);
+            SetAttribute(x, "largeImage", LargeImage);
+            x.SetAttributeValue("fta", IsFTA ? "true" : "false");
+            x.SetAttributeValue("kids", IsKids ? "true" : "false");
+            x.SetAttributeValue("live", IsLive ? "true" : "false");
+            SetAttribute(x, "defaultRating", DefaultRating);
+            SetAttribute(x, "lcn", LCN);
+            x.SetAttributeValue("slot", SlotNumber.ToString(CultureInfo.InvariantCulture));
+            x.SetAttributeValue("tunerEPG", TunerEPG ? "true" : "false");
+            return x;
+        }
+
+        static void SetAttribute(XElement x, string name, string value)
+        {
+            if (value != null)
+            {
+                x.SetAttributeValue(name, value);
+            }
+        }
+
+        /// <summary>
+        /// Accepts true/false in any case and 1/0.
+        /// </summary>
+        static bool ParseBool(string value, bool fallback)
+        {
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return fallback;
+            }
+
+            value = value.Trim();
+            if (value == "1")
+            {
+                return true;
+            }
+            if (value == "0")
+            {
+                return false;
+            }
+
+            bool result;
+            return bool.TryParse(value, out result) ? result : fallback;
+        }
+
+        static int ParseInt(string value)
+        {
+            int result;
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
+        }
+
+        public override string ToString()
+        {
+            return String.Format("[Channel: Id={0}, ChannelId={1}, Code={2}, Name={3}]", Id, ChannelId, Code, Name);
+        }
     }
 }

@@ -1,6 +1,14 @@
 namespace Phoenix.Core
 {
-    public partial class PlayerSessionEvent
+    /// <summary>
+    /// One-off events within a playback session, as opposed to its state changes.
+    /// </summary>
+    public enum PlayerSessionEvent
     {
+        Muted,
+        Unmuted,
+        ClosedCaptionsOn,
+        ClosedCaptionsOff,
+        BitrateChanged
     }
 }

@@ -1,6 +1,12 @@
 namespace Phoenix.Core
 {
-    public partial class PlayerType
+    /// <summary>
+    /// Which kind of player renders a session: the device's own player, or a cast receiver.
+    /// </summary>
+    public enum PlayerType
     {
+        Unknown,
+        Native,
+        Cast
     }
 }
