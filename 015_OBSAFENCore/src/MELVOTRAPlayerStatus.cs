@@ -12,6 +12,11 @@ namespace OBSAFEN.Core
         PAUSED,
         BUFFERING,
         SEEKING,
-        STOPPED
+        STOPPED,
+        // Loaded and able to play, not yet started.
+        READY,
+        Ready = READY,
+        Playing = PLAYING,
+        Paused = PAUSED
     }
 }

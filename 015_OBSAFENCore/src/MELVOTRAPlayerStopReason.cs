@@ -9,6 +9,8 @@ namespace OBSAFEN.Core
         Error,
         EndOfStream,
         NewAssetToPlay,
-        ConnectionDrop
+        ConnectionDrop,
+        // The item was replaced or finished before the next one is loaded.
+        MediaComplete
     }
 }

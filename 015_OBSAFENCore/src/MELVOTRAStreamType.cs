@@ -10,6 +10,10 @@ namespace OBSAFEN.Core
         PLAYREADY_HLS,
         FPS_HLS,
         DASH,
-        SMOOTHSTREAM
+        SMOOTHSTREAM,
+        // A plain progressive file (MP4) on demand.
+        Mp4VoD,
+        // A stream handed on as is, e.g. to a cast receiver.
+        Direct
     }
 }

@@ -1,6 +1,11 @@
 namespace OBSAFEN.Core
 {
-    public partial interface IXSUActivator
+    /// <summary>
+    /// How the player library obtains the services it depends on.
+    /// </summary>
+    public interface IXSUActivator
     {
+        bool CanResolve<T>();
+        T Resolve<T>();
     }
 }

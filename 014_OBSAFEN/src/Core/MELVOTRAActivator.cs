@@ -1,14 +1,27 @@
+using System;
+
 namespace OBSAFEN.Core
 {
-    public partial class MELVOTRAActivator
+    /// <summary>
+    /// Default activator: creates concrete types through their parameterless constructor. Apps
+    /// override both methods to resolve through their own container.
+    /// </summary>
+    public class MELVOTRAActivator : IXSUActivator
     {
         public virtual bool CanResolve<T>()
         {
-            throw new System.NotImplementedException();
+            var type = typeof(T);
+            return !type.IsAbstract && !type.IsInterface && (type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null);
         }
+
         public virtual T Resolve<T>()
         {
-            throw new System.NotImplementedException();
+            if (!CanResolve<T>())
+            {
+                throw new InvalidOperationException("Cannot create " + typeof(T).FullName);
+            }
+
+            return Activator.CreateInstance<T>();
         }
     }
 }

@@ -7,6 +7,14 @@ namespace OBSAFEN.Core
 	{
 		public int BitsPerSecond { get; private set; }
 
+		/// <summary>
+		/// Another name for BitsPerSecond.
+		/// </summary>
+		public int BPS
+		{
+			get { return BitsPerSecond; }
+		}
+
 		MELVOTRABitrate(int bitsPerSecond)
 		{
 			BitsPerSecond = bitsPerSecond;

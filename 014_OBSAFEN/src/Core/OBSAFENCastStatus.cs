@@ -1,6 +1,12 @@
 namespace OBSAFEN.Core
 {
-    public partial class OBSAFENCastStatus
+    /// <summary>
+    /// Whether the player's content is being shown on another screen.
+    /// </summary>
+    public enum OBSAFENCastStatus
     {
+        NOT_CASTING,
+        CONNECTING,
+        CASTING
     }
 }

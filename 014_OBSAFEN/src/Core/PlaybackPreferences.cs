@@ -1,6 +1,11 @@
 namespace OBSAFEN.Core
 {
-    public partial class PlaybackPreferences
+    /// <summary>
+    /// How the viewer wants playback to start: muted or not, and with closed captions or not.
+    /// </summary>
+    public class PlaybackPreferences
     {
+        public bool Muted { get; set; }
+        public bool ClosedCaptionsEnabled { get; set; }
     }
 }
