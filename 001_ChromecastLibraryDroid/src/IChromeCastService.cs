@@ -1,6 +1,0 @@
-namespace ChromecastLibrary
-{
-    public partial interface IChromeCastService
-    {
-    }
-}
