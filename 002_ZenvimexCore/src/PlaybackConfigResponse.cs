@@ -59,6 +59,14 @@ namespace Zenvimex.Core
         public List<string> ConcurrentDevicesNickNames { get; private set; }
         public bool IsLocalError { get; private set; }
         public bool IsSessionError { get; private set; }
+        /// <summary>
+        /// The configuration plays a download on the device rather than a stream.
+        /// </summary>
+        public bool IsDownloadConfig { get; set; }
+        /// <summary>
+        /// The download is played within its grace period.
+        /// </summary>
+        public bool IsDownloadGrace { get; set; }
 
         public bool HasError()
         {

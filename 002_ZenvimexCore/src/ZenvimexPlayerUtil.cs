@@ -27,6 +27,12 @@ namespace Zenvimex.Core
                 return new PlaybackConfigResponse("NoAsset", null, true, false);
             }
 
+            var download = asset as Services.DownloadItem;
+            if (download != null && download.IsDownloaded && !string.IsNullOrEmpty(download.DownloadPath))
+            {
+                return DownloadConfigResponse(download);
+            }
+
             try
             {
                 var isLive = asset.isLiveEvent || asset.ContentType == ContentItemType.LINEAR
@@ -59,6 +65,32 @@ namespace Zenvimex.Core
             {
                 return new PlaybackConfigResponse("PlaybackConfigFailed", x.Message, true, false);
             }
+        }
+
+        /// <summary>
+        /// The configuration for playing a downloaded file from the device, with the tracking
+        /// session the download was given.
+        /// </summary>
+        static PlaybackConfigResponse DownloadConfigResponse(Services.DownloadItem download)
+        {
+            var config = new PlaybackConfig
+            {
+                SessionId = download.DownloadSessionId,
+                TrackSession = download.TrackDownloadSession,
+                ProgressTiming = download.DownloadTrackTiming,
+                StreamDuration = TimeSpan.FromSeconds(download.Duration),
+            };
+            config.Streams["LOCAL"] = new VideoStream
+            {
+                StreamUrl = download.DownloadPath,
+                DownloadCappedBitrate = download.DownloadBitrate,
+            };
+
+            return new PlaybackConfigResponse
+            {
+                PlayerConfig = config,
+                IsDownloadConfig = true,
+            };
         }
 
         /// <summary>
