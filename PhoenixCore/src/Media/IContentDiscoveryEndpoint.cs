@@ -1,6 +1,10 @@
 namespace Phoenix.Core
 {
-    public partial interface IContentDiscoveryEndpoint
+    /// <summary>
+    /// Where the content discovery service (search, suggestions, recommendations, viewing
+    /// events) is reached. Its host and path are set by whoever registers it.
+    /// </summary>
+    public interface IContentDiscoveryEndpoint : IEndPoint
     {
     }
 }

@@ -1,6 +1,9 @@
 namespace Phoenix.Core
 {
-    public partial interface IContentDiscoveryImageEndpoint
+    /// <summary>
+    /// Where the content discovery service's images are served from.
+    /// </summary>
+    public interface IContentDiscoveryImageEndpoint : IEndPoint
     {
     }
 }
