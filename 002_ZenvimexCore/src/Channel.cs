@@ -22,6 +22,10 @@ namespace Zenvimex.Core
         /// Free to air: playable without an entitlement, and also receivable by the TV tuner.
         /// </summary>
         public bool IsFTA { get; set; }
+        /// <summary>
+        /// Watchable without an entitlement.
+        /// </summary>
+        public bool IsFree { get; set; }
         public bool IsKids { get; set; }
         public bool IsLive { get; set; }
         public string DefaultRating { get; set; }
@@ -40,7 +44,7 @@ namespace Zenvimex.Core
 
         /// <summary>
         /// Reads a channel element: attributes id, channelId, code, name, smallImage, largeImage,
-        /// fta, kids, live, defaultRating, lcn, slot, tunerEPG. Missing flags are false, except live
+        /// fta, free, kids, live, defaultRating, lcn, slot, tunerEPG. Missing flags are false, except live
         /// which is true.
         /// </summary>
         public static Channel FromXml(XElement x)
@@ -54,6 +58,7 @@ namespace Zenvimex.Core
                 SmallImage = (string)x.Attribute("smallImage"),
                 LargeImage = (string)x.Attribute("largeImage"),
                 IsFTA = ParseBool((string)x.Attribute("fta"), false),
+                IsFree = ParseBool((string)x.Attribute("free"), false),
                 IsKids = ParseBool((string)x.Attribute("kids"), false),
                 IsLive = ParseBool((string)x.Attribute("live"), true),
                 DefaultRating = (string)x.Attribute("defaultRating"),
@@ -77,6 +82,7 @@ namespace Zenvimex.Core
                 SmallImage = (string)j["smallImage"],
                 LargeImage = (string)j["largeImage"],
                 IsFTA = ParseBool((string)j["fta"], false),
+                IsFree = ParseBool((string)j["free"], false),
                 IsKids = ParseBool((string)j["kids"], false),
                 IsLive = ParseBool((string)j["live"], true),
                 DefaultRating = (string)j["defaultRating"],
@@ -99,6 +105,7 @@ namespace Zenvimex.Core
             SetAttribute(x, "smallImage", SmallImage);
             SetAttribute(x, "largeImage", LargeImage);
             x.SetAttributeValue("fta", IsFTA ? "true" : "false");
+            x.SetAttributeValue("free", IsFree ? "true" : "false");
             x.SetAttributeValue("kids", IsKids ? "true" : "false");
             x.SetAttributeValue("live", IsLive ? "true" : "false");
             SetAttribute(x, "defaultRating", DefaultRating);

@@ -12,5 +12,8 @@ namespace Zenvimex.Core
 		public bool WasPinEntered;
 		public PlaybackConfigResponse ConfigResponse;
 		public ICarouselTileViewModelFilterSelection FilterSelection;
+		public OBSAFEN.Core.IXSUPlayerBundle PlayerBundle;
+		public bool StartMuted;
+		public bool PassiveMode;
 	}
 }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using MvvmCross.Platform;
 using Newtonsoft.Json.Linq;
 using Phoenix.Core;
+using Phoenix.Core.Security;
 using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Core
