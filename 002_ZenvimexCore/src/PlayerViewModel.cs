@@ -1,29 +1,23 @@
+using MvvmCross.Plugins.Messenger;
+using OBSAFEN.Core;
 using Phoenix.Core;
+using Zenvimex.API.Authentication;
+
 namespace Zenvimex.Core
 {
-    public partial class PlayerViewModel : PhxViewModel
+    /// <summary>
+    /// The full screen player: BasePlayerViewModel as it is, with the default player UI. The
+    /// embedded player derives from it.
+    /// </summary>
+    public partial class PlayerViewModel : BasePlayerViewModel
     {
-        public virtual bool AreControlsVisible { get; set; }
-        public virtual bool IsPresentedFullScreen { get; set; }
-        protected virtual void OnPlayerConfigSet()
+        public PlayerViewModel(IZenvimexAPIService apiService, IAppCopySetter copySetter, IPlatformProperties platformProperties,
+            IZenvimexAuthenticationSession authSession, ITimeService timeService, IFormattedTextFactory formattedTextFactory,
+            IMvxMessenger messageHub, IApplicationSettings applicationSettings, IPhxBehaviours phxBehaviours,
+            IXSUAdStreamPositionConverter streamPositionConverter)
+            : base(apiService, copySetter, platformProperties, authSession, timeService, formattedTextFactory, messageHub,
+                  applicationSettings, phxBehaviours, streamPositionConverter)
         {
-            throw new System.NotImplementedException();
-        }
-        protected virtual void OnPlayerStatusChanged()
-        {
-            throw new System.NotImplementedException();
-        }
-        protected virtual PlayerUIConfig CreateUIDefinition(bool isFullscreen)
-        {
-            throw new System.NotImplementedException();
-        }
-        protected virtual void CloseCommandExecute()
-        {
-            throw new System.NotImplementedException();
-        }
-        protected virtual void SetupPlaybackTimeoutCounter()
-        {
-            throw new System.NotImplementedException();
         }
     }
 }
