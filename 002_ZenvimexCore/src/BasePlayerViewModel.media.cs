@@ -1217,6 +1217,10 @@ namespace Zenvimex.Core
                 Mvx.Resolve<IPlaybackSessionService>().StartTime = now;
                 SessionState = _resumeCompletion > 0 ? PlayerSessionState.AssetResuming : PlayerSessionState.AssetPlaying;
             }
+            else if (oldStatus == MELVOTRAPlayerStatus.SEEKING)
+            {
+                // Playback goes on after a seek; the seek itself was reported to the consumers.
+            }
             else if (oldStatus == MELVOTRAPlayerStatus.PAUSED)
             {
                 SessionState = PlayerSessionState.Resumed;
