@@ -106,6 +106,7 @@ namespace Zenvimex.Core
             Mvx.LazyConstructAndRegisterSingleton<IXSUPlayerFactory, CorePlayerFactory>();
             Mvx.LazyConstructAndRegisterSingleton<IXSUActivator, CoreMELVOTRAActivator>();
             Mvx.LazyConstructAndRegisterSingleton<IXSUTrace, CoreMELVOTRATrace>();
+            Mvx.RegisterType<IXSUAdStreamPositionConverter, MELVOTRAAdStreamPositionConverter>();
         }
 
         protected virtual void InitializeAnalytics()
