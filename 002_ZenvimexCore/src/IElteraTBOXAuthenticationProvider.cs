@@ -1,6 +1,7 @@
 namespace Zenvimex.Core
 {
-    public partial interface IElteraTBOXAuthenticationProvider
+    /// <summary>The provider for Eltera T-Box accounts, which sign in on the partner's web page.</summary>
+    public partial interface IElteraTBOXAuthenticationProvider : IZenvimexAuthenticationProvider
     {
     }
 }

@@ -1,6 +1,7 @@
 namespace Zenvimex.Core
 {
-    public partial interface IZenvimexGoAuthenticationProvider
+    /// <summary>The provider for accounts of the service itself (username and password).</summary>
+    public partial interface IZenvimexGoAuthenticationProvider : IZenvimexAuthenticationProvider
     {
     }
 }

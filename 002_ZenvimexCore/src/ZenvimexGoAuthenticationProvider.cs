@@ -1,6 +1,19 @@
+using Phoenix.Core;
+using Zenvimex.API.Authentication;
+
 namespace Zenvimex.Core
 {
-    public partial class ZenvimexGoAuthenticationProvider
+    /// <summary>Signs in accounts of the service itself against the headend.</summary>
+    public partial class ZenvimexGoAuthenticationProvider : BaseZenvimexAuthenticationProvider, IZenvimexGoAuthenticationProvider
     {
+        public ZenvimexGoAuthenticationProvider(IPlatformProperties platProps, IApplicationProperties appProps, IEndPoint endpoint, IHttpClientFactory clientFactory)
+            : base(platProps, appProps, endpoint, clientFactory)
+        {
+        }
+
+        public AuthenticationProviderID Identifier
+        {
+            get { return AuthenticationProviderID.ZENVIMEX_GO_PLAY; }
+        }
     }
 }

@@ -1,6 +1,12 @@
 namespace Zenvimex.Core
 {
-    public partial class ZenvimexImageSourceType
+    /// <summary>
+    /// Image source values passed to ZenvimexImageSource. LOCAL_FILE marks an image shipped with the
+    /// app (placeholders), which is loaded by name and never sized through the image server.
+    /// </summary>
+    public class ZenvimexImageSourceType
     {
+        public const int LOCAL_FILE = ZenvimexImageSource.LOCAL_SOURCE;
+        public const int REMOTE = ZenvimexImageSource.SWITCH_SOURCE;
     }
 }

@@ -1,6 +1,22 @@
+using Phoenix.Core;
+using Zenvimex.API.Authentication;
+
 namespace Zenvimex.Core
 {
-    public partial class ZenvimexTBOXAuthenticationProvider
+    /// <summary>
+    /// Signs in Eltera T-Box accounts: the partner's web page hands back a login token, which is
+    /// then renewed against the headend like any session.
+    /// </summary>
+    public partial class ZenvimexTBOXAuthenticationProvider : BaseZenvimexAuthenticationProvider, IElteraTBOXAuthenticationProvider
     {
+        public ZenvimexTBOXAuthenticationProvider(IPlatformProperties platProps, IApplicationProperties appProps, IEndPoint endpoint, IHttpClientFactory clientFactory)
+            : base(platProps, appProps, endpoint, clientFactory)
+        {
+        }
+
+        public AuthenticationProviderID Identifier
+        {
+            get { return AuthenticationProviderID.ELTERA_TBOX; }
+        }
     }
 }
