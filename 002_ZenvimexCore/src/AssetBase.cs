@@ -346,9 +346,12 @@ namespace Zenvimex.Core
                 {
                     return null;
                 }
-                return token.Type == JTokenType.Date
-                    ? token.Value<DateTime>().ToUniversalTime().ToString("o", CultureInfo.InvariantCulture)
-                    : System.Convert.ToString(((JValue)token).Value, CultureInfo.InvariantCulture);
+                if (token.Type == JTokenType.Date)
+                {
+                    return token.Value<DateTime>().ToUniversalTime().ToString("o", CultureInfo.InvariantCulture);
+                }
+                var jvalue = token as JValue;
+                return jvalue != null ? System.Convert.ToString(jvalue.Value, CultureInfo.InvariantCulture) : token.ToString();
             });
 
             var children = value[CHILD_ASSETS_KEY] as JArray;

@@ -36,10 +36,10 @@ namespace Zenvimex.API.Authentication
         public IDataRequest preLoginRequest()
         {
             return new BaseDataRequest(HttpClientFactory)
+                .CacheResponse(false)
                 .WithUrl(EndPoint.SecureServerBase(AUTH_API + "preLogin/" + ApplicationProperties.VODSiteID))
                 .WithQueryParameter("deviceId", PlatformProperties.DeviceID)
-                .WithQueryParameter("appID", ApplicationProperties.ProductName)
-                .CacheResponse(false);
+                .WithQueryParameter("appID", ApplicationProperties.ProductName);
         }
 
         /// <summary>
@@ -98,11 +98,11 @@ namespace Zenvimex.API.Authentication
         IDataRequest CreateAuthRequest(string operation, Dictionary<string, string> postBody)
         {
             return new BaseDataRequest(HttpClientFactory)
+                .CacheResponse(false)
                 .WithUrl(EndPoint.SecureServerBase(AUTH_API + operation + ApplicationProperties.VODSiteID))
                 .WithContent(HttpContentType.FORMDATA, postBody)
                 .WithQueryParameter("appID", ApplicationProperties.ProductName)
-                .WithQueryParameter("format", "xml2")
-                .CacheResponse(false);
+                .WithQueryParameter("format", "xml2");
         }
 
         Dictionary<string, string> CreateDeviceParams(IZenvimexAuthenticationProvider provider, List<string> installedLinkedAppIds)

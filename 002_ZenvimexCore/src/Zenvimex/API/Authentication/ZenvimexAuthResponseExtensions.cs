@@ -17,6 +17,9 @@ namespace Zenvimex.API.Authentication
     /// </summary>
     public static class ZenvimexAuthResponseExtensions
     {
+        /// <summary>
+        /// The form used on a pending renewal request, so its result is marked as a renewal.
+        /// </summary>
         public static async Task<IAuthenticationResult> ToZenvimexAuthenticationResult(this Task<HttpResponseMessage> response)
         {
             HttpResponseMessage message = null;
