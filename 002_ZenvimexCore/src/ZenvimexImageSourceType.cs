@@ -7,6 +7,5 @@ namespace Zenvimex.Core
     public class ZenvimexImageSourceType
     {
         public const int LOCAL_FILE = ZenvimexImageSource.LOCAL_SOURCE;
-        public const int REMOTE = ZenvimexImageSource.SWITCH_SOURCE;
     }
 }
