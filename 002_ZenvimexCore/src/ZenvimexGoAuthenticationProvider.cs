@@ -1,4 +1,5 @@
 using Phoenix.Core;
+using Phoenix.Core.Authentication;
 using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Core
@@ -14,6 +15,11 @@ namespace Zenvimex.Core
         public AuthenticationProviderID Identifier
         {
             get { return AuthenticationProviderID.ZENVIMEX_GO_PLAY; }
+        }
+
+        string IAuthenticationProvider.Identifier
+        {
+            get { return Identifier.ToString(); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using Phoenix.Core;
+using Phoenix.Core.Authentication;
 using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Core
@@ -17,6 +18,11 @@ namespace Zenvimex.Core
         public AuthenticationProviderID Identifier
         {
             get { return AuthenticationProviderID.ELTERA_TBOX; }
+        }
+
+        string IAuthenticationProvider.Identifier
+        {
+            get { return Identifier.ToString(); }
         }
     }
 }
