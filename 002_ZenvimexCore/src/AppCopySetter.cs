@@ -84,6 +84,11 @@ namespace Phoenix.Core
             return copyManager.GetCopy(id);
         }
 
+        public IFormattedText GetCopy(string id, params object[] copyParams)
+        {
+            return GetCopy(id).WithCopyParams(copyParams);
+        }
+
         public async Task ApplyAsync(Action<List<IFormattedText>> apply)
         {
             await RefreshCopyAsync().ConfigureAwait(false);

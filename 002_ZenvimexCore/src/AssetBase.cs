@@ -55,11 +55,40 @@ namespace Zenvimex.Core
         public string ChannelCode { get; set; }
         /// <summary>The headend's own asset number (the player's asset id), "UNKNOWN" when not known.</summary>
         public string ONNumber { get; set; }
-        public PhxContentItemType ContentType { get; set; }
+        public ContentItemType ContentType { get; set; }
+
+        /// <summary>The platform's coarser kind of the asset: movie, series, episode or promo.</summary>
+        PhxContentItemType IPhxAsset.ContentType
+        {
+            get
+            {
+                switch (ContentType)
+                {
+                    case ContentItemType.MOVIE:
+                        return PhxContentItemType.MOVIE;
+                    case ContentItemType.TV:
+                    case ContentItemType.TV_SERIES:
+                    case ContentItemType.TV_SHOW:
+                        return PhxContentItemType.SERIES;
+                    case ContentItemType.TV_EPISODE:
+                        return PhxContentItemType.EPISODE;
+                    case ContentItemType.PROMO:
+                        return PhxContentItemType.PROMO;
+                    default:
+                        return PhxContentItemType.DEFAULT;
+                }
+            }
+        }
         /// <summary>Where the asset came from: the headend (SWITCH) or content discovery.</summary>
         public ContentSource ContentProvider { get; set; }
         /// <summary>The content discovery query that found this asset, reported back on play.</summary>
         public string SearchQueryID { get; set; }
+        /// <summary>The headend site the asset belongs to, and its pseudo event id, for analytics.</summary>
+        public string SiteId { get; set; }
+        public string PseudoEventId { get; set; }
+        /// <summary>The genres reported to analytics.</summary>
+        public string ReportingGenre { get; set; }
+        public string ReportingSubGenre { get; set; }
 
         #endregion
 
@@ -379,8 +408,7 @@ namespace Zenvimex.Core
             ChannelCode = value.Tag;
             EventId = value.EventId;
             Title = value.EventTitle;
-            object rating = value.Rating;
-            Rating = rating != null ? value.Rating : ClassificationCategory.Unknown;
+            Rating = value.Rating.ToClassificationCategory();
             StartsAt = value.StartTimeUTC;
             EndsAt = value.EndTimeUTC;
             Duration = Math.Max(0, (int)(value.EndTimeUTC - value.StartTimeUTC).TotalSeconds);
@@ -424,6 +452,10 @@ namespace Zenvimex.Core
             ContentType = ParseEnum(get("contentType"), ContentType);
             ContentProvider = ParseEnum(get("contentProvider"), ContentProvider);
             SearchQueryID = get("searchQueryId") ?? get("queryId");
+            SiteId = get("siteId");
+            PseudoEventId = get("pseudoEventId");
+            ReportingGenre = get("reportingGenre");
+            ReportingSubGenre = get("reportingSubGenre");
 
             Title = get("title");
             EpisodeTitle = get("episodeTitle");
@@ -480,6 +512,10 @@ namespace Zenvimex.Core
             add("contentType", ContentType.ToString());
             add("contentProvider", ContentProvider.ToString());
             add("searchQueryId", SearchQueryID);
+            add("siteId", SiteId);
+            add("pseudoEventId", PseudoEventId);
+            add("reportingGenre", ReportingGenre);
+            add("reportingSubGenre", ReportingSubGenre);
 
             add("title", Title);
             add("episodeTitle", EpisodeTitle);

@@ -12,6 +12,7 @@ using Phoenix.Core;
 using Zenvimex.API.Authentication;
 using Zenvimex.Core.Services;
 using Zenvimex.Core.ViewModels.Player.v2;
+using Zenvimex.API;
 
 namespace Zenvimex.Core
 {

@@ -327,7 +327,7 @@ namespace Zenvimex.Core
                 {
                     sessionRequest.Add("nextAssetId", playbackConfig.NextAsset.Id);
                     
-                    media.CustomData.Add("nextAsset", playbackConfig.NextAsset.ConvertBack(playbackConfig.NextAsset, typeof(JObject), null, null));
+                    media.CustomData.Add("nextAsset", (JToken)playbackConfig.NextAsset.ConvertBack(playbackConfig.NextAsset, typeof(JObject), null, null));
                 }
 
                 // IsMediaEqualToAsset and GetAccountIdForCastMedia read assetId and
@@ -335,7 +335,7 @@ namespace Zenvimex.Core
                 media.CustomData.Add("setSessionUpdateRequest", sessionRequest);
                 // UpdateWatchListServiceForAsset converts this entry back into an AssetBase to
                 // record progress.
-                media.CustomData.Add("asset", asset.ConvertBack(asset, typeof(JObject), null, null));
+                media.CustomData.Add("asset", (JToken)asset.ConvertBack(asset, typeof(JObject), null, null));
 
                 if (playbackConfig.AdEasePayload?["adEasePayload"] != null)
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
+using Phoenix.Core;
 
 namespace Zenvimex.Core
 {
@@ -16,8 +17,8 @@ namespace Zenvimex.Core
         public string ChannelId { get; set; }
         public string Code { get; set; }
         public string Name { get; set; }
-        public string SmallImage { get; set; }
-        public string LargeImage { get; set; }
+        public ImageInfo SmallImage { get; set; }
+        public ImageInfo LargeImage { get; set; }
         /// <summary>
         /// Free to air: playable without an entitlement, and also receivable by the TV tuner.
         /// </summary>
@@ -55,8 +56,8 @@ namespace Zenvimex.Core
                 ChannelId = (string)x.Attribute("channelId"),
                 Code = (string)x.Attribute("code"),
                 Name = (string)x.Attribute("name"),
-                SmallImage = (string)x.Attribute("smallImage"),
-                LargeImage = (string)x.Attribute("largeImage"),
+                SmallImage = ToImage((string)x.Attribute("smallImage")),
+                LargeImage = ToImage((string)x.Attribute("largeImage")),
                 IsFTA = ParseBool((string)x.Attribute("fta"), false),
                 IsFree = ParseBool((string)x.Attribute("free"), false),
                 IsKids = ParseBool((string)x.Attribute("kids"), false),
@@ -79,8 +80,8 @@ namespace Zenvimex.Core
                 ChannelId = (string)j["channelId"],
                 Code = (string)j["code"],
                 Name = (string)j["name"],
-                SmallImage = (string)j["smallImage"],
-                LargeImage = (string)j["largeImage"],
+                SmallImage = ToImage((string)j["smallImage"]),
+                LargeImage = ToImage((string)j["largeImage"]),
                 IsFTA = ParseBool((string)j["fta"], false),
                 IsFree = ParseBool((string)j["free"], false),
                 IsKids = ParseBool((string)j["kids"], false),
@@ -93,6 +94,19 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
+        /// A channel logo from its address; "local://" addresses name an image the app ships.
+        /// </summary>
+        static ImageInfo ToImage(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return null;
+            }
+            var sourceType = url.StartsWith("local://", StringComparison.OrdinalIgnoreCase) ? ImageSourceType.LOCAL : ImageSourceType.REMOTE;
+            return new ImageInfo { ImageSource = new ZenvimexImageSource((int)sourceType), ImageUrl = url };
+        }
+
+        /// <summary>
         /// Writes the channel back as an element that FromXml reads.
         /// </summary>
         public XElement ToXml()
@@ -102,8 +116,8 @@ namespace Zenvimex.Core
             SetAttribute(x, "channelId", ChannelId);
             SetAttribute(x, "code", Code);
             SetAttribute(x, "name", Name);
-            SetAttribute(x, "smallImage", SmallImage);
-            SetAttribute(x, "largeImage", LargeImage);
+            SetAttribute(x, "smallImage", SmallImage?.ImageUrl);
+            SetAttribute(x, "largeImage", LargeImage?.ImageUrl);
             x.SetAttributeValue("fta", IsFTA ? "true" : "false");
             x.SetAttributeValue("free", IsFree ? "true" : "false");
             x.SetAttributeValue("kids", IsKids ? "true" : "false");

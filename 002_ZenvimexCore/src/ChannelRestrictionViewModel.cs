@@ -157,7 +157,7 @@ namespace Zenvimex.Core
 		{
 			// Only channels that are both in the entitlements and marked as kids are offered; with
 			// no entitlements the list is empty.
-			var kidsChannels = from x in (await _apiService.FetchSetupBundleAsync()).ChannelManager.Channels
+			var kidsChannels = from x in ((IZenvimexSetupBundle)await _apiService.FetchSetupBundleAsync()).ChannelManager.Channels
 							   where _authSession.Entitlements != null && _authSession.Entitlements.Contains(x.Code) && x.IsKids
 							   select x;
 

@@ -20,6 +20,7 @@ namespace Zenvimex.Core
         MOVIE_SHOWALL,
         TV_SHOWALL,
         USER_CATALOG_SHOWALL,
+        PROMO,
         Channel = LINEAR
     }
 }

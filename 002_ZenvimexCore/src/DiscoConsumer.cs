@@ -72,9 +72,14 @@ namespace Zenvimex.Core
                     StartPosition = _spanStart;
                 }
 
-                _discoveryService.PostStartedViewEvent(Asset.ProgramId ?? Asset.Id, null, Asset.ChannelCode, _viewStartedAt,
+                _discoveryService.PostStartedViewEvent(Asset.ProgramId ?? Asset.Id, ActionType(), Asset.ChannelCode, _viewStartedAt,
                     Asset.Duration, StartPosition, Asset.StartsAt, AdType(info), Asset.SearchQueryID);
             }
+        }
+
+        private CD_ACTION_TYPE ActionType()
+        {
+            return Asset.isLiveEvent ? CD_ACTION_TYPE.LIVE : CD_ACTION_TYPE.VOD;
         }
 
         private void EndSpan()
@@ -87,7 +92,7 @@ namespace Zenvimex.Core
             var end = CurrentPosition();
             var viewed = (int)Math.Max(0, (DateTime.UtcNow - _viewStartedAt).TotalSeconds);
 
-            _discoveryService.PostProgressViewEvent(Asset.ProgramId ?? Asset.Id, null, Asset.ChannelCode, _viewStartedAt,
+            _discoveryService.PostProgressViewEvent(Asset.ProgramId ?? Asset.Id, ActionType(), Asset.ChannelCode, _viewStartedAt,
                 Asset.Duration, viewed, _spanStart, end, Asset.StartsAt, "", Asset.SearchQueryID);
 
             _viewStartedAt = default(DateTime);

@@ -8,7 +8,7 @@ namespace Zenvimex.Core
     /// EPG, assets, playback and downloads, user catalogs, the category tree, feedback and prompt
     /// actions.
     /// </summary>
-    public partial interface IZenvimexAPIFactory
+    public partial interface IZenvimexAPIFactory : IAppHeadendService
     {
         IDataRequest CreateSetupBundleRequest();
         IDataRequest CreateConfigurationRequest();

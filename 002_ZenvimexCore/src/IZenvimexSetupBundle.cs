@@ -45,6 +45,8 @@ namespace Zenvimex.Core
 
 		int GenericDialogPromptTimeout { get; }
 
+		int PromotionPlaybackDwellTimeMS { get; }
+
 		int FeedbackPromptTimeout { get; }
 
 		int DeviceKickoffPromptTimeout { get; }

@@ -8,7 +8,7 @@ namespace Zenvimex.Core
 	public class InvalidatePageBundleMessage : PhoenixMessage
 	{
 		public bool ChangeOccured;
-		public InvalidatePageBundleMessage(object sender, object context, string tag = null) : 
+		public InvalidatePageBundleMessage(object sender, object context = null, string tag = null) : 
 			base(sender, context, tag)
 		{
 			ChangeOccured = false;

@@ -11,7 +11,7 @@ namespace Zenvimex.Core
     /// Carousel promotion built from an XML element by Convert. ContentType is always PROMO unless
     /// a caller sets it otherwise.
     /// </summary>
-    public class PromoItem : IPhxAsset, IMvxValueConverter<XElement, PromoItem>, IImageAsset
+    public class PromoItem : AssetBase, IPhxAsset, IMvxValueConverter<XElement, PromoItem>, IImageAsset
     {
         public string Id { get; set; }
         public bool Selected { get; set; }
@@ -64,7 +64,7 @@ namespace Zenvimex.Core
                 PortraitImage = this.PortraitImage,
                 WidescreenImage = this.WidescreenImage,
                 ChannelCode = this.ChannelCode,
-                ContentType = PhxContentItemType.PROMO,
+                ContentType = ContentItemType.PROMO,
                 ONNumber = onNumber,
                 ProgramId = programId,
                 Duration = this.Duration

@@ -1,11 +1,11 @@
 namespace Zenvimex.Core
 {
     /// <summary>
-    /// A search, as sent with an analytics event.
+    /// A search, as sent with an analytics event: the term and the result category.
     /// </summary>
     public partial class SearchSnapshot
     {
-        public string SearchTerm { get; set; }
-        public int ResultCount { get; set; }
+        public string Term { get; set; }
+        public string Category { get; set; }
     }
 }

@@ -24,7 +24,7 @@ namespace Zenvimex.Core
             return new AssetBase
             {
                 ShowId = Id, //This is the normal case - this assetbase is used to fetch show details
-                ContentType = PhxContentItemType.SERIES
+                ContentType = ContentItemType.TV_SERIES
             };
         }
 

@@ -9,6 +9,7 @@ namespace Zenvimex.Core
     {
         SAVE,
         REMOVE,
-        UPDATE
+        UPDATE,
+        PULL
     }
 }

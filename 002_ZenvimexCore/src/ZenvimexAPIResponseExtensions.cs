@@ -125,6 +125,17 @@ namespace Zenvimex.Core
             return new ZenvimexClientConfig().Convert(document.Root, typeof(ZenvimexClientConfig), null, CultureInfo.CurrentUICulture);
         }
 
+        /// <summary>The client configuration (a push message to show at start); null when there is no answer.</summary>
+        public static async Task<ZenvimexConfig> ToZenvimexConfig(this Task<HttpResponseMessage> response)
+        {
+            var document = await response.ReadToXDocumentAsync();
+            if (document == null)
+            {
+                return null;
+            }
+            return new ZenvimexConfig().Convert(document.Root, typeof(ZenvimexConfig), null, CultureInfo.CurrentUICulture);
+        }
+
         #endregion
 
         #region Assets

@@ -95,6 +95,7 @@ namespace Zenvimex.Core
 
 		public static string LOGOUT_TITLE = "LOGOUTTitle";
 		public static string LOGOUT_MESSAGE = "LOGOUTMessage";
+		public static string LOGOUT_EMAIL = "LOGOUTEmail";
 		/// <summary>
 		/// The member says POSITION while the key says Positive; the key text is what the copy
 		/// source must contain.
@@ -542,6 +543,7 @@ namespace Zenvimex.Core
 		public static string SYNOPSIS_BACK_COMMAND_TITLE = "SYNBackCommandTitle";
 		public static string SYNOPSIS_WATCH_CHANNEL_COMMAND_TITLE = "SYNWatchChCommandTitle";
 		public static string SYNOPSIS_WATCHLIST_BUTTON_TEXT = "SYNWatchlistButtonText";
+		public static string SYNOPSIS_INFO_BUTTON_TEXT = "SYNInfoButtonText";
 		public static string SYNOPSIS_ALTERNATE_SHOW_BUTTON_TEXT = "SYNAlternateShowButtonText";
 
 		public static string CLOSED_CAPTIONS_SETTINGS_MESSAGE = "ClosedCaptionsSettingsMessage";

@@ -36,6 +36,7 @@ namespace Zenvimex.Core
 		#region API
 
 		private const int DefaultDialogTimeout = 3000;
+		private const int DefaultPromotionPlaybackDwellTimeMS = 3000;
 		private const int DefaultPinLockoutTimeout = 10;
 		private const int DefaultPinChallengeLimit = 3;
 		private const bool DefaultIsDuplicateFilterEnabledWithinSource = false;
@@ -286,6 +287,8 @@ namespace Zenvimex.Core
 
 		public int GenericDialogPromptTimeout { get; private set; }
 
+		public int PromotionPlaybackDwellTimeMS { get; private set; }
+
 		public int FeedbackPromptTimeout { get; private set; }
 
 		public int DeviceKickoffPromptTimeout { get; private set; }
@@ -508,7 +511,7 @@ namespace Zenvimex.Core
         /// </summary>
         private bool _isZipBased = true;
 
-        public ZenvimexSetupBundle Convert(IFile value, Type targetType, object parameter, CultureInfo culture) {
+        public ZenvimexSetupBundle Convert(IFile value, Type targetType, object parameter = null, CultureInfo culture = null) {
 
 			// This flag decides where FetchFAQAsync and FetchTermsConditionsAsync read from: the
 			// extracted XML strings when true, the saved setup.json when false. Whichever Convert
@@ -591,6 +594,7 @@ namespace Zenvimex.Core
 			}
 
 			GenericDialogPromptTimeout = value.Element ("genericDialogPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
+			PromotionPlaybackDwellTimeMS = value.Element ("promotionPlaybackDwellTimeMS").ValueOrDefault (DefaultPromotionPlaybackDwellTimeMS);
 			FeedbackPromptTimeout = value.Element ("feedbackPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
 			DeviceKickoffPromptTimeout = value.Element ("deviceKickoffPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
 			PinResetPromptTimeout = value.Element ("pinResetPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
@@ -772,6 +776,7 @@ namespace Zenvimex.Core
 			ClientConfigApiEndpoint = null;
 
 			GenericDialogPromptTimeout = DefaultDialogTimeout;
+			PromotionPlaybackDwellTimeMS = DefaultPromotionPlaybackDwellTimeMS;
 			FeedbackPromptTimeout = DefaultDialogTimeout;
 			DeviceKickoffPromptTimeout = DefaultDialogTimeout;
 			PinResetPromptTimeout = DefaultDialogTimeout;
@@ -1158,6 +1163,7 @@ namespace Zenvimex.Core
 			}
 
 			GenericDialogPromptTimeout = settings.GetNodeAtPath ("genericDialogPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
+			PromotionPlaybackDwellTimeMS = settings.GetNodeAtPath ("promotionPlaybackDwellTimeMS").ValueOrDefault (DefaultPromotionPlaybackDwellTimeMS);
 			FeedbackPromptTimeout = settings.GetNodeAtPath ("feedbackPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
 			DeviceKickoffPromptTimeout = settings.GetNodeAtPath ("deviceKickoffPromptTimeout").ValueOrDefault (DefaultDialogTimeout);
 			PinResetPromptTimeout = settings.GetNodeAtPath ("pinResetPromptTimeout").ValueOrDefault (DefaultDialogTimeout);

@@ -10,6 +10,13 @@ namespace OBSAFEN.Core
         /// SURROUND is the zero value, and therefore the default when nothing is set.
         /// </summary>
         SURROUND,
-        STEREO
+        STEREO,
+        /// <summary>
+        /// The names the playback settings use: stereo is the default choice and surround the
+        /// high-resolution one.
+        /// </summary>
+        Stereo = STEREO,
+        Default = STEREO,
+        HighResolution = SURROUND
     }
 }

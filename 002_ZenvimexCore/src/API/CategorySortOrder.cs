@@ -7,6 +7,7 @@ namespace Zenvimex.Core.API
     {
         LATEST,
         POPULAR,
-        NONE
+        NONE,
+        TITLE
     }
 }

@@ -245,7 +245,7 @@ namespace Zenvimex.Core.Authentication
                     if (result != null && !result.Success)
                     {
                         receipt.ErrorCode = result.ErrorCode;
-                        receipt.ErrorMessage = result.ErrorMessage;
+                        receipt.ErrorMessage = string.IsNullOrEmpty(result.ErrorMessage) ? null : new PhxFormattedText(result.ErrorMessage);
                     }
                 }
                 catch (Exception)
@@ -320,6 +320,20 @@ namespace Zenvimex.Core.Authentication
         public bool IsEntitledTo(Channel channel)
         {
             return channel != null && IsEntitledTo(channel.Code);
+        }
+
+        /// <summary>
+        /// True when the account's tier list names the tier.
+        /// </summary>
+        public bool IsEntitledTo(EntitlementTier tier)
+        {
+            var tiers = EntitlementTiers;
+            return tiers != null && tiers.Any(name => string.Equals(name, tier.ToString(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        public bool DownloadAccessEnabled
+        {
+            get { return _loginSettings.DownloadAccessEnabled; }
         }
 
         public bool IsEntitledTo(string entitlement)
@@ -933,7 +947,7 @@ namespace Zenvimex.Core.Authentication
         {
             receipt.Success = false;
             receipt.ErrorCode = errorCode;
-            receipt.ErrorMessage = errorMessage;
+            receipt.ErrorMessage = string.IsNullOrEmpty(errorMessage) ? null : new PhxFormattedText(errorMessage);
             return receipt;
         }
 

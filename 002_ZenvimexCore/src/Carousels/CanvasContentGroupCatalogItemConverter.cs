@@ -266,7 +266,7 @@ namespace Zenvimex.Core.Carousels
         /// </summary>
         private async Task<PhxImageViewInfo> FetchDiscoImage(PhxRedirectImageInfo redirectImageInfo)
         {
-            var discoAsset = await _zenvimexDiscoApi.FetchDiscoEvent(redirectImageInfo.Data, true);
+            var discoAsset = await _zenvimexDiscoApi.FetchDiscoveryImageForEventID(redirectImageInfo.Data);
 
             if (discoAsset != null)
             {

@@ -216,7 +216,7 @@ namespace Zenvimex.Core.Carousels
         IPhxCountdownTimer _countdownTimer;
 
         public PromoCatalogItemViewModel(IPhxAsset asset)
-            : base(asset)
+            : base(asset as AssetBase)
         {
             _navigationService = Mvx.Resolve<IPhxNavigationService>();
             _authSession = Mvx.Resolve<IZenvimexAuthenticationSession>();

@@ -19,7 +19,7 @@ namespace Zenvimex.Core.Carousels
             // The cast relies on CreateCatalogItemViewModel being overridden below to return a
             // PromoCatalogItemViewModel.
             var viewModel = CreateCatalogItemViewModel(asset) as PromoCatalogItemViewModel;
-            SetContentMode(viewModel, asset, contentGroup);
+            SetContentMode(viewModel, asset as AssetBase, contentGroup);
             SetRenderMode(viewModel, contentGroup);
 
             // These direct casts assume every asset here is a PromoItem. The later is-check only

@@ -52,7 +52,7 @@ namespace Zenvimex.Core.Carousels
             {
                 var doc = await _zenvimexAPIService.FetchPromoBundleXDocumentAsync(_sourceUri, _cancellationToken);
 
-                List<IPhxAsset> assets = new List<IPhxAsset>();
+                List<AssetBase> assets = new List<AssetBase>();
 
                 // A parse failure on any promoItem leaves the list empty, so the carousel shows no
                 // promo tiles rather than a partial set.
@@ -60,7 +60,7 @@ namespace Zenvimex.Core.Carousels
                 {
                     assets = doc
                         .Root.Descendants("promoItem")
-                        .Select(x => new PromoItem().Convert(x, typeof(PromoItem), null, null))
+                        .Select(x => (AssetBase)new PromoItem().Convert(x, typeof(PromoItem), null, null))
                         .ToList();
                 }
                 catch (Exception)

@@ -15,7 +15,7 @@ namespace Zenvimex
     /// kids bundles, assets and shows, the user catalogs (watchlist, continue watching), the live
     /// TV bundle, the menu, feedback and prompt actions.
     /// </summary>
-    public partial interface IZenvimexAPIService
+    public partial interface IZenvimexAPIService : IAPIService
     {
         #region Setup
 

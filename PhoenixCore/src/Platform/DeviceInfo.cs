@@ -17,6 +17,8 @@ namespace Phoenix.Core
 
         public bool IsStaticDevice { get; set; }
 
+        public bool self { get; set; }
+
         public DeviceInfo Convert(XElement value, Type targetType, object parameter, CultureInfo culture)
         {
             var device = new DeviceInfo();
@@ -25,6 +27,7 @@ namespace Phoenix.Core
                 device.DeviceId = Read(value, "DeviceID") ?? string.Empty;
                 device.DeviceNickname = Read(value, "DeviceNickname") ?? string.Empty;
                 device.IsStaticDevice = ValueConversion.Convert(Read(value, "IsStaticDevice"), false);
+                device.self = ValueConversion.Convert(Read(value, "self"), false);
             }
             return device;
         }

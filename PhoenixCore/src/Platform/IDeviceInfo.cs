@@ -16,5 +16,10 @@ namespace Phoenix.Core
         /// A static device (such as a set-top box) can never be deregistered to make room.
         /// </summary>
         bool IsStaticDevice { get; }
+
+        /// <summary>
+        /// True for the device the list was asked from.
+        /// </summary>
+        bool self { get; }
     }
 }

@@ -22,6 +22,11 @@ namespace Phoenix.Core
         VersionInfo Version { get; }
 
         /// <summary>
+        /// True once the bundle is out of date and should be fetched again.
+        /// </summary>
+        bool Expired { get; }
+
+        /// <summary>
         /// Marks the bundle as out of date, so it counts as expired from now on.
         /// </summary>
         void Expire();

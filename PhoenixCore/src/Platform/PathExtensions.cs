@@ -97,5 +97,44 @@ namespace Phoenix.Core
         {
             return Uri.UnescapeDataString(text.Replace('+', ' '));
         }
+
+        /// <summary>
+        /// Adds each parameter, escaped, to a URL in the dictionary's order.
+        /// </summary>
+        public static string AddParametersToUrl(this string url, IDictionary<string, string> parameters)
+        {
+            var result = url ?? string.Empty;
+            if (parameters != null)
+            {
+                foreach (var parameter in parameters)
+                {
+                    result = result.WithQueryParameter(parameter.Key, parameter.Value);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The path segment that follows the segment named <paramref name="name"/>:
+        /// "/shows/12/episode/34".ValueForNamedPathParameter("episode") gives "34". Null when the
+        /// name is not in the path or ends it.
+        /// </summary>
+        public static string ValueForNamedPathParameter(this string path, string name)
+        {
+            if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+
+            var segments = path.Split(new[] { '/', '?', '&' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < segments.Length - 1; i++)
+            {
+                if (string.Equals(segments[i], name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return segments[i + 1];
+                }
+            }
+            return null;
+        }
     }
 }

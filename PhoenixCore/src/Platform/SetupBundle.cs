@@ -30,7 +30,7 @@ namespace Phoenix.Core
         /// </summary>
         public DateTime ExpiresAt { get; protected set; }
 
-        public bool IsExpired
+        public bool Expired
         {
             get { return DateTime.UtcNow >= ExpiresAt; }
         }

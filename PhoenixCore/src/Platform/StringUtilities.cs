@@ -51,6 +51,23 @@ namespace Phoenix.Core
         }
 
         /// <summary>
+        /// The text read as <typeparamref name="T"/> (an enum by name, a number, a date ...);
+        /// <paramref name="defaultValue"/> when the text is missing or does not fit the type.
+        /// </summary>
+        public static T ValueOrDefault<T>(this string text, T defaultValue)
+        {
+            return ValueConversion.Convert(text, defaultValue);
+        }
+
+        /// <summary>
+        /// The value held within [min, max].
+        /// </summary>
+        public static double Clamp(this double value, double min, double max)
+        {
+            return Math.Min(Math.Max(value, min), max);
+        }
+
+        /// <summary>
         /// The text encoded as UTF-8.
         /// </summary>
         public static byte[] ToBytes(this string text)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -70,6 +72,14 @@ namespace Phoenix.Core
         public static XAttribute AttributeNullSafe(this XElement element, XName name)
         {
             return element != null ? element.Attribute(name) : null;
+        }
+
+        /// <summary>
+        /// Writes a date as an attribute in the round-trip format that ValueOrDefault reads back.
+        /// </summary>
+        public static void SetAttributeDateTimeValue(this XElement element, XName name, DateTime value)
+        {
+            element.SetAttributeValue(name, value.ToString("o", CultureInfo.InvariantCulture));
         }
     }
 }

@@ -34,6 +34,11 @@ namespace Phoenix.Core
         IFormattedText GetCopy(string id);
 
         /// <summary>
+        /// The text for the id with its placeholders filled from the parameters.
+        /// </summary>
+        IFormattedText GetCopy(string id, params object[] copyParams);
+
+        /// <summary>
         /// Refreshes, then calls apply once with the registered texts, in the order they were
         /// registered (screen copy first, then error texts).
         /// </summary>

@@ -9,11 +9,11 @@ namespace Phoenix.Core
         /// <summary>
         /// A new, stopped timer, recorded until it is released or collected.
         /// </summary>
-        Timer CreateWeakTrackedTimer();
+        ITimer CreateWeakTrackedTimer();
 
         /// <summary>
         /// Drops the timer from the record. The caller still stops and disposes it.
         /// </summary>
-        void ReleaseWeakTrackedTimer(Timer timer);
+        void ReleaseWeakTrackedTimer(ITimer timer);
     }
 }

@@ -10,7 +10,7 @@ namespace Phoenix.Core
     /// </summary>
     public class PhxResourceTracker : IPhxResourceTracker
     {
-        private readonly List<WeakReference<Timer>> _timers = new List<WeakReference<Timer>>();
+        private readonly List<WeakReference<ITimer>> _timers = new List<WeakReference<ITimer>>();
 
         public int TrackedTimerCount
         {
@@ -24,18 +24,18 @@ namespace Phoenix.Core
             }
         }
 
-        public Timer CreateWeakTrackedTimer()
+        public ITimer CreateWeakTrackedTimer()
         {
             var timer = new Timer();
             lock (_timers)
             {
                 Prune();
-                _timers.Add(new WeakReference<Timer>(timer));
+                _timers.Add(new WeakReference<ITimer>(timer));
             }
             return timer;
         }
 
-        public void ReleaseWeakTrackedTimer(Timer timer)
+        public void ReleaseWeakTrackedTimer(ITimer timer)
         {
             if (timer == null)
             {
@@ -44,7 +44,7 @@ namespace Phoenix.Core
 
             lock (_timers)
             {
-                _timers.RemoveAll(reference => !reference.TryGetTarget(out Timer tracked) || ReferenceEquals(tracked, timer));
+                _timers.RemoveAll(reference => !reference.TryGetTarget(out ITimer tracked) || ReferenceEquals(tracked, timer));
             }
         }
 

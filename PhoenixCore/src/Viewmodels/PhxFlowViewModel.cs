@@ -15,7 +15,7 @@ namespace Phoenix.Core
             FlowCompletionSource = new TaskCompletionSource<IFlowReceipt>(TaskCreationOptions.RunContinuationsAsynchronously);
         }
 
-        public TaskCompletionSource<IFlowReceipt> FlowCompletionSource { get; private set; }
+        public TaskCompletionSource<IFlowReceipt> FlowCompletionSource { get; protected set; }
 
         /// <summary>The name of the flow written into the receipts; the route name unless overridden.</summary>
         public virtual string FlowName()

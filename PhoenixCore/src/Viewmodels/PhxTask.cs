@@ -137,4 +137,16 @@ namespace Phoenix.Core
             return task;
         }
     }
+
+    public static class PhxTaskExtensions
+    {
+        /// <summary>
+        /// The task's result, or <paramref name="timeoutValue"/> when it takes longer than
+        /// <paramref name="timeout"/>.
+        /// </summary>
+        public static Task<T> AwaitWithTimeout<T>(this Task<T> task, TimeSpan timeout, T timeoutValue)
+        {
+            return PhxTask.AwaitWithTimeout(task, timeout, timeoutValue);
+        }
+    }
 }

@@ -64,6 +64,9 @@ namespace Zenvimex.API.Authentication
 
         bool IsEntitledTo(Channel channel);
         bool IsEntitledTo(string entitlement);
+        bool IsEntitledTo(EntitlementTier tier);
+        /// <summary>Whether downloads are switched on for this device (kept with the sign-in).</summary>
+        bool DownloadAccessEnabled { get; }
         bool ShowEntitlementLock(AssetBase asset, Channel channel);
         Task<bool> ShowEntitlementLockAsync(AssetBase asset);
 
