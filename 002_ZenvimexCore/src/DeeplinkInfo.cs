@@ -132,8 +132,9 @@ namespace Zenvimex.Core
                 string parameterString = (parameter != null && parameter is string) ? (string)parameter : "";
 				result.MatchingRegex = deeplinkInfoXml.Attribute("matchingRegex").ValueOrDefault<string>("");
 				result.NavPath = deeplinkInfoXml.Attribute("navigationPath").ValueOrDefault<string>(parameterString);
-				// The element name is used as the key; elements whose value is empty are skipped.
-				foreach(XElement element in deeplinkInfoXml.Descendants(XName.Get("validPairs")))
+				// Each child of validPairs is a pair: its name is the key; children whose value is
+				// empty are skipped.
+				foreach(XElement element in deeplinkInfoXml.Descendants(XName.Get("validPairs")).Elements())
                 {
                     result.WithValidPair(element.Name.ToString(), element.ValueOrDefault<string>(""));
                 }

@@ -309,11 +309,11 @@ namespace Zenvimex.Core
 				result.DefaultPath = value.Element("defaultPath").ValueOrDefault<string>((""));
 
 				XElement infos = value.Element ("infos");
-				// Rules are read from descendants named "[]" under "infos"; a missing "infos"
-				// throws and is caught, leaving the built-in rules.
-				var elements = (infos.Descendants (XName.Get ("[]")));
+				// Each child of "infos" is one rule; a missing "infos" throws and is caught,
+				// leaving the built-in rules.
+				var elements = (infos.Elements ());
 				foreach (XElement elem in elements) {
-					DeeplinkInfo deeplinkInfo = null;
+					DeeplinkInfo deeplinkInfo = new DeeplinkInfo ();
 					deeplinkInfo = deeplinkInfo.Convert (elem, typeof(DeeplinkInfo), this.DefaultPath, null) as DeeplinkInfo;
 					deeplinkInfoList.Add (deeplinkInfo);				
 				}
