@@ -92,6 +92,15 @@ namespace Zenvimex.Tests.Core
             Assert.Equal("OK", setter.GetCopy(ZenvimexAppCopy.COPY_OK).StringValue);
         }
 
+        [Fact]
+        public void DerivedCopyIdsFollowTheKeysOfTheCopy()
+        {
+            Assert.Equal("SETTINGSVideoQualityCostHigh", ZenvimexAppCopy.SETTINGS_VIDEO_QUALITY_COST(VideoQuality.High.ToString().ToUpperInvariant()));
+            Assert.Equal("LOGINProviderZenvimexGoTitle", ZenvimexAppCopy.LOGIN_PROVIDER_TITLE("ZENVIMEX_GO"));
+            Assert.Equal("AppErrorOfflineTitle", ZenvimexAppCopy.ERROR_TITLE(ErrorCategoryConstants.APP_ERROR_OFFLINE));
+            Assert.Equal("AS4024_prompt", ZenvimexAppCopy.ERROR_PROMPT("AS4024"));
+        }
+
         [Theory]
         [InlineData("{0} attempts remaining", new object[] { 3 }, "3 attempts remaining")]
         [InlineData("{0} attempts remaining", new object[0], "{0} attempts remaining")]

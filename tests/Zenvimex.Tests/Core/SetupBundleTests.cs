@@ -93,16 +93,20 @@ namespace Zenvimex.Tests.Core
         }
 
         [Theory]
-        [InlineData("no faq file")]
-        [InlineData("no copy file")]
-        [InlineData("broken bundle XML")]
-        [InlineData("empty timer period")]
+        [InlineData("faq file missing")]
+        [InlineData("copy file missing")]
+        [InlineData("bundle XML broken")]
+        [InlineData("timer period empty")]
         public async Task AZippedBundleThatFailsToLoadFallsBackToTheBuiltInCopyAndAnEmptyMenu(string fault)
         {
             CoreHost.Reset();
             SetupBundleHost.Register();
-            var bundleXml = fault == "broken bundle XML" ? "<setup>" : SetupBundleHost.BundleXml.Replace("10,30", fault == "empty timer period" ? "10,30," : "10,30");
-            var zip = SetupBundleHost.Zip(bundleXml, fault == "no copy file" ? null : SetupBundleHost.CopyXml, fault == "no faq file" ? null : "<faq/>");
+            var bundleXml = fault == "bundle XML broken" ? "<setup>" : SetupBundleHost.BundleXml;
+            if (fault == "timer period empty")
+            {
+                bundleXml = bundleXml.Replace("10,30", "10,30,");
+            }
+            var zip = SetupBundleHost.Zip(bundleXml, fault == "copy file missing" ? null : SetupBundleHost.CopyXml, fault == "faq file missing" ? null : "<faq/>");
 
             var bundle = await SetupBundleHost.Response(zip).ToProcessedSetupBundle();
 
