@@ -100,11 +100,18 @@ namespace Zenvimex.Tests.Support
             });
         }
 
-        /// <summary>Plays the presenter: every view model shown is kept, nothing is drawn.</summary>
-        class ShownViewModels : IMvxViewDispatcher
+        /// <summary>Plays the presenter: nothing is drawn; each view model shown is handed to Shown.</summary>
+        public class ShownViewModels : IMvxViewDispatcher
         {
+            public Action<IMvxViewModel> Shown { get; set; }
+
             public bool ShowViewModel(MvxViewModelRequest request)
             {
+                var instance = (request as MvxViewModelInstanceRequest)?.ViewModelInstance;
+                if (instance != null)
+                {
+                    Shown?.Invoke(instance);
+                }
                 return true;
             }
 
