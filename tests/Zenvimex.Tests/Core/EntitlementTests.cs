@@ -129,7 +129,7 @@ namespace Zenvimex.Tests.Core
         [Fact]
         public async Task APinChallengeRunsThePinFlowAndTheRightPinLetsTheViewerWatch()
         {
-            var session = SignedIn();
+            SignedIn();
             _headend.Answers["parentalControl.class.api.php/verify/296"] = "<Parental><Status>Success</Status></Parental>";
             var shown = PinScreen.NextShown();
             var worker = Worker(Asset(rating: ClassificationCategory.R18_PLUS));
@@ -140,6 +140,27 @@ namespace Zenvimex.Tests.Core
             Assert.True((await receipt).Success);
             Assert.True(worker.WasPinAuthorisationRequired);
             Assert.Equal(EntitlementResultCode.Success, worker.ResultCode);
+        }
+
+        [Fact]
+        public async Task WithoutAPinAnMA15TitleFirstSetsUpAPinAndRaisesTheLevelThenPlays()
+        {
+            var session = SignedIn(pinSet: false);
+            _headend.Answers["parentalControl.class.api.php/set/296"] = TestHeadend.PinSetAnswer;
+            var shown = PinScreen.NextShown();
+            var worker = Worker(Asset(rating: ClassificationCategory.MA15_PLUS));
+            var receipt = Task.Run(() => worker.ExecuteAsync());
+            var pin = await shown;
+
+            (await pin.Shows(ZenvimexAppCopy.PARENTAL_CREATE_PIN_HEADER)).Type("2468");
+            (await pin.Shows(ZenvimexAppCopy.PARENTAL_RE_ENTER_PIN_HEADER)).Type("2468");
+            await pin.Shows(ZenvimexAppCopy.PARENTAL_SUCCESS_SET_PIN);
+            pin.ViewModel.ResetCommand.Execute();
+
+            Assert.True((await receipt).Success);
+            Assert.True(session.IsParentalControlSet);
+            Assert.Equal(ClassificationCategory.MA15_PLUS, session.ParentalLevel);
+            Assert.False(worker.WasPinAuthorisationRequired);
         }
     }
 }

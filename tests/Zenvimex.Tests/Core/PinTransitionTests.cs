@@ -149,6 +149,52 @@ namespace Zenvimex.Tests.Core
         }
 
         [Theory]
+        [InlineData(PinFlowOperation.UnlockAccess, PinFlowContext.ParentalControls, "PARENTAL_ENTER_PIN_HEADER", "PARENTAL_ENTER_PIN_ACCESS")]
+        [InlineData(PinFlowOperation.ValidateEnteredPin, PinFlowContext.PlayBack, "PARENTAL_ENTER_PIN_HEADER", "PARENTAL_ENTER_PIN_WATCH")]
+        [InlineData(PinFlowOperation.ParentalChange, PinFlowContext.Parental, "PARENTAL_CHANGE_PIN_HEADER", "PARENTAL_ENTER_NEW_PIN")]
+        [InlineData(PinFlowOperation.Set, PinFlowContext.Parental, "PARENTAL_CREATE_PIN_HEADER", "PARENTAL_SUB_HEADER")]
+        public async Task TheCallersReasonPicksTheScreensOperationAndWordingAndBackEndsTheFlow(PinFlowOperation operation, PinFlowContext context, string title, string message)
+        {
+            await SignedInWithPin("1234");
+            var shown = PinScreen.NextShown();
+            var receipt = Task.Run(() => Mvx.Resolve<IFlowFactory>().ResolveFlowWorker<IPinFlowWorker>().WithOperation(operation).WithContext(context).ExecuteAsync());
+            var pin = await shown;
+
+            await pin.Shows(Copy(title));
+            Assert.Equal(Copy(message), pin.ViewModel.Message.Id);
+            pin.ViewModel.BackCommand.Execute();
+
+            Assert.False((await receipt).Success);
+            Assert.Null(FlowApp.Top<PinViewModel>());
+        }
+
+        [Theory]
+        [InlineData(true, "PARENTAL_RESET_PIN_EMAIL_SENT")]
+        [InlineData(false, "PARENTAL_RESET_PIN_EMAIL_FAIL")]
+        public async Task ForgotPinAsksTheHeadendForAResetAndSaysWhetherItWasSent(bool headendAnswers, string message)
+        {
+            await SignedInWithPin("1234");
+            if (headendAnswers)
+            {
+                _headend.Answers["parentalControl.class.api.php/reset/296"] = "<Parental><Status>Success</Status></Parental>";
+            }
+            var (receipt, pin) = await Open(PinFlowOperation.Verify);
+            await pin.Shows(ZenvimexAppCopy.PARENTAL_ENTER_PIN_HEADER);
+
+            Assert.True(pin.ViewModel.ForgotPinVisible);
+            pin.ViewModel.ForgotPinCommand.Execute();
+            await pin.Shows(Copy(message));
+            pin.ViewModel.CloseCommand.Execute();
+
+            Assert.False((await receipt).Success);
+        }
+
+        static string Copy(string name)
+        {
+            return (string)typeof(ZenvimexAppCopy).GetField(name).GetValue(null);
+        }
+
+        [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public async Task ParentalSettingsAskForThePinWhenOneIsSetAndForANewOneWhenNot(bool pinSet)

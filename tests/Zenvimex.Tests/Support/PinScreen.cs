@@ -42,7 +42,7 @@ namespace Zenvimex.Tests.Support
             return source.Task;
         }
 
-        /// <summary>Waits until the title, message or error has been set to the copy id that many times.</summary>
+        /// <summary>Waits until the title, message, big message or error has been set to the copy id that many times.</summary>
         public async Task<PinScreen> Shows(string copyId, int times = 1)
         {
             var until = DateTime.UtcNow.AddSeconds(15);
@@ -75,6 +75,7 @@ namespace Zenvimex.Tests.Support
             var text = e.PropertyName == nameof(PinViewModel.Title) ? ViewModel.Title
                 : e.PropertyName == nameof(PinViewModel.BigMessage) ? ViewModel.BigMessage
                 : e.PropertyName == nameof(PinViewModel.Error) ? ViewModel.Error
+                : e.PropertyName == nameof(PinViewModel.Message) ? ViewModel.Message
                 : null;
             if (text != null && !string.IsNullOrEmpty(text.Id))
             {
@@ -87,7 +88,7 @@ namespace Zenvimex.Tests.Support
 
         string[] Current()
         {
-            return new[] { ViewModel.Title?.Id, ViewModel.BigMessage?.Id, ViewModel.Error?.Id };
+            return new[] { ViewModel.Title?.Id, ViewModel.BigMessage?.Id, ViewModel.Error?.Id, ViewModel.Message?.Id };
         }
 
         int Count(string copyId)
