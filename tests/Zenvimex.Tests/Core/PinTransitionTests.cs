@@ -87,6 +87,48 @@ namespace Zenvimex.Tests.Core
         }
 
         [Theory]
+        [InlineData("1 x 12 2 < 3", "", "13")]
+        [InlineData("1 2 3 4 5", "Next", "1234")]
+        [InlineData("1 2 3 4", "", "")]
+        public void TheScreenTakesSingleDigitsUpToFourAndSubmitsAtFourUnlessItShowsAnActionButton(string keys, string actionTitle, string pinShown)
+        {
+            FlowApp.Start(_headend);
+            var screen = Mvx.IocConstruct<PinViewModel>();
+            screen.SetActionButtonTitle(actionTitle);
+
+            foreach (var key in keys.Split(' '))
+            {
+                if (key == "<")
+                {
+                    screen.DeleteCommand.Execute();
+                }
+                else
+                {
+                    screen.DigitCommand.Execute(key);
+                }
+            }
+
+            Assert.Equal(pinShown, screen.Pin);
+            Assert.Equal(pinShown == "", screen.PinEntrySource.Task.IsCompleted);
+        }
+
+        [Fact]
+        public async Task AWrongPinTheHeadendAnswersCountsItsAttemptsAndItsLockout()
+        {
+            var session = await SignedInWithPin("1234");
+            const string verify = "parentalControl.class.api.php/verify/296";
+            _headend.Answers[verify] = "<Parental><Status>Failure</Status><ErrorCode>PN4030</ErrorCode><AttemptsRemaining>1</AttemptsRemaining></Parental>";
+
+            Assert.Equal("PN4030", (await session.VerifyPin("1234")).ErrorCode);
+            Assert.Equal(1, session.PinAttemptsRemaining);
+
+            _headend.Answers[verify] = "<Parental><Status>Failure</Status><ErrorCode>PN4031</ErrorCode><LockoutMinutes>10</LockoutMinutes></Parental>";
+            Assert.Equal("PN4031", (await session.VerifyPin("0000")).ErrorCode);
+            Assert.True(session.IsPinLocked());
+            Assert.InRange(session.PinLockoutMinutesRemaining, 9, 10);
+        }
+
+        [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public async Task ANewPinIsTakenTwiceThenSentAndTheOutcomeShown(bool headendAccepts)
