@@ -26,8 +26,9 @@ namespace Phoenix.Core
     /// </list>
     /// Each screen opens in the first deck of its registration. A deck is a stack of open screens:
     /// a screen registered with DeckBackStack is pushed onto it, any other replaces the deck's
-    /// screens (tabs), and a screen already open in its deck without DeckBackStack is brought back
-    /// with its new parameters. View models are created through the registered
+    /// screens (tabs), and a screen already open in its deck without DeckBackStack, or one that
+    /// presents its deck (DeckPresented, such as the synopsis deck that stacks its own pages), is
+    /// brought back with its new parameters. View models are created through the registered
     /// <see cref="IMvxViewModelLoader"/> and shown through the registered
     /// <see cref="IMvxViewDispatcher"/>, if any; the request's PresentationValues carry the
     /// presentation type, the deck and the animation. Closing a screen closes the screens pushed
@@ -503,7 +504,7 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 var deck = _openDecks.FirstOrDefault(x => x.Name == (deckName ?? string.Empty));
-                existing = config.DeckBackStack ? null : deck?.Entries.LastOrDefault(x => x.Name == segment.Name);
+                existing = config.DeckBackStack && !config.DeckPresented ? null : deck?.Entries.LastOrDefault(x => x.Name == segment.Name);
                 if (existing != null)
                 {
                     toClose = deck.Entries.Skip(deck.Entries.IndexOf(existing) + 1).Reverse().ToList();
