@@ -17,7 +17,7 @@ namespace Phoenix.Core
 
         /// <summary>
         /// When true, closing a screen with navigate-back brings back the screen opened before it
-        /// (from the history of back-stacked screens) rather than leaving that to the presenter.
+        /// (from the history of the screens still open) rather than leaving that to the presenter.
         /// </summary>
         bool UseVirtualBackstack { get; set; }
 

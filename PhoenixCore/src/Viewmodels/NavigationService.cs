@@ -61,7 +61,7 @@ namespace Phoenix.Core
         // The open decks in z-order, the top one last; screens without a deck share the deck named "".
         private readonly List<DeckStack> _openDecks = new List<DeckStack>();
 
-        // The back-stacked screens in the order they were opened, for the virtual back stack.
+        // The open screens in the order they were opened or brought back, for the virtual back stack.
         private readonly List<NavigationEntry> _history = new List<NavigationEntry>();
 
         private string _baseName;
@@ -535,10 +535,7 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 GetOrOpenDeck(deckName).Entries.Add(opened);
-                if (config.DeckBackStack)
-                {
-                    _history.Add(opened);
-                }
+                _history.Add(opened);
 
                 if (segment.Name == _baseName && _baseEntry == null)
                 {
@@ -556,6 +553,8 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 entry.Request = request;
+                _history.Remove(entry);
+                _history.Add(entry);
                 var deck = FindDeckOf(entry);
                 if (deck != null)
                 {
@@ -669,7 +668,7 @@ namespace Phoenix.Core
         }
 
         /// <summary>
-        /// After a close: with the virtual back stack the last back-stacked screen still open is
+        /// After a close: with the virtual back stack the screen opened last of those still open is
         /// shown again; either way the screen now on top is announced.
         /// </summary>
         private Task NavigateBackAsync()

@@ -173,6 +173,20 @@ namespace Zenvimex.Tests.Core
         }
 
         [Fact]
+        public async Task ClosingAScreenBringsBackTheScreenOpenedJustBeforeIt()
+        {
+            var (navigation, views) = NavigationTestApp.Start();
+            await navigation.NavigateToAsync("synopsis?id=1");
+            var collection = await navigation.NavigateToAsync("collection?title=More");
+            var login = await navigation.NavigateToAsync("login");
+
+            Assert.True(await navigation.NavigateCloseAsync(login));
+
+            Assert.Same(collection, navigation.CurrentTopViewModel);
+            Assert.Same(collection, Instance(views.LastShown));
+        }
+
+        [Fact]
         public async Task AScreenThatPresentsItsDeckTakesEachFurtherRouteToItAsAnUpdate()
         {
             var (navigation, views) = NavigationTestApp.Start();
@@ -229,6 +243,22 @@ namespace Zenvimex.Tests.Core
 
             Assert.Equal(new IMvxViewModel[] { browser, login }, views.Closed);
             Assert.Same(home, navigation.CurrentTopViewModel);
+        }
+
+        [Fact]
+        public async Task AnEmbeddedViewModelIsLoadedWithItsParametersButNotShown()
+        {
+            var (navigation, views) = NavigationTestApp.Start();
+            var parameters = new MvxBundle(new Dictionary<string, string> { { "title", "Promo" } });
+
+            var request = navigation.NavigationRouteRequest(typeof(CollectionTestViewModel), null, parameters);
+
+            var embedded = Assert.IsType<CollectionTestViewModel>(request.ViewModelInstance);
+            Assert.Equal("Promo", embedded.Title);
+            Assert.Equal("CollectionTestViewModel", embedded.NavigationRequest.Name);
+            Assert.Single(views.Shown);
+            Assert.True(await navigation.NavigateCloseAsync(embedded));
+            Assert.Equal(new IMvxViewModel[] { embedded }, views.Closed);
         }
 
         [Theory]
