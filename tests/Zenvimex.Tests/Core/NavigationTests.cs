@@ -36,6 +36,7 @@ namespace Zenvimex.Tests.Core
             Assert.Equal("true", home.ParameterBundle.Data["UserHistory"]);
             Assert.Equal(new[] { "home?UserHistory=true" }, targets);
             Assert.Same(home, navigation.CurrentTopViewModel);
+            GC.KeepAlive(token);
         }
 
         [Theory]
@@ -64,15 +65,15 @@ namespace Zenvimex.Tests.Core
         }
 
         [Theory]
-        [InlineData("nowhere")]
-        [InlineData("home/nowhere")]
-        [InlineData("   ")]
-        public async Task AnUnknownRouteOpensNothingAfterItsKnownScreens(string route)
+        [InlineData("nowhere", 1)]
+        [InlineData("home/nowhere", 2)]
+        [InlineData("   ", 1)]
+        public async Task AnUnknownRouteOpensNothingAfterItsKnownScreens(string route, int shown)
         {
             var (navigation, views) = NavigationTestApp.Start();
 
             Assert.Null(await navigation.NavigateToAsync(route));
-            Assert.Equal(route.Trim() == "home/nowhere" ? 2 : 1, views.Shown.Count);
+            Assert.Equal(shown, views.Shown.Count);
         }
 
         [Fact]
