@@ -26,8 +26,9 @@ namespace Phoenix.Core
     /// </list>
     /// Each screen opens in the first deck of its registration. A deck is a stack of open screens:
     /// a screen registered with DeckBackStack is pushed onto it, any other replaces the deck's
-    /// screens (tabs), and a screen already open in its deck without DeckBackStack is brought back
-    /// with its new parameters. View models are created through the registered
+    /// screens (tabs), and a screen already open in its deck without DeckBackStack, or one that
+    /// presents its deck (DeckPresented, such as the synopsis deck that stacks its own pages), is
+    /// brought back with its new parameters. View models are created through the registered
     /// <see cref="IMvxViewModelLoader"/> and shown through the registered
     /// <see cref="IMvxViewDispatcher"/>, if any; the request's PresentationValues carry the
     /// presentation type, the deck and the animation. Closing a screen closes the screens pushed
@@ -60,7 +61,7 @@ namespace Phoenix.Core
         // The open decks in z-order, the top one last; screens without a deck share the deck named "".
         private readonly List<DeckStack> _openDecks = new List<DeckStack>();
 
-        // The back-stacked screens in the order they were opened, for the virtual back stack.
+        // The open screens in the order they were opened or brought back, for the virtual back stack.
         private readonly List<NavigationEntry> _history = new List<NavigationEntry>();
 
         private string _baseName;
@@ -503,7 +504,7 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 var deck = _openDecks.FirstOrDefault(x => x.Name == (deckName ?? string.Empty));
-                existing = config.DeckBackStack ? null : deck?.Entries.LastOrDefault(x => x.Name == segment.Name);
+                existing = config.DeckBackStack && !config.DeckPresented ? null : deck?.Entries.LastOrDefault(x => x.Name == segment.Name);
                 if (existing != null)
                 {
                     toClose = deck.Entries.Skip(deck.Entries.IndexOf(existing) + 1).Reverse().ToList();
@@ -534,10 +535,7 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 GetOrOpenDeck(deckName).Entries.Add(opened);
-                if (config.DeckBackStack)
-                {
-                    _history.Add(opened);
-                }
+                _history.Add(opened);
 
                 if (segment.Name == _baseName && _baseEntry == null)
                 {
@@ -555,6 +553,8 @@ namespace Phoenix.Core
             lock (_lock)
             {
                 entry.Request = request;
+                _history.Remove(entry);
+                _history.Add(entry);
                 var deck = FindDeckOf(entry);
                 if (deck != null)
                 {
@@ -668,7 +668,7 @@ namespace Phoenix.Core
         }
 
         /// <summary>
-        /// After a close: with the virtual back stack the last back-stacked screen still open is
+        /// After a close: with the virtual back stack the screen opened last of those still open is
         /// shown again; either way the screen now on top is announced.
         /// </summary>
         private Task NavigateBackAsync()
