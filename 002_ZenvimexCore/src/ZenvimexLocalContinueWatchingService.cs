@@ -78,7 +78,7 @@ namespace Zenvimex.Core
             if (!this.IsContentSupported(asset, channel))
                 return null;
 
-            var channelImage = channel.LargeImage;
+            var channelImage = channel?.LargeImage;
             ImageInfo assetImage;
             // Movies prefer the landscape image, and other types prefer the standard image. If
             // both are missing the fallback chain ends at the channel's large image, which may
@@ -102,9 +102,9 @@ namespace Zenvimex.Core
                 AccountId = _hasher.ToHashedHexString(AuthSession.AccountID),
                 AssetId = asset.Id,
                 ShowId = asset.ShowId,
-                ChannelId = asset.ChannelId ?? channel.ChannelId,
+                ChannelId = asset.ChannelId ?? channel?.ChannelId,
                 ExpiresAt = asset.ExpiresAt,
-                ChannelCode = asset.ChannelCode ?? channel.Code,
+                ChannelCode = asset.ChannelCode ?? channel?.Code,
                 IsLinear = asset.isLiveEvent,
                 Title = asset.Title,
                 Rating = asset.Rating,

@@ -126,7 +126,7 @@ namespace Headend
 
         /// <summary>
         /// Completes an asset from its parents and defaults, so every answer carries the same
-        /// attributes: showId and seasonNumber from the show and season, genre, rating, year, cast,
+        /// attributes: showId (a show's own id) and seasonNumber from the show and season, genre, rating, year, cast,
         /// entitlement and the kids flags from the show, programId and onNumber from the id, the
         /// VOD siteId, catalogEnabled, freeAssetState, isLiveEvent and image URLs served by /images.
         /// </summary>
@@ -143,6 +143,11 @@ namespace Headend
                         Default(asset, name, parent.Attr(name));
                     }
                 }
+            }
+            else if (asset.Attr("contentType") == "TV_SHOW")
+            {
+                // A show is its own show: the app finds and removes it in the watchlist by showId.
+                Default(asset, "showId", id);
             }
 
             Default(asset, "reportingGenre", asset.Attr("genre"));

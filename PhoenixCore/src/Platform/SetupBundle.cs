@@ -14,6 +14,7 @@ namespace Phoenix.Core
         public SetupBundle()
         {
             Version = new VersionInfo();
+            AppCopyManager = new AppCopyManager();
             ExpiresAt = DateTime.MaxValue;
         }
 
