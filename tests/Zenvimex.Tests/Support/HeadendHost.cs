@@ -45,6 +45,9 @@ namespace Zenvimex.Tests.Support
             _process.ErrorDataReceived += (s, e) => { if (e.Data != null) _output.Enqueue(e.Data); };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
+            // Also stopped when the test run ends or crashes without disposing the fixture.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Stop();
+            AppDomain.CurrentDomain.UnhandledException += (s, e) => Stop();
             WaitUntilAnswering();
         }
 
@@ -54,24 +57,31 @@ namespace Zenvimex.Tests.Support
         /// <summary>A folder for the app's files during these tests, deleted at the end.</summary>
         public string FilesFolder { get; } = Path.Combine(Path.GetTempPath(), "zenvimex-headend-tests-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>Everything the stand-in wrote: one line a request, with its status.</summary>
-        public string Log => string.Join("\n", _output);
-
         /// <summary>The paths the stand-in logged as served by nobody.</summary>
         public IEnumerable<string> Unanswered => _output.Where(line => line.Contains("UNANSWERED"));
 
         public void Dispose()
         {
-            if (!_process.HasExited)
-            {
-                _process.Kill(entireProcessTree: true);
-                _process.WaitForExit(10000);
-            }
-            _process.Dispose();
+            Stop();
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             if (Directory.Exists(FilesFolder))
             {
                 Directory.Delete(FilesFolder, true);
+            }
+        }
+
+        void Stop()
+        {
+            try
+            {
+                if (!_process.HasExited)
+                {
+                    _process.Kill(entireProcessTree: true);
+                    _process.WaitForExit(10000);
+                }
+            }
+            catch (InvalidOperationException)
+            {
             }
         }
 
