@@ -128,7 +128,8 @@ namespace Headend
         /// Completes an asset from its parents and defaults, so every answer carries the same
         /// attributes: showId (a show's own id) and seasonNumber from the show and season, genre, rating, year, cast,
         /// entitlement and the kids flags from the show, programId and onNumber from the id, the
-        /// VOD siteId, catalogEnabled, freeAssetState, isLiveEvent and image URLs served by /images.
+        /// VOD siteId, catalogEnabled, freeAssetState, isLiveEvent, the end of the on-demand window
+        /// (expiresAt), the channel and image URLs served by /images.
         /// </summary>
         private void FillAsset(XElement asset, XElement parent)
         {
@@ -136,7 +137,7 @@ namespace Headend
             if (parent != null)
             {
                 Default(asset, "showId", parent.Attr("contentType") == "TV_SHOW" ? parent.Attr("id") : parent.Attr("showId"));
-                foreach (var name in new[] { "seasonNumber", "title", "genre", "rating", "year", "cast", "entitlement", "agePreference", "isKids" })
+                foreach (var name in new[] { "seasonNumber", "title", "genre", "rating", "year", "cast", "entitlement", "agePreference", "isKids", "channelCode" })
                 {
                     if (parent.Attribute(name) != null)
                     {
@@ -144,10 +145,13 @@ namespace Headend
                     }
                 }
             }
-            else if (asset.Attr("contentType") == "TV_SHOW")
+            else
             {
-                // A show is its own show: the app finds and removes it in the watchlist by showId.
+                // A show, or a movie, is its own show: the app finds and removes it in the
+                // watchlist by showId.
                 Default(asset, "showId", id);
+                // Every on-demand asset belongs to a channel, which its entitlement is checked on.
+                Default(asset, "channelCode", asset.Attr("isKids") == "true" ? "ZKD" : asset.Attr("contentType") == "MOVIE" ? "ZMV" : "ZDR");
             }
 
             Default(asset, "reportingGenre", asset.Attr("genre"));
@@ -157,6 +161,7 @@ namespace Headend
             Default(asset, "catalogEnabled", "true");
             Default(asset, "freeAssetState", "NONE");
             Default(asset, "isLiveEvent", "false");
+            Default(asset, "expiresAt", Wire.Iso(DateTime.UtcNow.Date.AddDays(90)));
             foreach (var kind in new[] { "image", "portraitImage", "landscapeImage", "widescreenImage" })
             {
                 Default(asset, kind, "{base}/images/" + id + "-" + kind + ".png");
