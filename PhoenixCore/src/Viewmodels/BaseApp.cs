@@ -10,8 +10,9 @@ namespace Phoenix.Core
     /// <summary>
     /// Base of the app classes. <see cref="Initialize"/> makes the platform's own registrations
     /// that the app classes resolve but never make themselves: the messenger, the view model
-    /// loader and the navigation service (each only when the platform setup has not registered
-    /// one already), then lets the app adjust the behaviour flags (<see cref="SetupAppBehaviour"/>).
+    /// loader, the navigation service, the resource tracker, alarms and archives (each only when
+    /// the platform setup has not registered one already), then lets the app adjust the
+    /// behaviour flags (<see cref="SetupAppBehaviour"/>).
     /// The app fills the flow factory through <see cref="FillFlowFactory"/>.
     /// </summary>
     public partial class BaseApp : MvxApplication
@@ -58,6 +59,20 @@ namespace Phoenix.Core
             else if (!Mvx.CanResolve<INavigationService>())
             {
                 Mvx.RegisterSingleton<INavigationService>(Mvx.Resolve<IPhxNavigationService>());
+            }
+
+            // Platform services that every platform shares, unless the setup brings its own.
+            if (!Mvx.CanResolve<IPhxResourceTracker>())
+            {
+                Mvx.LazyConstructAndRegisterSingleton<IPhxResourceTracker, PhxResourceTracker>();
+            }
+            if (!Mvx.CanResolve<ITimeService>())
+            {
+                Mvx.LazyConstructAndRegisterSingleton<ITimeService, PhxTimeService>();
+            }
+            if (!Mvx.CanResolve<IArchiveService>())
+            {
+                Mvx.LazyConstructAndRegisterSingleton<IArchiveService, PhxArchiveService>();
             }
 
             IPhxBehaviours behaviours;

@@ -153,8 +153,6 @@ namespace Zenvimex.Tests.Support
 
             Mvx.RegisterSingleton<IPhxBehaviours>(new PhxBehaviours());
             Mvx.RegisterSingleton<ISpecialFoldersService>(new TempFolders(server.FilesFolder));
-            Mvx.RegisterSingleton<ITimeService>(new NoAlarms());
-            Mvx.RegisterSingleton<IArchiveService>(new ZipArchives());
             Mvx.RegisterSingleton<ISHA1Hasher>(new SHA1Hasher());
             Mvx.RegisterSingleton<IMD5Hasher>(new MD5Hasher());
             Mvx.RegisterSingleton<IHttpClientFactory>(new BaseHttpClientFactory());
@@ -192,31 +190,6 @@ namespace Zenvimex.Tests.Support
             }
 
             public void PreventFileBackup(string fileName)
-            {
-            }
-        }
-
-        class ZipArchives : IArchiveService
-        {
-            public Task ExtractAsync(Stream archive, string destinationPath)
-            {
-                using (var zip = new ZipArchive(archive))
-                {
-                    zip.ExtractToDirectory(destinationPath, overwriteFiles: true);
-                }
-                return Task.CompletedTask;
-            }
-        }
-
-        class NoAlarms : ITimeService
-        {
-            public void SetAlarmAt(DateTime time, string tag = null)
-            {
-            }
-
-            public bool IsAlarmScheduled(string tag) => false;
-
-            public void RemoveAlarmsWithTag(string tag)
             {
             }
         }

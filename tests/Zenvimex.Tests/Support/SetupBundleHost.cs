@@ -67,7 +67,7 @@ namespace Zenvimex.Tests.Support
             Root = Path.Combine(Path.GetTempPath(), "zenvimex-tests", Guid.NewGuid().ToString("N"));
             FileSystem.LocalStoragePath = Path.Combine(Root, "local");
             Mvx.RegisterSingleton<ISpecialFoldersService>(new TempFolders());
-            Mvx.RegisterSingleton<IArchiveService>(new ZipService());
+            Mvx.RegisterSingleton<IArchiveService>(new PhxArchiveService());
             Mvx.RegisterSingleton<IZenvimexAuthenticationSession>(new ZenvimexAuthenticationSession(null, null, Mvx.Resolve<IPlatformProperties>(), Mvx.Resolve<IMvxMessenger>()));
             Mvx.RegisterSingleton<IPhxBackgroundThreadDispatcher>(new PhxBackgroundThreadDispatcher());
             Mvx.RegisterSingleton<IPhxBehaviours>(new PhxBehaviours());
@@ -149,19 +149,6 @@ namespace Zenvimex.Tests.Support
 
             public void PreventFileBackup(string fileName)
             {
-            }
-        }
-
-        class ZipService : IArchiveService
-        {
-            public Task ExtractAsync(Stream archive, string destinationPath)
-            {
-                using (archive)
-                using (var zip = new ZipArchive(archive, ZipArchiveMode.Read))
-                {
-                    zip.ExtractToDirectory(destinationPath, true);
-                }
-                return Task.CompletedTask;
             }
         }
 
