@@ -26,7 +26,7 @@ namespace Zenvimex.Core
             // prompt.
             if (Mvx.Resolve<IPlatformProperties>().OS == OSEnvironment.iOS)
             {
-                var apiService = Mvx.Resolve<Zenvimex.IZenvimexAPIService>();
+                var apiService = Mvx.Resolve<Zenvimex.Core.IZenvimexAPIService>();
                 ISetupBundle setupBundle = await apiService.FetchSetupBundleAsync();
                 var appCopy = ((IZenvimexSetupBundle)setupBundle).AppCopyManager;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Zenvimex.Core;
 using Zenvimex.API.Authentication;
 using Phoenix.Core;
-using Zenvimex.API.Authorization;
 
 namespace Zenvimex.Go.Core
 {

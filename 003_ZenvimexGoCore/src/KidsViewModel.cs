@@ -4,10 +4,8 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Phoenix.Core;
 using Zenvimex.Core.Carousels;
-using Zenvimex.Core.Models;
 using Zenvimex.Core;
 
-using Zenvimex.Core.ZenvimexGo.Carousels;
 using MvvmCross.Platform;
 
 namespace Zenvimex.Go.Core

@@ -5,24 +5,14 @@ using System.Threading.Tasks;
 
 using Phoenix.Core;
 using Zenvimex.Core;
-using Zenvimex.Go.Resources;
 
 using MvvmCross.Platform;
-using Phoenix.Core.Logging;
-using Phoenix.Core.DataSource;
-using Phoenix.Core.Cloud.API;
-using Phoenix.Core.Cloud.UDM;
 using Zenvimex.API.Authentication;
-using Phoenix.Core.PhxContentService;
-using Phoenix.Core.PhxContentService.API;
 
 using MvvmCross.Plugins.Messenger;
-using Xamarin.Utilities;
 
 using Newtonsoft.Json.Linq;
-using Phoenix.DataCollection.CST.Logger;
 using System.Linq;
-using Phoenix.DataCollection.CST.Reporting;
 
 namespace Zenvimex.Go.Core
 {

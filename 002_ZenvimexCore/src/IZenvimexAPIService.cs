@@ -8,7 +8,7 @@ using Phoenix.Core;
 using Zenvimex.API;
 using Zenvimex.Core;
 
-namespace Zenvimex
+namespace Zenvimex.Core
 {
     /// <summary>
     /// The app's access to the headend (implemented by ZenvimexAPIService): the setup, home and

@@ -1,0 +1,6 @@
+namespace Zenvimex.Core
+{
+    public partial class SystemSettingsViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zenvimex.Go.Core
+{
+    public partial class ZenvimexIQService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Zenvimex.Play.Core
+{
+    public partial class PlayContentDiscoveryConfig
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Phoenix.Core
+{
+    /// <summary>
+    /// Delegate types for plain events.
+    /// </summary>
+    public static class DelegateEventTypes
+    {
+        public delegate void VoidEvent();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Phoenix.Core
+{
+    public partial interface IAppService
+    {
+    }
+}
