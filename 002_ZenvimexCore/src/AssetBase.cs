@@ -106,6 +106,8 @@ namespace Zenvimex.Core
         public DateTime StartsAt { get; set; }
         /// <summary>End of a live event or programme, in UTC.</summary>
         public DateTime EndsAt { get; set; }
+        /// <summary>A placeholder programme, shown while a channel's guide is not known.</summary>
+        public bool Default { get; set; }
         /// <summary>When the asset stops being available, in UTC.</summary>
         public DateTime ExpiresAt { get; set; }
         public bool isLiveEvent { get; set; }
@@ -412,6 +414,7 @@ namespace Zenvimex.Core
             StartsAt = value.StartTimeUTC;
             EndsAt = value.EndTimeUTC;
             Duration = Math.Max(0, (int)(value.EndTimeUTC - value.StartTimeUTC).TotalSeconds);
+            Default = value.Default;
             ContentType = ContentItemType.LINEAR;
             return this;
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Phoenix.Core;
@@ -37,15 +36,19 @@ namespace Zenvimex.Core
         /// <summary>
         /// Channels sharing a slot number are variants (for example SD and HD) of one channel.
         /// </summary>
-        public int SlotNumber { get; set; }
+        public string SlotNumber { get; set; }
         /// <summary>
         /// Whether the tuner's own guide may stand in for missing listings.
         /// </summary>
         public bool TunerEPG { get; set; }
+        /// <summary>
+        /// Whether the channel carries closed captions.
+        /// </summary>
+        public bool ClosedCaption { get; set; }
 
         /// <summary>
         /// Reads a channel element: attributes id, channelId, code, name, smallImage, largeImage,
-        /// fta, free, kids, live, defaultRating, lcn, slot, tunerEPG. Missing flags are false, except live
+        /// fta, free, kids, live, defaultRating, lcn, slot, tunerEPG, closedCaption. Missing flags are false, except live
         /// which is true.
         /// </summary>
         public static Channel FromXml(XElement x)
@@ -64,8 +67,9 @@ namespace Zenvimex.Core
                 IsLive = ParseBool((string)x.Attribute("live"), true),
                 DefaultRating = (string)x.Attribute("defaultRating"),
                 LCN = (string)x.Attribute("lcn"),
-                SlotNumber = ParseInt((string)x.Attribute("slot")),
+                SlotNumber = (string)x.Attribute("slot"),
                 TunerEPG = ParseBool((string)x.Attribute("tunerEPG"), false),
+                ClosedCaption = ParseBool((string)x.Attribute("closedCaption"), false),
             };
         }
 
@@ -88,8 +92,9 @@ namespace Zenvimex.Core
                 IsLive = ParseBool((string)j["live"], true),
                 DefaultRating = (string)j["defaultRating"],
                 LCN = (string)j["lcn"],
-                SlotNumber = ParseInt((string)j["slot"]),
+                SlotNumber = (string)j["slot"],
                 TunerEPG = ParseBool((string)j["tunerEPG"], false),
+                ClosedCaption = ParseBool((string)j["closedCaption"], false),
             };
         }
 
@@ -124,8 +129,9 @@ namespace Zenvimex.Core
             x.SetAttributeValue("live", IsLive ? "true" : "false");
             SetAttribute(x, "defaultRating", DefaultRating);
             SetAttribute(x, "lcn", LCN);
-            x.SetAttributeValue("slot", SlotNumber.ToString(CultureInfo.InvariantCulture));
+            SetAttribute(x, "slot", SlotNumber);
             x.SetAttributeValue("tunerEPG", TunerEPG ? "true" : "false");
+            x.SetAttributeValue("closedCaption", ClosedCaption ? "true" : "false");
             return x;
         }
 
@@ -159,12 +165,6 @@ namespace Zenvimex.Core
 
             bool result;
             return bool.TryParse(value, out result) ? result : fallback;
-        }
-
-        static int ParseInt(string value)
-        {
-            int result;
-            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
         public override string ToString()

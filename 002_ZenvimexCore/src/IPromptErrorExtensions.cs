@@ -99,7 +99,7 @@ namespace Zenvimex.Core
         /// Combines title and message copy into one centred white text block, e.g. title "E42" and
         /// message "Try again" become "E42\nTry again".
         /// </summary>
-        public async static Task<PhxFormattedText> BuildInlineErrorMessageWithTitle(string errorCode,
+        public async static Task<PhxFormattedText> BuildInlineErrorMessageWithTitle(this string errorCode,
                                                                        string errorMessage)
         {
             var copySetter = Mvx.Resolve<IAppCopySetter>();

@@ -6,6 +6,8 @@ namespace Zenvimex.Core
 	public enum LiveTVChannelSource
 	{
 		IP = 0,
-		TERRESTRIAL = 1
+		TERRESTRIAL = 1,
+		// The TV box's name for a channel of its tuner.
+		DTV = TERRESTRIAL
 	}
 }

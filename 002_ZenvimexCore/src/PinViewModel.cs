@@ -196,7 +196,7 @@ namespace Zenvimex.Core
         /// Clears the screen for the next state and starts a new PIN entry. A dismissal that
         /// already completed is replaced, so the next state waits for a new one.
         /// </summary>
-        public virtual void Reset()
+        public override void Reset()
         {
             _pinEntrySource.TrySetCanceled();
             _pinEntrySource = new TaskCompletionSource<string>();

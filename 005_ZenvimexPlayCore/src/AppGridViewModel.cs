@@ -1,13 +1,9 @@
 using System.Threading.Tasks;
 using Zenvimex.Core;
 using Zenvimex.Core.Carousels;
-using Zenvimex.Core.Extensions;
 using MvvmCross.Core.ViewModels;
 using Phoenix.Core;
 using Phoenix.Core.Carousels;
-using Phoenix.Core.Extensions;
-using CanvasPhoneCarouselType = Phoenix.Core.Carousels.CarouselType;
-using CanvasCarouselItemType = Phoenix.Core.Carousels.CarouselItemType;
 
 namespace Zenvimex.Play.Core
 {

@@ -1,5 +1,6 @@
 using Zenvimex.Core;
 using Zenvimex.Core.Carousels;
+using Zenvimex.Core.ViewModels;
 using Zenvimex.Go.Core;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
@@ -46,6 +47,7 @@ namespace Zenvimex.Play.Core
             {
                 flowFactory.RegisterFlowWorker<IGatedFlowWorker, PlayTVGatedFlowWorker>( "GATEDFLOW" );
                 flowFactory.RegisterFlowWorker<IParentalFlow, PlayTVParentalFlowWorker>( "PARENTALFLOW" );
+                flowFactory.RegisterFlowWorker<ITVScanFlowWorker, TVScanFlowWorker>( "TVSCANFLOW" );
             }
         }
 
@@ -53,9 +55,9 @@ namespace Zenvimex.Play.Core
         {
             if ( Mvx.Resolve<IPlatformProperties>().DeviceFormFactor == FormFactor.TV )
             {
-                // Both branches register ZenvimexEPGService. Only TV also registers a deep-link
-                // service here.
-                Mvx.LazyConstructAndRegisterSingleton<IEPGService, ZenvimexEPGService>();
+                // TV registers its own EPG service, which falls back on the tuner's guide. Only TV
+                // also registers a deep-link service here.
+                Mvx.LazyConstructAndRegisterSingleton<IEPGService, ZenvimexTVEPGService>();
                 Mvx.LazyConstructAndRegisterSingleton<IPhxDeeplinkService, StubDeeplinkService>();
             }
             else

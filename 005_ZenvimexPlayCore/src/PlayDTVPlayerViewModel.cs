@@ -1,11 +1,8 @@
 using System;
-using Phoenix.API.Base;
 using Phoenix.Core;
 using Zenvimex.API.Authentication;
-using Phoenix.Analytics;
 using Zenvimex.Core;
 using MvvmCross.Platform;
-using Phoenix.Core.Cache;
 using MvvmCross.Plugins.Messenger;
 
 namespace Zenvimex.Play.Core

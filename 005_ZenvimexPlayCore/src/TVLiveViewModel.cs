@@ -864,7 +864,7 @@ namespace Zenvimex.Play.Core
             if (PlayerOutletViewModel != null
                 && PlayerOutletViewModel.Player != null)
             {
-                await PlayerOutletViewModel.Player.Pause();
+                PlayerOutletViewModel.Player.Pause();
             }
         }
 

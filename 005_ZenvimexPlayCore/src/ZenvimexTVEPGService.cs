@@ -3,7 +3,6 @@ using Zenvimex.Core;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using Phoenix.Core.Storage;
 using Phoenix.Core;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;

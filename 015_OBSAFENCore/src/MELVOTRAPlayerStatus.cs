@@ -17,6 +17,10 @@ namespace OBSAFEN.Core
         READY,
         Ready = READY,
         Playing = PLAYING,
-        Paused = PAUSED
+        Paused = PAUSED,
+        // The TV player names: opening a stream, buffering, and no player active.
+        Opening = LOADING,
+        Buffering = BUFFERING,
+        Disabled = INACTIVE
     }
 }

@@ -11,6 +11,12 @@ namespace Phoenix.Core
         RequiredEntitlementTiersNotFound,
         PinRequired,
         NoEntitlement,
-        UserDenied
+        UserDenied,
+        /// <summary>The PIN asked for was wrong.</summary>
+        WrongPin,
+        /// <summary>The user left the check (such as the PIN prompt) without answering.</summary>
+        Cancel,
+        /// <summary>The check ended the journey: the content may not be shown.</summary>
+        NotAuthorised
     }
 }

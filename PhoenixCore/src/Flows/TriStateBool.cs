@@ -16,5 +16,17 @@ namespace Phoenix.Core
         {
             return value ? TriStateBool.True : TriStateBool.False;
         }
+
+        /// <summary>False when the setting is left unset.</summary>
+        public static bool IsSet(this TriStateBool value)
+        {
+            return value != TriStateBool.Unset;
+        }
+
+        /// <summary>True only when set to True.</summary>
+        public static bool ToBool(this TriStateBool value)
+        {
+            return value == TriStateBool.True;
+        }
     }
 }

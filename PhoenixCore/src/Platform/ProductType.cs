@@ -14,6 +14,7 @@ namespace Phoenix.Core
         Online,
         MyZenvimex,
         SkyGo,
-        BIG_ZENVIMEX
+        BIG_ZENVIMEX,
+        Play2
     }
 }

@@ -570,7 +570,7 @@ namespace Phoenix.Core
             }
 
             // The open screen takes the new parameters instead of a new instance being made.
-            (entry.ViewModel as PhxToolbarViewModel)?.Update(new Dictionary<string, string>(segment.Parameters));
+            (entry.ViewModel as PhxViewModel)?.Update(new Dictionary<string, string>(segment.Parameters));
 
             Show(entry, true);
             Publish(segment.Path, context ?? viewModel?.NavigationContext);

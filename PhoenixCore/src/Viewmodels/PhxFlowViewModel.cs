@@ -46,6 +46,18 @@ namespace Phoenix.Core
             await base.Finalize();
         }
 
+        /// <summary>
+        /// Makes the screen ready for another pass of its flow: a completed
+        /// <see cref="FlowCompletionSource"/> is replaced by a new one to await.
+        /// </summary>
+        public virtual void Reset()
+        {
+            if (FlowCompletionSource.Task.IsCompleted)
+            {
+                FlowCompletionSource = new TaskCompletionSource<IFlowReceipt>(TaskCreationOptions.RunContinuationsAsynchronously);
+            }
+        }
+
         /// <summary>Completes the flow with an unsuccessful receipt unless it has completed already.</summary>
         protected void CompleteUnsuccessfully()
         {

@@ -6,8 +6,7 @@ namespace Phoenix.Core
 {
     /// <summary>
     /// A screen with a toolbar: its <see cref="ToolBarMenuItems"/>, an in-screen back history
-    /// (<see cref="HandleBack"/>) and <see cref="Update"/>, through which the navigation service
-    /// hands the screen new parameters when it is navigated to again while open.
+    /// (<see cref="HandleBack"/>).
     /// </summary>
     public partial class PhxToolbarViewModel : PhxViewModel
     {
@@ -28,12 +27,6 @@ namespace Phoenix.Core
         public override Task Initialize()
         {
             return base.Initialize();
-        }
-
-        /// <summary>Replaces <see cref="PhxViewModel.ParameterBundle"/> with <paramref name="properties"/>.</summary>
-        public virtual void Update(Dictionary<string, string> properties)
-        {
-            ParameterBundle = new MvxBundle(new Dictionary<string, string>(properties ?? new Dictionary<string, string>()));
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Core.ViewModels;
@@ -70,7 +71,7 @@ namespace Phoenix.Core
         public virtual LoadingState LoadingState
         {
             get { return _loadingState; }
-            set { SetProperty(ref _loadingState, value); }
+            protected set { SetProperty(ref _loadingState, value); }
         }
 
         public bool SupportsOffline { get; set; }
@@ -86,6 +87,9 @@ namespace Phoenix.Core
         {
             get { return _viewVisible; }
         }
+
+        /// <summary>Cancelled when <see cref="Finalize"/> starts, so work still running can stop.</summary>
+        protected CancellationTokenSource FinalizeCancellationSource { get; } = new CancellationTokenSource();
 
         /// <summary>True once <see cref="Finalize"/> has run.</summary>
         protected internal bool IsFinalized
@@ -115,6 +119,21 @@ namespace Phoenix.Core
             }
 
             return defaultValue;
+        }
+
+        /// <summary>Sets a property named by an expression, such as () => Title.</summary>
+        protected bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> property)
+        {
+            return SetProperty(ref storage, value, ((MemberExpression)property.Body).Member.Name);
+        }
+
+        /// <summary>
+        /// Takes new parameters while the screen is open (the navigation service calls it when the
+        /// screen is navigated to again): replaces <see cref="ParameterBundle"/> with them.
+        /// </summary>
+        public virtual void Update(Dictionary<string, string> properties)
+        {
+            ParameterBundle = new MvxBundle(new Dictionary<string, string>(properties ?? new Dictionary<string, string>()));
         }
 
         protected override void InitFromBundle(IMvxBundle parameters)
@@ -152,6 +171,7 @@ namespace Phoenix.Core
                 return;
             }
 
+            FinalizeCancellationSource.Cancel();
             SetViewVisible(false);
 
             List<IPhxViewModel> children;

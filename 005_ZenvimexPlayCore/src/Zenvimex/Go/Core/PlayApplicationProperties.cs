@@ -1,5 +1,3 @@
-using Zenvimex.Go.Resources;
-using Skydeck.Utils;
 
 namespace Zenvimex.Go.Core
 {

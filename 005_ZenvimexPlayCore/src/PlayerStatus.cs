@@ -1,6 +1,0 @@
-namespace Zenvimex.Play.Core
-{
-    public partial class PlayerStatus
-    {
-    }
-}
