@@ -27,7 +27,7 @@ namespace Zenvimex.Core
     /// which processes it against the configured event signatures.  The segment connection is set up from the
     /// write key and server held in the setup bundle.
     /// </summary>
-    public class AnalyticsService : IAnalyticsService
+    public partial class AnalyticsService : IAnalyticsService
     {
         private readonly IMvxMessenger _messageHub;
         private MvxSubscriptionToken _subscribeToken;

@@ -1,7 +1,9 @@
 namespace Zenvimex.Core
 {
 	/// <summary>
-	/// Search screen phases; INITIALISING is the default value.
+	/// Search screen phases; INITIALISING is the default value. The screens also name some phases
+	/// by what they show: Ready (nothing typed, recent searches), Active (typing, suggestions),
+	/// CompleteResults and NoResults.
 	/// </summary>
 	public enum SearchState
 	{
@@ -11,6 +13,11 @@ namespace Zenvimex.Core
 		EXIT_SEARCH_TERMS,
 		LOADING_RESULTS,
 		RESULTS,
-		NO_RESULTS
+		NO_RESULTS,
+
+		Ready = RECENT_SEARCHES,
+		Active = SUGGESTIONS,
+		CompleteResults = RESULTS,
+		NoResults = NO_RESULTS
 	}
 }

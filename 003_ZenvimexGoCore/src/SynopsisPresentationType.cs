@@ -1,11 +1,13 @@
 namespace Zenvimex.Go.Core
 {
     /// <summary>
-    /// Picks the layout of the detail screen.
+    /// Picks the layout of the detail screen: a movie's or a show's, with the poster beside the
+    /// text, or Description, the text alone (nothing to show beside it).
     /// </summary>
     public enum SynopsisPresentationType
     {
         MOVIE,
-        TV_SHOW
+        TV_SHOW,
+        Description
     }
 }

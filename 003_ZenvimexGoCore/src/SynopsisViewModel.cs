@@ -1,6 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform.Platform;
+using MvvmCross.Plugins.Messenger;
+using Phoenix.Core;
+using Zenvimex.API.Authentication;
+using Zenvimex.Core;
+
 namespace Zenvimex.Go.Core
 {
-    public partial class SynopsisViewModel
+    /// <summary>
+    /// The programme detail page ("synopsis"): loads the asset the navigation names (id, provider,
+    /// isLiveEvent, searchQueryId, showId), with its watch progress and whether it is on the
+    /// watchlist, and offers watching it, adding it to or removing it from the watchlist and
+    /// showing more of its description. A synopsis deck reuses one view model for another page
+    /// through <see cref="LoadData"/> and <see cref="Update"/>; a newer load replaces an older one
+    /// still running.
+    /// </summary>
+    public partial class SynopsisViewModel : PhxToolbarViewModel
     {
+        public const string WATCHLIST_CATALOG = "watchlist";
+
+        readonly IZenvimexAPIService _apiService;
+        readonly IFlowFactory _flowFactory;
+        readonly IFormattedTextFactory _formattedTextFactory;
+        readonly IZenvimexAuthenticationSession _authSession;
+        readonly IZenvimexContentDiscoveryAPIService _discoveryService;
+        readonly IContinueWatchingService _continueWatchingService;
+        readonly IAppCopySetter _copySetter;
+        readonly IMvxMessenger _messenger;
+        readonly IUserCatalogService _userCatalogService;
+        readonly IMediaService _mediaService;
+
+        CancellationTokenSource _loadCancellation;
+        IPhxViewModel _parentViewModel;
+        AssetBase _assetBase;
+        double _progress;
+        bool _isOnWatchlist;
+        bool _moreInfoSelected;
+        IMvxCommand _watchNowCommand;
+        IMvxCommand _watchListCommand;
+        IMvxCommand _moreInfoCommand;
+
+        public SynopsisViewModel(IZenvimexAPIService apiService, IFlowFactory flowFactory, IFormattedTextFactory formattedTextFactory,
+            IZenvimexAuthenticationSession authSession, IZenvimexContentDiscoveryAPIService discoveryService,
+            IContinueWatchingService continueWatchingService, IAppCopySetter copySetter, IMvxMessenger messenger,
+            IUserCatalogService userCatalogService, IMediaService mediaService)
+        {
+            _apiService = apiService;
+            _flowFactory = flowFactory;
+            _formattedTextFactory = formattedTextFactory;
+            _authSession = authSession;
+            _discoveryService = discoveryService;
+            _continueWatchingService = continueWatchingService;
+            _copySetter = copySetter;
+            _messenger = messenger;
+            _userCatalogService = userCatalogService;
+            _mediaService = mediaService;
+        }
+
+        /// <summary>The id of the page's request, naming the page in the deck's back stack.</summary>
+        public string requestId { get; private set; }
+
+        /// <summary>The parameters the shown page was opened with.</summary>
+        public IDictionary<string, string> Properties { get; private set; }
+
+        public AssetBase AssetBase
+        {
+            get { return _assetBase; }
+            private set { SetProperty(ref _assetBase, value); }
+        }
+
+        /// <summary>How much of the asset was watched, 0 to 1.</summary>
+        public double Progress
+        {
+            get { return _progress; }
+            private set { SetProperty(ref _progress, value); }
+        }
+
+        public bool IsOnWatchlist
+        {
+            get { return _isOnWatchlist; }
+            private set { SetProperty(ref _isOnWatchlist, value); }
+        }
+
+        public bool MoreInfoSelected
+        {
+            get { return _moreInfoSelected; }
+            set { SetProperty(ref _moreInfoSelected, value); }
+        }
+
+        public bool ShowWatchNowButton
+        {
+            get { return AssetBase != null && AssetBase.ContentType != ContentItemType.TV_SHOW && AssetBase.ContentType != ContentItemType.TV_SEASON; }
+        }
+
+        public bool ShowWatchListButton
+        {
+            get { return AssetBase != null && _authSession.IsAuthenticated; }
+        }
+
+        /// <summary>An episode offers its show.</summary>
+        public bool ShowAlternateShowButton
+        {
+            get { return AssetBase != null && AssetBase.ContentType == ContentItemType.TV_EPISODE && !string.IsNullOrEmpty(AssetBase.ShowId); }
+        }
+
+        /// <summary>The layout: Description for an asset without an image, else a movie's or a show's.</summary>
+        public SynopsisPresentationType PresentationType
+        {
+            get
+            {
+                if (AssetBase == null || AssetBase.Image == null)
+                {
+                    return SynopsisPresentationType.Description;
+                }
+                return AssetBase.ContentType == ContentItemType.MOVIE ? SynopsisPresentationType.MOVIE : SynopsisPresentationType.TV_SHOW;
+            }
+        }
+
+        public IMvxCommand WatchNowCommand
+        {
+            get { return _watchNowCommand ?? (_watchNowCommand = new MvxCommand(async () => await WatchNowAsync())); }
+        }
+
+        public IMvxCommand WatchListCommand
+        {
+            get { return _watchListCommand ?? (_watchListCommand = new MvxCommand(async () => await ToggleWatchlistAsync())); }
+        }
+
+        public IMvxCommand MoreInfoCommand
+        {
+            get { return _moreInfoCommand ?? (_moreInfoCommand = new MvxCommand(() => MoreInfoSelected = true)); }
+        }
+
+        /// <summary>
+        /// Ties the page to the deck that holds it: the page is finalized with the deck.
+        /// </summary>
+        public void DidAssociateWithParentViewModel(IPhxViewModel parent)
+        {
+            _parentViewModel = parent;
+            NavigationContext = parent.NavigationContext;
+        }
+
+        public override Task Initialize()
+        {
+            if (Properties == null && ParameterBundle?.Data != null)
+            {
+                LoadData(ParameterBundle.Data);
+            }
+
+            return base.Initialize();
+        }
+
+        public override void Update(Dictionary<string, string> properties)
+        {
+            base.Update(properties);
+            LoadData(properties);
+        }
+
+        /// <summary>
+        /// Starts loading the page the parameters name; the load runs in the background.
+        /// </summary>
+        public void LoadData(IDictionary<string, string> properties)
+        {
+            Properties = new Dictionary<string, string>(properties ?? new Dictionary<string, string>());
+            requestId = Properties.SafeGet("id", "") + "_" + Guid.NewGuid().ToString("N");
+            MoreInfoSelected = false;
+
+            var cancellation = new CancellationTokenSource();
+            Interlocked.Exchange(ref _loadCancellation, cancellation)?.Cancel();
+            LoadAsync(Properties, cancellation.Token).ContinueWith(
+                t => MvxTrace.Error("Synopsis load failed: {0}", t.Exception),
+                TaskContinuationOptions.OnlyOnFaulted);
+        }
+
+        async Task LoadAsync(IDictionary<string, string> properties, CancellationToken token)
+        {
+            LoadingState = LoadingState.Loading;
+
+            ContentSource source;
+            if (!Enum.TryParse(properties.SafeGet("provider", properties.SafeGet("type", "SWITCH")), true, out source))
+            {
+                source = ContentSource.SWITCH;
+            }
+
+            var id = properties.SafeGet("id", "");
+            var showId = properties.SafeGet("showId", "");
+            var asset = string.IsNullOrEmpty(id) || id == "unknowAssetId"
+                ? await _apiService.FetchShowAsset(showId, source)
+                : await _apiService.FetchAsset(id, source);
+
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            if (asset == null)
+            {
+                LoadingState = LoadingState.Errored;
+                return;
+            }
+
+            var progress = await _continueWatchingService.CompletionForAssetAsync(asset);
+            var onWatchlist = _authSession.IsAuthenticated && await _userCatalogService.IsAssetInCatalog(asset, WATCHLIST_CATALOG);
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            AssetBase = asset;
+            NavigationTitle = asset.Title;
+            Progress = progress;
+            IsOnWatchlist = onWatchlist;
+            RaisePropertyChanged(nameof(ShowWatchNowButton));
+            RaisePropertyChanged(nameof(ShowWatchListButton));
+            RaisePropertyChanged(nameof(ShowAlternateShowButton));
+            RaisePropertyChanged(nameof(PresentationType));
+            LoadingState = LoadingState.Loaded;
+        }
+
+        async Task WatchNowAsync()
+        {
+            if (AssetBase == null)
+            {
+                return;
+            }
+
+            await _mediaService.Execute(new MediaItem
+            {
+                Asset = AssetBase,
+                Creator = this,
+                NavigationContext = NavigationContext,
+                Parameters = new Dictionary<string, string>(Properties)
+            });
+        }
+
+        async Task ToggleWatchlistAsync()
+        {
+            var asset = AssetBase;
+            if (asset == null || !_authSession.IsAuthenticated)
+            {
+                return;
+            }
+
+            var response = IsOnWatchlist
+                ? await _userCatalogService.RemoveAssetFromCatalog(asset, WATCHLIST_CATALOG)
+                : await _userCatalogService.SaveAssetToCatalog(asset, WATCHLIST_CATALOG);
+            if (response != null && response.Success)
+            {
+                IsOnWatchlist = !IsOnWatchlist;
+            }
+        }
+
+        public override async Task Finalize()
+        {
+            _loadCancellation?.Cancel();
+            await base.Finalize();
+        }
     }
 }

@@ -11,6 +11,7 @@ using Phoenix.Core;
 
 using Zenvimex.Core;
 using Zenvimex.Core.Carousels;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Go.Core
 {
@@ -72,6 +73,7 @@ namespace Zenvimex.Go.Core
             // The string key is how flows find this worker, so it has to match the name used
             // wherever the flow is started.
             Mvx.Resolve<IFlowFactory>().RegisterFlowWorker<IRemoteRecordFlowWorker, RemoteRecordFlowWorker>("REMOTERECORDFLOW");
+            Mvx.Resolve<IFlowFactory>().RegisterFlowWorker<IAppSetupFlowWorker, GoAppSetupFlowWorker>("APPSETUPFLOW");
 
             // Switches the navigation service to its virtual back stack. The decks' DeckBackStack
             // settings below are what feed it.
@@ -798,11 +800,13 @@ namespace Zenvimex.Go.Core
         {
             base.InitializeAnalytics();
 
+            Mvx.LazyConstructAndRegisterSingleton<ISegmentAnalyticsProvider, SegmentAnalyticsProvider>();
+
             // The service and its Segment provider are resolved only when IAnalyticsService is
             // first requested. Their dependencies must be registered by then, not at this point.
             Mvx.LazyConstructAndRegisterSingleton<IAnalyticsService>(() =>
             {
-                var analytics = new AnalyticsService(Mvx.Resolve<IMvxMessenger>(), Mvx.Resolve<IApplicationSettings>(), Mvx.Resolve<IApplicationProperties>(), Mvx.Resolve<IPhxMemoryProfiler>());
+                var analytics = new AnalyticsService(Mvx.Resolve<IMvxMessenger>());
                 analytics.RegisterAnalyticsProvider((IAnalyticsProvider)Mvx.Resolve<ISegmentAnalyticsProvider>());
 
                 return analytics;

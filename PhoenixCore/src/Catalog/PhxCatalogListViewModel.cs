@@ -9,11 +9,11 @@ using MvvmCross.Platform.Core;
 namespace Phoenix.Core.Carousels
 {
     /// <summary>
-    /// A page of catalog rows (home, kids, a category): fetches the page's raw data (a canvas),
+    /// A page of catalog rows (home, kids, a category), with its toolbar: fetches the page's raw data (a canvas),
     /// converts it into rows, then loads every row. Initialize returns once all rows have loaded;
     /// Finalize finishes the rows and the sources.
     /// </summary>
-    public partial class PhxCatalogListViewModel<T> : PhxViewModel
+    public partial class PhxCatalogListViewModel<T> : PhxToolbarViewModel
     {
         private readonly IPhxObjectDataSource<T> _dataSource;
         private readonly IPhxObjectListConverter<T, IPhxCatalogViewModel> _converter;

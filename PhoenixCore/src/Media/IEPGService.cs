@@ -10,6 +10,23 @@ namespace Phoenix.Core
     public interface IEPGService
     {
         /// <summary>
+        /// True once a guide has been loaded (from the server or from the copy kept on the device).
+        /// </summary>
+        bool EPGIsLoaded { get; }
+
+        /// <summary>
+        /// Fetches the guide from the server and announces what changed. A failed fetch keeps the
+        /// guide loaded before.
+        /// </summary>
+        Task RefreshEPGAsync();
+
+        /// <summary>
+        /// Announces the programmes airing now on every channel again (after the channel list
+        /// changed), without waiting; failures are only traced.
+        /// </summary>
+        void SafePublishEPG();
+
+        /// <summary>
         /// Programmes of one channel (by channel id) that overlap the range.
         /// </summary>
         Task<List<IEPGItem>> GetAssetsForChannelWithinRange(string channelId, DateTime start, DateTime end);

@@ -4,7 +4,8 @@ namespace Phoenix.Core
     /// Content classification, ordered from least to most restrictive so that ratings and
     /// parental levels compare with &lt; and &gt;. Unknown (also spelt Unknwon, UNKNOWN, Missing)
     /// means no rating was given; NONE is content that is not classified (NC). General is G and
-    /// Code15 is MA15+.
+    /// Code15 is MA15+. The short codes also name members: NC is NONE, MA is MA15+ and EX (the
+    /// top of the parental levels) is R18+.
     /// </summary>
     public enum ClassificationCategory
     {
@@ -13,13 +14,16 @@ namespace Phoenix.Core
         UNKNOWN = Unknown,
         Missing = Unknown,
         NONE = 1,
+        NC = NONE,
         G = 2,
         General = G,
         PG = 3,
         M = 4,
         MA15_PLUS = 5,
         Code15 = MA15_PLUS,
+        MA = MA15_PLUS,
         AV = 6,
-        R18_PLUS = 7
+        R18_PLUS = 7,
+        EX = R18_PLUS
     }
 }

@@ -4,9 +4,10 @@ using System.Collections.Generic;
 namespace Phoenix.Core
 {
     /// <summary>
-    /// The apps installed on a launcher device; the platform layer registers the implementation.
+    /// The apps installed on a launcher device; the platform layer registers the implementation,
+    /// which also answers as the device's <see cref="IAppService"/>.
     /// </summary>
-    public partial interface ILauncherAppService
+    public partial interface ILauncherAppService : IAppService
     {
         /// <summary>
         /// The installed apps that can be launched. Apps named in <paramref name="knownApps"/>

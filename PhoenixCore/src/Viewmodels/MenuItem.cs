@@ -16,9 +16,9 @@ namespace Phoenix.Core
     /// <remarks>
     /// Bundle format, JSON object or XML element <c>menuItem</c> with the same names as attributes:
     /// <c>id</c> (a <see cref="MenuItemIdentifier"/> name), <c>text</c>, <c>image</c>,
-    /// <c>headerImage</c>, <c>headerDisplayMode</c>, <c>location</c> (a <see cref="MenuLocation"/>
+    /// <c>titleImageSelected</c>, <c>headerImage</c>, <c>headerDisplayMode</c>, <c>location</c> (a <see cref="MenuLocation"/>
     /// name), <c>deepLinkPath</c>, <c>presentationStyle</c>, <c>accessibilityId</c>,
-    /// <c>selected</c>, <c>authVisibility</c>, <c>supportedToolbarItems</c> and
+    /// <c>accessibilityText</c>, <c>selected</c>, <c>authVisibility</c>, <c>supportedToolbarItems</c> and
     /// <c>entitlements</c> (a JSON array or a comma-separated list).
     /// </remarks>
     public partial class MenuItem : MvxNotifyPropertyChanged
@@ -40,6 +40,9 @@ namespace Phoenix.Core
         /// <summary>The icon's file name, e.g. "Home.png".</summary>
         public string Image { get; set; }
 
+        /// <summary>The title image shown while the item's page is open (e.g. the kids logo).</summary>
+        public string TitleImageSelected { get; set; }
+
         public string HeaderImage { get; set; }
 
         public HeaderDisplayMode HeaderDisplayMode { get; set; }
@@ -53,6 +56,9 @@ namespace Phoenix.Core
 
         /// <summary>A stable name for tests and accessibility, e.g. "HOMEMenuItem".</summary>
         public string AccessibilityId { get; set; }
+
+        /// <summary>What a screen reader says for the item; its text when the bundle gives none.</summary>
+        public string AccessibilityText { get; set; }
 
         /// <summary>Whether the item shows for signed-in users, signed-out users or all.</summary>
         public AuthVisibility AuthVisibility { get; set; }
@@ -97,9 +103,11 @@ namespace Phoenix.Core
             {
                 Text = read("text"),
                 Image = read("image"),
+                TitleImageSelected = read("titleImageSelected"),
                 HeaderImage = read("headerImage"),
                 DeepLinkPath = read("deepLinkPath"),
                 AccessibilityId = read("accessibilityId"),
+                AccessibilityText = read("accessibilityText"),
                 MenuItemId = ParseEnum(read("id"), MenuItemIdentifier.Unknown),
                 MenuLocation = ParseEnum(read("location"), MenuLocation.Unknown),
                 HeaderDisplayMode = ParseEnum(read("headerDisplayMode"), HeaderDisplayMode.Hidden),
@@ -122,6 +130,11 @@ namespace Phoenix.Core
             if (string.IsNullOrEmpty(item.Text) && string.IsNullOrEmpty(item.DeepLinkPath) && item.MenuItemId != MenuItemIdentifier.SeparatorMenuItem)
             {
                 throw new FormatException("A menu item needs a text or a deep link path");
+            }
+
+            if (string.IsNullOrEmpty(item.AccessibilityText))
+            {
+                item.AccessibilityText = item.Text;
             }
 
             if (string.IsNullOrEmpty(item.AccessibilityId))
