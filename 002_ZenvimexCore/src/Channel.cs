@@ -28,7 +28,7 @@ namespace Zenvimex.Core
         public bool IsFree { get; set; }
         public bool IsKids { get; set; }
         public bool IsLive { get; set; }
-        public string DefaultRating { get; set; }
+        public ClassificationCategory DefaultRating { get; set; }
         /// <summary>
         /// Logical channel number of the broadcast channel, for matching tuner channels.
         /// </summary>
@@ -65,7 +65,7 @@ namespace Zenvimex.Core
                 IsFree = ParseBool((string)x.Attribute("free"), false),
                 IsKids = ParseBool((string)x.Attribute("kids"), false),
                 IsLive = ParseBool((string)x.Attribute("live"), true),
-                DefaultRating = (string)x.Attribute("defaultRating"),
+                DefaultRating = ((string)x.Attribute("defaultRating")).ToClassificationCategory(),
                 LCN = (string)x.Attribute("lcn"),
                 SlotNumber = (string)x.Attribute("slot"),
                 TunerEPG = ParseBool((string)x.Attribute("tunerEPG"), false),
@@ -90,7 +90,7 @@ namespace Zenvimex.Core
                 IsFree = ParseBool((string)j["free"], false),
                 IsKids = ParseBool((string)j["kids"], false),
                 IsLive = ParseBool((string)j["live"], true),
-                DefaultRating = (string)j["defaultRating"],
+                DefaultRating = ((string)j["defaultRating"]).ToClassificationCategory(),
                 LCN = (string)j["lcn"],
                 SlotNumber = (string)j["slot"],
                 TunerEPG = ParseBool((string)j["tunerEPG"], false),
@@ -127,7 +127,7 @@ namespace Zenvimex.Core
             x.SetAttributeValue("free", IsFree ? "true" : "false");
             x.SetAttributeValue("kids", IsKids ? "true" : "false");
             x.SetAttributeValue("live", IsLive ? "true" : "false");
-            SetAttribute(x, "defaultRating", DefaultRating);
+            SetAttribute(x, "defaultRating", DefaultRating.ToClassificationCategory());
             SetAttribute(x, "lcn", LCN);
             SetAttribute(x, "slot", SlotNumber);
             x.SetAttributeValue("tunerEPG", TunerEPG ? "true" : "false");

@@ -93,6 +93,19 @@ namespace Phoenix.Core
             return _channels.FirstOrDefault(x => x.Id == channelAssetId);
         }
 
+        /// <summary>
+        /// Every variant (for example SD and HD) that shares the channel code.
+        /// </summary>
+        public List<Channel> GetChannelsWithCode(string code)
+        {
+            if (string.IsNullOrEmpty(code))
+            {
+                return new List<Channel>();
+            }
+
+            return _channels.Where(x => x.Code == code).ToList();
+        }
+
         public Channel GetChannelWithCode(string code)
         {
             if (string.IsNullOrEmpty(code))

@@ -414,7 +414,7 @@ namespace Zenvimex.Play.Core
                 ScrubPosition = _trickPlayPosition;
                 if (_trickPlayPosition == TimeSpan.Zero || _trickPlayPosition == player.Duration)
                 {
-                    PhxTask.RunOnMainThread(TogglePlayPause);
+                    await PhxTask.RunOnMainThread(TogglePlayPause);
                     return;
                 }
             }
