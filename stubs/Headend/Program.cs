@@ -44,11 +44,12 @@ namespace Headend
             var app = builder.Build();
 
             // Paths built with UrlCombine may hold "//" or end in "/"; they are matched without.
-            // The apps' endpoint path (003's ZenvimexApp: "go-mobile-440/") in front is dropped.
+            // The apps' endpoint path (003's ZenvimexApp: "go-mobile-440/"; 005's PlayApp and its TV
+            // variants: "now-mobile-132/", "now-atv-160/", "now-box-140/") in front is dropped.
             app.Use(async (context, next) =>
             {
                 var path = Regex.Replace(context.Request.Path.Value ?? "/", "/{2,}", "/");
-                path = Regex.Replace(path, "^/go-mobile-[0-9]+(?=/|$)", "");
+                path = Regex.Replace(path, "^/(go-mobile|now-mobile|now-atv|now-box)-[0-9]+(?=/|$)", "");
                 path = path.Length == 0 ? "/" : path;
                 context.Request.Path = path.Length > 1 ? path.TrimEnd('/') : path;
                 await next();

@@ -175,7 +175,7 @@ namespace Zenvimex.Tests.Support
         }
 
         /// <summary>Fresh folders for every start, so no stored state carries over.</summary>
-        class TempFolders : ISpecialFoldersService
+        internal class TempFolders : ISpecialFoldersService
         {
             readonly string _root;
 
