@@ -5,7 +5,7 @@ namespace Phoenix.Core
     /// parental levels compare with &lt; and &gt;. Unknown (also spelt Unknwon, UNKNOWN, Missing)
     /// means no rating was given; NONE is content that is not classified (NC). General is G and
     /// Code15 is MA15+. The short codes also name members: NC is NONE, MA is MA15+ and EX (the
-    /// top of the parental levels) is R18+.
+    /// top of the parental levels, one above MA) is AV15+.
     /// </summary>
     public enum ClassificationCategory
     {
@@ -23,7 +23,7 @@ namespace Phoenix.Core
         Code15 = MA15_PLUS,
         MA = MA15_PLUS,
         AV = 6,
-        R18_PLUS = 7,
-        EX = R18_PLUS
+        EX = AV,
+        R18_PLUS = 7
     }
 }

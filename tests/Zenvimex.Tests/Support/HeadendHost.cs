@@ -144,9 +144,17 @@ namespace Zenvimex.Tests.Support
     /// (its host and path, with the base address pointed at the stand-in), then the core app's own
     /// Initialize.
     /// </summary>
-    public static class HeadendHost
+    public static partial class HeadendHost
     {
         public static TestPlatformProperties Start(HeadendServer server)
+        {
+            var platform = RegisterSetup(server);
+            new GoApp().Initialize();
+            return platform;
+        }
+
+        /// <summary>The Android setup's registrations that the core resolves, pointed at the stand-in.</summary>
+        static TestPlatformProperties RegisterSetup(HeadendServer server)
         {
             var platform = CoreHost.Reset();
             BaseEndPoint.BaseAddressOverride = server.BaseAddress;
@@ -156,8 +164,6 @@ namespace Zenvimex.Tests.Support
             Mvx.RegisterSingleton<ISHA1Hasher>(new SHA1Hasher());
             Mvx.RegisterSingleton<IMD5Hasher>(new MD5Hasher());
             Mvx.RegisterSingleton<IHttpClientFactory>(new BaseHttpClientFactory());
-
-            new GoApp().Initialize();
             return platform;
         }
 
