@@ -14,14 +14,15 @@ namespace Zenvimex.Go.Core
     /// <summary>
     /// The programme detail page ("synopsis"): loads the asset the navigation names (id, provider,
     /// isLiveEvent, searchQueryId, showId), with its watch progress and whether it is on the
-    /// watchlist, and offers watching it, adding it to or removing it from the watchlist and
-    /// showing more of its description. A synopsis deck reuses one view model for another page
+    /// watchlist, whether it is locked (outside the user's entitlements), and titles like it
+    /// (content discovery's "you may also like"); it offers watching it, adding it to or removing
+    /// it from the watchlist, opening an episode's show, recording it on the user's set-top box
+    /// and showing more of its description. A synopsis deck reuses one view model for another page
     /// through <see cref="LoadData"/> and <see cref="Update"/>; a newer load replaces an older one
     /// still running.
     /// </summary>
     public partial class SynopsisViewModel : PhxToolbarViewModel
     {
-        public const string WATCHLIST_CATALOG = "watchlist";
 
         readonly IZenvimexAPIService _apiService;
         readonly IFlowFactory _flowFactory;
@@ -40,7 +41,11 @@ namespace Zenvimex.Go.Core
         double _progress;
         bool _isOnWatchlist;
         bool _moreInfoSelected;
+        bool _isLocked;
+        List<AssetBase> _ymalAssets = new List<AssetBase>();
         IMvxCommand _watchNowCommand;
+        IMvxCommand _alternateShowCommand;
+        IMvxCommand _remoteRecordCommand;
         IMvxCommand _watchListCommand;
         IMvxCommand _moreInfoCommand;
 
@@ -86,6 +91,20 @@ namespace Zenvimex.Go.Core
             private set { SetProperty(ref _isOnWatchlist, value); }
         }
 
+        /// <summary>True when the asset is outside the user's entitlements (shown with a key).</summary>
+        public bool IsLocked
+        {
+            get { return _isLocked; }
+            private set { SetProperty(ref _isLocked, value); }
+        }
+
+        /// <summary>Titles like this one, from content discovery.</summary>
+        public List<AssetBase> YmalAssets
+        {
+            get { return _ymalAssets; }
+            private set { SetProperty(ref _ymalAssets, value); }
+        }
+
         public bool MoreInfoSelected
         {
             get { return _moreInfoSelected; }
@@ -123,12 +142,42 @@ namespace Zenvimex.Go.Core
 
         public IMvxCommand WatchNowCommand
         {
-            get { return _watchNowCommand ?? (_watchNowCommand = new MvxCommand(async () => await WatchNowAsync())); }
+            get { return _watchNowCommand ?? (_watchNowCommand = new MvxCommand(() => PhxTask.RunOnBackground(WatchNowAsync))); }
         }
 
         public IMvxCommand WatchListCommand
         {
-            get { return _watchListCommand ?? (_watchListCommand = new MvxCommand(async () => await ToggleWatchlistAsync())); }
+            get { return _watchListCommand ?? (_watchListCommand = new MvxCommand(() => PhxTask.RunOnBackground(ToggleWatchlistAsync))); }
+        }
+
+        /// <summary>Opens the show of the episode shown.</summary>
+        public IMvxCommand AlternateShowCommand
+        {
+            get
+            {
+                return _alternateShowCommand ?? (_alternateShowCommand = new MvxCommand(() =>
+                {
+                    if (ShowAlternateShowButton)
+                    {
+                        NavigationService.NavigateToAsync("synopsis?id=&showId=" + AssetBase.ShowId + "&provider=" + AssetBase.ContentProvider, NavigationContext);
+                    }
+                }));
+            }
+        }
+
+        /// <summary>Records the programme on one of the user's set-top boxes.</summary>
+        public IMvxCommand RemoteRecordCommand
+        {
+            get
+            {
+                return _remoteRecordCommand ?? (_remoteRecordCommand = new MvxCommand(() =>
+                {
+                    if (AssetBase != null)
+                    {
+                        PhxTask.RunOnBackground(() => _flowFactory.ResolveFlowWorker<IRemoteRecordFlowWorker>().WithAsset(AssetBase).WithNavigationContext(NavigationContext).ExecuteAsync());
+                    }
+                }));
+            }
         }
 
         public IMvxCommand MoreInfoCommand
@@ -205,7 +254,9 @@ namespace Zenvimex.Go.Core
             }
 
             var progress = await _continueWatchingService.CompletionForAssetAsync(asset);
-            var onWatchlist = _authSession.IsAuthenticated && await _userCatalogService.IsAssetInCatalog(asset, WATCHLIST_CATALOG);
+            var onWatchlist = _authSession.IsAuthenticated && await _userCatalogService.IsAssetInCatalog(asset, await WatchlistAsync());
+            var locked = await _authSession.ShowEntitlementLockAsync(asset);
+            var ymal = string.IsNullOrEmpty(asset.ProgramId) ? new List<AssetBase>() : await _discoveryService.FetchYamlAssets(asset.ProgramId);
             if (token.IsCancellationRequested)
             {
                 return;
@@ -215,6 +266,8 @@ namespace Zenvimex.Go.Core
             NavigationTitle = asset.Title;
             Progress = progress;
             IsOnWatchlist = onWatchlist;
+            IsLocked = locked;
+            YmalAssets = ymal ?? new List<AssetBase>();
             RaisePropertyChanged(nameof(ShowWatchNowButton));
             RaisePropertyChanged(nameof(ShowWatchListButton));
             RaisePropertyChanged(nameof(ShowAlternateShowButton));
@@ -246,13 +299,19 @@ namespace Zenvimex.Go.Core
                 return;
             }
 
+            var watchlist = await WatchlistAsync();
             var response = IsOnWatchlist
-                ? await _userCatalogService.RemoveAssetFromCatalog(asset, WATCHLIST_CATALOG)
-                : await _userCatalogService.SaveAssetToCatalog(asset, WATCHLIST_CATALOG);
+                ? await _userCatalogService.RemoveAssetFromCatalog(asset, watchlist)
+                : await _userCatalogService.SaveAssetToCatalog(asset, watchlist);
             if (response != null && response.Success)
             {
                 IsOnWatchlist = !IsOnWatchlist;
             }
+        }
+
+        async Task<string> WatchlistAsync()
+        {
+            return ((IZenvimexSetupBundle)await _apiService.FetchSetupBundleAsync()).WatchListCatalogName;
         }
 
         public override async Task Finalize()
