@@ -84,21 +84,24 @@ namespace Headend
         /// GET api/categoryTree.class.api.php/GOgetLiveChannels/{site}?format=xml2&amp;appID
         /// [&amp;filter][&amp;postCode][&amp;regionCode]: &lt;liveChannels regionCode&gt; with the
         /// genre groups and the channels of the filter's genre (9999999: free-to-air only). The
-        /// region is the one given, else the one of the postcode's first digit.
+        /// region is the one given, else the one of the postcode's first digit; a postcode of no
+        /// region (outside the service area) gets no channels.
         /// </summary>
         public async Task<IResult> LiveChannels(HttpContext context)
         {
             var fields = await Wire.ReadFieldsAsync(context.Request);
             var filter = fields.Get("filter");
             var region = fields.Get("regionCode");
+            var outside = false;
             if (region == "")
             {
                 var postCode = fields.Get("postCode");
                 var match = _data.ChannelData.Elements("region").FirstOrDefault(x => postCode != "" && x.Attr("postcodePrefixes").Split(',').Contains(postCode.Substring(0, 1)));
+                outside = postCode != "" && match == null;
                 region = match == null ? _data.ChannelData.Attr("defaultRegion") : match.Attr("code");
             }
 
-            var channels = _data.Channels.Where(x => filter == "" || (filter == FreeToAirOnlyFilter ? x.Attr("fta") == "true" : x.Attr("genre") == filter));
+            var channels = _data.Channels.Where(x => !outside && (filter == "" || (filter == FreeToAirOnlyFilter ? x.Attr("fta") == "true" : x.Attr("genre") == filter)));
             return Wire.Xml(context.Request, new XElement("liveChannels",
                 new XAttribute("regionCode", region),
                 _data.ChannelData.Elements("genreGroup").Select(x => new XElement(x)),

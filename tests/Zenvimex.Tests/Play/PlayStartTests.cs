@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Platform;
@@ -8,13 +7,14 @@ using Zenvimex.API.Authentication;
 using Zenvimex.Core;
 using Zenvimex.Core.Carousels;
 using Zenvimex.Go.Core;
+using Zenvimex.Play.Core;
 using Zenvimex.Tests.Support;
 
 namespace Zenvimex.Tests.Play
 {
     /// <summary>
     /// The Play app (005's PlayTVApp on a TV box) against the headend stand-in: its start, the
-    /// sign-in gate, and the rules of its TV screens.
+    /// sign-in gate, and the rules of its TV channel screens.
     /// </summary>
     public class PlayStartTests : IClassFixture<HeadendServer>
     {
@@ -25,18 +25,34 @@ namespace Zenvimex.Tests.Play
             _server = server;
         }
 
+        static IZenvimexAuthenticationSession Session => Mvx.Resolve<IZenvimexAuthenticationSession>();
+
+        static IZenvimexApplicationSettings Settings => (IZenvimexApplicationSettings)Mvx.Resolve<IApplicationSettings>();
+
+        static async Task<T> Open<T>(string route) where T : class
+        {
+            return (T)await Mvx.Resolve<IPhxNavigationService>().NavigateToAsync(route);
+        }
+
+        static async Task Eventually(System.Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                await Task.Delay(50);
+            }
+            Assert.True(condition());
+        }
+
         [Fact]
         public async Task ASignedInBoxStartsOnTheHomeRowsOfTheServer()
         {
-            var views = PlayHost.Start(_server);
-            Assert.True((await Mvx.Resolve<IZenvimexAuthenticationSession>().Login("anna", "sunflower42")).Success);
+            var views = HeadendHost.StartPlay(_server);
+            Assert.True((await Session.Login("anna", "sunflower42")).Success);
 
-            PlayHost.LaunchMain();
+            HeadendHost.StartApp();
 
-            var main = await views.Shown<MainViewModel>();
-            var home = await views.Shown<HomeCatalogViewModel>();
-            await PlayHost.Until(() => home.Items.Count > 0 && home.Items[1].ItemCount == 8, "the home rows never loaded");
-            Assert.True(main.SetupSuccess);
+            var main = views.WaitFor<MainViewModel>(x => x.MenuViewModel != null);
+            var home = views.WaitFor<HomeCatalogViewModel>(x => x.Items.Count > 1 && x.Items[1].ItemCount == 8);
             Assert.Contains(main.MenuViewModel.MainMenuItems, item => item.DeepLinkPath == "/home");
             Assert.Equal(
                 new[] { "Featured", "On now", "Continue watching", "My watchlist", "New movies", "Popular shows", "Trending now", "Latest episodes", "Free to watch" },
@@ -45,28 +61,75 @@ namespace Zenvimex.Tests.Play
         }
 
         [Fact]
-        public async Task ASignedOutBoxSignsInAtTheGateBeforeHome()
+        public void ASignedOutBoxSignsInAtTheGateBeforeHome()
         {
-            var views = PlayHost.Start(_server);
-            PlayHost.LaunchMain();
+            var views = HeadendHost.StartPlay(_server);
+            HeadendHost.StartApp();
 
-            var login = await views.Shown<LoginViewModel>();
+            var login = views.WaitFor<LoginViewModel>();
             login.Username = "anna";
             login.Password = "sunflower41";
             login.LoginCommand.Execute();
-            var error = await views.Shown<PromptViewModel>();
+            var error = views.WaitFor<PromptViewModel>();
             Assert.Equal("AF4001", error.Message.Id);
-            Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsAuthenticated);
+            Assert.False(Session.IsAuthenticated);
 
-            var count = views.Shown.Count;
             error.SelectIndexCommand.Execute(0);
-            var again = await views.Shown<LoginViewModel>(count);
+            var again = views.WaitFor<LoginViewModel>(x => x != login);
             Assert.Equal("anna", again.Username);
             again.Password = "sunflower42";
             again.LoginCommand.Execute();
 
-            await views.Shown<HomeCatalogViewModel>();
-            Assert.True(Mvx.Resolve<IZenvimexAuthenticationSession>().IsAuthenticated);
+            views.WaitFor<HomeCatalogViewModel>();
+            Assert.True(Session.IsAuthenticated);
+        }
+
+        [Fact]
+        public async Task TheLCNChosenForAChannelSlotIsSavedAndShownAgain()
+        {
+            var headend = new TestHeadend();
+            headend.Answers["bundleAPI/getConfiguration.php"] = "<setup><channels>" +
+                "<channel id=\"7001\" channelId=\"101\" code=\"ZNW\" name=\"Zen News\" fta=\"true\" lcn=\"2\" slot=\"1\"/>" +
+                "<channel id=\"7002\" channelId=\"102\" code=\"ZN1\" name=\"Zen One\" fta=\"true\" lcn=\"7\" slot=\"2\"/>" +
+                "<channel id=\"7012\" channelId=\"102\" code=\"ZN1\" name=\"Zen One HD\" fta=\"true\" lcn=\"70\" slot=\"2\"/>" +
+                "</channels></setup>";
+            HeadendHost.StartPlay(_server, headend);
+            HeadendHost.Tuner.Channels.AddRange(new[] { "2", "7", "70" }.Select(lcn => new TerrestrialChannel { LCN = lcn, DisplayNumber = lcn }));
+            Settings.TVScanChannelList = "7001,7002,7012";
+
+            var channels = await Open<ManageTVChannelsViewModel>("manage_tv_channels");
+            await Eventually(() => channels.LoadingState == LoadingState.Loaded);
+            Assert.Equal(new[] { "Zen News", "Zen One" }, channels.Channels.Select(slot => slot.SlotChannel.Name));
+            channels.Channels[1].SelectedChannelIndex = 1;
+            await Mvx.Resolve<IPhxNavigationService>().NavigateCloseAsync(channels);
+
+            Assert.Equal("2,70", Settings.PreferredLCNList);
+            var again = await Open<ManageTVChannelsViewModel>("manage_tv_channels");
+            await Eventually(() => again.LoadingState == LoadingState.Loaded);
+            Assert.Equal("Zen One HD", again.Channels[1].SlotChannel.Name);
+        }
+
+        [Fact]
+        public async Task AScanTakesAPostcodeOfTheServiceAreaAndSavesItsChannels()
+        {
+            var views = HeadendHost.StartPlay(_server);
+            var scanSettings = await Open<TVScanSettingsViewModel>("tvscan_settings");
+
+            scanSettings.ScanCommand.Execute();
+            var postcode = views.WaitFor<InputDialogViewModel>();
+            postcode.CaptureInputCommand.Execute("0800");
+            await Eventually(() => postcode.Error?.Id == ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR);
+            Assert.Empty(HeadendHost.Tuner.Scans);
+
+            postcode.CaptureInputCommand.Execute("3000");
+            await Eventually(() => HeadendHost.Tuner.Scans.Count == 1);
+            Assert.Equal("2,7", HeadendHost.Tuner.Scans[0]);
+            views.WaitFor<TVScanViewModel>().ScanCompleteCommand.Execute(true);
+            views.WaitFor<PromptViewModel>().SelectIndexCommand.Execute(1);
+
+            await Eventually(() => Settings.TVScanPostCode == "3000");
+            Assert.Equal("7001,7002", Settings.TVScanChannelList);
+            Assert.Equal("METRO", Settings.TVScanRegionCode);
         }
     }
 }

@@ -181,7 +181,7 @@ namespace Zenvimex.Tests.Support
         }
 
         /// <summary>Fresh folders for every start, so no stored state carries over.</summary>
-        internal class TempFolders : ISpecialFoldersService
+        class TempFolders : ISpecialFoldersService
         {
             readonly string _root;
 
