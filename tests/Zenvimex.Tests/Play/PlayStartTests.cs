@@ -70,13 +70,13 @@ namespace Zenvimex.Tests.Play
             login.Username = "anna";
             login.Password = "sunflower41";
             login.LoginCommand.Execute();
-            var error = views.WaitFor<PromptViewModel>();
+            var error = views.WaitFor<PromptViewModel>(x => x.Message != null);
             Assert.Equal("AF4001", error.Message.Id);
             Assert.False(Session.IsAuthenticated);
 
             error.SelectIndexCommand.Execute(0);
-            var again = views.WaitFor<LoginViewModel>(x => x != login);
-            Assert.Equal("anna", again.Username);
+            // The sign-in opens again with the username kept.
+            var again = views.WaitFor<LoginViewModel>(x => x != login && x.Username == "anna");
             again.Password = "sunflower42";
             again.LoginCommand.Execute();
 
@@ -118,14 +118,14 @@ namespace Zenvimex.Tests.Play
             scanSettings.ScanCommand.Execute();
             var postcode = views.WaitFor<InputDialogViewModel>();
             postcode.CaptureInputCommand.Execute("0800");
-            await Eventually(() => postcode.Error?.Id == ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR);
+            await Eventually(() => postcode.Error?.Id == ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR && !postcode.InputCaptureSource.Task.IsCompleted);
             Assert.Empty(HeadendHost.Tuner.Scans);
 
             postcode.CaptureInputCommand.Execute("3000");
             await Eventually(() => HeadendHost.Tuner.Scans.Count == 1);
             Assert.Equal("2,7", HeadendHost.Tuner.Scans[0]);
             views.WaitFor<TVScanViewModel>().ScanCompleteCommand.Execute(true);
-            views.WaitFor<PromptViewModel>().SelectIndexCommand.Execute(1);
+            views.WaitFor<PromptViewModel>(x => x.Message != null).SelectIndexCommand.Execute(1);
 
             await Eventually(() => Settings.TVScanPostCode == "3000");
             Assert.Equal("7001,7002", Settings.TVScanChannelList);

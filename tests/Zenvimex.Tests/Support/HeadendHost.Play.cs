@@ -26,6 +26,9 @@ namespace Zenvimex.Tests.Support
             platform.DeviceFormFactor = FormFactor.TV;
             platform.DeviceNickName = "Living room TV";
             Mvx.RegisterSingleton<IApplicationProperties>(new TestPlayApplicationProperties());
+            // As 009's PlayTVBehaviours answers (its gated login is ZenvimexApp's too).
+            Mvx.Resolve<IPhxBehaviours>().SetBoolBehaviourForKey("chain_menu_selection", true);
+            Mvx.Resolve<IPhxBehaviours>().SetBoolBehaviourForKey("search_results_carousels", true);
             if (http != null)
             {
                 Mvx.RegisterSingleton<IHttpClientFactory>(http);
