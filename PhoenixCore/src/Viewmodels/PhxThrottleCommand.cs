@@ -15,12 +15,17 @@ namespace Phoenix.Core
     {
         public const int DefaultThrottleMS = 500;
 
-        private readonly MvxCommand _command;
+        private readonly IMvxCommand _command;
         private readonly PhxThrottle _throttle;
 
         public PhxThrottleCommand(Action execute, int throttleMS = DefaultThrottleMS)
+            : this(new MvxCommand(execute), throttleMS)
         {
-            _command = new MvxCommand(execute);
+        }
+
+        protected PhxThrottleCommand(IMvxCommand command, int throttleMS)
+        {
+            _command = command;
             _throttle = new PhxThrottle(throttleMS);
         }
 
@@ -64,51 +69,11 @@ namespace Phoenix.Core
     /// <summary>
     /// The throttled command with a parameter converted to <typeparamref name="T"/>.
     /// </summary>
-    public partial class PhxThrottleCommand<T> : IMvxCommand
+    public partial class PhxThrottleCommand<T> : PhxThrottleCommand
     {
-        private readonly MvxCommand<T> _command;
-        private readonly PhxThrottle _throttle;
-
-        public PhxThrottleCommand(Action<T> execute, int throttleMS = PhxThrottleCommand.DefaultThrottleMS)
+        public PhxThrottleCommand(Action<T> execute, int throttleMS = DefaultThrottleMS)
+            : base(new MvxCommand<T>(execute), throttleMS)
         {
-            _command = new MvxCommand<T>(execute);
-            _throttle = new PhxThrottle(throttleMS);
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { _command.CanExecuteChanged += value; }
-            remove { _command.CanExecuteChanged -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return _command.CanExecute(parameter);
-        }
-
-        public bool CanExecute()
-        {
-            return CanExecute(null);
-        }
-
-        public void Execute(object parameter)
-        {
-            if (_throttle.Throttled())
-            {
-                return;
-            }
-
-            PhxThrottleCommandDispatch.Post(() => _command.Execute(parameter));
-        }
-
-        public void Execute()
-        {
-            Execute(null);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            _command.RaiseCanExecuteChanged();
         }
     }
 
