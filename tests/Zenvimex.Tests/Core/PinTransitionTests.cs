@@ -74,6 +74,11 @@ namespace Zenvimex.Tests.Core
                 await session.VerifyPin("0000");
             }
             var (receipt, pin) = await Open(PinFlowOperation.Verify);
+            if (typed.Length > 0)
+            {
+                // The flow readies the screen for entry (clearing what was typed) before it shows the prompt.
+                await pin.Shows(ZenvimexAppCopy.PARENTAL_ENTER_PIN_HEADER);
+            }
 
             pin.Type(typed);
             await pin.Shows(ZenvimexAppCopy.PARENTAL_PIN_LOCK_TRY_AGAIN);

@@ -2,8 +2,10 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
 using Xunit;
+using Zenvimex.API;
 using Zenvimex.API.Authentication;
 using Zenvimex.Core;
 using Zenvimex.Core.Carousels;
@@ -38,9 +40,20 @@ namespace Zenvimex.Tests.Headend
 
         static IZenvimexAuthenticationSession Session => Mvx.Resolve<IZenvimexAuthenticationSession>();
 
+        /// <summary>
+        /// Signs in, then waits for the sync-token refresh that signing in starts in the background
+        /// to end (it publishes the new tokens last). Its listener resolves the API service from the
+        /// process-wide container, so a refresh left running would fetch the setup bundle into the
+        /// next test's app.
+        /// </summary>
         static async Task SignInAsAnna()
         {
-            Assert.True((await Session.Login("anna", "sunflower42")).Success);
+            var refreshed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            using (Mvx.Resolve<IMvxMessenger>().Subscribe<SyncTokensChangeMessage>(x => refreshed.TrySetResult(true), MvxReference.Strong))
+            {
+                Assert.True((await Session.Login("anna", "sunflower42")).Success);
+                await refreshed.Task.WaitAsync(TimeSpan.FromSeconds(15));
+            }
         }
 
         [Theory]
@@ -137,7 +150,7 @@ namespace Zenvimex.Tests.Headend
             Assert.True((await Session.DeviceKickoff(phone)).Success);
 
             Assert.DoesNotContain(phone, Session.Devices);
-            await SignInAsAnna();
+            Assert.True((await Session.Login("anna", "sunflower42")).Success);
             Assert.DoesNotContain(Session.Devices, d => d.DeviceNickname == "Anna's phone");
         }
 
