@@ -112,6 +112,7 @@ namespace Zenvimex.Core
         protected virtual void InitializeAnalytics()
         {
             Mvx.RegisterType<IAnalyticsMessageBuilder, ZenvimexAnalyticsMessageBuilder>();
+            Mvx.LazyConstructAndRegisterSingleton<IPhxEventAnalytics, PhxEventAnalytics>();
         }
 
         protected virtual void InitializeDiagnostics()

@@ -11,7 +11,7 @@ namespace Phoenix.Core
         public string Id { get; set; }
 
         /// <summary>
-        /// What launches the app: a package id or a URL scheme such as "foxtelgo://".
+        /// What launches the app: a package id or a URL scheme.
         /// </summary>
         public string LoadId { get; set; }
 
