@@ -142,6 +142,11 @@ namespace Java.Interop
             return 0;
         }
 
+        public double InvokeVirtualDoubleMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
+        {
+            return 0;
+        }
+
         public int InvokeAbstractInt32Method(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
         {
             return 0;
