@@ -410,8 +410,14 @@ namespace Android.App
             }
         }
 
+        /// <summary>
+        /// The state that this activity's fragments are at (FragmentStore's scale).
+        /// </summary>
+        internal int FragmentState { get; private set; }
+
         void MoveFragments(int state)
         {
+            FragmentState = state;
             foreach (var store in FragmentStores.ToArray())
             {
                 store.MoveTo(state);

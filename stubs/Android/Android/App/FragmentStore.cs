@@ -108,6 +108,7 @@ namespace Android.App
         public FragmentStore(Activity host)
         {
             HostActivity = host;
+            State = host.FragmentState;
             host.FragmentStores.Add(this);
         }
 
@@ -115,6 +116,7 @@ namespace Android.App
         {
             HostActivity = host;
             Parent = parent;
+            State = parent.State;
         }
 
         public Activity HostActivity { get; }
@@ -503,7 +505,7 @@ namespace Android.App
             var fragment = (IFragmentNode)Activator.CreateInstance(type);
             fragment.ContainerView = placeholder;
             var activity = context as Activity ?? throw new Android.Views.InflateException("A <fragment> needs an activity");
-            var store = fragment is Fragment ? activity.FragmentManager.Store : activity.FragmentStores.First(s => s.Kind.IsInstanceOfType(fragment));
+            var store = fragment is Fragment ? activity.FragmentManager.Store : ((Android.Support.V4.App.FragmentActivity)activity).SupportFragmentManager.Store;
             store.CommitNow(FragmentStore.Operation(FragmentOp.Add, fragment, placeholder.Id, attrs.GetAttributeValue(Android.Content.Res.Resources.AndroidNamespace, "tag")));
         }
     }

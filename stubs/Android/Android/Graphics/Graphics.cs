@@ -276,3 +276,13 @@ namespace Android.Graphics
         }
     }
 }
+
+namespace Android.Graphics
+{
+    /// <summary>
+    /// What a view would draw on; nothing is drawn here.
+    /// </summary>
+    public partial class Canvas : Java.Lang.Object
+    {
+    }
+}

@@ -212,3 +212,14 @@ namespace Android.Views
         public void UpdateViewLayout(View view, ViewGroup.LayoutParams @params) => view.LayoutParameters = @params;
     }
 }
+
+namespace Android.Views
+{
+    /// <summary>
+    /// A drawing surface (of a video output); nothing is drawn here.
+    /// </summary>
+    public partial class Surface : Java.Lang.Object
+    {
+        public bool IsValid => true;
+    }
+}
