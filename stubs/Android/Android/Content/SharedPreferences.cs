@@ -21,6 +21,8 @@ namespace Android.Content
 
         bool GetBoolean(string key, bool defValue);
 
+        ICollection<string> GetStringSet(string key, ICollection<string> defValues);
+
         ISharedPreferencesEditor Edit();
     }
 
@@ -35,6 +37,8 @@ namespace Android.Content
         ISharedPreferencesEditor PutFloat(string key, float value);
 
         ISharedPreferencesEditor PutBoolean(string key, bool value);
+
+        ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
 
         ISharedPreferencesEditor Remove(string key);
 
@@ -74,6 +78,8 @@ namespace Android.Content
 
         public bool GetBoolean(string key, bool defValue) => Get(key, defValue);
 
+        public ICollection<string> GetStringSet(string key, ICollection<string> defValues) => Get(key, defValues);
+
         public ISharedPreferencesEditor Edit()
         {
             return new Editor(this);
@@ -108,6 +114,8 @@ namespace Android.Content
             public ISharedPreferencesEditor PutFloat(string key, float value) => Put(key, value);
 
             public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
+
+            public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values) => Put(key, values == null ? null : new List<string>(values));
 
             public ISharedPreferencesEditor Remove(string key) => Put(key, this);
 

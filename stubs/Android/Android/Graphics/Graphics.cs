@@ -99,6 +99,15 @@ namespace Android.Graphics
         public override string ToString() => "#" + ((uint)_argb).ToString("X8", CultureInfo.InvariantCulture);
     }
 
+    public enum Format
+    {
+        Opaque = -1,
+        Transparent = -2,
+        Translucent = -3,
+        Rgba8888 = 1,
+        Rgb565 = 4,
+    }
+
     [Flags]
     public enum TypefaceStyle
     {
@@ -163,6 +172,8 @@ namespace Android.Graphics
         public int Alpha { get; set; } = 255;
 
         public bool AntiAlias { get; set; }
+
+        public bool Dither { get; set; }
     }
 
     public partial class Rect : Java.Lang.Object
@@ -187,6 +198,8 @@ namespace Android.Graphics
         public int Width() => Right - Left;
 
         public int Height() => Bottom - Top;
+
+        public bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
 
         public void Set(int left, int top, int right, int bottom)
         {

@@ -167,6 +167,99 @@ namespace Android.Views
 
         public bool KeepScreenOn { get; set; }
 
+        public bool Pressed { get; set; }
+
+        public bool DuplicateParentStateEnabled { get; set; }
+
+        public bool VerticalFadingEdgeEnabled { get; set; }
+
+        public float TranslationZ { get; set; }
+
+        public int ScrollX { get; private set; }
+
+        public int ScrollY { get; private set; }
+
+        /// <summary>
+        /// The system UI flags that the view asks for; a change is told to SystemUiVisibilityChange.
+        /// </summary>
+        public StatusBarVisibility SystemUiVisibility
+        {
+            get { return _systemUiVisibility; }
+            set
+            {
+                _systemUiVisibility = value;
+                SystemUiVisibilityChange?.Invoke(this, new SystemUiVisibilityChangeEventArgs(value));
+            }
+        }
+
+        StatusBarVisibility _systemUiVisibility;
+
+        static int _nextGeneratedId = 1;
+
+        /// <summary>
+        /// An id for a view made in code, apart from the resource ids.
+        /// </summary>
+        public static int GenerateViewId()
+        {
+            return System.Threading.Interlocked.Increment(ref _nextGeneratedId);
+        }
+
+        public virtual void ScrollTo(int x, int y)
+        {
+            ScrollX = x;
+            ScrollY = y;
+        }
+
+        public void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
+
+        public void SetFadingEdgeLength(int length)
+        {
+        }
+
+        public void GetLocationOnScreen(int[] location)
+        {
+            location[0] = Left;
+            location[1] = Top;
+        }
+
+        public void GetDrawingRect(Rect outRect) => outRect.Set(ScrollX, ScrollY, ScrollX + Width, ScrollY + Height);
+
+        public int Left { get; private set; }
+
+        public int Top { get; private set; }
+
+        public void BringToFront() => (Parent as ViewGroup)?.BringChildToFront(this);
+
+        public void PostInvalidate()
+        {
+        }
+
+        /// <summary>
+        /// A view animation: the view takes its end state (nothing is drawn).
+        /// </summary>
+        public void StartAnimation(Android.Views.Animations.Animation animation) => animation?.Run(this);
+
+        /// <summary>
+        /// A token of the window that the view is in (null when detached).
+        /// </summary>
+        public IBinder WindowToken => IsAttachedToWindow ? RootView.WindowTokenBinder : null;
+
+        Binder _windowToken;
+
+        Binder WindowTokenBinder => _windowToken ?? (_windowToken = new Binder());
+
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+        }
+
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+        {
+            Width = measuredWidth;
+            Height = measuredHeight;
+        }
+
+        public event EventHandler<SystemUiVisibilityChangeEventArgs> SystemUiVisibilityChange;
+
         public int NextFocusDownId { get; set; } = NoId;
 
         public int NextFocusUpId { get; set; } = NoId;
@@ -588,10 +681,13 @@ namespace Android.Views
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec)
         {
+            OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
 
         public void Layout(int l, int t, int r, int b)
         {
+            Left = l;
+            Top = t;
             Width = r - l;
             Height = b - t;
         }
@@ -770,6 +866,16 @@ namespace Android.Views
             public bool Handled { get; set; }
 
             public MotionEvent Event { get; }
+        }
+
+        public partial class SystemUiVisibilityChangeEventArgs : EventArgs
+        {
+            public SystemUiVisibilityChangeEventArgs(StatusBarVisibility visibility)
+            {
+                Visibility = visibility;
+            }
+
+            public StatusBarVisibility Visibility { get; }
         }
 
         public partial class ViewAttachedToWindowEventArgs : EventArgs

@@ -163,6 +163,10 @@ namespace Android.Views
             }
         }
 
+        public void OffsetDescendantRectToMyCoords(View descendant, Android.Graphics.Rect rect)
+        {
+        }
+
         public virtual void OnViewAdded(View child)
         {
         }

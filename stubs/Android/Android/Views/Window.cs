@@ -89,6 +89,10 @@ namespace Android.Views
 
         public void SetGravity(GravityFlags gravity) => Attributes.Gravity = gravity;
 
+        public Format PixelFormat { get; private set; } = Format.Opaque;
+
+        public void SetFormat(Format format) => PixelFormat = format;
+
         public View FindViewById(int id) => DecorView.FindViewById(id);
 
         public void SetContentView(View view)

@@ -246,16 +246,6 @@ namespace Android.Widget
         {
         }
 
-        public int ScrollX { get; private set; }
-
-        public int ScrollY { get; private set; }
-
-        public void ScrollTo(int x, int y)
-        {
-            ScrollX = x;
-            ScrollY = y;
-        }
-
         public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
 
         public bool FullScroll(FocusSearchDirection direction)

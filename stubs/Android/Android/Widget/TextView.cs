@@ -129,6 +129,19 @@ namespace Android.Widget
 
         public int Length() => _text.Length();
 
+        /// <summary>
+        /// The lines of the text (its line breaks; nothing is laid out to wrap).
+        /// </summary>
+        public int LineCount => Length() == 0 ? 0 : Text.Split('\n').Length;
+
+        public Android.Graphics.Drawables.Drawable[] CompoundDrawables { get; private set; } = new Android.Graphics.Drawables.Drawable[4];
+
+        public void SetCompoundDrawables(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom)
+            => CompoundDrawables = new[] { left, top, right, bottom };
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(Android.Graphics.Drawables.Drawable left, Android.Graphics.Drawables.Drawable top, Android.Graphics.Drawables.Drawable right, Android.Graphics.Drawables.Drawable bottom)
+            => SetCompoundDrawables(left, top, right, bottom);
+
         public void SetText(string text, BufferType type) => Text = text;
 
         public void SetText(ICharSequence text, BufferType type) => TextFormatted = text;

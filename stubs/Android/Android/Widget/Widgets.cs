@@ -48,6 +48,8 @@ namespace Android.Widget
 
         public void SetScaleType(ScaleType scaleType) => ImageScaleType = scaleType;
 
+        public ScaleType GetScaleType() => ImageScaleType ?? ScaleType.FitCenter;
+
         public override string ToString() => base.ToString() + (Drawable == null ? string.Empty : " [" + Drawable + "]");
 
         public sealed partial class ScaleType : Java.Lang.Object

@@ -115,6 +115,15 @@ namespace Android.Content.PM
             return GetPackageInfo(packageName, flags).ApplicationInfo;
         }
 
+        /// <summary>
+        /// The resources of an installed package (the loaded parts' resources here).
+        /// </summary>
+        public virtual Android.Content.Res.Resources GetResourcesForApplication(string packageName)
+        {
+            GetPackageInfo(packageName, PackageInfoFlags.None);
+            return Android.Content.Res.Resources.App;
+        }
+
         public virtual string GetApplicationLabel(ApplicationInfo info)
         {
             return info.Label ?? info.PackageName;

@@ -64,7 +64,7 @@ namespace Android.Content.Res
         {
             { "anim", "Animation" }, { "animator", "Animator" }, { "array", "Array" }, { "attr", "Attribute" },
             { "bool", "Boolean" }, { "color", "Color" }, { "dimen", "Dimension" }, { "drawable", "Drawable" },
-            { "font", "Font" }, { "id", "Id" }, { "integer", "Integer" }, { "interpolator", "Interpolator" },
+            { "font", "Font" }, { "fraction", "Fraction" }, { "id", "Id" }, { "integer", "Integer" }, { "interpolator", "Interpolator" },
             { "layout", "Layout" }, { "menu", "Menu" }, { "mipmap", "Mipmap" }, { "plurals", "Plurals" },
             { "raw", "Raw" }, { "string", "String" }, { "style", "Style" }, { "styleable", "Styleable" },
             { "transition", "Transition" }, { "xml", "Xml" },
@@ -136,6 +136,17 @@ namespace Android.Content.Res
         public int GetDimensionPixelOffset(int id)
         {
             return (int)GetDimension(id);
+        }
+
+        /// <summary>
+        /// A fraction value ("50%" of base, "50%p" of pbase).
+        /// </summary>
+        public float GetFraction(int id, int @base, int pbase)
+        {
+            var text = Resolve((string)Value(id, "Fraction"), "Fraction").Trim();
+            var parent = text.EndsWith("%p", StringComparison.Ordinal);
+            var number = float.Parse(text.TrimEnd('p', '%'), CultureInfo.InvariantCulture) / (text.Contains("%") ? 100f : 1f);
+            return number * (parent ? pbase : @base);
         }
 
         public int GetInteger(int id)

@@ -50,9 +50,29 @@ namespace Android.Views.InputMethods
             return shown;
         }
 
+        public CompletionInfo[] Completions { get; private set; }
+
+        public void DisplayCompletions(View view, CompletionInfo[] completions) => Completions = completions;
+
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
         {
             IsAcceptingText = !IsAcceptingText;
         }
+    }
+
+    public partial class CompletionInfo : Java.Lang.Object
+    {
+        public CompletionInfo(long id, int index, string text)
+        {
+            Id = id;
+            Position = index;
+            Text = text;
+        }
+
+        public long Id { get; }
+
+        public int Position { get; }
+
+        public string Text { get; }
     }
 }

@@ -151,6 +151,26 @@ namespace Android.Support.V7.Widget
         {
         }
 
+        public virtual void OnChildAttachedToWindow(View child)
+        {
+        }
+
+        public virtual void OnChildDetachedFromWindow(View child)
+        {
+        }
+
+        public override void OnViewAdded(View child)
+        {
+            base.OnViewAdded(child);
+            OnChildAttachedToWindow(child);
+        }
+
+        public override void OnViewRemoved(View child)
+        {
+            base.OnViewRemoved(child);
+            OnChildDetachedFromWindow(child);
+        }
+
         internal void SetScrollState(int state)
         {
             if (ScrollState == state)
@@ -454,6 +474,8 @@ namespace Android.Support.V7.Widget
 
             public int GetPosition(View view) => RecyclerView?.GetChildAdapterPosition(view) ?? NoPosition;
 
+            public void RemoveAllViews() => RecyclerView?.RemoveAllViews();
+
             public abstract LayoutParams GenerateDefaultLayoutParams();
 
             public virtual void ScrollToPosition(int position)
@@ -593,6 +615,8 @@ namespace Android.Support.V7.Widget
         public bool ReverseLayout { get; set; }
 
         public bool StackFromEnd { get; set; }
+
+        public int InitialPrefetchItemCount { get; set; } = 2;
 
         public int ScrolledPosition { get; private set; }
 
