@@ -557,7 +557,7 @@ namespace Android.Views
             _isFocused = true;
             for (View child = this; child.Parent is ViewGroup parent; child = parent)
             {
-                parent.FocusedChild = child;
+                parent.RequestChildFocus(child, this);
             }
 
             OnFocusChanged(true, direction, null);

@@ -163,6 +163,16 @@ namespace Android.Views
             }
         }
 
+        /// <summary>
+        /// A child (or a view within it) took the focus.
+        /// </summary>
+        public virtual void RequestChildFocus(View child, View focused)
+        {
+            FocusedChild = child;
+        }
+
+        public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
+
         public void OffsetDescendantRectToMyCoords(View descendant, Android.Graphics.Rect rect)
         {
         }
