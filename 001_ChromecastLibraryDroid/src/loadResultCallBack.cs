@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Android.Gms.Cast;
 using Android.Gms.Cast.Framework;
 using Android.Gms.Cast.Framework.Media;
 using Android.Gms.Common;
