@@ -57,7 +57,7 @@ namespace MvvmCross.Droid.Platform
                 running = _secondaryInitialization;
                 if (running == null && _initializationStarted)
                 {
-                    throw new MvxException("The setup's initialization was re-entered");
+                    throw new MvxException("The setup failed to initialize, or its initialization was re-entered");
                 }
 
                 _initializationStarted = true;

@@ -112,9 +112,20 @@ namespace MvvmCross.Droid.Views
             MvxTrace.Warning("No handler for the presentation hint {0}", hint.GetType().Name);
         }
 
+        /// <summary>Closes the view model's view as its attribute says (a view model without a view has nothing to close).</summary>
         public virtual void Close(IMvxViewModel viewModel)
         {
-            var attribute = GetPresentationAttribute(new MvxViewModelInstanceRequest(viewModel));
+            MvxBasePresentationAttribute attribute;
+            try
+            {
+                attribute = GetPresentationAttribute(new MvxViewModelInstanceRequest(viewModel));
+            }
+            catch (MvxException ex)
+            {
+                MvxTrace.Warning("Nothing to close for {0}: {1}", viewModel.GetType().Name, ex.Message);
+                return;
+            }
+
             if (!GetAction(attribute).CloseAction(viewModel, attribute))
             {
                 MvxTrace.Warning("No view of {0} is shown to close", viewModel.GetType().Name);
