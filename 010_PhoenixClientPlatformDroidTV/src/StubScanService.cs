@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Phoenix.Core;
+using Zenvimex.Core;
 
 namespace Phoenix.Client.Platform.Droid.TV
 {

@@ -11,5 +11,10 @@ namespace Phoenix.Core
         public string ImageUrl { get; set; }
 
         public ImageAspectType AspectType { get; set; }
+
+        /// <summary>
+        /// The width in pixels that the view showing the image asks for; 0 when it asks for none.
+        /// </summary>
+        public int SuggestedWidth { get; set; }
     }
 }
