@@ -1,6 +1,6 @@
 using Android.Views;
-using MvvmCross.DroidX.RecyclerView;
-using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Droid.Support.V7.RecyclerView;
+using MvvmCross.Binding.Droid.BindingContext;
 using Resource = Phoenix.Platform.Droid.Resource;
 
 namespace Phoenix.Platform.Droid
@@ -16,9 +16,9 @@ namespace Phoenix.Platform.Droid
             ItemTemplateId = Resource.Layout.privacy_item;
         }
 
-        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
+        public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
-            var itemView = (holder as AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder).ItemView;
+            var itemView = (holder as Android.Support.V7.Widget.RecyclerView.ViewHolder).ItemView;
 
             // apply styles
             var switchView = itemView.FindViewById<Android.Widget.Switch>(Resource.Id.EnabledSwitch);

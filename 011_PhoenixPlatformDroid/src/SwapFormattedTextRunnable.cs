@@ -2,12 +2,10 @@ using System;
 using System.IO.Compression;
 using System.Text;
 using Android.Text;
-using Android.Text.Method;
-using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using MvvmCross.Converters;
+using MvvmCross.Platform.Converters;
 using Phoenix.Core;
 
 namespace Phoenix.Platform.Droid

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using MvvmCross.Converters;
+using MvvmCross.Platform.Converters;
 using Phoenix.Core;
 
 namespace Phoenix.Platform.Droid.Client

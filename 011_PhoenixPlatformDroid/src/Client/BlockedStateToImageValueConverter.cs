@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
 using Android.App;
-using MvvmCross;
-using MvvmCross.Converters;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Converters;
 using Phoenix.Core;
 
 namespace Phoenix.Platform.Droid.Client
@@ -21,13 +21,13 @@ namespace Phoenix.Platform.Droid.Client
             {
                 case ContentBlockedState.PARENTAL_CONTROL:
                 {
-                    styleResource = (Phoenix.Core.Theme.IPhxImageStyle)Mvx.IoCProvider.Resolve<Phoenix.Core.Theme.IPhxResourceContainer>().GetStyle("style.parentalControlIcon");
+                    styleResource = (Phoenix.Core.Theme.IPhxImageStyle)Mvx.Resolve<Phoenix.Core.Theme.IPhxResourceContainer>().GetStyle("style.parentalControlIcon");
                     break;
                 }
 
                 case ContentBlockedState.NOT_ENTITLED:
                 {
-                    styleResource = (Phoenix.Core.Theme.IPhxImageStyle)Mvx.IoCProvider.Resolve<Phoenix.Core.Theme.IPhxResourceContainer>().GetStyle("style.lockIcon");
+                    styleResource = (Phoenix.Core.Theme.IPhxImageStyle)Mvx.Resolve<Phoenix.Core.Theme.IPhxResourceContainer>().GetStyle("style.lockIcon");
                     break;
                 }
             }

@@ -1,12 +1,11 @@
 using System;
 using Android.Graphics.Drawables;
 using Android.Views;
-using Android.Graphics.Drawables.Shapes;
 using Android.Animation;
 using Android.Widget;
 using Android.Graphics;
-using MvvmCross.Platforms.Android.WeakSubscription;
-using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platform.Droid.WeakSubscription;
+using MvvmCross.Binding.Droid.BindingContext;
 using Phoenix.Core;
 
 namespace Phoenix.Platform.Droid.Client
@@ -15,7 +14,7 @@ namespace Phoenix.Platform.Droid.Client
     /// Row in the FAQ list that expands or collapses its answer when tapped. Only one answer is
     /// tracked as expanded at a time, across all rows.
     /// </summary>
-    public class FAQItemViewHolder : MvvmCross.DroidX.RecyclerView.MvxRecyclerViewHolder
+    public class FAQItemViewHolder : MvvmCross.Droid.Support.V7.RecyclerView.MvxRecyclerViewHolder
     {
         /// <summary>
         /// Static fields, so they are shared by every row. ExpandedView holds the answer currently

@@ -15,6 +15,7 @@ namespace Phoenix.Core
         Missing = Unknown,
         NONE = 1,
         NC = NONE,
+        None = NONE,
         G = 2,
         General = G,
         PG = 3,
@@ -22,8 +23,11 @@ namespace Phoenix.Core
         MA15_PLUS = 5,
         Code15 = MA15_PLUS,
         MA = MA15_PLUS,
+        MA15 = MA15_PLUS,
         AV = 6,
         EX = AV,
-        R18_PLUS = 7
+        AdultVerified = AV,
+        R18_PLUS = 7,
+        R18 = R18_PLUS
     }
 }

@@ -1,0 +1,6 @@
+namespace Phoenix.Core
+{
+    public partial class PhxImageStyle : Theme.IPhxImageStyle
+    {
+    }
+}
