@@ -26,7 +26,7 @@ namespace Phoenix.Platform.Droid
             }
 
             var position = parent.GetChildAdapterPosition(view);
-            var last = position != RecyclerView.NoPosition && position == state.ItemCount - 1;
+            var last = position != RecyclerView.NoPosition && position == (parent.GetAdapter()?.ItemCount ?? 0) - 1;
             separator.Visibility = last ? ViewStates.Invisible : ViewStates.Visible;
         }
     }

@@ -63,7 +63,7 @@ namespace Phoenix.Platform.Droid
         {
             var position = parent.GetChildAdapterPosition(view);
             outRect.Top = position == 0 ? _firstSpace : _itemSpace;
-            outRect.Bottom = position == state.ItemCount - 1 ? _lastSpace : 0;
+            outRect.Bottom = position == (parent.GetAdapter()?.ItemCount ?? 0) - 1 ? _lastSpace : 0;
             outRect.Left = _left;
             outRect.Right = _right;
         }
