@@ -14,6 +14,15 @@ namespace OBSAFEN.Core
         // A plain progressive file (MP4) on demand.
         Mp4VoD,
         // A stream handed on as is, e.g. to a cast receiver.
-        Direct
+        Direct,
+
+        // The names the Android setups register their players under: the same kinds of stream.
+        FTA = FREE_TO_AIR,
+        // A live channel streamed over IP, in HLS.
+        Live = HLS,
+        Dash = DASH,
+        SmoothStreaming = SMOOTHSTREAM,
+        // A progressive file over HTTP.
+        HTTP = Mp4VoD
     }
 }

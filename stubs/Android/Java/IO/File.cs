@@ -1,0 +1,13 @@
+// Stand-in for Xamarin.Android's Java.IO.File: a path on the host's file system.
+namespace Java.IO
+{
+    public partial class File : Java.Lang.Object
+    {
+        public File(string pathname)
+        {
+            AbsolutePath = System.IO.Path.GetFullPath(pathname);
+        }
+
+        public string AbsolutePath { get; }
+    }
+}
