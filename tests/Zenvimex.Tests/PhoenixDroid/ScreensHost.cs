@@ -157,6 +157,7 @@ namespace Zenvimex.Tests.PhoenixDroid
             navigation.AddNavigableViewModel("prompt", Page<PromptViewModel>("dialog_deck", true));
             navigation.AddNavigableViewModel("pin", Page<PinViewModel>("pin_deck", false));
             navigation.AddNavigableViewModel("player", Page<PlayerViewModel>("player_deck", false));
+            navigation.AddNavigableViewModel("popover", Page<PopoverViewModel>("popover_deck", false));
             navigation.SetBaseNavigationStack("://main", typeof(MainScreenViewModel));
             RegisterAppStart<MainScreenViewModel>();
         }
@@ -189,6 +190,10 @@ namespace Zenvimex.Tests.PhoenixDroid
     }
 
     public class PlayerViewModel : PhxViewModel
+    {
+    }
+
+    public class PopoverViewModel : PhxViewModel, IPhxPopoverViewModel
     {
     }
 

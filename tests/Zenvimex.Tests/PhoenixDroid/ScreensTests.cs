@@ -142,6 +142,23 @@ namespace Zenvimex.Tests.PhoenixDroid
         }
 
         [Fact]
+        public void APopoverShowsInThePopoverDialogOverTheCurrentScreenUntilItCloses()
+        {
+            using (var host = new ScreensHost())
+            {
+                var dialog = new RecordingPopoverDialog();
+                Mvx.RegisterSingleton<IPhxPopoverDialog>(dialog);
+
+                var popover = host.Navigate("popover");
+                host.Process.RunPending();
+                Assert.Equal(new object[] { popover, true, true }, new object[] { dialog.ViewModel, dialog.Root.Id == Android.Resource.Id.Content, dialog.Showing });
+
+                host.Close(popover);
+                Assert.False(dialog.Showing);
+            }
+        }
+
+        [Fact]
         public void BringingBackAnOpenPageReusesItsFragment()
         {
             using (var host = new ScreensHost())
@@ -213,6 +230,25 @@ namespace Zenvimex.Tests.PhoenixDroid
 
                 Assert.Equal(expected, string.Join(",", manager.Calls));
             }
+        }
+
+        sealed class RecordingPopoverDialog : IPhxPopoverDialog
+        {
+            public ViewGroup Root { get; private set; }
+
+            public IMvxViewModel ViewModel { get; private set; }
+
+            public bool Showing { get; private set; }
+
+            public void Init(ViewGroup rootView, IMvxViewModel viewModel, MvvmCross.Binding.Droid.BindingContext.IMvxAndroidBindingContext parentContext)
+            {
+                Root = rootView;
+                ViewModel = viewModel;
+            }
+
+            public void Show() => Showing = true;
+
+            public void Dismiss() => Showing = false;
         }
 
         sealed class RecordingLifecycleManager : PhxApplicationLifecycleManager
