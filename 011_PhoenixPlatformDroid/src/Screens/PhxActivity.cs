@@ -52,8 +52,8 @@ namespace Phoenix.Platform.Droid
         /// <summary>How long after a handled click further clicks are ignored.</summary>
         public const long ClickTimeoutMilliseconds = 500;
 
-        public const string VolumeChangedAction = "android.media.VOLUME_CHANGED_ACTION";
-        public const string AudioBecomingNoisyAction = "android.media.AUDIO_BECOMING_NOISY";
+        private const string VolumeChangedAction = "android.media.VOLUME_CHANGED_ACTION";
+        private const string AudioBecomingNoisyAction = "android.media.AUDIO_BECOMING_NOISY";
 
         private long _lastClick = long.MinValue / 2;
         private IPhxResponder _firstResponder;
