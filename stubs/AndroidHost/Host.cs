@@ -1,0 +1,483 @@
+// stubs/AndroidHost: stands in for Android itself around one app (the system that starts it and the
+// user): loads the app, starts its process, runs its main queue until it is quiet, acts as the user
+// from one-line commands and shows the screen as text. Holds no app logic.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Threading;
+using System.Windows.Input;
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Net;
+using Android.Views;
+using Android.Widget;
+using Com.Google.Android.Exoplayer2;
+using MvvmCross.Platform.Core;
+using Phoenix.Core;
+using Plugin.AzurePushNotification;
+
+namespace AndroidHost
+{
+    /// <summary>
+    /// Android's part for one app in this process: <see cref="Start"/> loads it (the server stand-in
+    /// first), <see cref="Do"/> runs one command and gives the screen, <see cref="Dispose"/> ends it.
+    /// One at a time in a process: the Android stand-in's process and MvvmCross are process-wide.
+    /// Call it on one thread, which becomes the app's main thread.
+    /// </summary>
+    public sealed partial class Host : IDisposable
+    {
+        /// <summary>
+        /// The apps: the name given to the host, the app's head assembly (referenced by this
+        /// project) and whether it runs on a TV (landscape, wired network) or a phone.
+        /// </summary>
+        static readonly Dictionary<string, (string Assembly, bool Tv)> Apps = new Dictionary<string, (string, bool)>
+        {
+            { "go", ("ZenvimexGoDroid", false) },
+            { "play", ("ZenvimexPlayDroid", true) },
+            { "sample", ("AndroidHostSample", false) },
+        };
+
+        /// <summary>A queued message due within this time is waited for.</summary>
+        const long SoonMs = 1000;
+
+        /// <summary>How long nothing must happen before the app counts as quiet.</summary>
+        static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(250);
+
+        static readonly HttpRequests Requests = new HttpRequests();
+
+        static Host _current;
+
+        readonly string _name;
+        readonly SynchronizationContext _previousContext = SynchronizationContext.Current;
+        readonly string _previousAddress = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
+        readonly string _previousOverride = BaseEndPoint.BaseAddressOverride;
+        readonly ConnectivityManager _connectivity = new ConnectivityManager();
+        readonly HashSet<Intent> _own = new HashSet<Intent>(ReferenceEqualityComparer.Instance);
+        readonly List<string> _toasts = new List<string>();
+        readonly List<Intent> _elsewhere = new List<Intent>();
+        readonly int _idleWorkers = BusyWorkers;
+        HeadendProcess _headend;
+        bool _tv;
+
+        Host(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>The app's process (the Android stand-in's system side).</summary>
+        public ActivityThread Process { get; private set; }
+
+        /// <summary>The most a wait runs before it gives up on quiet.</summary>
+        public TimeSpan WaitBound { get; set; } = TimeSpan.FromSeconds(30);
+
+        /// <summary>The names that Start takes.</summary>
+        public static IEnumerable<string> AppNames => Apps.Keys;
+
+        /// <summary>
+        /// Starts the app: the server stand-in (unless PHOENIX_BASE_ADDRESS is set), the process,
+        /// the app's [Application], its MainLauncher activity; then waits until it is quiet.
+        /// </summary>
+        public static Host Start(string app)
+        {
+            if (!Apps.TryGetValue(app ?? string.Empty, out var entry))
+            {
+                throw new ArgumentException("No app \"" + app + "\"; the apps are: " + string.Join(", ", Apps.Keys));
+            }
+
+            if (_current != null)
+            {
+                throw new InvalidOperationException("The host runs one app at a time: dispose the other first.");
+            }
+
+            var host = _current = new Host(app);
+            try
+            {
+                host.Launch(entry.Assembly, entry.Tv);
+                return host;
+            }
+            catch
+            {
+                host.Dispose();
+                throw;
+            }
+        }
+
+        void Launch(string assemblyName, bool tv)
+        {
+            if (string.IsNullOrEmpty(_previousAddress))
+            {
+                _headend = new HeadendProcess();
+                Environment.SetEnvironmentVariable(BaseEndPoint.BaseAddressVariable, _headend.BaseAddress);
+            }
+
+            // Read when first used; set here too in case an earlier run in this process used it.
+            BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
+            Assembly assembly;
+            try
+            {
+                assembly = Assembly.Load(assemblyName);
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                throw new InvalidOperationException("The app \"" + _name + "\" (" + assemblyName + ") is not in the build.");
+            }
+
+            MvxSingleton.ClearAllSingletons();
+            _tv = tv;
+            Process = new ActivityThread();
+            Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
+            Process.IntentUnanswered += (sender, intent) =>
+            {
+                if (!_own.Contains(intent) && intent.Action != ConnectivityManager.ConnectivityAction)
+                {
+                    _elsewhere.Add(intent);
+                }
+            };
+            var metrics = Process.DisplayMetrics;
+            metrics.WidthPixels = tv ? 1920 : 1080;
+            metrics.HeightPixels = tv ? 1080 : 1920;
+            Process.ChangeConfiguration(Configure(metrics));
+            Process.AddSystemService(Context.ConnectivityService, _connectivity);
+            _connectivity.SetActiveNetwork(Network);
+            Process.Start(assembly);
+            Process.LaunchMainActivity();
+            Wait();
+        }
+
+        ConnectivityType Network => _tv ? ConnectivityType.Ethernet : ConnectivityType.Wifi;
+
+        /// <summary>
+        /// Runs one command (see <see cref="Help"/>), waits until the app is quiet and gives the
+        /// screen (for help, the commands). A command that cannot be done throws CommandException.
+        /// </summary>
+        public string Do(string commandLine)
+        {
+            var line = (commandLine ?? string.Empty).Trim();
+            var space = line.IndexOf(' ');
+            var verb = space < 0 ? line : line.Substring(0, space);
+            var rest = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+            if (verb == "help")
+            {
+                return Help;
+            }
+
+            if (verb == "screen")
+            {
+                return Screen;
+            }
+
+            _toasts.Clear();
+            _elsewhere.Clear();
+            switch (verb)
+            {
+                case "tap":
+                    Tap(Required(rest, "tap <id-name|text>"));
+                    break;
+                case "type":
+                    var split = Required(rest, "type <id-name> <text>").Split(new[] { ' ' }, 2);
+                    Type(split[0], split.Length > 1 ? split[1] : string.Empty);
+                    break;
+                case "key":
+                    Key(Required(rest, "key <name>"));
+                    break;
+                case "back":
+                    Process.SendKey(Keycode.Back);
+                    break;
+                case "rotate":
+                    var metrics = Process.DisplayMetrics;
+                    (metrics.WidthPixels, metrics.HeightPixels) = (metrics.HeightPixels, metrics.WidthPixels);
+                    Process.ChangeConfiguration(Configure(metrics));
+                    break;
+                case "offline":
+                    _connectivity.SetActiveNetwork(null);
+                    break;
+                case "online":
+                    _connectivity.SetActiveNetwork(Network);
+                    break;
+                case "intent":
+                    var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(Required(rest, "intent <uri>")));
+                    intent.AddCategory(Intent.CategoryDefault).AddCategory(Intent.CategoryBrowsable);
+                    Process.StartActivity(intent);
+                    break;
+                case "push":
+                    Push(Required(rest, "push <json>"));
+                    break;
+                case "advance":
+                    if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds) || seconds < 0)
+                    {
+                        throw new CommandException("advance <seconds>");
+                    }
+
+                    ExoPlayerHost.Advance(TimeSpan.FromSeconds(seconds));
+                    Process.SkipTime(TimeSpan.FromSeconds(seconds));
+                    break;
+                case "wait":
+                    if (!Wait())
+                    {
+                        throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Busyness ?? "it kept running messages"));
+                    }
+
+                    break;
+                case "vm":
+                    var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
+                    RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
+                    break;
+                default:
+                    throw new CommandException("no command \"" + verb + "\" (help lists them)");
+            }
+
+            Wait();
+            return Screen;
+        }
+
+        public static string Help => string.Join(Environment.NewLine,
+            "tap <id-name|text>    click the visible view with that id name or text",
+            "type <id-name> <text> type the text into that field",
+            "key <name>            press a key: back, home, search, menu, up, down, left, right, centre, enter,",
+            "                      play, pause, playpause, 0-9 (or any Keycode name)",
+            "back                  press back",
+            "rotate                turn the device (portrait/landscape)",
+            "offline, online       lose or get back the network connection",
+            "intent <uri>          open the uri from another app (a deep link)",
+            "push <json>           deliver a push notification with that payload",
+            "advance <seconds>     let the time pass (queued messages, players)",
+            "wait                  run until the app is quiet",
+            "vm <command> [arg]    run a command of the screen's view model",
+            "screen                show the screen again",
+            "quit                  stop");
+
+        /// <summary>
+        /// Runs the main queue until the app is quiet: nothing ran and nothing came due for a short
+        /// while, no queued message is due soon, no server request is under way and no worker
+        /// thread is busy. False when that took longer than <see cref="WaitBound"/>.
+        /// </summary>
+        public bool Wait()
+        {
+            var clock = Stopwatch.StartNew();
+            var quietSince = TimeSpan.Zero;
+            while (true)
+            {
+                if (Process.RunPending() > 0 || Busy())
+                {
+                    quietSince = clock.Elapsed;
+                }
+                else if (clock.Elapsed - quietSince >= QuietTime)
+                {
+                    return true;
+                }
+
+                if (clock.Elapsed >= WaitBound)
+                {
+                    return false;
+                }
+
+                Thread.Sleep(1);
+            }
+        }
+
+        bool Busy() => Busyness != null;
+
+        /// <summary>
+        /// The thread pool's threads that run something now (before the app starts: the ones that
+        /// its caller, such as a test runner, keeps busy).
+        /// </summary>
+        static int BusyWorkers
+        {
+            get
+            {
+                ThreadPool.GetAvailableThreads(out var available, out _);
+                ThreadPool.GetMaxThreads(out var max, out _);
+                return max - available;
+            }
+        }
+
+        /// <summary>What keeps the app from being quiet now, or null.</summary>
+        string Busyness
+        {
+            get
+            {
+                var next = Process.NextMessageTime - Android.OS.SystemClock.UptimeMillis();
+                var workers = BusyWorkers - _idleWorkers;
+                var busy = new[]
+                {
+                    next <= SoonMs ? "a message due in " + Math.Max(0, next.Value) + " ms" : null,
+                    Requests.InFlight > 0 ? Requests.InFlight + " server requests" : null,
+                    ThreadPool.PendingWorkItemCount > 0 ? ThreadPool.PendingWorkItemCount + " queued work items" : null,
+                    workers > 0 ? workers + " busy worker threads" : null,
+                }.Where(b => b != null).ToList();
+                return busy.Count == 0 ? null : string.Join(", ", busy);
+            }
+        }
+
+        public void Dispose()
+        {
+            Process?.Exit();
+            MvxSingleton.ClearAllSingletons();
+            SynchronizationContext.SetSynchronizationContext(_previousContext);
+            _headend?.Dispose();
+            Environment.SetEnvironmentVariable(BaseEndPoint.BaseAddressVariable, _previousAddress);
+            BaseEndPoint.BaseAddressOverride = _previousOverride;
+            if (_current == this)
+            {
+                _current = null;
+            }
+        }
+
+        static Configuration Configure(Android.Util.DisplayMetrics metrics)
+        {
+            var configuration = new Configuration(Resources.System.Configuration)
+            {
+                Orientation = metrics.WidthPixels > metrics.HeightPixels ? Android.Content.Res.Orientation.Landscape : Android.Content.Res.Orientation.Portrait,
+                ScreenWidthDp = (int)(metrics.WidthPixels / metrics.Density),
+                ScreenHeightDp = (int)(metrics.HeightPixels / metrics.Density),
+            };
+            configuration.SmallestScreenWidthDp = Math.Min(configuration.ScreenWidthDp, configuration.ScreenHeightDp);
+            return configuration;
+        }
+
+        static string Required(string argument, string usage)
+        {
+            return string.IsNullOrEmpty(argument) ? throw new CommandException(usage) : argument;
+        }
+
+        /// <summary>
+        /// A touch on the view: it goes to the view and, while no view takes it, to its parents; in
+        /// the background, a tap on the app's name in the launcher brings the app back.
+        /// </summary>
+        void Tap(string target)
+        {
+            if (Process.TopActivityState == ActivityState.Stopped && target == _name)
+            {
+                Process.MoveToForeground();
+                return;
+            }
+
+            var view = FindShown(target, false) ?? throw new CommandException("no visible view \"" + target + "\"");
+            if (view.FocusableInTouchMode)
+            {
+                view.RequestFocus();
+            }
+
+            for (var touched = view; touched != null; touched = touched.Parent as View)
+            {
+                var time = Android.OS.SystemClock.UptimeMillis();
+                if (touched.DispatchTouchEvent(MotionEvent.Obtain(time, time, MotionEventActions.Down, 0, 0, 0)))
+                {
+                    touched.DispatchTouchEvent(MotionEvent.Obtain(time, time, MotionEventActions.Up, 0, 0, 0));
+                    return;
+                }
+
+                // A view with a click handler but not marked clickable (a Click event subscriber).
+                if (touched.Enabled && touched.PerformClick())
+                {
+                    return;
+                }
+            }
+        }
+
+        void Type(string idName, string text)
+        {
+            if (!(FindShown(idName, true) is TextView field))
+            {
+                throw new CommandException("no visible text field \"" + idName + "\"");
+            }
+
+            field.RequestFocus();
+            field.Text = text;
+            (field as EditText)?.SetSelection(text.Length);
+        }
+
+        void Key(string name)
+        {
+            if (name == "home")
+            {
+                // The system starts the home screen: the app's, if it is a launcher; else another app's.
+                var home = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryHome).AddCategory(Intent.CategoryDefault);
+                _own.Add(home);
+                Process.MoveToBackground();
+                Process.StartActivity(home);
+                return;
+            }
+
+            Process.SendKey(KeyCode(name));
+        }
+
+        static Keycode KeyCode(string name)
+        {
+            switch (name)
+            {
+                case "up": return Keycode.DpadUp;
+                case "down": return Keycode.DpadDown;
+                case "left": return Keycode.DpadLeft;
+                case "right": return Keycode.DpadRight;
+                case "centre":
+                case "center": return Keycode.DpadCenter;
+                case "play": return Keycode.MediaPlay;
+                case "pause": return Keycode.MediaPause;
+                case "playpause": return Keycode.MediaPlayPause;
+            }
+
+            if (name.Length == 1 && char.IsDigit(name[0]))
+            {
+                return Keycode.Num0 + (name[0] - '0');
+            }
+
+            return Enum.TryParse(name, true, out Keycode code) && !int.TryParse(name, out _) ? code : throw new CommandException("no key \"" + name + "\"");
+        }
+
+        /// <summary>The push service delivers a notification whose data is the JSON object's members.</summary>
+        void Push(string json)
+        {
+            var data = new Dictionary<string, object>();
+            try
+            {
+                using (var document = JsonDocument.Parse(json))
+                {
+                    foreach (var member in document.RootElement.EnumerateObject())
+                    {
+                        data[member.Name] = member.Value.ValueKind == JsonValueKind.String ? member.Value.GetString() : member.Value.GetRawText();
+                    }
+                }
+            }
+            catch (Exception e) when (e is JsonException || e is InvalidOperationException)
+            {
+                throw new CommandException("push takes a JSON object: " + e.Message);
+            }
+
+            Process.Post(() => CrossAzurePushNotification.Current.DeliverNotification(data));
+        }
+
+        /// <summary>Runs the command property (Name or NameCommand) of the topmost view model that has it.</summary>
+        void RunCommand(string name, string argument)
+        {
+            foreach (var viewModel in ScreenViewModels().Reverse())
+            {
+                var property = viewModel.GetType().GetProperty(name) ?? viewModel.GetType().GetProperty(name + "Command");
+                if (property?.GetValue(viewModel) is ICommand command)
+                {
+                    if (!command.CanExecute(argument))
+                    {
+                        throw new CommandException(name + " of " + viewModel.GetType().Name + " cannot run now");
+                    }
+
+                    command.Execute(argument);
+                    return;
+                }
+            }
+
+            throw new CommandException("no view model on the screen has a command \"" + name + "\"");
+        }
+    }
+
+    /// <summary>A command that cannot be done: unknown, malformed, or naming nothing on the screen.</summary>
+    public sealed class CommandException : Exception
+    {
+        public CommandException(string message) : base(message)
+        {
+        }
+    }
+}
