@@ -41,13 +41,16 @@ namespace AndroidHost
             { "sample", ("AndroidHostSample", false) },
         };
 
-        /// <summary>A queued message due within this time is waited for.</summary>
+        /// <summary>A queued message due within this time of the wait's start (or of a server request) is waited for.</summary>
         const long SoonMs = 1000;
 
         /// <summary>How long nothing must happen before the app counts as quiet.</summary>
         static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(250);
 
         static readonly HttpRequests Requests = new HttpRequests();
+
+        /// <summary>How long work off the main thread must go on to count (timers' callbacks take less).</summary>
+        static readonly TimeSpan WorkTime = TimeSpan.FromMilliseconds(5);
 
         static Host _current;
 
@@ -108,6 +111,16 @@ namespace AndroidHost
 
         void Launch(string assemblyName, bool tv)
         {
+            Assembly assembly;
+            try
+            {
+                assembly = Assembly.Load(assemblyName);
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                throw new System.IO.FileNotFoundException("The app \"" + _name + "\" (" + assemblyName + ") is not in the build.", assemblyName + ".dll");
+            }
+
             if (string.IsNullOrEmpty(_previousAddress))
             {
                 _headend = new HeadendProcess();
@@ -116,16 +129,6 @@ namespace AndroidHost
 
             // Read when first used; set here too in case an earlier run in this process used it.
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
-            Assembly assembly;
-            try
-            {
-                assembly = Assembly.Load(assemblyName);
-            }
-            catch (System.IO.FileNotFoundException)
-            {
-                throw new InvalidOperationException("The app \"" + _name + "\" (" + assemblyName + ") is not in the build.");
-            }
-
             MvxSingleton.ClearAllSingletons();
             _tv = tv;
             Process = new ActivityThread();
@@ -216,12 +219,7 @@ namespace AndroidHost
                     Process.SkipTime(TimeSpan.FromSeconds(seconds));
                     break;
                 case "wait":
-                    if (!Wait())
-                    {
-                        throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Busyness ?? "it kept running messages"));
-                    }
-
-                    break;
+                    return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages"));
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -251,17 +249,30 @@ namespace AndroidHost
             "quit                  stop");
 
         /// <summary>
-        /// Runs the main queue until the app is quiet: nothing ran and nothing came due for a short
-        /// while, no queued message is due soon, no server request is under way and no worker
-        /// thread is busy. False when that took longer than <see cref="WaitBound"/>.
+        /// Runs the main queue until the app is quiet: for a short while nothing ran, no server
+        /// request was under way and no worker thread was busy, and no queued message is due
+        /// within a second of the wait's start or of the last server request (so a message that
+        /// keeps posting itself again does not hold the wait). False when that took longer than
+        /// <see cref="WaitBound"/>.
         /// </summary>
         public bool Wait()
         {
             var clock = Stopwatch.StartNew();
             var quietSince = TimeSpan.Zero;
+            var horizon = Android.OS.SystemClock.UptimeMillis() + SoonMs;
+            TimeSpan? workingSince = null;
             while (true)
             {
-                if (Process.RunPending() > 0 || Busy())
+                var ran = Process.RunPending() > 0;
+                if (Requests.InFlight > 0)
+                {
+                    horizon = Math.Max(horizon, Android.OS.SystemClock.UptimeMillis() + SoonMs);
+                }
+
+                // A timer's callback on a worker thread for a moment is not the app at work.
+                workingSince = Working == null ? null : workingSince ?? clock.Elapsed;
+                var working = clock.Elapsed - workingSince >= WorkTime;
+                if (ran || working || Process.NextMessageTime <= horizon)
                 {
                     quietSince = clock.Elapsed;
                 }
@@ -279,8 +290,6 @@ namespace AndroidHost
             }
         }
 
-        bool Busy() => Busyness != null;
-
         /// <summary>
         /// The thread pool's threads that run something now (before the app starts: the ones that
         /// its caller, such as a test runner, keeps busy).
@@ -295,16 +304,14 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>What keeps the app from being quiet now, or null.</summary>
-        string Busyness
+        /// <summary>The work off the main thread that is under way now, or null.</summary>
+        string Working
         {
             get
             {
-                var next = Process.NextMessageTime - Android.OS.SystemClock.UptimeMillis();
                 var workers = BusyWorkers - _idleWorkers;
                 var busy = new[]
                 {
-                    next <= SoonMs ? "a message due in " + Math.Max(0, next.Value) + " ms" : null,
                     Requests.InFlight > 0 ? Requests.InFlight + " server requests" : null,
                     ThreadPool.PendingWorkItemCount > 0 ? ThreadPool.PendingWorkItemCount + " queued work items" : null,
                     workers > 0 ? workers + " busy worker threads" : null,

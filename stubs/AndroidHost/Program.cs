@@ -22,7 +22,7 @@ namespace AndroidHost
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("! the app did not start: " + e);
+                Console.Error.WriteLine("! the app did not start: " + (e is System.IO.FileNotFoundException ? e.Message : e.ToString()));
                 return 1;
             }
 

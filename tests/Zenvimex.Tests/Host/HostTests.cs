@@ -49,6 +49,21 @@ namespace Zenvimex.Tests.Host
 
                 host.Do("advance 60");
                 Assert.True(later);
+
+                // A message that posts itself again (a player's position poll) does not hold a wait.
+                var polls = 0;
+                Action poll = null;
+                poll = () =>
+                {
+                    polls++;
+                    handler.PostDelayed(poll, 500);
+                };
+                handler.Post(poll);
+                clock.Restart();
+                host.Do("wait");
+                Assert.InRange(polls, 1, 4);
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(5), "waited " + clock.Elapsed);
+                handler.RemoveCallbacks(poll);
             }
         }
     }
