@@ -31,8 +31,9 @@ namespace AndroidHost
     public sealed partial class Host : IDisposable
     {
         /// <summary>
-        /// The apps: the name given to the host, the app's head assembly (referenced by this
-        /// project) and whether it runs on a TV (landscape, wired network) or a phone.
+        /// The apps: the name given to the host, the app's head assembly and whether it runs on a
+        /// TV (landscape, wired network) or a phone (portrait, Wi-Fi). An app comes in with its
+        /// ProjectReference in AndroidHost.csproj and its line here.
         /// </summary>
         static readonly Dictionary<string, (string Assembly, bool Tv)> Apps = new Dictionary<string, (string, bool)>
         {
@@ -47,10 +48,10 @@ namespace AndroidHost
         /// <summary>How long nothing must happen before the app counts as quiet.</summary>
         static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(250);
 
-        static readonly HttpRequests Requests = new HttpRequests();
-
         /// <summary>How long work off the main thread must go on to count (timers' callbacks take less).</summary>
         static readonly TimeSpan WorkTime = TimeSpan.FromMilliseconds(5);
+
+        static readonly HttpRequests Requests = new HttpRequests();
 
         static Host _current;
 
@@ -63,12 +64,13 @@ namespace AndroidHost
         readonly List<string> _toasts = new List<string>();
         readonly List<Intent> _elsewhere = new List<Intent>();
         readonly int _idleWorkers = BusyWorkers;
+        readonly bool _tv;
         HeadendProcess _headend;
-        bool _tv;
 
-        Host(string name)
+        Host(string name, bool tv)
         {
             _name = name;
+            _tv = tv;
         }
 
         /// <summary>The app's process (the Android stand-in's system side).</summary>
@@ -96,10 +98,10 @@ namespace AndroidHost
                 throw new InvalidOperationException("The host runs one app at a time: dispose the other first.");
             }
 
-            var host = _current = new Host(app);
+            var host = _current = new Host(app, entry.Tv);
             try
             {
-                host.Launch(entry.Assembly, entry.Tv);
+                host.Launch(entry.Assembly);
                 return host;
             }
             catch
@@ -109,7 +111,7 @@ namespace AndroidHost
             }
         }
 
-        void Launch(string assemblyName, bool tv)
+        void Launch(string assemblyName)
         {
             Assembly assembly;
             try
@@ -130,7 +132,6 @@ namespace AndroidHost
             // Read when first used; set here too in case an earlier run in this process used it.
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             MvxSingleton.ClearAllSingletons();
-            _tv = tv;
             Process = new ActivityThread();
             Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
             Process.IntentUnanswered += (sender, intent) =>
@@ -141,8 +142,8 @@ namespace AndroidHost
                 }
             };
             var metrics = Process.DisplayMetrics;
-            metrics.WidthPixels = tv ? 1920 : 1080;
-            metrics.HeightPixels = tv ? 1080 : 1920;
+            metrics.WidthPixels = _tv ? 1920 : 1080;
+            metrics.HeightPixels = _tv ? 1080 : 1920;
             Process.ChangeConfiguration(Configure(metrics));
             Process.AddSystemService(Context.ConnectivityService, _connectivity);
             _connectivity.SetActiveNetwork(Network);
