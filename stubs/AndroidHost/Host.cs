@@ -42,16 +42,19 @@ namespace AndroidHost
             { "sample", ("AndroidHostSample", false) },
         };
 
-        /// <summary>A queued message due within this time of the wait's start (or of a server request) is waited for.</summary>
+        /// <summary>A queued message due (or a delay begun) within this time of the wait's start or of a server request is waited for.</summary>
         const long SoonMs = 1000;
 
         /// <summary>How long nothing must happen before the app counts as quiet.</summary>
         static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(250);
 
+        /// <summary>A Task.Delay is waited for this long at most.</summary>
+        const long DelayMs = 2500;
+
         /// <summary>How long work off the main thread must go on to count (timers' callbacks take less).</summary>
         static readonly TimeSpan WorkTime = TimeSpan.FromMilliseconds(5);
 
-        static readonly HttpRequests Requests = new HttpRequests();
+        static readonly PendingWork Pending = new PendingWork();
 
         static Host _current;
 
@@ -251,9 +254,10 @@ namespace AndroidHost
 
         /// <summary>
         /// Runs the main queue until the app is quiet: for a short while nothing ran, no server
-        /// request was under way and no worker thread was busy, and no queued message is due
-        /// within a second of the wait's start or of the last server request (so a message that
-        /// keeps posting itself again does not hold the wait). False when that took longer than
+        /// request was under way and no worker thread was busy; no queued message is due, and no
+        /// Task.Delay that the main thread began (2.5 s ago at most) is pending, that came within
+        /// a second of the wait's start or of the last server request (so a message or delay that
+        /// keeps coming again does not hold the wait). False when that took longer than
         /// <see cref="WaitBound"/>.
         /// </summary>
         public bool Wait()
@@ -261,19 +265,21 @@ namespace AndroidHost
             var clock = Stopwatch.StartNew();
             var quietSince = TimeSpan.Zero;
             var horizon = Android.OS.SystemClock.UptimeMillis() + SoonMs;
+            var delayHorizon = Environment.TickCount64 + SoonMs;
             TimeSpan? workingSince = null;
             while (true)
             {
                 var ran = Process.RunPending() > 0;
-                if (Requests.InFlight > 0)
+                if (Pending.Requests > 0)
                 {
                     horizon = Math.Max(horizon, Android.OS.SystemClock.UptimeMillis() + SoonMs);
+                    delayHorizon = Math.Max(delayHorizon, Environment.TickCount64 + SoonMs);
                 }
 
                 // A timer's callback on a worker thread for a moment is not the app at work.
                 workingSince = Working == null ? null : workingSince ?? clock.Elapsed;
                 var working = clock.Elapsed - workingSince >= WorkTime;
-                if (ran || working || Process.NextMessageTime <= horizon)
+                if (ran || working || Pending.Delays(DelayMs, delayHorizon) > 0 || Process.NextMessageTime <= horizon)
                 {
                     quietSince = clock.Elapsed;
                 }
@@ -313,7 +319,7 @@ namespace AndroidHost
                 var workers = BusyWorkers - _idleWorkers;
                 var busy = new[]
                 {
-                    Requests.InFlight > 0 ? Requests.InFlight + " server requests" : null,
+                    Pending.Requests > 0 ? Pending.Requests + " server requests" : null,
                     ThreadPool.PendingWorkItemCount > 0 ? ThreadPool.PendingWorkItemCount + " queued work items" : null,
                     workers > 0 ? workers + " busy worker threads" : null,
                 }.Where(b => b != null).ToList();

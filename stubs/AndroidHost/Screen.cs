@@ -2,9 +2,7 @@
 // models, the dialogs and toasts showing, the shown views one a line, and what went to other apps.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Tracing;
 using System.Linq;
-using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.Content.Res;
@@ -199,37 +197,6 @@ namespace AndroidHost
                 for (int i = 0; i < group.ChildCount; i++)
                 {
                     Shown(group.GetChildAt(i), shown);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Counts the HTTP requests under way in this process (from the runtime's own events), so
-        /// that a wait does not end while the app awaits the server.
-        /// </summary>
-        sealed class HttpRequests : EventListener
-        {
-            int _inFlight;
-
-            public int InFlight => Volatile.Read(ref _inFlight);
-
-            protected override void OnEventSourceCreated(EventSource source)
-            {
-                if (source.Name == "System.Net.Http")
-                {
-                    EnableEvents(source, EventLevel.Informational);
-                }
-            }
-
-            protected override void OnEventWritten(EventWrittenEventArgs e)
-            {
-                if (e.EventName == "RequestStart")
-                {
-                    Interlocked.Increment(ref _inFlight);
-                }
-                else if (e.EventName == "RequestStop" && Interlocked.Decrement(ref _inFlight) < 0)
-                {
-                    Interlocked.Exchange(ref _inFlight, 0);
                 }
             }
         }

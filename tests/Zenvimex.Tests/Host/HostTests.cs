@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using AndroidHost;
 using Xunit;
 
@@ -38,12 +39,19 @@ namespace Zenvimex.Tests.Host
 
                 var soon = false;
                 var later = false;
+                var delayed = false;
                 var handler = new Android.OS.Handler(Android.OS.Looper.MainLooper);
                 handler.PostDelayed(() => soon = true, 300);
                 handler.PostDelayed(() => later = true, 60000);
+                handler.Post(async () =>
+                {
+                    await Task.Delay(600);
+                    delayed = true;
+                });
                 var clock = Stopwatch.StartNew();
                 host.Do("wait");
                 Assert.True(soon);
+                Assert.True(delayed);
                 Assert.False(later);
                 Assert.True(clock.Elapsed < TimeSpan.FromSeconds(5), "waited " + clock.Elapsed);
 
