@@ -223,7 +223,7 @@ namespace AndroidHost
                     Process.SkipTime(TimeSpan.FromSeconds(seconds));
                     break;
                 case "wait":
-                    return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages"));
+                    return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages or delays"));
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
