@@ -491,6 +491,7 @@ namespace Zenvimex.Core
             OnClickData = get("onClickData");
             Order = ParseInt(get("order"), 0);
             Permanent = ParseBool(get("permanent"), false);
+            ReadFormat(get);
         }
 
         /// <summary>The fields to write, by name, leaving out empty and default values.</summary>
@@ -547,6 +548,7 @@ namespace Zenvimex.Core
             add("onClickData", OnClickData);
             add("order", Order != 0 ? Order.ToString(CultureInfo.InvariantCulture) : null);
             add("permanent", Permanent ? "true" : null);
+            AddFormat(add);
 
             add("image", DefaultImage?.ImageUrl);
             add("portraitImage", PortraitImage?.ImageUrl);

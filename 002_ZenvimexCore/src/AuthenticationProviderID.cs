@@ -9,6 +9,8 @@ namespace Zenvimex.Core
         UNKNOWN = 0,
         ZENVIMEX_GO_PLAY = 1,
         PRESTO = 2,
-        ELTERA_TBOX = 3
+        ELTERA_TBOX = 3,
+        // The TV box's guided setup's name for the service's own sign-in.
+        FXT = ZENVIMEX_GO_PLAY
     }
 }

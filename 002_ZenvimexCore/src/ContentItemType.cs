@@ -21,6 +21,7 @@ namespace Zenvimex.Core
         TV_SHOWALL,
         USER_CATALOG_SHOWALL,
         PROMO,
-        Channel = LINEAR
+        Channel = LINEAR,
+        Episode = TV_EPISODE
     }
 }

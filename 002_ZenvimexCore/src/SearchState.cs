@@ -14,10 +14,16 @@ namespace Zenvimex.Core
 		LOADING_RESULTS,
 		RESULTS,
 		NO_RESULTS,
+		// A search that failed (the TV's search screen shows the message).
+		ERROR,
 
 		Ready = RECENT_SEARCHES,
 		Active = SUGGESTIONS,
 		CompleteResults = RESULTS,
-		NoResults = NO_RESULTS
+		NoResults = NO_RESULTS,
+		// The TV's names: typing (the field has the focus), the result carousels, a failed search.
+		Input = SUGGESTIONS,
+		Carousels = RESULTS,
+		Error = ERROR
 	}
 }

@@ -16,6 +16,7 @@ namespace Zenvimex.Core
 		INLINE_PLAY_INFO,
 		APP,
 		RECOMMENDATION,
-		NORMAL_UNKNOWN
+		NORMAL_UNKNOWN,
+		XLarge = LARGE_PLAY_INFO
 	}
 }

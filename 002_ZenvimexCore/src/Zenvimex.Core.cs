@@ -36,7 +36,8 @@ namespace Zenvimex.Core
     {
         NONE,
         PASSWORD,
-        USERNAME
+        USERNAME,
+        None = NONE, Password = PASSWORD, Username = USERNAME
     }
 
     public interface IZenvimexAuthenticationCredentials : IAuthenticationCredentials

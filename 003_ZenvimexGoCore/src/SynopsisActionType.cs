@@ -8,6 +8,9 @@ namespace Zenvimex.Go.Core
         WATCH_ASSET,
         WATCH_CHANNEL,
         BACK,
-        UPGRADE_NOW
+        UPGRADE_NOW,
+        // Named by the TV's synopsis: watching a catch-up programme, downloading (phones only).
+        Catchup,
+        DownloadButton
     }
 }

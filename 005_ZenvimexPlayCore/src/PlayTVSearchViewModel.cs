@@ -4,7 +4,7 @@ using Phoenix.Core;
 
 namespace Zenvimex.Play.Core
 {
-    public class PlayTVSearchViewModel : SearchViewModel
+    public partial class PlayTVSearchViewModel : SearchViewModel
     {
         /// <summary>
         /// Empty or null text returns to Ready; any text switches to Active.

@@ -1,25 +1,25 @@
-using Cirrious.MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.BindingContext;
 using Phoenix.Core;
 using Android.OS;
 using Android.App;
 using Phoenix.Platform.Droid;
-using Cirrious.MvvmCross.Droid.Views;
+using MvvmCross.Droid.Views;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 
 namespace Zenvimex.Play.Droid
 {
-	public abstract class BaseDialogFragment<T> : PhxDialogFragment<T> where T : PhxViewModel
+	public abstract partial class BaseDialogFragment<T> : PhxDialogFragment<T> where T : PhxViewModel
 	{
 		/// <summary>
 		/// Fullscreen uses a no-title full-screen theme; otherwise the base dialog is used.
 		/// </summary>
-		protected virtual bool Fullscreen
+		protected override bool Fullscreen
 		{
 			get { return true; }
 		}
 
-		protected virtual bool Transparent
+		protected override bool Transparent
 		{
 			get { return false; }
 		}
@@ -38,7 +38,7 @@ namespace Zenvimex.Play.Droid
 
 			if (Transparent)
 			{
-				dialog.Window.SetBackgroundDrawable(new ColorDrawable(Color.Transparent));
+				dialog.Window.SetBackgroundDrawable(new ColorDrawable(Android.Graphics.Color.Transparent));
                 // A transparent background with 0.9 dim lets the dimmed activity show through
                 // behind the dialog content.
                 dialog.Window.SetDimAmount(0.9f);

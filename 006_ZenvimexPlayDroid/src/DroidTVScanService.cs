@@ -2,22 +2,15 @@ using System;
 using Zenvimex.Core;
 using Phoenix.Core;
 using Android.Media.TV;
-using Android.Database;
 using Android.Net;
-using Cirrious.CrossCore;
+using MvvmCross.Platform;
 using Android.App;
 using Android.Content;
-using Phoenix.MobileAnalytics.Android;
-using Phoenix.Core.Diagnostics;
-using Phoenix.Droid;
 using Android.OS;
 using Zenvimex.API.Authentication;
 using System.Linq;
 using System.Collections.Generic;
-using Javax.Net.Ssl;
 using Phoenix.Core.Authentication;
-using Phoenix.Core.Platform;
-using static Android.Content.ContentProviderOperation;
 using Org.Json;
 using Phoenix.Platform.Droid;
 
@@ -274,7 +267,7 @@ namespace Zenvimex.Play.Droid
                             Tag = c.Code,
                             EventTitle = cur.GetString(1),
                             EpisodeTitle = cur.GetString(2),
-                            Synopsis = cur.GetString(3),
+                            Description = cur.GetString(3),
                             Rating = classification.ToClassificationCategory(),
                             Duration = string.Format("{0}", endTimeUTC - startTimeUTC),
                             _startTimeUTC = string.Format("{0}",startTimeUTC),

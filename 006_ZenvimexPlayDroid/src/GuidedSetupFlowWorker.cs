@@ -3,17 +3,14 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Cirrious.CrossCore;
-using Cirrious.CrossCore.Droid.Platform;
-using Cirrious.MvvmCross.Plugins.Messenger;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Droid.Platform;
+using MvvmCross.Plugins.Messenger;
 using Zenvimex.API.Authentication;
 using Zenvimex.Core;
 using Zenvimex.Play.Core;
 using Phoenix.Core;
 using Phoenix.Core.Authentication;
-using Phoenix.Core.Diagnostics;
-using Phoenix.Core.Messenger;
-using Phoenix.Core.Platform;
 
 namespace Zenvimex.Play.Droid
 {

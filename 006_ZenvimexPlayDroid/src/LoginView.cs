@@ -8,16 +8,15 @@ using Android.OS;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Cirrious.CrossCore;
+using MvvmCross.Platform;
 using Zenvimex.Core;
-using Cirrious.MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.BindingContext;
 using Phoenix.Core;
 using Phoenix.Platform.Droid;
 using Android.Text;
 using Android.Graphics;
-using Cirrious.MvvmCross.Droid.Views;
-using Cirrious.MvvmCross.Droid.FullFragging.Presenter;
-using Cirrious.MvvmCross.Droid.Platform;
+using MvvmCross.Droid.Views;
+using MvvmCross.Droid.Platform;
 
 namespace Zenvimex.Play.Droid
 {
@@ -94,7 +93,7 @@ namespace Zenvimex.Play.Droid
 				// A non-empty error reopens the keyboard on the password field; null or empty text
 				// leaves it closed.
 				_error = value;
-				if (_error != null && !String.IsNullOrEmpty(_error.UnformattedText))
+				if (_error != null && !String.IsNullOrEmpty(_error.StringValue))
 				{
 					ShowKeyboard(_password);
 				}
@@ -180,19 +179,11 @@ namespace Zenvimex.Play.Droid
 		protected override void OnStart()
 		{
 			base.OnStart();
-
-			var presenter = (PhxAndroidPresenter)Mvx.Resolve<IMvxAndroidViewPresenter>();
-			presenter.RegisterViewModelAtHost<PromptViewModel>(this);
-			presenter.RegisterViewModelAtHost<DeviceReplaceViewModel>(this);
 		}
 
 		protected override void OnStop()
 		{
 			base.OnStop();
-
-			var presenter = (PhxAndroidPresenter)Mvx.Resolve<IMvxAndroidViewPresenter>();
-			presenter.UnRegisterViewModelAtHost<PromptViewModel>(this);
-			presenter.UnRegisterViewModelAtHost<DeviceReplaceViewModel>(this);
 		}
 
 		void Username_EditorAction(object sender, TextView.EditorActionEventArgs e)

@@ -4,7 +4,7 @@ namespace Zenvimex.Play.Droid
 {
 	public partial class Resource
 	{
-		public class Color
+		public partial class Color
 		{
 			
 			public const int abc_background_cache_hint_selector_material_dark = 2131361942;

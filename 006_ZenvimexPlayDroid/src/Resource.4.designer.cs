@@ -5,7 +5,7 @@ namespace Zenvimex.Play.Droid {
 	
     public partial class Resource {
         
-        public class Layout {
+        public partial class Layout {
             
             // aapt resource value: 0x7f040000
             public const int abc_action_bar_title_item = 2130968576;
@@ -585,7 +585,7 @@ namespace Zenvimex.Play.Droid {
             }
         }
         
-        public class Mipmap {
+        public partial class Mipmap {
             
             // aapt resource value: 0x7f030000
             public const int Icon = 2130903040;
@@ -598,7 +598,7 @@ namespace Zenvimex.Play.Droid {
             }
         }
         
-        public class Raw {
+        public partial class Raw {
             
             // aapt resource value: 0x7f090000
             public const int lb_voice_failure = 2131296256;
@@ -620,7 +620,7 @@ namespace Zenvimex.Play.Droid {
             }
         }
         
-        public class String {
+        public partial class String {
             
             // aapt resource value: 0x7f0d0075
             public const int ApplicationName = 2131558517;

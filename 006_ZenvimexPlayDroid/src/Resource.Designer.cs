@@ -10,6 +10,8 @@ namespace Zenvimex.Play.Droid {
 	public partial class Resource {
 		
 		public static void UpdateIdValues() {
+// Sets the libraries' Resource ids, whose classes are not here; ResourceIdManager merges ids by name.
+#if XAMARIN_ANDROID_LIBRARIES
 			Cirrious.MvvmCross.Droid.FullFragging.Resource.String.ApplicationName = 2131558517;
 			Cirrious.MvvmCross.Droid.FullFragging.Resource.String.Hello = 2131558516;
 			Security.Droid.Resource.String.library_name = 2131558400;
@@ -1573,6 +1575,7 @@ namespace Zenvimex.Play.Droid {
 			Phoenix.Platform.Droid.Resource.Styleable.ViewStubCompat_android_id = 0;
 			Phoenix.Platform.Droid.Resource.Styleable.ViewStubCompat_android_inflatedId = 2;
 			Phoenix.Platform.Droid.Resource.Styleable.ViewStubCompat_android_layout = 1;
+#endif
 		}
 	}
 }

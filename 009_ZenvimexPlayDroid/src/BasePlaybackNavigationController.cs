@@ -15,7 +15,7 @@ namespace Zenvimex.Play.Droid
 	/// Holds two countdown timers. The playback timeout fires TimeoutCommand after inactivity. The
 	/// controls dwell hides the navigation elements after idle time.
 	/// </summary>
-	public class BasePlaybackNavigationController : IDiscreteNavigationController
+	public partial class BasePlaybackNavigationController : IDiscreteNavigationController
 	{
 		// Raised when we know we should raise an external back event
 		// A popup, control item or something within a view

@@ -1,6 +1,7 @@
 using Android.OS;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Views.Attributes;
 using MvvmCross.Platform;
 using Zenvimex.Core.Carousels;

@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.V4.View;
 using Android.Views;
 using Zenvimex.Core;
 using MvvmCross.Droid.Views.Attributes;

@@ -6,7 +6,6 @@ using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using Zenvimex.Core;
-using Phoenix.Droid;
 using MvvmCross.Droid.Views.Attributes;
 using Zenvimex.Go.Core;
 
@@ -15,7 +14,7 @@ namespace Zenvimex.Play.Droid
     /// <summary>
     /// Shown in the settings side-menu container with fade transitions.
     /// </summary>
-    [MvxFragmentPresentation(fragmentContentId: Resource.Id.fragment_setting_side_menu, enterAnimation: Resource.Animation.fade_in, exitAnimation: Resource.Animation.fade_out, popEnterAnimation: Resource.Animation.fade_in, popExitAnimation: Resource.Animation.fade_out, activityHostViewType: typeof(PlayTVSettingsView))]
+    [MvxFragmentPresentation(fragmentContentId: Resource.Id.fragment_setting_side_menu, enterAnimation: Resource.Animation.fade_in, exitAnimation: Resource.Animation.fade_out, popEnterAnimation: Resource.Animation.fade_in, popExitAnimation: Resource.Animation.fade_out, fragmentHostViewType: typeof(PlayTVSettingsView))]
     public class DataUsageView : PhxFragment<DataUsageViewModel>
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Zenvimex.Play.Core;
-using Phoenix.Droid.Views;
 using MvvmCross.Droid.Support.V4;
 using Phoenix.Core;
 using MvvmCross.Droid.Views.Attributes;

@@ -14,10 +14,10 @@ using MvvmCross.Binding.Attributes;
 using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Views;
 
 using Phoenix.Core.Carousels;
 using Phoenix.Platform.Droid;
+using Zenvimex.Go.Core.Droid;
 
 namespace Zenvimex.Play.Droid
 {

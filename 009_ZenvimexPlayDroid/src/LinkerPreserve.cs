@@ -3,7 +3,6 @@ using Akavache.Sqlite3;
 using Android.App;
 using Android.OS;
 using Android.Runtime;
-using ModernHttpClient;
 
 namespace Zenvimex.Play.Droid
 {

@@ -5,7 +5,6 @@ using Android.OS;
 using Zenvimex.Play.Core;
 
 using MvvmCross.Platform;
-using MvvmCross.Droid.Shared.Presenter;
 using Phoenix.Platform.Droid;
 using Zenvimex.Core;
 

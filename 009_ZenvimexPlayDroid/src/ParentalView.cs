@@ -6,7 +6,6 @@ using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using Zenvimex.Go.Core;
-using Phoenix.Droid;
 using MvvmCross.Droid.Views.Attributes;
 using MvvmCross.Platform;
 
@@ -16,7 +15,7 @@ namespace Zenvimex.Play.Droid
     /// Hosted in the settings side-menu container of PlayTVSettingsView, fading in and out on both
     /// push and pop.
     /// </summary>
-    [MvxFragmentPresentation(fragmentContentId: Resource.Id.fragment_setting_side_menu, enterAnimation: Resource.Animation.fade_in, exitAnimation: Resource.Animation.fade_out, popEnterAnimation: Resource.Animation.fade_in, popExitAnimation: Resource.Animation.fade_out, activityHostViewType: typeof(PlayTVSettingsView))]
+    [MvxFragmentPresentation(fragmentContentId: Resource.Id.fragment_setting_side_menu, enterAnimation: Resource.Animation.fade_in, exitAnimation: Resource.Animation.fade_out, popEnterAnimation: Resource.Animation.fade_in, popExitAnimation: Resource.Animation.fade_out, fragmentHostViewType: typeof(PlayTVSettingsView))]
     public class ParentalView : PhxFragment<ParentalViewModel>
     {
         private bool _pinAuthenticatedSession;

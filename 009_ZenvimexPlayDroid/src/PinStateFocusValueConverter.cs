@@ -13,7 +13,7 @@ namespace Zenvimex.Play.Droid
     {
         protected override bool Convert(PinFlowState value, Type targetType, object parameter, CultureInfo cultureInfo)
         {
-            if (value == PinFlowState.Confirm || value == PinFlowState.Success)
+            if (value == PinFlowState.MESSAGE || value == PinFlowState.LOCK)
             {
                 return true;
             }

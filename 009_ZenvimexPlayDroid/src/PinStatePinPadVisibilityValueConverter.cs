@@ -14,7 +14,7 @@ namespace Zenvimex.Play.Droid
     {
         protected override string Convert(PinFlowState value, Type targetType, object parameter, CultureInfo cultureInfo)
         {
-            if (value == PinFlowState.Invalid || value == PinFlowState.Input)
+            if (value == PinFlowState.ENTRY || value == PinFlowState.CONFIRM)
             {
                 return "visible";
             }

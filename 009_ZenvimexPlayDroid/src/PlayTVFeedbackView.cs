@@ -2,6 +2,7 @@ using Android.OS;
 using Android.Views;
 using Zenvimex.Play.Core;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Views.Attributes;
 using MvvmCross.Platform;
 using Phoenix.Core.Carousels;

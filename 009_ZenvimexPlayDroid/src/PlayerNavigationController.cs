@@ -8,11 +8,9 @@ using Zenvimex.Play.Core;
 using Android.Content;
 using MvvmCross.Platform.Core;
 using Android.Util;
-using OBSAFEN.AndroidTV;
 using Android.App;
 using Android.Graphics;
 using Android.Content.Res;
-using Android.Hardware.Display;
 
 namespace Zenvimex.Play.Droid
 {

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Util;
 using Android.Graphics;
 using Phoenix.Platform.Droid;
-using Phoenix.Droid.Views;
 using Zenvimex.Play.Core;
 using MvvmCross.Droid.Platform;
 using MvvmCross.Platform;

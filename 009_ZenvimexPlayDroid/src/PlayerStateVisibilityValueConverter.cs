@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using MvvmCross.Platform.Converters;
 using Phoenix.Core;
-using Phoenix.Droid.Converters;
 using Zenvimex.Play.Core;
 
 namespace Zenvimex.Play.Droid

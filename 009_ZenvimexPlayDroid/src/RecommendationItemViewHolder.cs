@@ -3,9 +3,7 @@ using System;
 using Android.Graphics.Drawables;
 using Android.Widget;
 using Android.Views;
-using Android.Support.Design.Widget;
 
-using Phoenix.Core.Logging;
 using Phoenix.Platform.Droid;
 using Phoenix.Core.Carousels;
 

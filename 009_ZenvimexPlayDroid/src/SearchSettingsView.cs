@@ -4,6 +4,7 @@ using Android.Widget;
 
 using Zenvimex.Core;
 
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Droid.Support.V4;

@@ -6,11 +6,9 @@ using Android.Views;
 
 using MvvmCross.Binding.BindingContext;
 using Zenvimex.Core;
-using Phoenix.Droid;
 using Android.App;
 using Android.Content.PM;
 using Android.Support.V17.Leanback.Widget;
-using Phoenix.Java;
 
 using Android.Runtime;
 using MvvmCross.Platform.Converters;

@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using Android.Content;
 using Zenvimex.Core;
-using Zenvimex.Core.Validation;
-using Zenvimex.Go.Core.TV.ViewModels.Restart;
-using Zenvimex.Go.Core.Validation;
 using Zenvimex.Play.Core;
 using Zenvimex.Play.Core.TV;
-using Zenvimex.Play.Core.ViewModels;
 using MvvmCross.Binding.Binders;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core.Navigation;
@@ -20,7 +16,6 @@ using MvvmCross.Platform.Converters;
 using MvvmCross.Platform.Core;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
-using Phoenix.Core.Images;
 using Phoenix.Core.Security;
 using Phoenix.Core.Storage;
 using Phoenix.Platform.Droid;
@@ -30,7 +25,6 @@ using OBSAFEN.Core;
 using OBSAFEN.Droid;
 using OBSAFEN.Droid.TV;
 using Zenvimex.Go.Core;
-using Zenvimex.Go.Core.TV.ViewModels;
 using Android.App;
 using System;
 using MvvmCross.Core.Views;
@@ -38,7 +32,6 @@ using MvvmCross.Droid.Views.Attributes;
 using MvvmCross.Platform.Logging;
 using MvvmCross.Platform.Platform;
 using MvvmCross.Platform.Plugins;
-using Zenvimex.Play.Core.Validation;
 
 namespace Zenvimex.Play.Droid
 {

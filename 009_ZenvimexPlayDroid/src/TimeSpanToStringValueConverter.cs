@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Graphics;
 using MvvmCross.Platform.Converters;
 using Phoenix.Core;
-using Phoenix.Droid.Converters;
 using Zenvimex.Core;
 
 namespace Zenvimex.Play.Droid

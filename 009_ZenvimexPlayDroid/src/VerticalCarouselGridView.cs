@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.Database;
 using Android.Runtime;
 using Android.Support.V17.Leanback.Widget;
 using Android.Support.V7.Widget;

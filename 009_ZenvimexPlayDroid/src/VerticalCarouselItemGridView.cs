@@ -9,6 +9,7 @@ using Android.Util;
 using MvvmCross.Binding.Droid.Views;
 using Phoenix.Core.Carousels;
 using Phoenix.Platform.Droid;
+using Zenvimex.Go.Core.Droid;
 
 namespace Zenvimex.Play.Droid
 {

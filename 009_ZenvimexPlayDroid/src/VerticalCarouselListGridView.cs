@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.Database;
 using Android.Runtime;
 using Android.Support.V17.Leanback.Widget;
 using Android.Support.V7.Widget;
@@ -10,6 +9,7 @@ using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using Phoenix.Core.Carousels;
 using Phoenix.Platform.Droid;
+using Zenvimex.Go.Core.Droid;
 
 namespace Zenvimex.Play.Droid
 {

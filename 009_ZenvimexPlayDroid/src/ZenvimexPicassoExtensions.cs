@@ -6,7 +6,6 @@ using Android.Graphics;
 
 using Square.Picasso;
 using MvvmCross.Platform;
-using ModernHttpClient;
 
 using Phoenix.Core;
 using Zenvimex.Core;

@@ -2,12 +2,11 @@ using Android.App;
 using Android.OS;
 using Android.Util;
 using Android.Content.PM;
-using MvvmCross.Platforms.Android.Presenters;
-using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Phoenix.Core;
-using MvvmCross;
-using Phoenix.Core.Client;
-using MvvmCross.Platforms.Android.Core;
+using MvvmCross.Platform;
+using Zenvimex.Core;
+using MvvmCross.Droid.Platform;
+using Zenvimex.Play.Droid;
 
 namespace Phoenix.Client.Platform.Droid.TV
 {
@@ -31,7 +30,7 @@ namespace Phoenix.Client.Platform.Droid.TV
 
             // Read before base.OnCreate so the check happens before the view model is bound; a
             // null MainViewModel means no main screen exists yet.
-            bool isSkippingMarketing = Mvx.IoCProvider.Resolve<IPhxNavigationService>().MainViewModel == null;
+            bool isSkippingMarketing = Mvx.Resolve<IPhxNavigationService>().MainViewModel == null;
 
             base.OnCreate(bundle);
 

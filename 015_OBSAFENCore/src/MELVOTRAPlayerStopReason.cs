@@ -11,6 +11,8 @@ namespace OBSAFEN.Core
         NewAssetToPlay,
         ConnectionDrop,
         // The item was replaced or finished before the next one is loaded.
-        MediaComplete
+        MediaComplete,
+        // The player's screen closed (the user left it).
+        Closed = User
     }
 }

@@ -14,6 +14,7 @@ namespace Zenvimex.Core.Carousels
 		GRID,
 		IMAGE_LIST,
 		TEXT_LIST_GROUPED,
-		TEXT_LIST
+		TEXT_LIST,
+		None = DEFAULT, CollectionTagGrid = TEXT_LIST, CollectionContentGrid = GRID
 	}
 }

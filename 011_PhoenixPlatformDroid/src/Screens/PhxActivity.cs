@@ -46,7 +46,7 @@ namespace Phoenix.Platform.Droid
     /// elsewhere); while it generates volume notifications, volume changes and audio becoming
     /// noisy (headphones out) are published as <see cref="VolumeChangeMessage"/>s.
     /// </summary>
-    public abstract class PhxActivity<T> : MvxAppCompatActivity<T>, IPhxActivity
+    public abstract partial class PhxActivity<T> : MvxAppCompatActivity<T>, IPhxActivity
         where T : class, IMvxViewModel
     {
         /// <summary>How long after a handled click further clicks are ignored.</summary>

@@ -28,6 +28,11 @@ namespace Phoenix.Core
         EX = AV,
         AdultVerified = AV,
         R18_PLUS = 7,
-        R18 = R18_PLUS
+        R18 = R18_PLUS,
+        // The Play app's names: a programme without a rating, one whose rating is not shown, and R.
+        Unclassified = NONE,
+        A = NONE,
+        NA = NONE,
+        R = R18_PLUS
     }
 }

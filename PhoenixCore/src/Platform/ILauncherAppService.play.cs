@@ -19,5 +19,11 @@ namespace Phoenix.Core
         /// Looks for an update of this app at the address and offers to install it.
         /// </summary>
         void CheckForUpdates(string upgradeUrl);
+
+        /// <summary>
+        /// Offers the box's pending system updates again (with <paramref name="mandatoryOnly"/>,
+        /// only when one of them is mandatory).
+        /// </summary>
+        Task ProcessUpdateStatus(bool mandatoryOnly);
     }
 }

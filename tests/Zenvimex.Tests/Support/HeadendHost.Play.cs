@@ -86,6 +86,11 @@ namespace Zenvimex.Tests.Support
             public void CheckForUpdates(string upgradeUrl)
             {
             }
+
+            public Task ProcessUpdateStatus(bool mandatoryOnly)
+            {
+                return Task.CompletedTask;
+            }
         }
     }
 

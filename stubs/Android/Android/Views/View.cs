@@ -147,7 +147,7 @@ namespace Android.Views
 
         public bool LongClickable { get; set; }
 
-        public float Alpha { get; set; } = 1f;
+        public virtual float Alpha { get; set; } = 1f;
 
         public float TranslationX { get; set; }
 
