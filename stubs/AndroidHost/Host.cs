@@ -68,6 +68,7 @@ namespace AndroidHost
         readonly List<Intent> _elsewhere = new List<Intent>();
         readonly int _idleWorkers = BusyWorkers;
         readonly bool _tv;
+        readonly string _dataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-host", Guid.NewGuid().ToString("N"));
         HeadendProcess _headend;
 
         Host(string name, bool tv)
@@ -88,8 +89,10 @@ namespace AndroidHost
         /// <summary>
         /// Starts the app: the server stand-in (unless PHOENIX_BASE_ADDRESS is set), the process,
         /// the app's [Application], its MainLauncher activity; then waits until it is quiet.
+        /// Launch extras ("name=value", a number as an int) go with the launcher's intent, as
+        /// another part of the device (such as its setup wizard) may start the app.
         /// </summary>
-        public static Host Start(string app)
+        public static Host Start(string app, params string[] launchExtras)
         {
             if (!Apps.TryGetValue(app ?? string.Empty, out var entry))
             {
@@ -104,7 +107,7 @@ namespace AndroidHost
             var host = _current = new Host(app, entry.Tv);
             try
             {
-                host.Launch(entry.Assembly);
+                host.Launch(entry.Assembly, launchExtras);
                 return host;
             }
             catch
@@ -114,7 +117,7 @@ namespace AndroidHost
             }
         }
 
-        void Launch(string assemblyName)
+        void Launch(string assemblyName, string[] launchExtras)
         {
             Assembly assembly;
             try
@@ -136,6 +139,8 @@ namespace AndroidHost
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             MvxSingleton.ClearAllSingletons();
             Process = new ActivityThread();
+            // A device of its own for each start: the app's private data begins empty.
+            Process.DataDirectory = _dataDirectory;
             Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
             Process.IntentUnanswered += (sender, intent) =>
             {
@@ -149,13 +154,55 @@ namespace AndroidHost
             metrics.HeightPixels = _tv ? 1080 : 1920;
             Process.ChangeConfiguration(Configure(metrics));
             Process.AddSystemService(Context.ConnectivityService, _connectivity);
+            Process.AddSystemService(Context.NotificationService, new NotificationManager());
+            Process.AddSystemService(Context.AudioService, new Android.Media.AudioManager());
+            if (_tv)
+            {
+                Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
+            }
+
             _connectivity.SetActiveNetwork(Network);
             Process.Start(assembly);
-            Process.LaunchMainActivity();
+            if (launchExtras.Length == 0)
+            {
+                Process.LaunchMainActivity();
+            }
+            else
+            {
+                Process.StartActivity(LauncherIntent(assembly, launchExtras));
+            }
+
             Wait();
         }
 
         ConnectivityType Network => _tv ? ConnectivityType.Ethernet : ConnectivityType.Wifi;
+
+        /// <summary>The launcher's intent for the app's MainLauncher activity, with the extras given.</summary>
+        Intent LauncherIntent(Assembly assembly, string[] extras)
+        {
+            var launcher = assembly.GetTypes().First(t => !t.IsAbstract && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            var intent = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
+            intent.Component = new ComponentName(Process.Application, launcher);
+            foreach (var extra in extras)
+            {
+                var pair = extra.Split(new[] { '=' }, 2);
+                if (pair.Length != 2)
+                {
+                    throw new ArgumentException("A launch extra is name=value: " + extra);
+                }
+
+                if (int.TryParse(pair[1], out var number))
+                {
+                    intent.PutExtra(pair[0], number);
+                }
+                else
+                {
+                    intent.PutExtra(pair[0], pair[1]);
+                }
+            }
+
+            return intent;
+        }
 
         /// <summary>
         /// Runs one command (see <see cref="Help"/>), waits until the app is quiet and gives the
@@ -255,7 +302,7 @@ namespace AndroidHost
         /// <summary>
         /// Runs the main queue until the app is quiet: for a short while nothing ran, no server
         /// request was under way and no worker thread was busy; no queued message is due, and no
-        /// Task.Delay that the main thread began (2.5 s ago at most) is pending, that came within
+        /// Task.Delay that the app began (2.5 s ago at most) is pending, that came within
         /// a second of the wait's start or of the last server request (so a message or delay that
         /// keeps coming again does not hold the wait). False when that took longer than
         /// <see cref="WaitBound"/>.
@@ -333,6 +380,14 @@ namespace AndroidHost
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();
+            try
+            {
+                System.IO.Directory.Delete(_dataDirectory, true);
+            }
+            catch (System.IO.IOException)
+            {
+                // A file still open on a worker thread that has not ended.
+            }
             Environment.SetEnvironmentVariable(BaseEndPoint.BaseAddressVariable, _previousAddress);
             BaseEndPoint.BaseAddressOverride = _previousOverride;
             if (_current == this)

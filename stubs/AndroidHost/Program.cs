@@ -9,16 +9,16 @@ namespace AndroidHost
     {
         public static int Main(string[] args)
         {
-            if (args.Length != 1 || !Host.AppNames.Contains(args[0]))
+            if (args.Length < 1 || !Host.AppNames.Contains(args[0]))
             {
-                Console.Error.WriteLine("usage: AndroidHost " + string.Join("|", Host.AppNames) + "   (then one command a line; help lists them)");
+                Console.Error.WriteLine("usage: AndroidHost " + string.Join("|", Host.AppNames) + " [name=value ...]   (launch extras; then one command a line; help lists them)");
                 return 2;
             }
 
             Host host;
             try
             {
-                host = Host.Start(args[0]);
+                host = Host.Start(args[0], args.Skip(1).ToArray());
             }
             catch (Exception e)
             {

@@ -49,7 +49,7 @@ namespace AndroidHost
                 }
 
                 lines.AddRange(_toasts.Select(t => "toast " + Quote(t)));
-                lines.AddRange(_elsewhere.Select(i => "elsewhere " + i));
+                lines.AddRange(_elsewhere.Select(i => "elsewhere " + i + (i.Extras == null ? string.Empty : " " + string.Join(" ", i.Extras.KeySet().OrderBy(k => k).Select(k => k + "=" + i.Extras.Get(k))))));
                 return string.Join(Environment.NewLine, lines);
             }
         }

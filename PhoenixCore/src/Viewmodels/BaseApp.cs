@@ -10,7 +10,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Base of the app classes. <see cref="Initialize"/> makes the platform's own registrations
     /// that the app classes resolve but never make themselves: the messenger, the view model
-    /// loader, the navigation service, the resource tracker, alarms and archives (each only when
+    /// loader, the navigation service, the resource tracker, alarms, archives and the HTTP client factory (each only when
     /// the platform setup has not registered one already), then lets the app adjust the
     /// behaviour flags (<see cref="SetupAppBehaviour"/>).
     /// The app fills the flow factory through <see cref="FillFlowFactory"/>.
@@ -74,12 +74,19 @@ namespace Phoenix.Core
             {
                 Mvx.LazyConstructAndRegisterSingleton<IArchiveService, PhxArchiveService>();
             }
-
-            IPhxBehaviours behaviours;
-            if (Mvx.TryResolve(out behaviours))
+            if (!Mvx.CanResolve<IHttpClientFactory>())
             {
-                SetupAppBehaviour(behaviours);
+                Mvx.LazyConstructAndRegisterSingleton<IHttpClientFactory, BaseHttpClientFactory>();
             }
+
+            // The app's services read the behaviour flags as they are made; a setup that brings its
+            // own behaviours later (after the app has initialized) replaces these.
+            if (!Mvx.CanResolve<IPhxBehaviours>())
+            {
+                Mvx.RegisterSingleton<IPhxBehaviours>(new PhxBehaviours());
+            }
+
+            SetupAppBehaviour(Mvx.Resolve<IPhxBehaviours>());
         }
 
         /// <summary>

@@ -83,6 +83,12 @@ namespace Android.OS
 
         public void Enqueue(Message message, long when)
         {
+            // A killed process runs nothing more: what its code still posts is dropped.
+            if (Android.App.ActivityThread.Current?.ProcessKilled == true)
+            {
+                return;
+            }
+
             lock (_messages)
             {
                 message.When = when;

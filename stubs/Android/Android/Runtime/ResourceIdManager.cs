@@ -27,20 +27,25 @@ namespace Android.Runtime
         static readonly object Gate = new object();
         static readonly Dictionary<int, KeyValuePair<string, string>> Names = new Dictionary<int, KeyValuePair<string, string>>();
         static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
+        static readonly List<KeyValuePair<Type, bool>> Designers = new List<KeyValuePair<Type, bool>>();
         static List<Assembly> _parts = new List<Assembly>();
-        static bool _done;
+        static IReadOnlyList<Assembly> _merged;
+        static Assembly _mergedApp;
         static bool _running;
         static int _nextId = 0x7e010000;
 
         /// <summary>
-        /// Builds the id table over every loaded part's Resource class and sets the library ids;
-        /// runs once, on first use.
+        /// Builds the id table over every loaded part's Resource class and sets the library ids, on
+        /// first use and again for the parts loaded since. The running app's ids come first: when
+        /// another app runs (or an app's part is loaded later), the table is built anew.
         /// </summary>
         public static void UpdateIdValues()
         {
             lock (Gate)
             {
-                if (_done || _running)
+                var assemblies = Android.App.ComponentTypes.Assemblies;
+                var app = Android.App.ActivityThread.Current?.Application?.GetType().Assembly;
+                if (_running || (ReferenceEquals(assemblies, _merged) && app == _mergedApp))
                 {
                     return;
                 }
@@ -48,8 +53,9 @@ namespace Android.Runtime
                 _running = true;
                 try
                 {
-                    Build();
-                    _done = true;
+                    Build(assemblies, app);
+                    _merged = assemblies;
+                    _mergedApp = app;
                 }
                 finally
                 {
@@ -122,33 +128,44 @@ namespace Android.Runtime
             return id;
         }
 
-        static void Build()
+        static void Build(IReadOnlyList<Assembly> assemblies, Assembly app)
         {
             var designers = new List<KeyValuePair<Type, bool>>();
-            foreach (var assembly in Android.App.ComponentTypes.Assemblies)
+            foreach (var assembly in assemblies)
             {
                 var attribute = assembly.GetCustomAttribute<ResourceDesignerAttribute>();
                 var type = attribute != null
                     ? assembly.GetType(attribute.FullName)
                     : Android.App.ComponentTypes.TypesOf(assembly).FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
-                if (type != null)
+                if (type != null && !Designers.Any(d => d.Key == type))
                 {
                     designers.Add(new KeyValuePair<Type, bool>(type, attribute != null && attribute.IsApplication));
                 }
             }
 
-            designers = designers.OrderBy(d => d.Value ? 0 : 1).ToList();
-            _parts = designers.Select(d => d.Key.Assembly).Distinct().ToList();
+            if (Designers.Count > 0 && (app != _mergedApp || designers.Any(d => d.Value)))
+            {
+                Ids.Clear();
+                Names.Clear();
+                _nextId = 0x7e010000;
+                designers.AddRange(Designers);
+                Designers.Clear();
+            }
+
+            Designers.AddRange(designers);
+            Func<KeyValuePair<Type, bool>, int> rank = d => d.Key.Assembly == app ? 0 : d.Value ? 1 : 2;
+            designers = designers.OrderBy(rank).ToList();
+            _parts = Designers.OrderBy(rank).Select(d => d.Key.Assembly).Distinct().ToList();
 
             const BindingFlags Statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
             foreach (var kind in designers.SelectMany(d => d.Key.GetNestedTypes()).Where(k => k.Name != "Styleable"))
             {
                 foreach (var field in kind.GetFields(Statics).Where(f => f.IsLiteral && f.FieldType == typeof(int)))
                 {
-                    if (!Ids.ContainsKey(kind.Name + "/" + field.Name))
-                    {
-                        Register(kind.Name, field.Name, (int)field.GetRawConstantValue());
-                    }
+                    // An id keeps the name it was first given; a name, the first id (the running app's).
+                    var id = (int)field.GetRawConstantValue();
+                    Ids.TryAdd(kind.Name + "/" + field.Name, id);
+                    Names.TryAdd(id, new KeyValuePair<string, string>(kind.Name, field.Name));
                 }
             }
 

@@ -97,6 +97,16 @@ namespace Android.Views
             child.LayoutParameters = CheckLayoutParams(@params) ? @params : GenerateLayoutParams(@params);
             child.Parent = this;
             _children.Insert(index < 0 || index > _children.Count ? _children.Count : index, child);
+            if (child.HasFocus)
+            {
+                // As Android does: a child that holds the focus takes this view's focus path.
+                var focused = child.FindFocus();
+                for (View holder = child; holder.Parent is ViewGroup parent; holder = parent)
+                {
+                    parent.RequestChildFocus(holder, focused);
+                }
+            }
+
             OnViewAdded(child);
             ChildViewAdded?.Invoke(this, new ChildViewAddedEventArgs(this, child));
             if (IsAttachedToWindow)

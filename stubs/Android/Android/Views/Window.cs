@@ -135,6 +135,13 @@ namespace Android.Views
             if (showing)
             {
                 DecorView.DispatchAttachedToWindow();
+
+                // As Android's view root does on a window's first layout out of touch mode: with
+                // nothing focused, the first focusable view takes the focus.
+                if (CurrentFocus == null)
+                {
+                    ((ViewGroup)DecorView).FocusSearch(null, FocusSearchDirection.Forward)?.RequestFocus();
+                }
             }
             else
             {

@@ -47,6 +47,7 @@ namespace Android.Widget
             TextSize = size == null ? TextSize : Resources.ParseDimension(size);
             Gravity = ViewGroup.LayoutParams.ParseGravity(attrs.GetAttributeValue(Ns, "gravity"));
             MaxLines = attrs.GetAttributeIntValue(Ns, "maxLines", MaxLines);
+            ImeOptions = ParseImeOptions(attrs.GetAttributeValue(Ns, "imeOptions"));
         }
 
         protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
