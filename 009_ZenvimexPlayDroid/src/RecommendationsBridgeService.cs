@@ -129,7 +129,8 @@ namespace Zenvimex.Play.Droid
         {
            _recommendationsService = service;
 
-            if (_recommendationsService != null)
+            // Connected before the setup has loaded the messenger, no catalog is there to reload.
+            if (_recommendationsService != null && Mvx.CanResolve<IMvxMessenger>())
             {
                 // On connect the catalog is invalidated so it reloads recommendations. Passing
                 // null publishes nothing.

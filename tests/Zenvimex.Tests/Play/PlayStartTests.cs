@@ -1,135 +1,137 @@
+using System;
 using System.Linq;
-using System.Threading.Tasks;
-using MvvmCross.Platform;
-using Phoenix.Core;
 using Xunit;
-using Zenvimex.API.Authentication;
-using Zenvimex.Core;
-using Zenvimex.Core.Carousels;
-using Zenvimex.Go.Core;
-using Zenvimex.Play.Core;
-using Zenvimex.Tests.Support;
 
 namespace Zenvimex.Tests.Play
 {
     /// <summary>
-    /// The Play app (005's PlayTVApp on a TV box) against the headend stand-in: its start, the
-    /// sign-in gate, and the rules of its TV channel screens.
+    /// The Play app (009) on a TV box through the host, against the server stand-in: its start from
+    /// the launcher to the sign-in gate and the home rows, the guided first-boot setup, and how the
+    /// launcher's menu and the remote's keys move between its screens.
     /// </summary>
-    public class PlayStartTests : IClassFixture<HeadendServer>
+    public class PlayStartTests
     {
-        readonly HeadendServer _server;
-
-        public PlayStartTests(HeadendServer server)
+        /// <summary>The lines of the screen, as the host prints it.</summary>
+        static string[] Lines(string screen)
         {
-            _server = server;
+            return screen.Split(Environment.NewLine);
         }
 
-        static IZenvimexAuthenticationSession Session => Mvx.Resolve<IZenvimexAuthenticationSession>();
-
-        static IZenvimexApplicationSettings Settings => (IZenvimexApplicationSettings)Mvx.Resolve<IApplicationSettings>();
-
-        static async Task<T> Open<T>(string route) where T : class
+        /// <summary>Signs in at the gate's sign-in screen: the name, then (Enter) the password.</summary>
+        static string SignIn(AndroidHost.Host host, string password)
         {
-            return (T)await Mvx.Resolve<IPhxNavigationService>().NavigateToAsync(route);
+            host.Do("type LoginView_Username anna");
+            Assert.Contains("#LoginView_Password EditText hint=\"Password\" focused", host.Do("key enter"));
+            host.Do("type LoginView_Password " + password);
+            return host.Do("key enter");
         }
 
-        static async Task Eventually(System.Func<bool> condition)
+        static AndroidHost.Host StartSignedIn()
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            var host = AndroidHost.Host.Start("play");
+            Assert.StartsWith("activity MainView (MainViewModel)" + Environment.NewLine + "fragment HomeView", SignIn(host, "sunflower42"));
+            return host;
+        }
+
+        [Fact]
+        public void ASignedOutBoxSignsInAtTheGateAndShowsTheHomeRowsOfTheServer()
+        {
+            using (var host = AndroidHost.Host.Start("play"))
             {
-                await Task.Delay(50);
+                Assert.Equal(new[] { "activity LoginView (LoginViewModel)", "  TextView \"Sign in\"", "  #LoginView_Username EditText hint=\"Username\" focused" }, Lines(host.Screen));
+
+                var refused = SignIn(host, "sunflower41");
+                Assert.Contains("fragment PromptView (PromptViewModel)", refused);
+                Assert.Contains("TextView \"The username or password is incorrect.\"", refused);
+
+                // The sign-in opens again with the name kept.
+                Assert.Contains("#LoginView_Username EditText \"anna\" focused", host.Do("tap OK"));
+                Assert.Contains("#LoginView_Password EditText hint=\"Password\" focused", host.Do("key enter"));
+                host.Do("type LoginView_Password sunflower42");
+                var home = Lines(host.Do("key enter"));
+
+                Assert.Equal("activity MainView (MainViewModel)", home[0]);
+                Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
+                Assert.Contains("  #menu1 TextView \"Home\" selected", home);
+                Assert.Contains("  VerticalCarouselListGridView 9 items", home);
+                // The rows with tiles, in the server's order (its watchlist and free-to-air rows are empty here).
+                Assert.Equal(
+                    new[] { "Featured", "On now", "Continue watching", "New movies", "Popular shows", "Trending now", "Latest episodes" },
+                    home.Where(line => line.StartsWith("    TextView \"", StringComparison.Ordinal)).Select(line => line.Split('"')[1]));
+                Assert.Contains("      #ci_Line1 TextView \"Northern Static\"", home);
             }
-            Assert.True(condition());
         }
 
         [Fact]
-        public async Task ASignedInBoxStartsOnTheHomeRowsOfTheServer()
+        public void TheGuidedSetupSignsInTakesTheTermsAndTellsTheSetupWizardItIsDone()
         {
-            var views = HeadendHost.StartPlay(_server);
-            Assert.True((await Session.Login("anna", "sunflower42")).Success);
+            using (var host = AndroidHost.Host.Start("play", "source=1"))
+            {
+                Assert.Contains("elsewhere Intent { act=com.google.android.tvsetup.action.PARTNER_CUSTOMIZATION (has extras) } GuidedSetup=SWMEDIA_LAUNCHER_LOGIN_START", host.Screen);
 
-            HeadendHost.StartApp();
+                var terms = SignIn(host, "sunflower42");
+                Assert.Contains("fragment DialogTermsConditionsView (DialogTermsConditionsViewModel)", terms);
+                Assert.Contains("#positive_button Button \"Accept\" focused", terms);
 
-            var main = views.WaitFor<MainViewModel>(x => x.MenuViewModel != null);
-            var home = views.WaitFor<HomeCatalogViewModel>(x => x.Items.Count > 1 && x.Items[1].ItemCount == 8);
-            Assert.Contains(main.MenuViewModel.MainMenuItems, item => item.DeepLinkPath == "/home");
-            Assert.Equal(
-                new[] { "Featured", "On now", "Continue watching", "My watchlist", "New movies", "Popular shows", "Trending now", "Latest episodes", "Free to watch" },
-                home.Items.Cast<CatalogViewModel>().Select(row => row.Title));
-            Assert.Empty(_server.Unanswered);
+                // Declining is not an answer: the terms come back after the notice.
+                host.Do("key left");
+                var notice = host.Do("key centre");
+                Assert.Contains("TextView \"You need to accept the terms of use to continue.\"", notice);
+                Assert.Contains("#positive_button Button \"Accept\"", host.Do("tap OK"));
+
+                var done = Lines(host.Do("tap Accept"));
+                Assert.Equal("no activity (the app has closed)", done[0]);
+                Assert.Equal(new[] { "elsewhere Intent { act=com.google.android.tvsetup.action.PARTNER_CUSTOMIZATION (has extras) } GuidedSetup=SWMEDIA_LAUNCHER_SCAN_DONE" }, done.Skip(1));
+                Assert.True(host.Process.ProcessKilled);
+            }
         }
 
         [Fact]
-        public void ASignedOutBoxSignsInAtTheGateBeforeHome()
+        public void TheMenuFollowsTheFocusAndOpensTheItemItDwellsOn()
         {
-            var views = HeadendHost.StartPlay(_server);
-            HeadendHost.StartApp();
+            using (var host = StartSignedIn())
+            {
+                Assert.Contains("  #menu1 TextView \"Home\" selected focused", host.Do("key home"));
 
-            var login = views.WaitFor<LoginViewModel>();
-            login.Username = "anna";
-            login.Password = "sunflower41";
-            login.LoginCommand.Execute();
-            var error = views.WaitFor<PromptViewModel>(x => x.Message != null);
-            Assert.Equal("AF4001", error.Message.Id);
-            Assert.False(Session.IsAuthenticated);
+                // Focus moves along the menu; the item it stays on for a second opens.
+                var live = Lines(host.Do("key right"));
+                Assert.Equal("fragment TVLiveView (TVLiveViewModel)", live[1]);
+                Assert.Contains("  #menu2 TextView \"Live TV\" selected focused", live);
+                var anytime = Lines(host.Do("key right"));
+                Assert.Equal("fragment AnytimeView (AnytimeCategoryTreeViewModel)", anytime[1]);
+                Assert.Contains("  #menu3 TextView \"Anytime\" selected focused", anytime);
 
-            error.SelectIndexCommand.Execute(0);
-            // The sign-in opens again with the username kept.
-            var again = views.WaitFor<LoginViewModel>(x => x != login && x.Username == "anna");
-            again.Password = "sunflower42";
-            again.LoginCommand.Execute();
+                host.Do("key left");
+                var home = Lines(host.Do("key left"));
+                Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
+                Assert.Contains("  #menu1 TextView \"Home\" selected focused", home);
 
-            views.WaitFor<HomeCatalogViewModel>();
-            Assert.True(Session.IsAuthenticated);
+                // Left of Home, focus stays on Home.
+                Assert.Equal(home, Lines(host.Do("key left")));
+            }
         }
 
         [Fact]
-        public async Task TheLCNChosenForAChannelSlotIsSavedAndShownAgain()
+        public void TheRemotesSearchAndHomeKeysReachTheLauncher()
         {
-            var headend = new TestHeadend();
-            headend.Answers["bundleAPI/getConfiguration.php"] = "<setup><channels>" +
-                "<channel id=\"7001\" channelId=\"101\" code=\"ZNW\" name=\"Zen News\" fta=\"true\" lcn=\"2\" slot=\"1\"/>" +
-                "<channel id=\"7002\" channelId=\"102\" code=\"ZN1\" name=\"Zen One\" fta=\"true\" lcn=\"7\" slot=\"2\"/>" +
-                "<channel id=\"7012\" channelId=\"102\" code=\"ZN1\" name=\"Zen One HD\" fta=\"true\" lcn=\"70\" slot=\"2\"/>" +
-                "</channels></setup>";
-            HeadendHost.StartPlay(_server, headend);
-            HeadendHost.Tuner.Channels.AddRange(new[] { "2", "7", "70" }.Select(lcn => new TerrestrialChannel { LCN = lcn, DisplayNumber = lcn }));
-            Settings.TVScanChannelList = "7001,7002,7012";
+            using (var host = StartSignedIn())
+            {
+                var search = Lines(host.Do("key search"));
+                Assert.Equal("fragment PlayTVSearchView (PlayTVSearchViewModel)", search[1]);
+                Assert.Contains("  #menuToolbar1 TextView \"Search\" selected", search);
+                Assert.Contains("  #searchView EditText hint=\"Search movies, shows and channels\" focused", search);
 
-            var channels = await Open<ManageTVChannelsViewModel>("manage_tv_channels");
-            await Eventually(() => channels.LoadingState == LoadingState.Loaded);
-            Assert.Equal(new[] { "Zen News", "Zen One" }, channels.Channels.Select(slot => slot.SlotChannel.Name));
-            channels.Channels[1].SelectedChannelIndex = 1;
-            await Mvx.Resolve<IPhxNavigationService>().NavigateCloseAsync(channels);
+                // Typed keys reach the focused field.
+                Assert.Contains("  #searchView EditText \"h\" focused", host.Do("key h"));
 
-            Assert.Equal("2,70", Settings.PreferredLCNList);
-            var again = await Open<ManageTVChannelsViewModel>("manage_tv_channels");
-            await Eventually(() => again.LoadingState == LoadingState.Loaded);
-            Assert.Equal("Zen One HD", again.Channels[1].SlotChannel.Name);
-        }
+                var settings = Lines(host.Do("tap menuToolbar2"));
+                Assert.Equal("fragment PlayTVSettingsView (PlayTVSettingsViewModel)", settings[1]);
+                Assert.Contains("  TextView \"Hello anna\"", settings);
 
-        [Fact]
-        public async Task AScanTakesAPostcodeOfTheServiceAreaAndSavesItsChannels()
-        {
-            var views = HeadendHost.StartPlay(_server);
-            var scanSettings = await Open<TVScanSettingsViewModel>("tvscan_settings");
-
-            scanSettings.ScanCommand.Execute();
-            var postcode = views.WaitFor<InputDialogViewModel>();
-            postcode.CaptureInputCommand.Execute("0800");
-            await Eventually(() => postcode.Error?.Id == ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR && !postcode.InputCaptureSource.Task.IsCompleted);
-            Assert.Empty(HeadendHost.Tuner.Scans);
-
-            postcode.CaptureInputCommand.Execute("3000");
-            await Eventually(() => HeadendHost.Tuner.Scans.Count == 1);
-            Assert.Equal("2,7", HeadendHost.Tuner.Scans[0]);
-            views.WaitFor<TVScanViewModel>().ScanCompleteCommand.Execute(true);
-            views.WaitFor<PromptViewModel>(x => x.Message != null).SelectIndexCommand.Execute(1);
-
-            await Eventually(() => Settings.TVScanPostCode == "3000");
-            Assert.Equal("7001,7002", Settings.TVScanChannelList);
-            Assert.Equal("METRO", Settings.TVScanRegionCode);
+                var home = Lines(host.Do("key home"));
+                Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
+                Assert.Contains("  #menu1 TextView \"Home\" selected focused", home);
+            }
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Android.App
             }
 
             var attribute = type.GetCustomAttribute<ActivityAttribute>(false);
-            var mode = attribute?.LaunchMode ?? LaunchMode.Multiple;
+            var mode = attribute?.LaunchMode ?? ManifestLaunchMode(type);
             var flags = intent.Flags;
             if ((flags & ActivityFlags.NewTask) != 0 && (flags & ActivityFlags.ClearTask) != 0)
             {
