@@ -14,11 +14,11 @@ namespace Zenvimex.Tests.Support
     public static partial class HeadendHost
     {
         /// <summary>
-        /// Plays the Play app's Android setup (009's Setup) against the stand-in: a TV box's
-        /// platform, 005's application properties, the setup's registrations the core resolves,
-        /// the cast stub, the box's launcher and tuner, and a view dispatcher that records what is
-        /// shown; then 005's PlayTVApp initializes. An HTTP factory given answers in place of the
-        /// stand-in. Start the app with StartApp.
+        /// For the core tests of the Play app's TV channel screens (its start runs through the
+        /// host): a TV box's platform, 005's application properties, the registrations of 009's
+        /// Setup that those screens resolve, the cast stub, the box's launcher and tuner, and a view
+        /// dispatcher that records what is shown; then 005's PlayTVApp initializes. An HTTP factory
+        /// given answers in place of the stand-in.
         /// </summary>
         public static RecordingViewDispatcher StartPlay(HeadendServer server, IHttpClientFactory http = null)
         {
@@ -26,9 +26,6 @@ namespace Zenvimex.Tests.Support
             platform.DeviceFormFactor = FormFactor.TV;
             platform.DeviceNickName = "Living room TV";
             Mvx.RegisterSingleton<IApplicationProperties>(new TestPlayApplicationProperties());
-            // As 009's PlayTVBehaviours answers (its gated login is ZenvimexApp's too).
-            Mvx.Resolve<IPhxBehaviours>().SetBoolBehaviourForKey("chain_menu_selection", true);
-            Mvx.Resolve<IPhxBehaviours>().SetBoolBehaviourForKey("search_results_carousels", true);
             if (http != null)
             {
                 Mvx.RegisterSingleton<IHttpClientFactory>(http);
