@@ -24,6 +24,15 @@ namespace ChromecastLibrary
         event EventHandler<CastStatus> CastStatusChanged;
         event EventHandler<OnCastMediaChangedEventArgs> CastMediaContentChanged;
 
+        /// <summary>Raised when receivers appear or go, or a session starts or ends.</summary>
+        event EventHandler<PCLCastState> CastStateChanged;
+
+        /// <summary>Starts following the app's cast context (its state and sessions).</summary>
+        void Start();
+
+        /// <summary>Follows the sessions again (after the app returns to the foreground).</summary>
+        void ResumeSessionListener();
+
         /// <summary>
         /// Loads the media on the receiver; true once it plays, false on failure or when the
         /// timeout passes first.

@@ -732,6 +732,12 @@ namespace Zenvimex.Core
             await base.Finalize();
         }
 
+        /// <summary>Stops the player for the reason (the view that showed it went away, say).</summary>
+        public void StopPlayback(MELVOTRAPlayerStopReason reason)
+        {
+            PhxTask.RunOnBackground(() => StopPlayerAsync(reason));
+        }
+
         async Task StopPlayerAsync(MELVOTRAPlayerStopReason reason)
         {
             var player = _player;

@@ -21,6 +21,17 @@ namespace Zenvimex.Core
 		ClosedCaptionBtn,
 		AirplayControl,
 		NextEpisodeButton,
-		ClickthroughPrompt
+		ClickthroughPrompt,
+
+		// The names the Go app's player view uses.
+		VolumeBar = VolumeControl,
+		CloseButton = Close,
+		TitleLabel = Title,
+		PlayPauseButton = PlayPause,
+		MessageSlate = SlateText,
+		ClickthroughButton = ClickthroughPrompt,
+		ToolbarButton = MenuToolbar,
+		ToggleFullscreenButtonForBottomBarButtons = FullscreenToggle,
+		ToggleClosedCaptionsButton = ClosedCaptionBtn
 	}
 }

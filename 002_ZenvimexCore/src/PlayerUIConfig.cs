@@ -46,7 +46,7 @@ namespace Phoenix.Core
 
     /// <summary>
     /// The player's UI: its regions (top bar, centre, centre HUD, bottom bar, message overlay,
-    /// click-through overlay), each with its controls. Enumerates the regions in that order.
+    /// click-through overlay, right bar), each with its controls. Enumerates the regions in that order.
     /// </summary>
     public class PlayerUIConfig : IEnumerable<PlayerUIRegion>
     {
@@ -58,6 +58,7 @@ namespace Phoenix.Core
             BottomBar = new PlayerUIRegion(PlayerUIRegionType.BOTTOM_BAR);
             MessageOverlay = new PlayerUIRegion(PlayerUIRegionType.MESSAGE_OVERLAY);
             Clickthrough = new PlayerUIRegion(PlayerUIRegionType.CLICKTHROUGH_OVERLAY);
+            RightBar = new PlayerUIRegion(PlayerUIRegionType.RightBar);
         }
 
         public PlayerUIRegion TopBar { get; private set; }
@@ -66,6 +67,7 @@ namespace Phoenix.Core
         public PlayerUIRegion BottomBar { get; private set; }
         public PlayerUIRegion MessageOverlay { get; private set; }
         public PlayerUIRegion Clickthrough { get; private set; }
+        public PlayerUIRegion RightBar { get; private set; }
 
         /// <summary>
         /// The first control of the type in any region, or null.
@@ -94,6 +96,7 @@ namespace Phoenix.Core
             yield return BottomBar;
             yield return MessageOverlay;
             yield return Clickthrough;
+            yield return RightBar;
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -10,6 +10,15 @@ namespace Zenvimex.Core
 		CENTER_HUD,
 		BOTTOM_BAR,
 		MESSAGE_OVERLAY,
-		CLICKTHROUGH_OVERLAY
+		CLICKTHROUGH_OVERLAY,
+
+		// The names the Go app's player view uses; SuperContainer is the player view itself.
+		TopBar = TOP_BAR,
+		CenterHUD = CENTER_HUD,
+		BottomBar = BOTTOM_BAR,
+		Clickthrough = CLICKTHROUGH_OVERLAY,
+		SuperContainer,
+		TopSide,
+		RightBar
 	}
 }

@@ -7,6 +7,10 @@ namespace Zenvimex.Core
 	{
 		UNDEFINED,
 		EMBEDDED,
-		FULLSCREEN
+		FULLSCREEN,
+
+		// The names the Go app's views use.
+		Windowed = EMBEDDED,
+		Fullscreen = FULLSCREEN
 	}
 }

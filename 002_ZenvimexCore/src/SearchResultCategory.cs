@@ -9,6 +9,9 @@ namespace Zenvimex.Core
 		LIVE_TV,
 		ON_DEMAND,
 		ON_DEMAND_TV,
-		ON_DEMAND_MOVIES
+		ON_DEMAND_MOVIES,
+
+		// The name the Go app's search results use.
+		AllCategories = ALL
 	}
 }

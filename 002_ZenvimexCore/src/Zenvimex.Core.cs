@@ -36,7 +36,12 @@ namespace Zenvimex.Core
     {
         NONE,
         PASSWORD,
-        USERNAME
+        USERNAME,
+
+        // The names the Go app's login view uses.
+        None = NONE,
+        Password = PASSWORD,
+        Username = USERNAME
     }
 
     public interface IZenvimexAuthenticationCredentials : IAuthenticationCredentials

@@ -35,7 +35,7 @@ namespace Zenvimex.Go.Core
         List<Selection<LiveTVChannelItem>> _liveChannelItems = new List<Selection<LiveTVChannelItem>>();
         Selection<LiveTVChannelItem> _selectedItem;
         Selection<LiveTVChannelItem> _expandedItem;
-        IPhxViewModel _channelPlayer;
+        BasePlayerViewModel _channelPlayer;
         PlayerWindowedState _livePlayerWindowedState = PlayerWindowedState.EMBEDDED;
         bool _entitlementCheckActive;
         bool _showCastOverlay;
@@ -76,7 +76,7 @@ namespace Zenvimex.Go.Core
         }
 
         /// <summary>The embedded player of the selected channel.</summary>
-        public IPhxViewModel ChannelPlayer
+        public BasePlayerViewModel ChannelPlayer
         {
             get { return _channelPlayer; }
             private set { SetProperty(ref _channelPlayer, value); }
@@ -233,7 +233,7 @@ namespace Zenvimex.Go.Core
                     LivePlayerWindowedState = PlayerWindowedState.FULLSCREEN;
                 }
                 ChannelPlayer = await NavigationService.NavigateToAsync(
-                    EMBEDDED_PLAYER_ROUTE + "?id=" + channel.Identifier.Id + "&cacheId=" + cacheId, NavigationContext);
+                    EMBEDDED_PLAYER_ROUTE + "?id=" + channel.Identifier.Id + "&cacheId=" + cacheId, NavigationContext) as BasePlayerViewModel;
             }
         }
 
@@ -247,6 +247,7 @@ namespace Zenvimex.Go.Core
 
             var previous = SelectedItem;
             Select(channel);
+            ChannelChangeIntentSource = IntentSource.PlayIcon;
             EntitlementCheckActive = true;
             try
             {

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Zenvimex.Core;
-using MvvmCross.Platforms.Android.Presenters.Attributes;
+using Zenvimex.Go.Core;
+using MvvmCross.Droid.Views.Attributes;
 using Phoenix.Core;
-using Phoenix.Core.Cast;
-using Phoenix.Core.Services;
 using Phoenix.Platform.Droid;
 using Phoenix.Platform.Droid.Client;
 
@@ -16,7 +15,7 @@ namespace Zenvimex.Go.Droid
     /// </summary>
     public class Setup : PhxDroidSetup<ZenvimexApp>
     {
-        public override IEnumerable<Assembly> GetViewModelAssemblies()
+        protected override IEnumerable<Assembly> GetViewModelAssemblies()
         {
             // The cast assumes the base returns a List; any other collection type throws
             // InvalidCastException here.
@@ -25,7 +24,7 @@ namespace Zenvimex.Go.Droid
             return assemblies;
         }
 
-        public override IEnumerable<Assembly> GetViewAssemblies()
+        protected override IEnumerable<Assembly> GetViewAssemblies()
         {
             var assemblies = (List<Assembly>)base.GetViewAssemblies();
             assemblies.Add(typeof(Setup).Assembly);
@@ -51,11 +50,11 @@ namespace Zenvimex.Go.Droid
 
             // Login is shown as a fading fragment in the overlay container instead of its default
             // presentation.
-            MvxFragmentPresentationAttribute attr = CreateFadeFragmentPresentation(typeof(PhxModalStackViewModel), Resource.Layout.content_overlaycontainer, true);
+            MvxFragmentPresentationAttribute attr = CreateFadeFragmentPresentation(typeof(PhxModalStackViewModel), Resource.Id.content_overlaycontainer, true);
             presenter.SetOverrideAttribute<LoginViewModel>(attr);
         }
 
-        protected override void RegisterDefaultSetupDependencies(MvvmCross.IoC.IMvxIoCProvider iocProvider)
+        protected override void RegisterDefaultSetupDependencies(MvvmCross.Platform.IoC.IMvxIoCProvider iocProvider)
         {
             base.RegisterDefaultSetupDependencies(iocProvider);
 
@@ -63,16 +62,16 @@ namespace Zenvimex.Go.Droid
             // configured; changing it stops lookup of identifiers saved under the old key.
             PhxConfiguration.Instance.Set("app.deviceidsecretstorekey", "com.foxtelgo.deviceIdentifier_v2", setStatic: true);
 
-            MvvmCross.Mvx.IoCProvider.RegisterSingleton<IApplicationProperties>(new GoDroidApplicationProperties());
+            MvvmCross.Platform.Mvx.RegisterSingleton<IApplicationProperties>(new GoDroidApplicationProperties());
             // Registered lazily, so StubCastService is built only on first resolve of
             // ICastService.
-            MvvmCross.IoC.MvxIoCContainerExtensions.LazyConstructAndRegisterSingleton<ICastService, StubCastService>(MvvmCross.Mvx.IoCProvider);
+            MvvmCross.Platform.Mvx.LazyConstructAndRegisterSingleton<ICastService, StubCastService>();
 
-            MvvmCross.Mvx.IoCProvider.RegisterSingleton<IPhxSplashViewTypeFinder>(() => new PhxSplashViewTypeFinder(typeof(GoSplashView)));
+            MvvmCross.Platform.Mvx.RegisterSingleton<IPhxSplashViewTypeFinder>(() => new PhxSplashViewTypeFinder(typeof(GoSplashView)));
 
             // The factory runs on first resolve, so the aliases exist only once the store is first
             // requested.
-            MvvmCross.Mvx.IoCProvider.RegisterSingleton<IPhxTypefaceStore>(() =>
+            MvvmCross.Platform.Mvx.RegisterSingleton<IPhxTypefaceStore>(() =>
             {
                 IPhxTypefaceStore typefaceStore = new PhxTypefaceStore();
 
@@ -107,7 +106,7 @@ namespace Zenvimex.Go.Droid
             base.InitializeSecurityFeatures();
             // Registered after the base security setup so this instance is the one resolved as
             // IPhxRssService.
-            MvvmCross.Mvx.IoCProvider.RegisterSingleton<IPhxRssService>(GoDroidRssService.Instance);
+            MvvmCross.Platform.Mvx.RegisterSingleton<IPhxRssService>(GoDroidRssService.Instance);
         }
     }
 }

@@ -5,6 +5,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics.Drawables;
 using Android.Graphics;
+using Color = Android.Graphics.Color;
 
 using Phoenix.Platform.Droid;
 using Phoenix.Core;

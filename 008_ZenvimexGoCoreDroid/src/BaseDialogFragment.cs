@@ -4,6 +4,7 @@ using Phoenix.Platform.Droid;
 using Android.Support.V4.App;
 using Android.OS;
 using Zenvimex.Core;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Go.Core.Droid
 {

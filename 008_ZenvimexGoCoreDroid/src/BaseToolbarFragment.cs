@@ -16,7 +16,6 @@ using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 
 using Zenvimex.Core.ViewModels;
-using Zenvimex.Go.Core.ViewModels;
 using Android.Support.V7.Media;
 using Android.Gms.Cast.Framework.Media.Widget;
 using Android.Gms.Cast.Framework;

@@ -1,5 +1,6 @@
 using System;
 using Zenvimex.Core;
+using Phoenix.Core;
 using MvvmCross.Platform.Converters;
 using System.Globalization;
 

@@ -2,7 +2,6 @@ namespace Zenvimex.Go.Core.Droid
 {
     using Android.Support.V7.Widget;
     using Android.Views;
-    using MvvmCross.Binding.Combiners;
     using Phoenix.Core.Carousels;
     using Phoenix.Platform.Droid;
     using MvvmCross.Binding.Droid.BindingContext;

@@ -11,6 +11,7 @@ using MvvmCross.Binding;
 using Android.OS;
 using System.Linq.Expressions;
 using Zenvimex.Core;
+using Zenvimex.Core.ViewModels;
 
 namespace Zenvimex.Go.Core.Droid
 {

@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
 using Android.Widget;
-using Zenvimex.Core.Catalog;
 using Phoenix.Core;
 
 namespace Zenvimex.Go.Core.Droid

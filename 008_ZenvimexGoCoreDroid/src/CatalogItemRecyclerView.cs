@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Views;
 using Android.Runtime;
 using Android.Support.V7.Widget;
-using Android.Support.V7.RecyclerView;
 using Android.Util;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Binding.Droid.Views;

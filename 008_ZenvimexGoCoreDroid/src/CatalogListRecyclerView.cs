@@ -9,7 +9,6 @@ using Android.Views;
 using Phoenix.Platform.Droid;
 using Android.Graphics;
 using Android.Widget;
-using Android.Support.V7.RecyclerView;
 
 namespace Zenvimex.Go.Core.Droid
 {

@@ -2,11 +2,9 @@ using System;
 using Android.Views;
 using Android.Widget;
 using Android.Content;
-using Phoenix.Core.ViewModels;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Phoenix.Platform.Droid;
-using Zenvimex.Go.Core.ViewModels;
 using MvvmCross.Binding.Bindings.Target;
 
 namespace Zenvimex.Go.Core.Droid

@@ -1,6 +1,5 @@
 using Android.App;
 using Android.OS;
-using Android.Provider;
 using Android.Runtime;
 using Android.Support.V7.App;
 using Android.Views;

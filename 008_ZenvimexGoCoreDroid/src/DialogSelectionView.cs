@@ -4,6 +4,7 @@ using Android.Views;
 using Android.Support.V4.App;
 using Android.OS;
 using Zenvimex.Core;
+using Zenvimex.Core.ViewModels;
 using Android.Webkit;
 using MvvmCross.Platform;
 using Phoenix.Core;

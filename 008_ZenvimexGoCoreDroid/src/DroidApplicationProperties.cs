@@ -1,10 +1,8 @@
 using System;
-using Phoenix.Central;
 using MvvmCross.Platform;
 using Phoenix.Core;
 using MvvmCross.Core.Views;
 using Android.Content.PM;
-using Android.Provider;
 
 namespace Zenvimex.Go.Core.Droid
 {

@@ -10,7 +10,7 @@ using Phoenix.Platform.Droid.Controls;
 namespace Zenvimex.Go.Core.Droid
 {
 	[MvxFromDroidViewModel]
-	[MvxFragment(MvxContainer.Root, Resource.Id.content_frame, true)]
+	[MvxFragment(MvxContainer.Root, nameof(Resource.Id.content_frame), true)]
 	[Register(nameof(FeedbackView))]
 	public class FeedbackView : BaseSettingsFragment<FeedbackViewModel>
     {

@@ -5,8 +5,6 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
-using Phoenix.Core.Messages;
-using Phoenix.Droid.Core.LiveItemsViews;
 
 namespace Zenvimex.Go.Core.Droid
 {

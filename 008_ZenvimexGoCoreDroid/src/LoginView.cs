@@ -3,9 +3,7 @@ using System;
 using Android.OS;
 using Android.Views;
 using MvvmCross.Droid.Support.V4;
-using Phoenix.Droid.Support;
 using Phoenix.Core;
-using MvvmCross.Droid.Shared.Attributes;
 using Android.Text;
 using Android.Graphics;
 using MvvmCross.Core.ViewModels;
@@ -15,6 +13,7 @@ using MvvmCross.Binding.Droid.BindingContext;
 using Phoenix.Platform.Droid;
 using Android.Animation;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Zenvimex.Core;
 
 namespace Zenvimex.Go.Core.Droid

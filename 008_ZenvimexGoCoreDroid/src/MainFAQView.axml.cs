@@ -15,7 +15,7 @@ using Phoenix.Platform.Droid.Controls;
 namespace Zenvimex.Go.Core.Droid
 {
 	[MvxFromDroidViewModel]
-	[MvxFragment(MvxContainer.Root, Resource.Id.content_frame, true)]
+	[MvxFragment(MvxContainer.Root, nameof(Resource.Id.content_frame), true)]
 	[Register(nameof(MainFAQView))]
 	public class MainFAQView : BaseNoSearchFragment<MainFAQViewModel>
 	{
@@ -52,7 +52,7 @@ namespace Zenvimex.Go.Core.Droid
 
 		private void SetupFAQList()
 		{
-			var adapter = new FAQItemAdapter(BindingContext);
+			var adapter = new FAQItemAdapter(BindingContext as IMvxAndroidBindingContext);
 			adapter.ExpandClick = ViewModel.ToggleExpandChannelCommand;
 
 			var faqList = rootView.FindViewById<MvxRecyclerView>(Resource.Id.FAQList);

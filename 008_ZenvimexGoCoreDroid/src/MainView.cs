@@ -16,10 +16,8 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Platform.Core;
 
-using GoMobile.AzurePushNotification.Resources;
 
 using Phoenix.Core;
-using Zenvimex.Go.Core.Droid.AndroidAPI;
 using Phoenix.Platform.Droid;
 using ChromecastLibrary;
 using Android.Content;
@@ -269,7 +267,7 @@ namespace Zenvimex.Go.Core.Droid
         {
             if (_miracastReceiver.MiracastActive)
             {
-                ShowExternalDisplayScreen(e.ReceiverType == MiracastReceiverType.Hdmi);
+                ShowExternalDisplayScreen(e.ReceiverType == MiracastReceiverType.HDMI);
             }
             else
             {

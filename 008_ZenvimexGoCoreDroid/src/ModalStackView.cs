@@ -17,7 +17,7 @@ namespace Zenvimex.Go.Core.Droid
 	{
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
-			if (Zenvimex.ZenvimexAndroidEnsureMvx.EnsureMvxConfigured(this))
+			if (ZenvimexAndroidEnsureMvx.EnsureMvxConfigured(this))
 			{				
 				base.OnCreate(savedInstanceState);
 

@@ -4,7 +4,6 @@ using Zenvimex.Core;
 using Phoenix.Core;
 using Phoenix.Platform.Droid;
 using MvvmCross.Binding.Droid.BindingContext;
-using Phoenix.Platform.Droid.Extensions;
 using System.Linq.Expressions;
 using MvvmCross.Core.ViewModels;
 

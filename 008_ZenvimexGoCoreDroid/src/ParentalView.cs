@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics;
 using Zenvimex.Core;
-using Phoenix.Droid.Extensions;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 

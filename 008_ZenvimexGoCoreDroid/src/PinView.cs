@@ -9,13 +9,14 @@ using Android.Views;
 using Android.Support.V7.App;
 using System.Linq.Expressions;
 using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Binding.BindingContext;
 using Android.Widget;
 using System.Diagnostics;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Binding;
+using MvvmCross.Platform;
 using Android.Graphics;
 using Android.Content.Res;
-using Phoenix.Platform.Droid.Extensions;
 using Android.Animation;
 
 namespace Zenvimex.Go.Core.Droid
@@ -88,7 +89,7 @@ namespace Zenvimex.Go.Core.Droid
         {
             // Resolved here rather than in the constructor because the layout and configuration
             // handlers depend on it.
-            plProperties = this.Resolve<IPlatformProperties>();
+            plProperties = Mvx.Resolve<IPlatformProperties>();
             if (plProperties.DeviceFormFactor == FormFactor.FormFactorHandset)
             {
                 return new PhxDialog(ViewModel, Activity, global::Android.Resource.Style.ThemeNoTitleBarFullScreen);

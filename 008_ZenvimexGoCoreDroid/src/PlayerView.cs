@@ -1,10 +1,8 @@
 using System;
 using Android.Graphics;
-using Android.Media.Session;
+using Color = Android.Graphics.Color;
 using Android.Support.V4.App;
-using Android.Text.Method;
 using Android.Util;
-using ChromecastLibrary.Droid.Helpers;
 using Zenvimex.Core;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
@@ -24,8 +22,6 @@ namespace Zenvimex.Go.Core.Droid
     using Android.Views;
     using Android.Widget;
     using Phoenix.Platform.Droid;
-    using global::Droid;
-    using global::Droid.HomeScreen;
     using OBSAFEN.Core;
 
     public class PlayerView<TPlayerViewModel> : BasePlayerView<TPlayerViewModel>, IControlsView where TPlayerViewModel : BasePlayerViewModel
@@ -232,7 +228,7 @@ namespace Zenvimex.Go.Core.Droid
 
             nextEpisodeButton = (ImageButton)this.BindingInflate(Resource.Layout.mvx_next_episode_button, this, false);
 
-            toggleClosedCaptionButton = (ImageButton)this.BindingInflate(Resource.Layout.mvx_toggle_closedCaption_button, this, false);
+            toggleClosedCaptionButton = (ImageButton)this.BindingInflate(Resource.Layout.mvx_toggle_closedcaption_button, this, false);
 
             volumeControl = this.BindingInflate(Resource.Layout.mvx_volume_control, this, false);
             _volumeSlider = volumeControl.FindViewById<SeekBar>(Resource.Id.Slider);
@@ -820,9 +816,9 @@ namespace Zenvimex.Go.Core.Droid
 
         private void HandleVolumeChangeMessage(VolumeChangeMessage message)
         {
-            if (message.Type == VolumeMessageType.VolumeChanged)
+            if (message.Type == VolumeMessageType.VOLUME_SLIDER)
                 UpdateVolumeSlider();
-            else if (message.Type == VolumeMessageType.AudioBecomingNoisy)
+            else if (message.Type == VolumeMessageType.NOISY_AUDIO)
                 AudioBecomingNoisy();
         }
 

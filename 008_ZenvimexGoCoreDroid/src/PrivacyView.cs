@@ -4,7 +4,7 @@ using MvvmCross.Droid.Views;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
-using Phoenix.Droid.Extensions;
+using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using Phoenix.Platform.Droid;
 using DecoratorNoLastSeparator = Phoenix.Platform.Droid.DecoratorNoLastSeparator;

@@ -2,12 +2,9 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Com.Google.Android.Gms.Cast.Framework;
-using Com.Google.Android.Gms.Cast.Framework.Media;
 using Zenvimex.Core;
 using MvvmCross.Binding.Droid.BindingContext;
 using Phoenix.Core;
-using Phoenix.Platform.Droid.Extensions;
 
 namespace Zenvimex.Go.Core.Droid
 {

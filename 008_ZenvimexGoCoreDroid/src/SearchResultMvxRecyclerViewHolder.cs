@@ -9,7 +9,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V7.RecyclerView;
 using MvvmCross.Platform;
-using Phoenix.Droid;
 using Square.Picasso;
 
 namespace Zenvimex.Go.Core.Droid

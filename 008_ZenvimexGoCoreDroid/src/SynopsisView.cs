@@ -5,6 +5,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
+using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Platform;
 using Phoenix.Platform.Droid;
 using Phoenix.Core;
@@ -248,8 +249,8 @@ namespace Zenvimex.Go.Core.Droid
 			{
 				// Movies use the portrait aspect and width, and every other content type uses
 				// landscape.
-				float imageAspect = ViewModel.AssetBase.ContentType == PhxContentItemType.Movie	?	poster.Resources.GetFraction(Resource.Fraction.fgo_carousel_item_aspect_portrait, 1, 1)	:	poster.Resources.GetFraction(Resource.Fraction.fgo_carousel_item_aspect_landscape, 1, 1);
-				float imageWidth = ViewModel.AssetBase.ContentType == PhxContentItemType.Movie	?	poster.Resources.GetFraction(Resource.Fraction.fgo_synopsis_tile_width_movie, 1, 1)	 :  poster.Resources.GetFraction(Resource.Fraction.fgo_synopsis_tile_width_tv, 1, 1);	
+				float imageAspect = (ViewModel.AssetBase as IPhxAsset).ContentType == PhxContentItemType.Movie	?	poster.Resources.GetFraction(Resource.Fraction.fgo_carousel_item_aspect_portrait, 1, 1)	:	poster.Resources.GetFraction(Resource.Fraction.fgo_carousel_item_aspect_landscape, 1, 1);
+				float imageWidth = (ViewModel.AssetBase as IPhxAsset).ContentType == PhxContentItemType.Movie	?	poster.Resources.GetFraction(Resource.Fraction.fgo_synopsis_tile_width_movie, 1, 1)	 :  poster.Resources.GetFraction(Resource.Fraction.fgo_synopsis_tile_width_tv, 1, 1);	
 					
 				ViewGroup.LayoutParams layoutImage = poster.LayoutParameters;
 				ViewGroup.LayoutParams layoutSubTitle = subTitleLayout.LayoutParameters;

@@ -7,7 +7,6 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Support.V4.View;
 using Android.Text;
-using Phoenix.Core.Utils;
 using MvvmCross.Platform;
 
 using Zenvimex.Core;

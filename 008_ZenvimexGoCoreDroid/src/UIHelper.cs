@@ -6,7 +6,6 @@ using Android.Util;
 using Phoenix.Core;
 using Phoenix.Platform.Droid;
 using Java.Lang.Reflect;
-using Phoenix.Android.UI.Utilities;
 using Android.Graphics.Drawables;
 using Zenvimex.Core;
 

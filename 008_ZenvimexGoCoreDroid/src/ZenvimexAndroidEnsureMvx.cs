@@ -4,7 +4,6 @@ using Phoenix.Core;
 using Android.Content;
 using Android.Support.V4.App;
 using Android.Util;
-using Phoenix.Core.Utilities;
 using Android.Views;
 using MvvmCross.Droid.Views;
 using MvvmCross.Droid.Platform;

@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Zenvimex.Core;
+using Zenvimex.Core.ViewModels;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core.Navigation;
 using MvvmCross.Core.ViewModels;

@@ -12,8 +12,6 @@ using Phoenix.Core;
 using Phoenix.Platform.Droid;
 
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Views;
-using Phoenix.Core.Utils;
 using MvvmCross.Platform.Platform;
 
 using Zenvimex.Go.Core.Droid;

@@ -21,6 +21,9 @@ namespace OBSAFEN.Core
         // The TV player names: opening a stream, buffering, and no player active.
         Opening = LOADING,
         Buffering = BUFFERING,
-        Disabled = INACTIVE
+        Disabled = INACTIVE,
+
+        // The name the Go app's embedded player view uses.
+        MELVOTRAPlayerStatusPlaying = PLAYING
     }
 }

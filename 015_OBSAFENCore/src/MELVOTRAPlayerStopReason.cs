@@ -11,6 +11,9 @@ namespace OBSAFEN.Core
         NewAssetToPlay,
         ConnectionDrop,
         // The item was replaced or finished before the next one is loaded.
-        MediaComplete
+        MediaComplete,
+
+        // The player's view went away (a preview closed).
+        Canceled
     }
 }

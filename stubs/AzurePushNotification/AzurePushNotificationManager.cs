@@ -10,7 +10,7 @@ namespace Plugin.AzurePushNotification
     /// Keeps the notification categories, and raises the notification
     /// events when a host delivers or opens a notification. There is no push service behind it.
     /// </summary>
-    public class AzurePushNotificationManager
+    public partial class AzurePushNotificationManager
     {
         static readonly object _categoriesGate = new object();
         static NotificationUserCategory[] _userNotificationCategories = new NotificationUserCategory[0];

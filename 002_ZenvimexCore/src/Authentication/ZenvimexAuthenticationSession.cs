@@ -365,6 +365,11 @@ namespace Zenvimex.Core.Authentication
             return !IsEntitledTo(channel) && !IsEntitledTo(asset?.AlternateEntitlement);
         }
 
+        public Task<bool> ShowEntitlementLockAsync(EntitlementBase entitlement)
+        {
+            return ShowEntitlementLockAsync(entitlement as AssetBase);
+        }
+
         /// <summary>As ShowEntitlementLock, with the asset's channel looked up in the setup bundle.</summary>
         public async Task<bool> ShowEntitlementLockAsync(AssetBase asset)
         {

@@ -14,6 +14,14 @@ namespace Zenvimex.Core.Carousels
 		GRID,
 		IMAGE_LIST,
 		TEXT_LIST_GROUPED,
-		TEXT_LIST
+		TEXT_LIST,
+
+		// The names the Go app's category tree view uses for the same layouts.
+		CarouselVerticalTiles = CAROUSEL,
+		AnytimeChannelList = IMAGE_TEXT_LIST,
+		CarouselGridTiles = GRID,
+		ImageList = IMAGE_LIST,
+		IndexedItemList = TEXT_LIST_GROUPED,
+		SearchItemList = TEXT_LIST
 	}
 }

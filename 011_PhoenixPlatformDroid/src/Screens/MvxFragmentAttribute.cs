@@ -17,7 +17,7 @@ namespace Phoenix.Platform.Droid.Controls
     /// container's activity (the presenter finds the activity when it shows the fragment).
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class MvxFragmentAttribute : MvxFragmentPresentationAttribute
+    public partial class MvxFragmentAttribute : MvxFragmentPresentationAttribute
     {
         public MvxFragmentAttribute(MvxContainer container, int fragmentContentId, bool addToBackStack)
             : base(null, fragmentContentId, addToBackStack)

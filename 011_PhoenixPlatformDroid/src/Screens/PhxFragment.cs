@@ -29,7 +29,7 @@ namespace Phoenix.Platform.Droid
     /// a popover anchors to, and may host embedded views (<see cref="Show"/>, see
     /// <see cref="IPhxEmbeddedViewPresenter"/>).
     /// </summary>
-    public class PhxFragment : MvxFragment, IPhxFragment, IPhxPopoverContainerView
+    public partial class PhxFragment : MvxFragment, IPhxFragment, IPhxPopoverContainerView
     {
         public PhxFragment()
         {

@@ -8,7 +8,7 @@ namespace Phoenix.Platform.Droid
     /// <summary>
     /// The platform's short view animations: fades, slides and the expanding of list rows.
     /// </summary>
-    public static class AnimationUtils
+    public static partial class AnimationUtils
     {
         public const long DefaultDurationMs = 300;
         public const long SlideDurationMs = 400;
@@ -55,14 +55,7 @@ namespace Phoenix.Platform.Droid
         /// </summary>
         public static void AnimateTranslationX(View view, float delta, Action onEnd)
         {
-            var animator = ObjectAnimator.OfFloat(view, "translationX", view.TranslationX, view.TranslationX + delta);
-            animator.SetDuration(SlideDurationMs);
-            if (onEnd != null)
-            {
-                animator.AnimationEnd += (sender, e) => onEnd();
-            }
-
-            animator.Start();
+            AnimateTranslationX(view, delta, onEnd, SlideDurationMs);
         }
 
         /// <summary>

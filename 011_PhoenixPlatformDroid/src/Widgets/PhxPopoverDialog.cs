@@ -92,6 +92,12 @@ namespace Phoenix.Platform.Droid
                 case PhxPopoverDialogPosition.BOTTOM_LEFT:
                     window.SetGravity(GravityFlags.Bottom | GravityFlags.Left);
                     break;
+                case PhxPopoverDialogPosition.Top:
+                    window.SetGravity(GravityFlags.Top | GravityFlags.CenterHorizontal);
+                    break;
+                case PhxPopoverDialogPosition.Bubble:
+                    window.SetGravity(GravityFlags.Center);
+                    break;
                 default:
                     window.SetGravity(GravityFlags.Bottom | GravityFlags.Right);
                     break;

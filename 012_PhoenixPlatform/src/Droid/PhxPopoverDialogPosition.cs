@@ -7,5 +7,9 @@ namespace Phoenix.Platform.Droid
         /// </summary>
         TOP_LEFT, TOP_RIGHT,
         BOTTOM_LEFT, BOTTOM_RIGHT,
+
+        // Above the anchor, across; and a bubble pointing at the anchor (the Go app's synopsis).
+        Top,
+        Bubble,
     }
 }

@@ -9,6 +9,9 @@ namespace Phoenix.Platform.Droid
         /// <summary>
         /// USER_DEFINED stands for a style that the caller sets up itself.
         /// </summary>
-        USER_DEFINED
+        USER_DEFINED,
+
+        // The ring of a composite button's progress (the Go app's buttons).
+        Pac
     }
 }

@@ -28,6 +28,10 @@ namespace Phoenix.Core
         EX = AV,
         AdultVerified = AV,
         R18_PLUS = 7,
-        R18 = R18_PLUS
+        R18 = R18_PLUS,
+
+        // The Go app's badges: P (pre-school, below every other rating) and NoClassification (NC).
+        P = -1,
+        NoClassification = NONE
     }
 }

@@ -3,7 +3,7 @@ namespace Phoenix.Core
     /// <summary>
     /// Delegate types for plain events.
     /// </summary>
-    public static class DelegateEventTypes
+    public static partial class DelegateEventTypes
     {
         public delegate void VoidEvent();
     }

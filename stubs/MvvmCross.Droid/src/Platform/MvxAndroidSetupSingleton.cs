@@ -18,6 +18,7 @@ namespace MvvmCross.Droid.Platform
     public class MvxAndroidSetupSingleton : MvxSingleton<MvxAndroidSetupSingleton>
     {
         private static readonly object LockObject = new object();
+        private static Type _registeredSetupType;
 
         private readonly MvxAndroidSetup _setup;
         private bool _initializationStarted;
@@ -41,6 +42,15 @@ namespace MvvmCross.Droid.Platform
             {
                 return Instance ?? new MvxAndroidSetupSingleton(CreateSetup(applicationContext));
             }
+        }
+
+        /// <summary>
+        /// The setup class that the next singleton is made with (an application class names its
+        /// own), instead of the one found.
+        /// </summary>
+        public static void RegisterSetupType(Type setupType)
+        {
+            _registeredSetupType = setupType;
         }
 
         /// <summary>Initializes the setup unless it is; waits for a splash screen's initialization that is running.</summary>
@@ -151,7 +161,8 @@ namespace MvvmCross.Droid.Platform
             var setupTypes = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
                 .SelectMany(a => a.CreatableTypes()).Where(t => typeof(MvxAndroidSetup).IsAssignableFrom(t)).ToList();
             var appAssembly = applicationContext?.GetType().Assembly;
-            var setupType = setupTypes.FirstOrDefault(t => t.Assembly == appAssembly)
+            var setupType = System.Threading.Interlocked.Exchange(ref _registeredSetupType, null)
+                ?? setupTypes.FirstOrDefault(t => t.Assembly == appAssembly)
                 ?? (setupTypes.Count == 1 ? setupTypes[0] : setupTypes.FirstOrDefault(t => t.Name == "Setup"))
                 ?? throw new MvxException("No MvxAndroidSetup class to make the setup from (found " + setupTypes.Count + ")");
             var withContext = setupType.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Context) }, null);

@@ -69,6 +69,8 @@ namespace Zenvimex.API.Authentication
         bool DownloadAccessEnabled { get; }
         bool ShowEntitlementLock(AssetBase asset, Channel channel);
         Task<bool> ShowEntitlementLockAsync(AssetBase asset);
+        /// <summary>As for an asset; false for anything that is none.</summary>
+        Task<bool> ShowEntitlementLockAsync(EntitlementBase entitlement);
 
         #endregion
 

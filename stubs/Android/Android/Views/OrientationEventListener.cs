@@ -1,0 +1,21 @@
+// Stand-in for Xamarin.Android's Android.Views.OrientationEventListener: told the device's angle
+// by its orientation sensor while enabled (the stand-in has no sensor, so no angle arrives).
+using Android.Content;
+
+namespace Android.Views
+{
+    public abstract partial class OrientationEventListener : Java.Lang.Object
+    {
+        protected OrientationEventListener(Context context)
+        {
+        }
+
+        public bool Enabled { get; private set; }
+
+        public abstract void OnOrientationChanged(int orientation);
+
+        public virtual void Enable() => Enabled = true;
+
+        public virtual void Disable() => Enabled = false;
+    }
+}

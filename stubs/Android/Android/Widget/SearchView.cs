@@ -1,0 +1,59 @@
+// Stand-in for Xamarin.Android's Android.Widget.SearchView: a query field; each change of its text
+// raises QueryTextChange, and the keyboard's action key raises QueryTextSubmit with the query.
+using System;
+using Android.Content;
+using Android.Views.InputMethods;
+
+namespace Android.Widget
+{
+    public partial class SearchView : LinearLayout
+    {
+        readonly EditText _field;
+
+        public SearchView(Context context) : base(context)
+        {
+            _field = new EditText(context) { ImeOptions = ImeAction.Search };
+            _field.TextChanged += (sender, e) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, _field.Text));
+            _field.EditorAction += (sender, e) => QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, _field.Text));
+            AddView(_field);
+        }
+
+        public string Query => _field.Text;
+
+        public string QueryHint
+        {
+            get => _field.Hint;
+            set => _field.Hint = value;
+        }
+
+        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
+
+        public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
+
+        public partial class QueryTextChangeEventArgs : EventArgs
+        {
+            public QueryTextChangeEventArgs(bool handled, string newText)
+            {
+                Handled = handled;
+                NewText = newText;
+            }
+
+            public bool Handled { get; set; }
+
+            public string NewText { get; }
+        }
+
+        public partial class QueryTextSubmitEventArgs : EventArgs
+        {
+            public QueryTextSubmitEventArgs(bool handled, string query)
+            {
+                Handled = handled;
+                Query = query;
+            }
+
+            public bool Handled { get; set; }
+
+            public string Query { get; }
+        }
+    }
+}
