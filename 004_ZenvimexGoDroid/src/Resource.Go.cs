@@ -2,17 +2,17 @@ namespace Zenvimex.Go.Droid
 {
     public partial class Resource
     {
-        public partial class Id
+        public partial class Layout
         {
-            // aapt resource value: 0x7f0b0000
-            public static int content_overlaycontainer = 2131427328;
+            // aapt resource value: 0x7f030000
+            public static int content_overlaycontainer = 2130903040;
 
-            static Id()
+            static Layout()
             {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
 
-            private Id()
+            private Layout()
             {
             }
         }

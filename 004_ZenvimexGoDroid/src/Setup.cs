@@ -50,7 +50,7 @@ namespace Zenvimex.Go.Droid
 
             // Login is shown as a fading fragment in the overlay container instead of its default
             // presentation.
-            MvxFragmentPresentationAttribute attr = CreateFadeFragmentPresentation(typeof(PhxModalStackViewModel), Resource.Id.content_overlaycontainer, true);
+            MvxFragmentPresentationAttribute attr = CreateFadeFragmentPresentation(typeof(PhxModalStackViewModel), Resource.Layout.content_overlaycontainer, true);
             presenter.SetOverrideAttribute<LoginViewModel>(attr);
         }
 

@@ -136,6 +136,12 @@ namespace AndroidHost
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             MvxSingleton.ClearAllSingletons();
             Process = new ActivityThread();
+            if (_headend != null)
+            {
+                // The app's data goes with the server's accounts: a fresh server, a fresh install.
+                Process.DataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-host-" + Guid.NewGuid().ToString("N"));
+            }
+
             Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
             Process.IntentUnanswered += (sender, intent) =>
             {
@@ -149,6 +155,7 @@ namespace AndroidHost
             metrics.HeightPixels = _tv ? 1080 : 1920;
             Process.ChangeConfiguration(Configure(metrics));
             Process.AddSystemService(Context.ConnectivityService, _connectivity);
+            Process.AddSystemService(Context.DisplayService, new Android.Hardware.Display.DisplayManager());
             _connectivity.SetActiveNetwork(Network);
             Process.Start(assembly);
             Process.LaunchMainActivity();
@@ -255,7 +262,7 @@ namespace AndroidHost
         /// <summary>
         /// Runs the main queue until the app is quiet: for a short while nothing ran, no server
         /// request was under way and no worker thread was busy; no queued message is due, and no
-        /// Task.Delay that the main thread began (2.5 s ago at most) is pending, that came within
+        /// Task.Delay that the app began (2.5 s ago at most) is pending, that came within
         /// a second of the wait's start or of the last server request (so a message or delay that
         /// keeps coming again does not hold the wait). False when that took longer than
         /// <see cref="WaitBound"/>.
@@ -333,6 +340,11 @@ namespace AndroidHost
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();
+            if (_headend != null && Process != null && System.IO.Directory.Exists(Process.DataDirectory))
+            {
+                System.IO.Directory.Delete(Process.DataDirectory, true);
+            }
+
             Environment.SetEnvironmentVariable(BaseEndPoint.BaseAddressVariable, _previousAddress);
             BaseEndPoint.BaseAddressOverride = _previousOverride;
             if (_current == this)

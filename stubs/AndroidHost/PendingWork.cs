@@ -1,17 +1,17 @@
 // stubs/AndroidHost: the app's work under way that a wait must see, from the runtime's own events:
-// HTTP requests to the server, and the main thread's Task.Delay timers not yet due.
+// HTTP requests to the server, and the Task.Delay timers not yet due (on any thread: a flow on a
+// worker thread pauses too).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;
 using System.Linq;
 using System.Threading;
-using Android.OS;
 
 namespace AndroidHost
 {
     /// <summary>
     /// Listens to the runtime's HTTP events (requests started and stopped) and task events (the
-    /// begin and end of each Task.Delay that the main thread starts) in this process.
+    /// begin and end of each Task.Delay) in this process.
     /// </summary>
     sealed class PendingWork : EventListener
     {
@@ -24,7 +24,7 @@ namespace AndroidHost
         public int Requests => Volatile.Read(ref _requests);
 
         /// <summary>
-        /// The Task.Delays begun on the main thread that have not ended, begun within the last
+        /// The Task.Delays that have not ended, begun within the last
         /// milliseconds given and no later than the tick count given (Environment.TickCount64).
         /// </summary>
         public int Delays(long withinMs, long begunBy)
@@ -67,7 +67,7 @@ namespace AndroidHost
                     }
 
                     break;
-                case "TraceOperationBegin" when (e.Payload[1] as string) == "Task.Delay" && Looper.MainLooper.IsCurrentThread:
+                case "TraceOperationBegin" when (e.Payload[1] as string) == "Task.Delay":
                     lock (_delays)
                     {
                         _delays[(int)e.Payload[0]] = Environment.TickCount64;

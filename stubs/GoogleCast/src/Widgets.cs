@@ -13,11 +13,46 @@ namespace Android.Gms.Cast.Framework
     {
         /// <summary>
         /// Makes the menu item the cast button: the app's cast context starts discovering the
-        /// receivers that the button offers.
+        /// receivers that the button offers, and the button shows while there is one to offer.
         /// </summary>
         public static void SetUpMediaRouteButton(Context context, IMenu menu, int menuResourceId)
         {
             CastContext.GetSharedInstance(context);
+            var item = menu.FindItem(menuResourceId);
+            if (item != null)
+            {
+                var router = Android.Support.V7.Media.MediaRouter.GetInstance(context);
+                item.SetVisible(router.Routes.Count > 0);
+                router.AddCallback(null, new ButtonCallback(menu, item), 0);
+            }
+        }
+
+        /// <summary>Shows the button while the router has routes, as long as its menu holds it.</summary>
+        sealed class ButtonCallback : Android.Support.V7.Media.MediaRouter.Callback
+        {
+            readonly IMenu _menu;
+            readonly IMenuItem _item;
+
+            public ButtonCallback(IMenu menu, IMenuItem item)
+            {
+                _menu = menu;
+                _item = item;
+            }
+
+            public override void OnRouteAdded(Android.Support.V7.Media.MediaRouter router, Android.Support.V7.Media.MediaRouter.RouteInfo route) => Update(router);
+
+            public override void OnRouteRemoved(Android.Support.V7.Media.MediaRouter router, Android.Support.V7.Media.MediaRouter.RouteInfo route) => Update(router);
+
+            void Update(Android.Support.V7.Media.MediaRouter router)
+            {
+                if (_menu.FindItem(_item.ItemId) != _item)
+                {
+                    router.RemoveCallback(this);
+                    return;
+                }
+
+                _item.SetVisible(router.Routes.Count > 0);
+            }
         }
     }
 

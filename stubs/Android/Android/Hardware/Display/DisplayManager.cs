@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Android's Android.Hardware.Display.DisplayManager (the "display" system
-// service): the device's displays, which here are its built-in screen alone (no second display is
-// attached), and the listeners registered for display changes.
+// service, which the host makes available): the device's displays, which here are its built-in
+// screen alone (no second display is attached), and the listeners registered for display changes.
 using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
@@ -10,17 +10,11 @@ namespace Android.Hardware.Display
 {
     public partial class DisplayManager : Java.Lang.Object
     {
-        readonly Context _context;
         readonly List<IDisplayListener> _listeners = new List<IDisplayListener>();
-
-        public DisplayManager(Context context)
-        {
-            _context = context;
-        }
 
         public Android.Views.Display[] GetDisplays()
         {
-            return new[] { ((IWindowManager)_context.GetSystemService(Context.WindowService)).DefaultDisplay };
+            return new[] { ((IWindowManager)Android.App.Application.Context.GetSystemService(Context.WindowService)).DefaultDisplay };
         }
 
         public void RegisterDisplayListener(IDisplayListener listener, Handler handler)
