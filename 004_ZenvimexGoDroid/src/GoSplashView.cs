@@ -1,3 +1,5 @@
+using Android.App;
+using Android.Content.PM;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -6,9 +8,14 @@ using Zenvimex.Go.Core.Droid;
 namespace Zenvimex.Go.Droid
 {
     /// <summary>
-    /// The Go app's launcher screen: the splash (see <see cref="ZenvimexSplashView"/>), which
-    /// starts App Center's analytics and crash reports first.
+    /// The Go app's launcher screen: the splash (see <see cref="ZenvimexSplashView"/>, whose
+    /// activity settings it takes), which starts App Center's analytics and crash reports first.
     /// </summary>
+    [Activity(Label = "@string/app_name", MainLauncher = true, HardwareAccelerated = true, Theme = "@style/StartupTheme"
+            , NoHistory = true, ConfigurationChanges = ConfigChanges.Mcc | ConfigChanges.Mnc | ConfigChanges.Locale | ConfigChanges.Touchscreen
+                | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Navigation | ConfigChanges.Orientation
+                | ConfigChanges.ScreenLayout | ConfigChanges.UiMode | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize
+                | ConfigChanges.FontScale, ResizeableActivity = false)]
     public class GoSplashView : ZenvimexSplashView
     {
         protected override void SetupMobileCenter()

@@ -15,8 +15,9 @@ using Zenvimex.Tests.Support;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The Go app (003's ZenvimexApp) started at its core against the headend stand-in, and the
-    /// rules of its screens that the jobs rest on.
+    /// The rules of the Go app's screens that the jobs rest on, at its core (003's ZenvimexApp
+    /// against the headend stand-in, without its Android views); its start through the host is
+    /// GoAppTests'.
     /// </summary>
     public class GoStartTests : IClassFixture<HeadendServer>
     {
@@ -31,55 +32,12 @@ namespace Zenvimex.Tests.Go
 
         static IZenvimexAuthenticationSession Session => Mvx.Resolve<IZenvimexAuthenticationSession>();
 
-        /// <summary>Types into the login screen and presses its button, as the login view does.</summary>
-        LoginViewModel SignInAtTheLoginScreen(string username, string password)
-        {
-            var login = _views.WaitFor<LoginViewModel>(x => !x.IsAuthenticating);
-            login.Username = username;
-            login.Password = password;
-            login.LoginCommand.Execute();
-            return login;
-        }
-
         /// <summary>Starts the app with anna's sign-in kept from before; returns the home page.</summary>
         async Task<HomeCatalogViewModel> StartSignedIn()
         {
             Assert.True((await Session.Login("anna", "sunflower42")).Success);
             HeadendHost.StartApp();
             return _views.WaitFor<HomeCatalogViewModel>(x => x.Items.Count > 0);
-        }
-
-        [Fact]
-        public async Task ASignedInStartLoadsTheMenuAndShowsTheHomeRowsOfTheServer()
-        {
-            var home = await StartSignedIn();
-
-            var rows = XDocument.Parse(HeadendHost.HeadendData("canvas/home.xml")).Descendants("contentGroup").Select(x => (string)x.Attribute("name"));
-            Assert.Equal(rows, home.Items.Select(x => ((CatalogViewModel)x).Title));
-            var main = _views.WaitFor<MainViewModel>();
-            Assert.True(main.SetupSuccess);
-            Assert.Contains(main.MenuViewModel.MainMenuItems, x => x.DeepLinkPath == "/home");
-            Assert.Empty(_views.Shown.Where(x => x.ViewModelType == typeof(MarketingViewModel)));
-            Assert.True(Mvx.Resolve<IEPGService>().EPGIsLoaded);
-        }
-
-        [Fact]
-        public void SigningInFromTheGateRefusesAWrongPasswordAndLetsTheRightOneIn()
-        {
-            HeadendHost.StartApp();
-            _views.WaitFor<MarketingViewModel>().LoginCommand.Execute();
-
-            var refused = SignInAtTheLoginScreen("anna", "sunflower41");
-            var error = _views.WaitFor<PromptViewModel>();
-            Assert.False(Session.IsAuthenticated);
-            error.SelectCommand.Execute(error.Selections.First());
-            var again = SignInAtTheLoginScreen("anna", "sunflower42");
-
-            Assert.NotSame(refused, again);
-            Assert.Equal("anna", again.Username);
-            _views.WaitFor<HomeCatalogViewModel>(x => x.Items.Count > 0);
-            Assert.True(Session.IsAuthenticated);
-            Assert.Contains(_views.Closed.ToList(), x => x is MarketingViewModel);
         }
 
         [Fact]

@@ -114,6 +114,7 @@ namespace Android.App
         /// </summary>
         public Application Start(Assembly appAssembly)
         {
+            ForgetParts();
             _app = appAssembly;
             var manifest = appAssembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("AndroidManifest.xml", StringComparison.Ordinal));
             var root = manifest == null ? null : XDocument.Load(appAssembly.GetManifestResourceStream(manifest)).Root;

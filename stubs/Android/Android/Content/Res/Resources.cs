@@ -70,7 +70,7 @@ namespace Android.Content.Res
             { "transition", "Transition" }, { "xml", "Xml" },
         };
 
-        static readonly Lazy<Dictionary<string, object>> Values = new Lazy<Dictionary<string, object>>(LoadValues);
+        static Lazy<Dictionary<string, object>> Values = new Lazy<Dictionary<string, object>>(LoadValues);
 
         internal static readonly Resources App = new Resources();
 
