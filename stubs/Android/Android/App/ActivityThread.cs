@@ -115,6 +115,7 @@ namespace Android.App
         public Application Start(Assembly appAssembly)
         {
             _app = appAssembly;
+            Android.Runtime.ResourceIdManager.Reset(appAssembly);
             var manifest = appAssembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("AndroidManifest.xml", StringComparison.Ordinal));
             var root = manifest == null ? null : XDocument.Load(appAssembly.GetManifestResourceStream(manifest)).Root;
             XNamespace android = Resources.AndroidNamespace;

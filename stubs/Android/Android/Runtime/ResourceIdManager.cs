@@ -31,6 +31,27 @@ namespace Android.Runtime
         static bool _done;
         static bool _running;
         static int _nextId = 0x7e010000;
+        static Assembly _app;
+
+        /// <summary>
+        /// Builds the table again when a process starts an app, over the parts loaded for that app,
+        /// the app's own designer first and other apps' designers left out; the library ids are set
+        /// at once, so no caller reads an id of the table before.
+        /// </summary>
+        internal static void Reset(Assembly app)
+        {
+            lock (Gate)
+            {
+                Names.Clear();
+                Ids.Clear();
+                _parts = new List<Assembly>();
+                _done = false;
+                _nextId = 0x7e010000;
+                _app = app;
+            }
+
+            UpdateIdValues();
+        }
 
         /// <summary>
         /// Builds the id table over every loaded part's Resource class and sets the library ids;
@@ -131,13 +152,13 @@ namespace Android.Runtime
                 var type = attribute != null
                     ? assembly.GetType(attribute.FullName)
                     : Android.App.ComponentTypes.TypesOf(assembly).FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
-                if (type != null)
+                if (type != null && !(attribute != null && attribute.IsApplication && _app != null && assembly != _app))
                 {
                     designers.Add(new KeyValuePair<Type, bool>(type, attribute != null && attribute.IsApplication));
                 }
             }
 
-            designers = designers.OrderBy(d => d.Value ? 0 : 1).ToList();
+            designers = designers.OrderBy(d => d.Key.Assembly == _app ? 0 : d.Value ? 1 : 2).ToList();
             _parts = designers.Select(d => d.Key.Assembly).Distinct().ToList();
 
             const BindingFlags Statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
