@@ -114,9 +114,9 @@ namespace Android.App
         /// </summary>
         public Application Start(Assembly appAssembly)
         {
-            ForgetParts();
             _app = appAssembly;
             Android.Runtime.ResourceIdManager.Reset(appAssembly);
+            Resources.ForgetValues();
             var manifest = appAssembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("AndroidManifest.xml", StringComparison.Ordinal));
             var root = manifest == null ? null : XDocument.Load(appAssembly.GetManifestResourceStream(manifest)).Root;
             XNamespace android = Resources.AndroidNamespace;
