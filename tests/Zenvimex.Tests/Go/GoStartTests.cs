@@ -76,7 +76,7 @@ namespace Zenvimex.Tests.Go
             await StartSignedIn();
             Assert.True((await Session.SetParentalLevel(ClassificationCategory.M)).Success);
             var parental = (ParentalViewModel)await Mvx.Resolve<IPhxNavigationService>().NavigateToAsync("parental");
-            var selections = _views.WaitFor<ParentalViewModel>(x => x.ClassificationSelections != null).ClassificationSelections;
+            var selections = _views.WaitFor<ParentalViewModel>(x => x.ClassificationSelections?.Count == 5).ClassificationSelections;
             Assert.Equal(new[] { false, false, true, true, true }, selections.Select(x => x.Selected));
 
             parental.SelectClassificationCommand.Execute(selections.Single(x => x.Identifier == picked));
