@@ -37,7 +37,11 @@ namespace Zenvimex.Core
         NONE,
         PASSWORD,
         USERNAME,
-        None = NONE, Password = PASSWORD, Username = USERNAME
+
+        // The names the Go app's login view uses.
+        None = NONE,
+        Password = PASSWORD,
+        Username = USERNAME
     }
 
     public interface IZenvimexAuthenticationCredentials : IAuthenticationCredentials

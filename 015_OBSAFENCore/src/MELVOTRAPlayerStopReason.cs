@@ -12,6 +12,10 @@ namespace OBSAFEN.Core
         ConnectionDrop,
         // The item was replaced or finished before the next one is loaded.
         MediaComplete,
+
+        // The player's view went away (a preview closed).
+        Canceled,
+
         // The player's screen closed (the user left it).
         Closed = User
     }

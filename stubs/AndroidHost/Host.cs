@@ -156,6 +156,7 @@ namespace AndroidHost
             Process.AddSystemService(Context.ConnectivityService, _connectivity);
             Process.AddSystemService(Context.NotificationService, new NotificationManager());
             Process.AddSystemService(Context.AudioService, new Android.Media.AudioManager());
+            Process.AddSystemService(Context.DisplayService, new Android.Hardware.Display.DisplayManager());
             if (_tv)
             {
                 Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
@@ -388,6 +389,7 @@ namespace AndroidHost
             {
                 // A file still open on a worker thread that has not ended.
             }
+
             Environment.SetEnvironmentVariable(BaseEndPoint.BaseAddressVariable, _previousAddress);
             BaseEndPoint.BaseAddressOverride = _previousOverride;
             if (_current == this)

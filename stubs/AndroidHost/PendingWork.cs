@@ -1,6 +1,6 @@
 // stubs/AndroidHost: the app's work under way that a wait must see, from the runtime's own events:
-// HTTP requests to the server, and the app's Task.Delay timers not yet due (a flow that goes on
-// off the main thread pauses with them too).
+// HTTP requests to the server, and the Task.Delay timers not yet due (on any thread: a flow on a
+// worker thread pauses too).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;

@@ -33,6 +33,10 @@ namespace Phoenix.Core
         Unclassified = NONE,
         A = NONE,
         NA = NONE,
-        R = R18_PLUS
+        R = R18_PLUS,
+
+        // The Go app's badges: P (pre-school, below every other rating) and NoClassification (NC).
+        P = -1,
+        NoClassification = NONE
     }
 }

@@ -27,25 +27,41 @@ namespace Android.Runtime
         static readonly object Gate = new object();
         static readonly Dictionary<int, KeyValuePair<string, string>> Names = new Dictionary<int, KeyValuePair<string, string>>();
         static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
-        static readonly List<KeyValuePair<Type, bool>> Designers = new List<KeyValuePair<Type, bool>>();
         static List<Assembly> _parts = new List<Assembly>();
-        static IReadOnlyList<Assembly> _merged;
-        static Assembly _mergedApp;
+        static bool _done;
         static bool _running;
         static int _nextId = 0x7e010000;
+        static Assembly _app;
 
         /// <summary>
-        /// Builds the id table over every loaded part's Resource class and sets the library ids, on
-        /// first use and again for the parts loaded since. The running app's ids come first: when
-        /// another app runs (or an app's part is loaded later), the table is built anew.
+        /// Builds the table again when a process starts an app, over the parts loaded for that app,
+        /// the app's own designer first and other apps' designers left out; the library ids are set
+        /// at once, so no caller reads an id of the table before.
+        /// </summary>
+        internal static void Reset(Assembly app)
+        {
+            lock (Gate)
+            {
+                Names.Clear();
+                Ids.Clear();
+                _parts = new List<Assembly>();
+                _done = false;
+                _nextId = 0x7e010000;
+                _app = app;
+            }
+
+            UpdateIdValues();
+        }
+
+        /// <summary>
+        /// Builds the id table over every loaded part's Resource class and sets the library ids;
+        /// runs once, on first use.
         /// </summary>
         public static void UpdateIdValues()
         {
             lock (Gate)
             {
-                var assemblies = Android.App.ComponentTypes.Assemblies;
-                var app = Android.App.ActivityThread.Current?.Application?.GetType().Assembly;
-                if (_running || (ReferenceEquals(assemblies, _merged) && app == _mergedApp))
+                if (_done || _running)
                 {
                     return;
                 }
@@ -53,9 +69,8 @@ namespace Android.Runtime
                 _running = true;
                 try
                 {
-                    Build(assemblies, app);
-                    _merged = assemblies;
-                    _mergedApp = app;
+                    Build();
+                    _done = true;
                 }
                 finally
                 {
@@ -128,34 +143,23 @@ namespace Android.Runtime
             return id;
         }
 
-        static void Build(IReadOnlyList<Assembly> assemblies, Assembly app)
+        static void Build()
         {
             var designers = new List<KeyValuePair<Type, bool>>();
-            foreach (var assembly in assemblies)
+            foreach (var assembly in Android.App.ComponentTypes.Assemblies)
             {
                 var attribute = assembly.GetCustomAttribute<ResourceDesignerAttribute>();
                 var type = attribute != null
                     ? assembly.GetType(attribute.FullName)
                     : Android.App.ComponentTypes.TypesOf(assembly).FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
-                if (type != null && !Designers.Any(d => d.Key == type))
+                if (type != null && !(attribute != null && attribute.IsApplication && _app != null && assembly != _app))
                 {
                     designers.Add(new KeyValuePair<Type, bool>(type, attribute != null && attribute.IsApplication));
                 }
             }
 
-            if (Designers.Count > 0 && (app != _mergedApp || designers.Any(d => d.Value)))
-            {
-                Ids.Clear();
-                Names.Clear();
-                _nextId = 0x7e010000;
-                designers.AddRange(Designers);
-                Designers.Clear();
-            }
-
-            Designers.AddRange(designers);
-            Func<KeyValuePair<Type, bool>, int> rank = d => d.Key.Assembly == app ? 0 : d.Value ? 1 : 2;
-            designers = designers.OrderBy(rank).ToList();
-            _parts = Designers.OrderBy(rank).Select(d => d.Key.Assembly).Distinct().ToList();
+            designers = designers.OrderBy(d => d.Key.Assembly == _app ? 0 : d.Value ? 1 : 2).ToList();
+            _parts = designers.Select(d => d.Key.Assembly).Distinct().ToList();
 
             const BindingFlags Statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
             foreach (var kind in designers.SelectMany(d => d.Key.GetNestedTypes()).Where(k => k.Name != "Styleable"))

@@ -1,6 +1,6 @@
-// Stand-in for MvvmCross 5 (MvvmCross.Plugins.Json): the JSON plugin's loader, which the apps'
-// bootstrap actions load. The converter it registers in MvvmCross is resolved by no part of the
-// program (the core parses JSON with Newtonsoft.Json itself), so loading it registers nothing.
+// Stand-in for MvvmCross 5 (MvvmCross.Plugins.Json): the Json plugin's loader. The plugin's
+// converter (IMvxJsonConverter) is resolved by nothing in the program, so loading it registers
+// nothing.
 using MvvmCross.Platform.Plugins;
 
 namespace MvvmCross.Plugins.Json
