@@ -4,7 +4,7 @@ namespace Zenvimex.Go.Core.Droid
     /// The Play app's resources, as the Go app's views that the Play app compiles (the player host
     /// and the catalog template selectors, in this namespace) name them.
     /// </summary>
-    public class Resource : Zenvimex.Play.Droid.Resource
+    internal class Resource : Zenvimex.Play.Droid.Resource
     {
     }
 }

@@ -2,6 +2,7 @@
 // raises QueryTextChange, and the keyboard's action key raises QueryTextSubmit with the query.
 using System;
 using Android.Content;
+using Android.Util;
 using Android.Views.InputMethods;
 
 namespace Android.Widget
@@ -10,8 +11,13 @@ namespace Android.Widget
     {
         readonly EditText _field;
 
-        public SearchView(Context context) : base(context)
+        public SearchView(Context context) : this(context, null)
         {
+        }
+
+        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            FocusChange += (sender, e) => QueryTextFocusChange?.Invoke(this, e);
             _field = new EditText(context) { ImeOptions = ImeAction.Search };
             _field.TextChanged += (sender, e) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, _field.Text));
             _field.EditorAction += (sender, e) => QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, _field.Text));

@@ -120,50 +120,14 @@ namespace Android.Widget
         }
     }
 
-    public partial class SearchView : LinearLayout
+    public partial class SearchView
     {
-        string _query = string.Empty;
-
-        public SearchView(Context context) : base(context)
-        {
-            FocusChange += (sender, e) => QueryTextFocusChange?.Invoke(this, e);
-        }
-
-        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            FocusChange += (sender, e) => QueryTextFocusChange?.Invoke(this, e);
-        }
-
-        protected SearchView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-
         public event EventHandler<FocusChangeEventArgs> QueryTextFocusChange;
 
         /// <summary>Sets the query, telling of a change (nothing here takes a submitted query).</summary>
         public void SetQuery(string query, bool submit)
         {
-            query = query ?? string.Empty;
-            if (query != _query)
-            {
-                _query = query;
-                QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(true, query));
-            }
-        }
-
-        public partial class QueryTextChangeEventArgs : EventArgs
-        {
-            public QueryTextChangeEventArgs(bool handled, string newText)
-            {
-                Handled = handled;
-                NewText = newText;
-            }
-
-            public bool Handled { get; set; }
-
-            public string NewText { get; }
+            _field.Text = query ?? string.Empty;
         }
     }
 }
