@@ -324,9 +324,14 @@ namespace AndroidHost
                     delayHorizon = Math.Max(delayHorizon, Environment.TickCount64 + SoonMs);
                 }
 
-                // A timer's callback on a worker thread for a moment is not the app at work.
+                // A timer's callback on a worker thread for a moment is not the app at work; work that
+                // goes on (a response parsed on a slow machine) may still start a Task.Delay.
                 workingSince = Working == null ? null : workingSince ?? clock.Elapsed;
                 var working = clock.Elapsed - workingSince >= WorkTime;
+                if (working)
+                {
+                    delayHorizon = Math.Max(delayHorizon, Environment.TickCount64 + SoonMs);
+                }
                 if (ran || working || Pending.Delays(DelayMs, delayHorizon) > 0 || Process.NextMessageTime <= horizon)
                 {
                     quietSince = clock.Elapsed;
