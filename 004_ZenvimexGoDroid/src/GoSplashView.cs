@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
@@ -16,6 +17,7 @@ namespace Zenvimex.Go.Droid
                 | ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Navigation | ConfigChanges.Orientation
                 | ConfigChanges.ScreenLayout | ConfigChanges.UiMode | ConfigChanges.ScreenSize | ConfigChanges.SmallestScreenSize
                 | ConfigChanges.FontScale, ResizeableActivity = false)]
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = "zenvimex")]
     public class GoSplashView : ZenvimexSplashView
     {
         protected override void SetupMobileCenter()

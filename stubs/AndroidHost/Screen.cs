@@ -28,7 +28,7 @@ namespace AndroidHost
             {
                 var lines = new List<string>();
                 var top = Process.TopActivity;
-                if (top == null)
+                if (top == null || Process.ProcessKilled)
                 {
                     lines.Add("no activity (the app has closed)");
                 }

@@ -30,6 +30,7 @@ namespace Headend
             }
 
             var data = HeadendData.Load(Path.Combine(AppContext.BaseDirectory, "data"));
+            SetupVariants.Apply(data, Path.Combine(AppContext.BaseDirectory, "data"), Environment.GetEnvironmentVariable(SetupVariants.Variable));
             var store = new UserStore(data);
             var setup = new SetupApi(data);
             var content = new ContentApi(data, store);

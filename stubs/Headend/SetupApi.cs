@@ -138,7 +138,7 @@ namespace Headend
 
         /// <summary>
         /// GET api/zenvimexConfig.class.api.php/GOgetConfig/{site}?deviceId&amp;...: the start-up
-        /// config; it carries no PushMessage, so the app shows nothing.
+        /// config, with the in-app message of the chosen setup variant (PushMessage) when it has one.
         /// </summary>
         public async Task<IResult> StartupConfig(HttpContext context)
         {
@@ -151,7 +151,8 @@ namespace Headend
             return Wire.Xml(context.Request, new XElement("config",
                 new XAttribute("status", "success"),
                 new XAttribute("deviceId", fields.Get("deviceId")),
-                new XAttribute("appVersion", fields.Get("appVersion"))));
+                new XAttribute("appVersion", fields.Get("appVersion")),
+                SetupVariants.PushMessage));
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using MvvmCross.Droid.Views;
 using MvvmCross.Platform;
+using Phoenix.Core;
 
 namespace Phoenix.Platform.Droid
 {
@@ -9,13 +10,26 @@ namespace Phoenix.Platform.Droid
     /// main thread, and navigates once it is done, see TriggerFirstNavigate), showing the app's
     /// splash layout meanwhile. Once the setup is done it is the splash that
     /// <see cref="IPhxSplashViewTypeFinder"/> names, unless the setup registered another, so an
-    /// activity entered without the app running can send the user back through it.
+    /// activity entered without the app running can send the user back through it. Started for a
+    /// link (a view intent with data), it queues the link with the deep-link service: the app
+    /// follows it when it starts; an app that runs already follows it at once, and the splash
+    /// closes without starting the app again.
     /// </summary>
     public abstract class PhxSplashView : MvxSplashScreenActivity
     {
         protected PhxSplashView(int resourceId)
             : base(resourceId)
         {
+        }
+
+        protected override void OnCreate(Android.OS.Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            if (QueueLink() && Mvx.TryResolve(out IPhxNavigationService navigation) && navigation.MainViewModel != null)
+            {
+                Finish();
+                _ = Mvx.Resolve<IPhxDeeplinkService>().TryToNavigateToDeepLink();
+            }
         }
 
         public override void InitializationComplete()
@@ -25,7 +39,18 @@ namespace Phoenix.Platform.Droid
                 Mvx.RegisterSingleton<IPhxSplashViewTypeFinder>(new PhxSplashViewTypeFinder(GetType()));
             }
 
-            base.InitializationComplete();
+            // A splash that closed for a link in the running app starts nothing.
+            if (!QueueLink() || !IsFinishing)
+            {
+                base.InitializationComplete();
+            }
+        }
+
+        /// <summary>Queues the link that the splash was started for; false when there is none (or no service yet).</summary>
+        private bool QueueLink()
+        {
+            return Intent?.Action == Android.Content.Intent.ActionView && Intent.Data != null
+                && Mvx.TryResolve(out IPhxDeeplinkService deeplinks) && deeplinks.QueueDeeplink(Intent.DataString);
         }
     }
 
