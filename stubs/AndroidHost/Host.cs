@@ -261,6 +261,12 @@ namespace AndroidHost
                 case "push":
                     Push(Required(rest, "push <json>"));
                     break;
+                case "notification":
+                    OpenNotification(Required(rest, "notification <title|action>"));
+                    break;
+                case "display":
+                    Display(rest);
+                    break;
                 case "advance":
                     if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds) || seconds < 0)
                     {
@@ -294,6 +300,8 @@ namespace AndroidHost
             "offline, online       lose or get back the network connection",
             "intent <uri>          open the uri from another app (a deep link)",
             "push <json>           deliver a push notification with that payload",
+            "notification <text>   open the status bar's notification with that title, or its button with that text",
+            "display on|off        connect or disconnect a second display (an HDMI screen)",
             "advance <seconds>     let the time pass (queued messages, players)",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",

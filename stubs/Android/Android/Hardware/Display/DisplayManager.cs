@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Android's Android.Hardware.Display.DisplayManager (the "display" system
 // service, which the host makes available): the device's displays, which here are its built-in
-// screen alone (no second display is attached), and the listeners registered for display changes.
+// screen and, while the host connects one, a second display (DisplayManager.External.cs), and the
+// listeners registered for display changes.
 using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
@@ -14,7 +15,8 @@ namespace Android.Hardware.Display
 
         public Android.Views.Display[] GetDisplays()
         {
-            return new[] { ((IWindowManager)Android.App.Application.Context.GetSystemService(Context.WindowService)).DefaultDisplay };
+            var screen = ((IWindowManager)Android.App.Application.Context.GetSystemService(Context.WindowService)).DefaultDisplay;
+            return _external == null ? new[] { screen } : new[] { screen, _external };
         }
 
         public void RegisterDisplayListener(IDisplayListener listener, Handler handler)

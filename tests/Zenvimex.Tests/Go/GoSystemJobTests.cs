@@ -1,0 +1,112 @@
+using System;
+using Xunit;
+using Zenvimex.Tests.Support;
+
+namespace Zenvimex.Tests.Go
+{
+    /// <summary>
+    /// The Go app's system jobs through the host: forced upgrade and unsupported device from the
+    /// server's setup, push notifications and the in-app message, deep links, offline, and the
+    /// external display blocker.
+    /// </summary>
+    public class GoSystemJobTests
+    {
+        const string Home = "activity MainView (MainViewModel)\nfragment HomeView (HomeCatalogViewModel)";
+
+        static string SignIn(AndroidHost.Host host)
+        {
+            host.Do("tap MarketingLoginButton");
+            host.Do("type UsernameEdit anna");
+            host.Do("type PasswordEdit sunflower42");
+            return host.Do("tap LoginButton").Replace(Environment.NewLine, "\n");
+        }
+
+        [Fact]
+        public void AnOutdatedAppIsBlockedByTheUpdateScreenWhichOpensTheStoreAndBackClosesTheApp()
+        {
+            using (var host = SetupVariant.Start("go", "upgrade"))
+            {
+                Assert.Contains("fragment ForceUpdateView (ForceUpdateViewModel)", host.Screen);
+                Assert.Contains("#TitleText TextView \"Update available\"", host.Screen);
+                Assert.Matches("elsewhere Intent \\{ act=android.intent.action.VIEW dat=http://127.0.0.1:[0-9]+/upgrade", host.Do("tap Update"));
+                Assert.Contains("fragment ForceUpdateView", host.Screen);
+                Assert.Equal("no activity (the app has closed)", host.Do("back"));
+            }
+        }
+
+        [Fact]
+        public void AnUnsupportedDeviceListBlocksOnlyIosDevicesSoTheAndroidAppStartsToTheGate()
+        {
+            using (var host = SetupVariant.Start("go", "unsupported"))
+            {
+                Assert.Contains("fragment MarketingView (MarketingViewModel)", host.Screen);
+                Assert.DoesNotContain("DeviceUnsupportedView", host.Screen);
+            }
+        }
+
+        [Fact]
+        public void TheServersInAppMessageShowsAtStartAndATappedNotificationOpensItsTitle()
+        {
+            using (var host = SetupVariant.Start("go", "push"))
+            {
+                Assert.Contains("fragment PushMessageView (PushMessageViewModel)", host.Screen);
+                Assert.Contains("#MessageText TextView \"The cup final starts at 8pm on Zen Sport.\"", host.Screen);
+                host.Do("tap Dismiss");
+                Assert.StartsWith(Home, SignIn(host));
+
+                // One of no category the app knows is not shown; one of a known category is.
+                Assert.DoesNotContain("notification ", host.Do("push {\"title\":\"Odd\",\"body\":\"No category\"}"));
+                var shown = host.Do("push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}");
+                Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\"", shown);
+                var opened = host.Do("notification New movie");
+                Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", opened);
+                Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", opened);
+                Assert.DoesNotContain("notification ", opened);
+            }
+        }
+
+        [Fact]
+        public void ALinkFromAnotherAppOpensItsScreenAndOneOfNoRuleIsAnError()
+        {
+            using (var host = AndroidHost.Host.Start("go"))
+            {
+                SignIn(host);
+                host.Do("key home");
+                var movie = host.Do("intent zenvimex://movie?movie=mv1002");
+                Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", movie);
+                Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", movie);
+                host.Do("key home");
+                var nowhere = host.Do("intent zenvimex://nowhere");
+                Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
+                Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
+            }
+        }
+
+        [Fact]
+        public void LosingTheNetworkShowsTheOfflineScreenUntilItComesBack()
+        {
+            using (var host = AndroidHost.Host.Start("go"))
+            {
+                SignIn(host);
+                var offline = host.Do("offline");
+                Assert.Contains("fragment OfflineView (OfflineViewModel)", offline);
+                Assert.Contains("#TitleText TextView \"No internet connection\"", offline);
+                Assert.Contains("fragment OfflineView", host.Do("tap Try again"));
+                Assert.StartsWith(Home, host.Do("online").Replace(Environment.NewLine, "\n"));
+            }
+        }
+
+        [Fact]
+        public void ASecondDisplayBlocksTheAppUntilItIsDisconnected()
+        {
+            using (var host = AndroidHost.Host.Start("go"))
+            {
+                SignIn(host);
+                var blocked = host.Do("display on");
+                Assert.StartsWith("activity PhxExternalDisplayActivity", blocked);
+                Assert.Contains("#Message TextView \"Playback is not available while the screen is shared.\"", blocked);
+                Assert.StartsWith(Home, host.Do("display off").Replace(Environment.NewLine, "\n"));
+            }
+        }
+    }
+}
