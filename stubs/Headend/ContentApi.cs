@@ -42,8 +42,8 @@ namespace Headend
         }
 
         /// <summary>
-        /// A canvas of data/canvas with every &lt;assetItem ref&gt; replaced by its item; items
-        /// that keep refuses are left out.
+        /// A canvas of data/canvas with every &lt;assetItem ref&gt; replaced by its item (with the
+        /// reference's other attributes over the item's); items that keep refuses are left out.
         /// </summary>
         private XElement Canvas(XElement page, Func<XElement, bool> keep)
         {
@@ -51,10 +51,20 @@ namespace Headend
             foreach (var group in page.Element("content").Elements("contentGroup"))
             {
                 content.Add(new XElement("contentGroup", group.Attributes(),
-                    group.Elements("assetItem").Select(x => Item(x.Attr("ref"))).Where(x => x != null && keep(x))));
+                    group.Elements("assetItem").Select(x => Overridden(Item(x.Attr("ref")), x)).Where(x => x != null && keep(x))));
             }
 
             return new XElement(page.Name, page.Attributes(), content);
+        }
+
+        private static XElement Overridden(XElement item, XElement reference)
+        {
+            foreach (var attribute in reference.Attributes().Where(a => a.Name.LocalName != "ref"))
+            {
+                item?.SetAttributeValue(attribute.Name, attribute.Value);
+            }
+
+            return item;
         }
 
         /// <summary>

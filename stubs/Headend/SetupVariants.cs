@@ -20,8 +20,9 @@ namespace Headend
 
         /// <summary>
         /// Merges each chosen variant's "configuration" into the configuration (objects member by
-        /// member, anything else replaced) and takes its "pushMessage" (attributes of PushMessage).
-        /// An unknown variant stops the start.
+        /// member, anything else replaced), takes its "pushMessage" (attributes of PushMessage) and
+        /// adds its "homeRows" (contentGroup elements as XML text) to the home canvas. An unknown
+        /// variant stops the start.
         /// </summary>
         public static void Apply(HeadendData data, string folder, string chosen)
         {
@@ -43,6 +44,11 @@ namespace Headend
                 if (variant["pushMessage"] is JsonObject message)
                 {
                     PushMessage = new XElement("PushMessage", message.Select(m => new XAttribute(m.Key, m.Value.ToString())));
+                }
+
+                if (variant["homeRows"] != null)
+                {
+                    data.Home.Element("content").Add(XElement.Parse("<rows>" + variant["homeRows"].GetValue<string>() + "</rows>").Elements());
                 }
 
                 Console.WriteLine("Setup variant " + name);

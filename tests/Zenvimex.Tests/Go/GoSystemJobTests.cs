@@ -108,5 +108,16 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith(Home, host.Do("display off").Replace(Environment.NewLine, "\n"));
             }
         }
+
+        [Fact]
+        public void AWebLinkTileHandsItsAddressToTheBrowserAndOneOfNoWebAddressOpensNothing()
+        {
+            using (var host = SetupVariant.Start("go", "links"))
+            {
+                Assert.Contains("#carouselItemLine1 TextView \"Zenvimex on the web\"", SignIn(host));
+                Assert.DoesNotContain("elsewhere ", host.Do("tap Zenvimex by post"));
+                Assert.Contains("elsewhere Intent { act=android.intent.action.VIEW dat=https://www.zenvimex.invalid/help", host.Do("tap Zenvimex on the web"));
+            }
+        }
     }
 }
