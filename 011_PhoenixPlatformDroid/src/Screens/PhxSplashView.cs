@@ -17,6 +17,8 @@ namespace Phoenix.Platform.Droid
     /// </summary>
     public abstract class PhxSplashView : MvxSplashScreenActivity
     {
+        private bool _linkQueued;
+
         protected PhxSplashView(int resourceId)
             : base(resourceId)
         {
@@ -25,7 +27,8 @@ namespace Phoenix.Platform.Droid
         protected override void OnCreate(Android.OS.Bundle bundle)
         {
             base.OnCreate(bundle);
-            if (QueueLink() && Mvx.TryResolve(out IPhxNavigationService navigation) && navigation.MainViewModel != null)
+            QueueLink();
+            if (_linkQueued && Mvx.TryResolve(out IPhxNavigationService navigation) && navigation.MainViewModel != null)
             {
                 Finish();
                 _ = Mvx.Resolve<IPhxDeeplinkService>().TryToNavigateToDeepLink();
@@ -40,17 +43,21 @@ namespace Phoenix.Platform.Droid
             }
 
             // A splash that closed for a link in the running app starts nothing.
-            if (!QueueLink() || !IsFinishing)
+            QueueLink();
+            if (!_linkQueued || !IsFinishing)
             {
                 base.InitializationComplete();
             }
         }
 
-        /// <summary>Queues the link that the splash was started for; false when there is none (or no service yet).</summary>
-        private bool QueueLink()
+        /// <summary>Queues the link that the splash was started for, once (as soon as the deep-link service is there).</summary>
+        private void QueueLink()
         {
-            return Intent?.Action == Android.Content.Intent.ActionView && Intent.Data != null
-                && Mvx.TryResolve(out IPhxDeeplinkService deeplinks) && deeplinks.QueueDeeplink(Intent.DataString);
+            if (!_linkQueued && Intent?.Action == Android.Content.Intent.ActionView && Intent.Data != null
+                && Mvx.TryResolve(out IPhxDeeplinkService deeplinks))
+            {
+                _linkQueued = deeplinks.QueueDeeplink(Intent.DataString);
+            }
         }
     }
 

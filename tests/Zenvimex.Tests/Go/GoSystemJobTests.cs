@@ -79,6 +79,7 @@ namespace Zenvimex.Tests.Go
                 var nowhere = host.Do("intent zenvimex://nowhere");
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
+                Assert.StartsWith(Home, host.Do("tap OK").Replace(Environment.NewLine, "\n"));
             }
         }
 

@@ -47,5 +47,15 @@ namespace Zenvimex.Tests.Play
                 Assert.StartsWith("activity MainView (MainViewModel)" + Environment.NewLine + "fragment HomeView", host.Do("online"));
             }
         }
+
+        [Fact]
+        public void TheGuidedSetupWaitsOnTheOfflineScreenAndGoesOnSigningInOnceOnline()
+        {
+            using (var host = AndroidHost.Host.Start("play", "source=1"))
+            {
+                Assert.StartsWith("activity PlayTVOfflineView (PlayTVOfflineViewModel)", host.Do("offline"));
+                Assert.StartsWith("activity LoginView (LoginViewModel)", host.Do("online"));
+            }
+        }
     }
 }
