@@ -71,11 +71,9 @@ namespace Zenvimex.Tests.Go
             using (var host = AndroidHost.Host.Start("go"))
             {
                 SignIn(host);
-                host.Do("key home");
                 var movie = host.Do("intent zenvimex://movie?movie=mv1002");
                 Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", movie);
                 Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", movie);
-                host.Do("key home");
                 var nowhere = host.Do("intent zenvimex://nowhere");
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
