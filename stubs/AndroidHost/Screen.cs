@@ -19,8 +19,8 @@ namespace AndroidHost
         /// The screen, one thing a line: "activity Name (ViewModel)", "fragment Name (ViewModel)"
         /// (indented by nesting), the shown views of the activity's window indented by nesting
         /// (e.g. <c>#title TextView "Home"</c>, <c>#list MvxRecyclerView 3 items</c>), then each showing
-        /// dialog with its views, the toasts and the intents that went to other apps since the last
-        /// command.
+        /// dialog with its views, the status bar's notifications, the toasts and the intents that
+        /// went to other apps since the last command.
         /// </summary>
         public string Screen
         {
