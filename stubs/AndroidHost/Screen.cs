@@ -19,8 +19,8 @@ namespace AndroidHost
         /// The screen, one thing a line: "activity Name (ViewModel)", "fragment Name (ViewModel)"
         /// (indented by nesting), the shown views of the activity's window indented by nesting
         /// (e.g. <c>#title TextView "Home"</c>, <c>#list MvxRecyclerView 3 items</c>), then each showing
-        /// dialog with its views, the toasts and the intents that went to other apps since the last
-        /// command.
+        /// dialog with its views, the status bar's notifications, the toasts and the intents that
+        /// went to other apps since the last command.
         /// </summary>
         public string Screen
         {
@@ -28,7 +28,7 @@ namespace AndroidHost
             {
                 var lines = new List<string>();
                 var top = Process.TopActivity;
-                if (top == null)
+                if (top == null || Process.ProcessKilled)
                 {
                     lines.Add("no activity (the app has closed)");
                 }
@@ -48,6 +48,7 @@ namespace AndroidHost
                     }
                 }
 
+                lines.AddRange(NotificationLines);
                 lines.AddRange(_toasts.Select(t => "toast " + Quote(t)));
                 lines.AddRange(_elsewhere.Select(i => "elsewhere " + i + (i.Extras == null ? string.Empty : " " + string.Join(" ", i.Extras.KeySet().OrderBy(k => k).Select(k => k + "=" + i.Extras.Get(k))))));
                 return string.Join(Environment.NewLine, lines);
