@@ -48,6 +48,7 @@ namespace Zenvimex.Go.Core
         IMvxCommand _remoteRecordCommand;
         IMvxCommand _watchListCommand;
         IMvxCommand _moreInfoCommand;
+        IMvxCommand _ymalSelectedCommand;
 
         public SynopsisViewModel(IZenvimexAPIService apiService, IFlowFactory flowFactory, IFormattedTextFactory formattedTextFactory,
             IZenvimexAuthenticationSession authSession, IZenvimexContentDiscoveryAPIService discoveryService,
@@ -185,6 +186,16 @@ namespace Zenvimex.Go.Core
             get { return _moreInfoCommand ?? (_moreInfoCommand = new MvxCommand(() => MoreInfoSelected = true)); }
         }
 
+        /// <summary>Opens the synopsis of a title like this one.</summary>
+        public IMvxCommand YmalSelectedCommand
+        {
+            get
+            {
+                return _ymalSelectedCommand ?? (_ymalSelectedCommand = new MvxCommand<AssetBase>(asset =>
+                    NavigationService.NavigateToAsync(MvvmCross.Platform.Mvx.Resolve<ITileNavigationFactory>().WithAsset(asset).ToString(), NavigationContext)));
+            }
+        }
+
         /// <summary>
         /// Ties the page to the deck that holds it: the page is finalized with the deck.
         /// </summary>
@@ -192,6 +203,19 @@ namespace Zenvimex.Go.Core
         {
             _parentViewModel = parent;
             NavigationContext = parent.NavigationContext;
+        }
+
+        /// <summary>A page of a deck closes through the deck, which goes back a page or closes.</summary>
+        protected override void CloseCommandExecute()
+        {
+            var deck = _parentViewModel as PhxToolbarViewModel;
+            if (deck != null)
+            {
+                deck.BackCommand.Execute(null);
+                return;
+            }
+
+            base.CloseCommandExecute();
         }
 
         public override Task Initialize()

@@ -77,15 +77,17 @@ namespace Zenvimex.Go.Core.Droid
         void OnViewModelBufferChange(SynopsisDeckPropertyChangedEventArgs args)
         {
             // Push adds the buffer's last view model as a new page. Completing the task source
-            // releases the caller that is awaiting it.
-            if(args.ChangeHint == SynopsisDeckPropertyChangeHint.Push)
+            // releases the caller that is awaiting it. A full buffer recycles a view model to its
+            // end (FIRST_TO_LAST), shown as a new page too, and back to its start (LAST_TO_FIRST),
+            // which pops that page.
+            if(args.ChangeHint == SynopsisDeckPropertyChangeHint.Push || args.ChangeHint == SynopsisDeckPropertyChangeHint.FIRST_TO_LAST)
             {
                 var fragment = new SynopsisView();
                 fragment.ViewModel = ViewModel.SynopsisViewModelBuffer.Last();
                 AddFragment(fragment);
                 args.TaskCompletionSource.SetResult(true);
             }
-            else if(args.ChangeHint == SynopsisDeckPropertyChangeHint.Pop)
+            else if(args.ChangeHint == SynopsisDeckPropertyChangeHint.Pop || args.ChangeHint == SynopsisDeckPropertyChangeHint.LAST_TO_FIRST)
             {
                 // The pop runs immediately, so the placeholder already holds the revealed page
                 // when it is queried below.

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using Android.Views;
+using Android.Widget;
+using Xunit;
+using Zenvimex.Go.Core.Droid;
+using GoResource = Zenvimex.Go.Core.Droid.Resource;
+
+namespace Zenvimex.Tests.Go
+{
+    /// <summary>
+    /// The Go app's watching jobs through the host, from its start: synopsis, playback, cast,
+    /// continue watching, watchlist and downloads.
+    /// </summary>
+    public class GoWatchJobTests
+    {
+        static AndroidHost.Host SignIn(string user = "anna", string password = "sunflower42")
+        {
+            var host = AndroidHost.Host.Start("go");
+            host.Do("tap MarketingLoginButton");
+            host.Do("type UsernameEdit " + user);
+            host.Do("type PasswordEdit " + password);
+            host.Do("tap LoginButton");
+            return host;
+        }
+
+        static string[] Lines(string screen, string start)
+        {
+            return screen.Split('\n').Select(x => x.Trim()).Where(x => x.StartsWith(start, StringComparison.Ordinal)).ToArray();
+        }
+
+        /// <summary>Taps a title like this one on the synopsis page on top of the deck.</summary>
+        static string TapSimilar(AndroidHost.Host host, string title)
+        {
+            host.Do("tap More info");
+            var page = ((SynopsisDeckView)host.Process.TopActivity).CurrentFragment.View;
+            var list = (ViewGroup)page.FindViewById(GoResource.Id.YmalAssets);
+            Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).OfType<TextView>().Single(x => x.Text == title).PerformClick();
+            return host.Do("wait");
+        }
+
+        [Fact]
+        public void TheSynopsisDeckRecyclesItsPagesPastFiveAndGoesBackThroughThem()
+        {
+            using (var host = SignIn())
+            {
+                var screen = host.Do("tap Double Shift");
+                var titles = new[] { "Double Shift", "The Pebble Collectors" };
+                for (int page = 1; page < 6; page++)
+                {
+                    screen = TapSimilar(host, titles[page % 2]);
+                }
+
+                // The sixth page recycles the second page's view model; its page is on top.
+                Assert.Equal("#AssetTitle TextView \"The Pebble Collectors\"", Lines(screen, "#AssetTitle").Last());
+                for (int page = 5; page > 1; page--)
+                {
+                    screen = host.Do("back");
+                    Assert.Equal(page, Lines(screen, "fragment SynopsisView").Length);
+                    Assert.Equal("#AssetTitle TextView \"" + titles[(page - 1) % 2] + "\"", Lines(screen, "#AssetTitle").Last());
+                }
+
+                host.Do("back");
+                Assert.StartsWith("activity MainView (MainViewModel)", host.Do("back"));
+            }
+        }
+    }
+}
