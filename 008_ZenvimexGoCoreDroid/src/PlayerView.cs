@@ -24,7 +24,7 @@ namespace Zenvimex.Go.Core.Droid
     using Phoenix.Platform.Droid;
     using OBSAFEN.Core;
 
-    public class PlayerView<TPlayerViewModel> : BasePlayerView<TPlayerViewModel>, IControlsView where TPlayerViewModel : BasePlayerViewModel
+    public partial class PlayerView<TPlayerViewModel> : BasePlayerView<TPlayerViewModel>, IControlsView where TPlayerViewModel : BasePlayerViewModel
     {
         public PlayerView(Context context, BasePlayerViewModel viewModel, FragmentManager fragmentManager) : base(context, viewModel, fragmentManager)
         {
