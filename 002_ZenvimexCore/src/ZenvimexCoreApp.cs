@@ -143,7 +143,10 @@ namespace Zenvimex.Core
             // CreateApplicationLifecycleManager take effect and its dependencies are resolved only
             // on first use.
             Mvx.RegisterSingleton<IApplicationLifecycleManager>(() => {
-                return this.CreateApplicationLifecycleManager();
+                var manager = this.CreateApplicationLifecycleManager();
+                // The local continue-watching store cleans out expired records at start.
+                manager.RegisterApplicationLifecycleCallbacks(Mvx.Resolve<ILocalContinueWatchingService>());
+                return manager;
             });
         }
 

@@ -66,3 +66,36 @@ namespace Zenvimex.Tests.Go
         }
     }
 }
+
+namespace Zenvimex.Tests.Go
+{
+    using System.Threading.Tasks;
+    using MvvmCross.Platform;
+    using Phoenix.Core;
+    using Zenvimex.API.Authentication;
+    using Zenvimex.Core;
+    using Zenvimex.Tests.Support;
+
+    /// <summary>The rules the Go app's watching jobs rest on, at its core against the headend stand-in.</summary>
+    public class GoWatchRulesTests : IClassFixture<HeadendServer>
+    {
+        public GoWatchRulesTests(HeadendServer server)
+        {
+            HeadendHost.StartGo(server);
+        }
+
+        [Fact]
+        public async Task TheAppsStartCleansExpiredRecordsOutOfTheLocalContinueWatchingStore()
+        {
+            Assert.True((await Mvx.Resolve<IZenvimexAuthenticationSession>().Login("anna", "sunflower42")).Success);
+            var local = Mvx.Resolve<ILocalContinueWatchingService>();
+            var expired = ContinueWatchingHost.Asset("id='old' contentType='MOVIE' channelCode='ZMV' image='http://img.test/old.png' expiresAt='2001-01-01T00:00:00Z'");
+            await local.UpdateCompletionAsync(expired, 0.5);
+            Assert.True(await local.IsCleaningRequired());
+
+            await Mvx.Resolve<IApplicationLifecycleManager>().OnStartAsync();
+
+            Assert.False(await local.IsCleaningRequired());
+        }
+    }
+}
