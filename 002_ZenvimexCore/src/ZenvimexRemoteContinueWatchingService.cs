@@ -499,6 +499,7 @@ namespace Zenvimex.Core
 				case PhxCatalogType.LAST_WATCHED_UC:
 				case PhxCatalogType.UNKNOWN:
 				case PhxCatalogType.LIVETV:
+				case PhxCatalogType.TYPE_USER_LIST:
 					channels = await FetchUserCatalogCarouselEmbeddedAssets(source, limit);
 					break;
 			}

@@ -155,7 +155,7 @@ namespace Headend
                 user.Catalogs[catalog + "/" + _data.VodSiteId].Add(new CatalogItem
                 {
                     AssetId = (string)item["assetId"],
-                    ShowId = (string)item["showId"] ?? "",
+                    ShowId = (string)item["showId"] ?? _data.Asset((string)item["assetId"])?.Attr("showId") ?? "",
                     Completion = (string)item["completion"] ?? "0",
                     CurrentEpisode = catalog == ContinueWatchingCatalog && item["showId"] != null,
                     LastUpdate = DateTime.UtcNow.AddHours(-age--)

@@ -64,6 +64,29 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith("activity MainView (MainViewModel)", host.Do("back"));
             }
         }
+
+        static string[] WatchlistRow(string screen)
+        {
+            var lines = screen.Split('\n').Select(x => x.Trim()).SkipWhile(x => x != "#CatalogTitle TextView \"My watchlist\"").Skip(1).TakeWhile(x => !x.StartsWith("#CatalogTitle", StringComparison.Ordinal));
+            return Lines(string.Join("\n", lines), "#carouselItemLine1").Select(x => x.Substring("#carouselItemLine1 TextView ".Length).Trim('"')).ToArray();
+        }
+
+        [Fact]
+        public void TheWatchlistRailShowsTheServersListAndTheSynopsisAddsAndRemovesTitles()
+        {
+            using (var host = SignIn())
+            {
+                Assert.Equal(new[] { "Station Nine", "Skyward Bound" }, WatchlistRow(host.Screen));
+
+                host.Do("tap Double Shift");
+                Assert.Contains("#WatchListButton CheckBox \"Watchlist\" checked", host.Do("tap WatchListButton"));
+                Assert.Equal(new[] { "Double Shift", "Station Nine", "Skyward Bound" }, WatchlistRow(host.Do("back")));
+
+                host.Do("tap Skyward Bound");
+                Assert.Contains("#WatchListButton CheckBox \"Watchlist\" unchecked", host.Do("tap WatchListButton"));
+                Assert.Equal(new[] { "Double Shift", "Station Nine" }, WatchlistRow(host.Do("back")));
+            }
+        }
     }
 }
 
