@@ -272,6 +272,9 @@ namespace AndroidHost
                     break;
                 case "wait":
                     return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages or delays"));
+                case "cast":
+                    Cast(Required(rest, "cast <name>|play|pause|finish|fail"));
+                    break;
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -297,6 +300,8 @@ namespace AndroidHost
             "advance <seconds>     let the time pass (queued messages, players)",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",
+            "cast <name>           put a cast receiver of that name on the network; cast play|pause|finish|fail",
+            "                      tells it what its player does",
             "screen                show the screen again",
             "quit                  stop");
 

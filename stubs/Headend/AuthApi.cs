@@ -1,6 +1,7 @@
 // Part of the stand-in headend (see Program.cs): sign-in, devices and the parental PIN.
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -70,7 +71,7 @@ namespace Headend
                 new XElement("Email", user.Email),
                 new XElement("ServiceTypeID", _data.ServiceIds[0]),
                 new XElement("Entitlements", user.Entitlements.Select(x => new XElement("array", x))),
-                new XElement("EntitlementTiers"),
+                new XElement("EntitlementTiers", (_data.EntitlementTiers[user.Username] as JsonArray ?? new JsonArray()).Select(x => new XElement("array", (string)x))),
                 new XElement("NotificationTags", new XElement("array", "account-" + user.AccountId)),
                 new XElement("ParentalLevel", user.ParentalLevel),
                 new XElement("PinSet", "true"),

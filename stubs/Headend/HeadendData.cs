@@ -63,12 +63,16 @@ namespace Headend
 
         public JsonArray Users { get; private set; }
 
+        /// <summary>The entitlement tiers by username (tiers.json).</summary>
+        public JsonObject EntitlementTiers { get; private set; }
+
         public static HeadendData Load(string folder)
         {
             var data = new HeadendData();
             Func<string, XElement> xml = name => XDocument.Load(Path.Combine(folder, name)).Root;
 
             data.Configuration = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "setup", "configuration.json"))).AsObject();
+            data.EntitlementTiers = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "tiers.json"))).AsObject();
             data.VodSiteId = data.Configuration["sites"]["vod"].GetValue<string>();
             data.LiveSiteId = data.Configuration["sites"]["live"].GetValue<string>();
             data.CacheVersion = data.Configuration["cacheVersion"].GetValue<string>();

@@ -87,6 +87,33 @@ namespace Zenvimex.Tests.Go
                 Assert.Equal(new[] { "Double Shift", "Station Nine" }, WatchlistRow(host.Do("back")));
             }
         }
+
+        [Fact]
+        public void AClassifiedTitlePlaysAfterThePinAndATitleOutsideThePackageStaysLocked()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Last Train to Wexley");
+                var pin = host.Do("tap Watch now");
+                Assert.Contains("fragment PinView (PinViewModel)", pin);
+                Assert.Contains("#TitleText TextView \"Enter your PIN\"", pin);
+                foreach (var digit in "1234")
+                {
+                    host.Do("vm Digit " + digit);
+                }
+
+                var player = host.Do("wait");
+                Assert.StartsWith("activity FullscreenPlayerActivity (PlayerViewModel)" + Environment.NewLine + "fragment MELVOTRAExoPlayer", player);
+                Assert.Contains("#PlayerTitle PhxTextView \"Last Train to Wexley\"", player);
+            }
+
+            using (var host = SignIn("carl", "meadowlark3"))
+            {
+                var synopsis = host.Do("tap Double Shift");
+                Assert.Contains("#LockedImage ImageView", synopsis);
+                Assert.StartsWith("activity SynopsisDeckView", host.Do("tap Watch now"));
+            }
+        }
     }
 }
 
