@@ -1,6 +1,8 @@
 // Part of the host: a cast receiver on the device's network (the device part of stubs/GoogleCast,
 // CastReceiver), which the host adds to the app's media router and plays as the receiver would.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Gms.Cast;
 using Android.Support.V7.Media;
@@ -37,6 +39,18 @@ namespace AndroidHost
                     MediaRouter.GetInstance(Application.Context).AddRoute(CastReceiver);
                     break;
             }
+        }
+
+        /// <summary>What the receiver shows, for the screen: its name, its player's state and the media it holds.</summary>
+        IEnumerable<string> CastLines()
+        {
+            if (CastReceiver?.Media == null)
+            {
+                return Enumerable.Empty<string>();
+            }
+
+            var states = new[] { "unknown", "idle", "playing", "paused", "buffering" };
+            return new[] { "cast " + Quote(CastReceiver.Device.FriendlyName) + " " + states[CastReceiver.PlayerState] + " " + CastReceiver.Media };
         }
 
         CastReceiver Receiver() => CastReceiver ?? throw new CommandException("no cast receiver (cast <name> adds one)");

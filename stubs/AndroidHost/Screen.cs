@@ -48,6 +48,7 @@ namespace AndroidHost
                     }
                 }
 
+                lines.AddRange(CastLines());
                 lines.AddRange(_toasts.Select(t => "toast " + Quote(t)));
                 lines.AddRange(_elsewhere.Select(i => "elsewhere " + i + (i.Extras == null ? string.Empty : " " + string.Join(" ", i.Extras.KeySet().OrderBy(k => k).Select(k => k + "=" + i.Extras.Get(k))))));
                 return string.Join(Environment.NewLine, lines);

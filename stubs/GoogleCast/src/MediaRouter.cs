@@ -214,14 +214,36 @@ namespace Android.Support.V7.App
     /// <summary>
     /// The route button of a menu item, for the app's router.
     /// </summary>
-    public partial class MediaRouteActionProvider : Java.Lang.Object
+    public partial class MediaRouteActionProvider : Android.Support.V4.View.ActionProvider
     {
-        public MediaRouteActionProvider(Context context)
+        public MediaRouteActionProvider(Context context) : base(context)
         {
             Router = Android.Support.V7.Media.MediaRouter.GetInstance(context);
         }
 
         public Android.Support.V7.Media.MediaRouter Router { get; }
+
+        /// <summary>
+        /// The route button's click: the chooser lists the receivers by name and selects the one
+        /// picked; while one is selected, the controller offers to stop casting.
+        /// </summary>
+        public override bool OnPerformDefaultAction()
+        {
+            var routes = Router.Routes;
+            var selected = Router.SelectedRoute;
+            var builder = new Android.App.AlertDialog.Builder(Context);
+            if (selected == null)
+            {
+                builder.SetTitle("Cast to").SetItems(routes.Select(r => r.Name).ToArray(), (sender, e) => Router.SelectRoute(routes[e.Which]));
+            }
+            else
+            {
+                builder.SetTitle(selected.Name).SetPositiveButton("Stop casting", (sender, e) => Router.Unselect(Android.Support.V7.Media.MediaRouter.UnselectReasonStopped));
+            }
+
+            builder.Show();
+            return true;
+        }
     }
 
     /// <summary>

@@ -114,6 +114,37 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith("activity SynopsisDeckView", host.Do("tap Watch now"));
             }
         }
+
+        /// <summary>Puts a receiver on the network and picks it with the cast button.</summary>
+        static void ConnectCast(AndroidHost.Host host)
+        {
+            host.Do("cast Living Room TV");
+            Assert.Contains("dialog AlertDialog \"Cast to\"", host.Do("tap Cast"));
+            host.Do("tap Living Room TV");
+        }
+
+        [Fact]
+        public void AUserWithTheCastTierCastsToTheReceiverAndOneWithoutPlaysOnThePhone()
+        {
+            using (var host = SignIn())
+            {
+                ConnectCast(host);
+                host.Do("tap Double Shift");
+                Assert.Contains("cast \"Living Room TV\" buffering Double Shift", host.Do("tap Watch now"));
+                var playing = host.Do("cast play");
+                Assert.Contains("cast \"Living Room TV\" playing Double Shift", playing);
+                Assert.StartsWith("activity SynopsisDeckView", playing);
+            }
+
+            using (var host = SignIn("carl", "meadowlark3"))
+            {
+                ConnectCast(host);
+                host.Do("tap S2 E4, Zen Drama");
+                var player = host.Do("tap Watch now");
+                Assert.StartsWith("activity FullscreenPlayerActivity (PlayerViewModel)", player);
+                Assert.DoesNotContain("cast \"", player);
+            }
+        }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the support library's toolbar (Android.Support.V7.Widget.Toolbar): a bar that shows
 // its menu's visible items as its children (an item's action view, else a button with its title)
-// and raises MenuItemClick when one is clicked.
+// and raises MenuItemClick when one is clicked (unless the item's action provider takes the click).
 using System;
 using Android.Content;
 using Android.Util;
@@ -40,7 +40,13 @@ namespace Android.Support.V7.Widget
                 if (view == null)
                 {
                     var button = new TextView(Context) { Text = item.Title, Clickable = true, Enabled = item.IsEnabled };
-                    button.Click += (sender, e) => MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
+                    button.Click += (sender, e) =>
+                    {
+                        if ((((MenuItemImpl)item).ActionProvider as Android.Support.V4.View.ActionProvider)?.OnPerformDefaultAction() != true)
+                        {
+                            MenuItemClick?.Invoke(this, new MenuItemClickEventArgs(true, item));
+                        }
+                    };
                     view = button;
                 }
 
