@@ -89,7 +89,7 @@ namespace Zenvimex.Core
         PlayerSessionConsumerType _consumerMask = PlayerSessionConsumerType.All;
         List<Cuepoint> _adBreaks = new List<Cuepoint>();
         CancellationTokenSource _loadCancellation = new CancellationTokenSource();
-        System.Threading.Timer _playbackTimeoutTimer;
+        TimeSpan? _playbackTimeoutFrom;
         TimeSpan _playbackTimeout = TimeSpan.Zero;
         CancellationTokenSource _downloadExpiry;
 
@@ -1295,6 +1295,13 @@ namespace Zenvimex.Core
             }
 
             LastPosition = player.Position;
+            var timeoutFrom = _playbackTimeoutFrom;
+            if (timeoutFrom.HasValue && _playbackTimeout > TimeSpan.Zero && player.Position - timeoutFrom.Value >= _playbackTimeout)
+            {
+                _playbackTimeoutFrom = null;
+                OnPlaybackTimeout(null);
+            }
+
             if (!IsUserScrubbing)
             {
                 ScrubPosition = player.Position;
@@ -1452,8 +1459,8 @@ namespace Zenvimex.Core
         #region Still-watching timeout
 
         /// <summary>
-        /// Arms the still-watching counter with the setup bundle's timeout; when it runs out
-        /// during playback the still-watching prompt is shown, and an unanswered prompt closes the
+        /// Arms the still-watching counter with the setup bundle's timeout, counted in played time
+        /// (the player's position); when it runs out during playback the still-watching prompt is shown, and an unanswered prompt closes the
         /// player.
         /// </summary>
         protected virtual void SetupPlaybackTimeoutCounter()
@@ -1481,16 +1488,10 @@ namespace Zenvimex.Core
                 return;
             }
 
+            // The counter runs on the player's clock: it starts from where playback is now.
             lock (_consumersLock)
             {
-                if (_playbackTimeoutTimer == null)
-                {
-                    _playbackTimeoutTimer = new System.Threading.Timer(OnPlaybackTimeout, null, _playbackTimeout, Timeout.InfiniteTimeSpan);
-                }
-                else
-                {
-                    _playbackTimeoutTimer.Change(_playbackTimeout, Timeout.InfiniteTimeSpan);
-                }
+                _playbackTimeoutFrom = _player?.Position ?? TimeSpan.Zero;
             }
         }
 
@@ -1498,8 +1499,7 @@ namespace Zenvimex.Core
         {
             lock (_consumersLock)
             {
-                _playbackTimeoutTimer?.Dispose();
-                _playbackTimeoutTimer = null;
+                _playbackTimeoutFrom = null;
             }
         }
 

@@ -145,6 +145,25 @@ namespace Zenvimex.Tests.Go
                 Assert.DoesNotContain("cast \"", player);
             }
         }
+
+        [Fact]
+        public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Watch now");
+                host.Do("advance 1");
+                Assert.DoesNotContain("Are you still watching?", host.Do("advance 10000"));
+                var asked = host.Do("advance 801");
+                Assert.Contains("#TitleText TextView \"Are you still watching?\"", asked);
+
+                Assert.DoesNotContain("Are you still watching?", host.Do("tap Continue watching"));
+                Assert.Contains("Are you still watching?", host.Do("advance 10801"));
+                System.Threading.Thread.Sleep(6000);
+                Assert.StartsWith("activity MainView (MainViewModel)" + Environment.NewLine + "fragment HomeView", host.Do("wait"));
+            }
+        }
     }
 }
 
