@@ -383,6 +383,12 @@ namespace AndroidHost
         public void Dispose()
         {
             Process?.Exit();
+            // The device's players go with the app's process.
+            foreach (var player in Com.Google.Android.Exoplayer2.ExoPlayerHost.Players)
+            {
+                player.Release();
+            }
+
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();

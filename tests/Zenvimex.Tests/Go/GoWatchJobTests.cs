@@ -17,11 +17,19 @@ namespace Zenvimex.Tests.Go
         static AndroidHost.Host SignIn(string user = "anna", string password = "sunflower42")
         {
             var host = AndroidHost.Host.Start("go");
-            host.Do("tap MarketingLoginButton");
-            host.Do("type UsernameEdit " + user);
-            host.Do("type PasswordEdit " + password);
-            host.Do("tap LoginButton");
-            return host;
+            try
+            {
+                host.Do("tap MarketingLoginButton");
+                host.Do("type UsernameEdit " + user);
+                host.Do("type PasswordEdit " + password);
+                host.Do("tap LoginButton");
+                return host;
+            }
+            catch
+            {
+                host.Dispose();
+                throw;
+            }
         }
 
         static string[] Lines(string screen, string start)

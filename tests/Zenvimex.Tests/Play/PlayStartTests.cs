@@ -54,9 +54,9 @@ namespace Zenvimex.Tests.Play
                 Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
                 Assert.Contains("  #menu1 TextView \"Home\" selected", home);
                 Assert.Contains("  VerticalCarouselListGridView 9 items", home);
-                // The rows with tiles, in the server's order (its watchlist and free-to-air rows are empty here).
+                // The rows with tiles, in the server's order (its free-to-air rows are empty here).
                 Assert.Equal(
-                    new[] { "Featured", "On now", "Continue watching", "New movies", "Popular shows", "Trending now", "Latest episodes" },
+                    new[] { "Featured", "On now", "Continue watching", "My watchlist", "New movies", "Popular shows", "Trending now", "Latest episodes" },
                     home.Where(line => line.StartsWith("    TextView \"", StringComparison.Ordinal)).Select(line => line.Split('"')[1]));
                 Assert.Contains("      #ci_Line1 TextView \"Northern Static\"", home);
             }
