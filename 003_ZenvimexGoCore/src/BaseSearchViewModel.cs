@@ -258,12 +258,13 @@ namespace Zenvimex.Go.Core
         }
 
         /// <summary>
-        /// Searches for the picked term; a suggestion is reported to content discovery. The term
+        /// Searches for the picked term (or, with none, the typed text); a suggestion is reported to content discovery. The term
         /// becomes the newest recent search.
         /// </summary>
         protected async Task RunSearch(Selection<ISearchTerm> selection)
         {
-            var term = selection?.Identifier;
+            // No term picked (typed and sent with the keyboard's search key): the typed text.
+            var term = selection?.Identifier ?? (string.IsNullOrWhiteSpace(_searchText) ? null : new SearchTerm(_searchText, _searchText, 0, null, null, 0));
             if (term == null || string.IsNullOrWhiteSpace(term.Term))
             {
                 return;

@@ -288,7 +288,7 @@ namespace AndroidHost
             "tap <id-name|text>    click the visible view with that id name or text",
             "type <id-name> <text> type the text into that field",
             "key <name>            press a key: back, home, search, menu, up, down, left, right, centre, enter,",
-            "                      play, pause, playpause, 0-9 (or any Keycode name)",
+            "                      play, pause, playpause, assist, 0-9 (or any Keycode name)",
             "back                  press back",
             "rotate                turn the device (portrait/landscape)",
             "offline, online       lose or get back the network connection",
@@ -471,6 +471,14 @@ namespace AndroidHost
                 _own.Add(home);
                 Process.MoveToBackground();
                 Process.StartActivity(home);
+                return;
+            }
+
+            if (name == "assist")
+            {
+                // The system hands the assist key to the activity that answers ACTION_ASSIST (the
+                // device's assistant, or a launcher's own catcher of it).
+                Process.StartActivity(new Intent(Intent.ActionAssist).AddCategory(Intent.CategoryDefault));
                 return;
             }
 
