@@ -53,5 +53,72 @@ namespace Zenvimex.Tests.Play
                 Assert.DoesNotContain(assist, line => line.StartsWith("elsewhere", StringComparison.Ordinal));
             }
         }
+
+        [Fact]
+        public void KidsShowsTheKidsCanvasRows()
+        {
+            using (var host = StartSignedIn())
+            {
+                var kids = Lines(host.Do("tap Kids"));
+                Assert.Equal("fragment KidsView (KidsCatalogViewModel)", kids[1]);
+                Assert.Equal(
+                    new[] { "Kids channels", "Movies for kids", "Shows for kids" },
+                    kids.Where(line => line.StartsWith("    TextView \"", StringComparison.Ordinal)).Select(line => line.Split('"')[1]));
+            }
+        }
+
+        [Fact]
+        public void TheLibraryFiltersInPlaceAndItsShowAllFilterOpensTheCollection()
+        {
+            using (var host = StartSignedIn())
+            {
+                host.Do("tap menu3");
+                var comedy = Lines(host.Do("tap Comedy"));
+                Assert.Contains("    TextView \"Comedy\" selected", comedy);
+                Assert.Contains("  VerticalCarouselListGridView 1 items", comedy);
+                Assert.Contains("      #ci_Line1 TextView \"Double Shift\"", comedy);
+
+                var all = Lines(host.Do("tap All movies"));
+                Assert.Equal("activity CollectionView (CollectionCategoryTreeViewModel)", all[0]);
+                Assert.Contains("    #gridView HorizontalCarouselGridView 14 items", all);
+
+                Assert.Equal("fragment AnytimeView (AnytimeCategoryTreeViewModel)", Lines(host.Do("key back"))[1]);
+            }
+        }
+
+        [Fact]
+        public void TheSynopsisListsAShowsEpisodesBySeason()
+        {
+            using (var host = StartSignedIn())
+            {
+                var synopsis = host.Do("tap Station Nine");
+                Assert.Contains("#watchButton Button \"Watch Now\" focused", synopsis);
+                Assert.DoesNotContain("watchBlockedMessage", synopsis);
+
+                host.Do("key down");
+                var episodes = Lines(host.Do("key centre"));
+                Assert.Contains("  #episodeList VerticalCarouselGridView 2 items", episodes);
+                Assert.Contains("    TextView \"Season 2\"", episodes);
+                Assert.Contains("    TextView \"4 episodes\"", episodes);
+                Assert.Contains("      TextView \"Night Bus\"", episodes);
+
+                Assert.Contains("#watchButton Button \"Watch Now\"", host.Do("key back"));
+            }
+        }
+
+        [Fact]
+        public void AMovieOutsideTheSubscriptionSaysSoAndDoesNotPlay()
+        {
+            using (var host = AndroidHost.Host.Start("play"))
+            {
+                host.Do("type LoginView_Username cleo");
+                host.Do("key enter");
+                host.Do("type LoginView_Password meadowlark3");
+                host.Do("key enter");
+                var synopsis = host.Do("tap Northern Static");
+                Assert.Contains("#watchBlockedMessage TextView \"This is not part of your subscription.\"", synopsis);
+                Assert.StartsWith("activity SynopsisView", host.Do("key centre"));
+            }
+        }
     }
 }
