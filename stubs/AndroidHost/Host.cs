@@ -163,6 +163,7 @@ namespace AndroidHost
             }
 
             _connectivity.SetActiveNetwork(Network);
+            ExoPlayerHost.Describer = DescribeMedia;
             Process.Start(assembly);
             if (launchExtras.Length == 0)
             {
@@ -378,6 +379,7 @@ namespace AndroidHost
         public void Dispose()
         {
             Process?.Exit();
+            ExoPlayerHost.Describer = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();

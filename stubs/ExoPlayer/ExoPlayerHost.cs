@@ -71,13 +71,25 @@ namespace Com.Google.Android.Exoplayer2
             }
         }
 
+        /// <summary>
+        /// The device's look at media that SetMedia did not describe: its length from the URI, or
+        /// null for a live stream.
+        /// </summary>
+        public static Func<string, TimeSpan?> Describer { get; set; }
+
         internal static Media Describe(global::Android.Net.Uri uri)
         {
             lock (Gate)
             {
                 Media media;
-                return _media.TryGetValue(uri.ToString(), out media) ? media : new Media { DurationMs = C.TimeUnset, Bitrates = new[] { Format.NoValue } };
+                if (_media.TryGetValue(uri.ToString(), out media))
+                {
+                    return media;
+                }
             }
+
+            var length = Describer?.Invoke(uri.ToString());
+            return new Media { DurationMs = length.HasValue ? (long)length.Value.TotalMilliseconds : C.TimeUnset, Bitrates = new[] { Format.NoValue } };
         }
 
         internal sealed class Media

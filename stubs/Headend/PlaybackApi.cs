@@ -245,7 +245,7 @@ namespace Headend
         }
 
         /// <summary>
-        /// GET stream/{assetId}/{file}: a short HLS playlist (.m3u8), a few bytes standing for a
+        /// GET stream/{assetId}/{file}: an HLS playlist (.m3u8) of the asset's length, a few bytes standing for a
         /// segment, an mp4 or a licence; nothing here is decoded.
         /// </summary>
         public IResult Stream(HttpContext context)
@@ -253,13 +253,18 @@ namespace Headend
             var file = (string)context.Request.RouteValues["file"];
             if (file.EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
             {
+                // An on-demand asset's playlist lasts as long as the asset and ends; a live one
+                // (a channel, or an asset of no length) keeps three segments open.
+                var asset = _data.Asset((string)context.Request.RouteValues["assetId"]);
+                var seconds = asset == null || asset.Attr("contentType") == "LINEAR" ? 0 : Wire.ToInt(asset.Attr("duration"), 0);
                 var playlist = new StringBuilder("#EXTM3U\n#EXT-X-VERSION:3\n#EXT-X-TARGETDURATION:10\n#EXT-X-MEDIA-SEQUENCE:0\n");
-                for (var i = 0; i < 3; i++)
+                for (var i = 0; i < (seconds > 0 ? (seconds + 9) / 10 : 3); i++)
                 {
-                    playlist.Append(string.Format(CultureInfo.InvariantCulture, "#EXTINF:10.0,\nsegment{0}.ts\n", i));
+                    var length = seconds > 0 ? Math.Min(10, seconds - 10 * i) : 10;
+                    playlist.Append(string.Format(CultureInfo.InvariantCulture, "#EXTINF:{0}.0,\nsegment{1}.ts\n", length, i));
                 }
 
-                return Results.Text(playlist.Append("#EXT-X-ENDLIST\n").ToString(), "application/x-mpegURL");
+                return Results.Text((seconds > 0 ? playlist.Append("#EXT-X-ENDLIST\n") : playlist).ToString(), "application/x-mpegURL");
             }
 
             var type = file.EndsWith(".mp4", StringComparison.OrdinalIgnoreCase) ? "video/mp4" : (file.EndsWith(".ts", StringComparison.OrdinalIgnoreCase) ? "video/MP2T" : "application/octet-stream");

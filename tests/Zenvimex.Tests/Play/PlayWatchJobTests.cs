@@ -120,5 +120,44 @@ namespace Zenvimex.Tests.Play
                 Assert.StartsWith("activity SynopsisView", host.Do("key centre"));
             }
         }
+        [Fact]
+        public void PlaybackPausesFastForwardsAndAsksWhetherSomeoneIsStillWatching()
+        {
+            using (var host = StartSignedIn())
+            {
+                host.Do("tap Northern Static");
+                host.Do("key centre");
+                host.Do("advance 1");
+                var playing = host.Do("advance 125");
+                Assert.Contains("#player_duration TextView \"01h 54m\"", playing);
+                Assert.Contains("#player_position TextView \"02m\"", playing);
+                Assert.Contains("#player_state TextView \"PLAYING\"", playing);
+
+                Assert.Contains("#player_state TextView \"PAUSED\"", host.Do("key playpause"));
+                var forward = host.Do("key right");
+                Assert.Contains("#player_state TextView \"FAST_FORWARDING\"", forward);
+                Assert.Contains("PhxTextView \"2x\"", forward);
+                Assert.Contains("PhxTextView \"4x\"", host.Do("key right"));
+                host.Do("key playpause");
+
+                var asked = host.Do("advance 14400");
+                Assert.Contains("TextView \"Are you still watching?\"", asked);
+            }
+        }
+
+        [Fact]
+        public void AnEpisodeNearItsEndTellsThatTheNextOneComes()
+        {
+            using (var host = StartSignedIn())
+            {
+                host.Do("tap S1 E3, Zen Drama");
+                host.Do("key centre");
+                host.Do("advance 1");
+                var early = host.Do("advance 1000");
+                Assert.Contains("#player_episode TextView \"Storm Warning\"", early);
+                Assert.DoesNotContain("#next_episode", early);
+                Assert.Contains("#next_episode TextView \"Next episode soon\"", host.Do("advance 1670"));
+            }
+        }
     }
 }
