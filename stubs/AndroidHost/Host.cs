@@ -160,6 +160,7 @@ namespace AndroidHost
             if (_tv)
             {
                 Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
+                InstallTuner();
             }
 
             _connectivity.SetActiveNetwork(Network);

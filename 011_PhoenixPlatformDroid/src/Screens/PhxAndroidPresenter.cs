@@ -74,6 +74,8 @@ namespace Phoenix.Platform.Droid
         private readonly List<PendingPage> _pendingPages = new List<PendingPage>();
         private MvxAndroidLifetimeMonitor _monitor;
         private Fragment _created;
+        private Type _startingActivity;
+        private readonly List<Action> _afterStart = new List<Action>();
 
         public PhxAndroidPresenter(IEnumerable<Assembly> androidViewAssemblies)
             : base(androidViewAssemblies)
@@ -189,8 +191,22 @@ namespace Phoenix.Platform.Droid
             return _created;
         }
 
+        /// <summary>A dialog shown while an activity starts goes on that activity once it resumes.</summary>
+        protected override void ShowActivity(Type view, MvxActivityPresentationAttribute attribute, MvxViewModelRequest request)
+        {
+            _startingActivity = view;
+            EnsureMonitor();
+            base.ShowActivity(view, attribute, request);
+        }
+
         protected override void ShowDialogFragment(Type view, MvxDialogFragmentPresentationAttribute attribute, MvxViewModelRequest request)
         {
+            if (_startingActivity != null && !_startingActivity.IsInstanceOfType(CurrentActivity))
+            {
+                _afterStart.Add(() => ShowDialogFragment(view, attribute, request));
+                return;
+            }
+
             var dialog = (DialogFragment)CreateFragment(view, request);
             dialog.Cancelable = attribute.Cancelable;
             var styled = attribute as PhxDialogFragmentPresentationAttribute;
@@ -294,6 +310,14 @@ namespace Phoenix.Platform.Droid
 
         private void OnActivityChanged(object sender, MvxActivityEventArgs e)
         {
+            if (e.ActivityState == MvxActivityState.OnResume && _startingActivity != null && _startingActivity.IsInstanceOfType(e.Activity))
+            {
+                _startingActivity = null;
+                var waiting = _afterStart.ToList();
+                _afterStart.Clear();
+                waiting.ForEach(show => show());
+            }
+
             var hostType = (e.Activity as IMvxAndroidView)?.ViewModel?.GetType();
             var pending = _pendingPages.FirstOrDefault(p => p.HostType == hostType);
             if (e.ActivityState != MvxActivityState.OnResume || pending == null)

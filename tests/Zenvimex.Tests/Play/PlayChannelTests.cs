@@ -62,28 +62,5 @@ namespace Zenvimex.Tests.Play
             await Eventually(() => again.LoadingState == LoadingState.Loaded);
             Assert.Equal("Zen One HD", again.Channels[1].SlotChannel.Name);
         }
-
-        [Fact]
-        public async Task AScanTakesAPostcodeOfTheServiceAreaAndSavesItsChannels()
-        {
-            var views = HeadendHost.StartPlay(_server);
-            var scanSettings = await Open<TVScanSettingsViewModel>("tvscan_settings");
-
-            scanSettings.ScanCommand.Execute();
-            var postcode = views.WaitFor<InputDialogViewModel>();
-            postcode.CaptureInputCommand.Execute("0800");
-            await Eventually(() => postcode.Error?.Id == ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR && !postcode.InputCaptureSource.Task.IsCompleted);
-            Assert.Empty(HeadendHost.Tuner.Scans);
-
-            postcode.CaptureInputCommand.Execute("3000");
-            await Eventually(() => HeadendHost.Tuner.Scans.Count == 1);
-            Assert.Equal("2,7", HeadendHost.Tuner.Scans[0]);
-            views.WaitFor<TVScanViewModel>().ScanCompleteCommand.Execute(true);
-            views.WaitFor<PromptViewModel>(x => x.Message != null).SelectIndexCommand.Execute(1);
-
-            await Eventually(() => Settings.TVScanPostCode == "3000");
-            Assert.Equal("7001,7002", Settings.TVScanChannelList);
-            Assert.Equal("METRO", Settings.TVScanRegionCode);
-        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Android's Android.Content.ContentResolver and Android.Database.ICursor, as the
-// Play app's TV scan service reads the TV's channel and programme provider. No content provider is
-// installed in the stand-in (the TV's provider is a device part that the host does not hold), so a
-// query answers null, as Android does for an authority that no provider serves.
+// Play app's TV scan service reads the TV's channel and programme provider. A query goes to the
+// provider that the host installed for the URI's authority (ActivityThread.AddContentProvider), or
+// answers null, as Android does for an authority that no provider serves.
 using Android.Database;
 
 namespace Android.Content
@@ -17,7 +17,7 @@ namespace Android.Content
     {
         public ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
-            return null;
+            return Android.App.ActivityThread.Current?.ContentProvider(uri?.Authority)?.Invoke(uri, projection);
         }
     }
 }
