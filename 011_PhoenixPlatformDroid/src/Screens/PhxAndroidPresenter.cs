@@ -191,7 +191,7 @@ namespace Phoenix.Platform.Droid
             return _created;
         }
 
-        /// <summary>A dialog shown while an activity starts goes on that activity once it resumes.</summary>
+        /// <summary>A dialog shown while an activity starts goes on the activity that resumes next.</summary>
         protected override void ShowActivity(Type view, MvxActivityPresentationAttribute attribute, MvxViewModelRequest request)
         {
             _startingActivity = view;
@@ -310,7 +310,7 @@ namespace Phoenix.Platform.Droid
 
         private void OnActivityChanged(object sender, MvxActivityEventArgs e)
         {
-            if (e.ActivityState == MvxActivityState.OnResume && _startingActivity != null && _startingActivity.IsInstanceOfType(e.Activity))
+            if (e.ActivityState == MvxActivityState.OnResume && _startingActivity != null)
             {
                 _startingActivity = null;
                 var waiting = _afterStart.ToList();
