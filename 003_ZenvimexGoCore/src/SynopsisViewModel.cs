@@ -287,7 +287,9 @@ namespace Zenvimex.Go.Core
                 Asset = AssetBase,
                 Creator = this,
                 NavigationContext = NavigationContext,
-                Parameters = new Dictionary<string, string>(Properties)
+                Parameters = new Dictionary<string, string>(Properties),
+                // Watch picks up where the user left off (the button then reads Resume).
+                Options = new MediaOptions { ResumePlayback = true }
             });
         }
 

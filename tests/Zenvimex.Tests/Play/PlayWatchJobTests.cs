@@ -146,17 +146,17 @@ namespace Zenvimex.Tests.Play
         }
 
         [Fact]
-        public void AnEpisodeNearItsEndTellsThatTheNextOneComes()
+        public void AnEpisodeResumesWhereItWasLeftAndNearItsEndTellsThatTheNextOneComes()
         {
             using (var host = StartSignedIn())
             {
-                host.Do("tap S1 E3, Zen Drama");
+                Assert.Contains("#watchButton Button \"Resume\" focused", host.Do("tap S1 E3, Zen Drama"));
                 host.Do("key centre");
-                host.Do("advance 1");
-                var early = host.Do("advance 1000");
-                Assert.Contains("#player_episode TextView \"Storm Warning\"", early);
-                Assert.DoesNotContain("#next_episode", early);
-                Assert.Contains("#next_episode TextView \"Next episode soon\"", host.Do("advance 1670"));
+                var resumed = host.Do("advance 1");
+                Assert.Contains("#player_episode TextView \"Storm Warning\"", resumed);
+                Assert.Contains("#player_position TextView \"27m\"", resumed);
+                Assert.DoesNotContain("#next_episode", host.Do("advance 960"));
+                Assert.Contains("#next_episode TextView \"Next episode soon\"", host.Do("advance 100"));
             }
         }
     }
