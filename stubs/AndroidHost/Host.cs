@@ -380,6 +380,12 @@ namespace AndroidHost
         public void Dispose()
         {
             Process?.Exit();
+            // The process's players end with it.
+            foreach (var player in ExoPlayerHost.Players)
+            {
+                player.Release();
+            }
+
             ExoPlayerHost.Describer = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
