@@ -37,6 +37,7 @@ namespace Zenvimex.Go.Core.Droid
 					renderModeMapping = 2;
 					break;
 				case PhxCatalogItemRenderMode.TebletGridPoster:
+				case PhxCatalogItemRenderMode.Promo:
 					renderModeMapping = 3;
 					break;
 				case PhxCatalogItemRenderMode.ChannelTileHidden:

@@ -265,7 +265,9 @@ namespace Zenvimex.Go.Core.Droid
             int width = screenSize.X;
 
             float padding = Resources.GetDimension(Resource.Dimension.standard_offset);
-            float itemWidth = Resources.GetDimension(ViewHolderUtils.DimenIdWidthForTile(item));
+            // A mode with no width of its own (0) takes its width from the screen.
+            int widthId = ViewHolderUtils.DimenIdWidthForTile(item);
+            float itemWidth = widthId != 0 ? Resources.GetDimension(widthId) : ViewHolderUtils.AbsoluteWidthForTile(item);
 
             // Example: width 1080, tile 300, padding 16 gives floor(1080/316)=3 columns. A tile
             // wider than the screen gives 0, and the division below then fails.

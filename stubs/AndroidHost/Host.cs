@@ -272,6 +272,9 @@ namespace AndroidHost
                     break;
                 case "wait":
                     return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages or delays"));
+                case "scroll":
+                    Scroll(Required(rest, "scroll <id-name>"));
+                    break;
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -297,6 +300,7 @@ namespace AndroidHost
             "advance <seconds>     let the time pass (queued messages, players)",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",
+            "scroll <id-name>      drag that list with a finger and let it go",
             "screen                show the screen again",
             "quit                  stop");
 

@@ -42,8 +42,8 @@ namespace Headend
         }
 
         /// <summary>
-        /// A canvas of data/canvas with every &lt;assetItem ref&gt; replaced by its item; items
-        /// that keep refuses are left out.
+        /// A canvas of data/canvas with every &lt;assetItem ref&gt; replaced by its item (one without
+        /// ref, a "see all" tile, goes out as written); items that keep refuses are left out.
         /// </summary>
         private XElement Canvas(XElement page, Func<XElement, bool> keep)
         {
@@ -51,7 +51,7 @@ namespace Headend
             foreach (var group in page.Element("content").Elements("contentGroup"))
             {
                 content.Add(new XElement("contentGroup", group.Attributes(),
-                    group.Elements("assetItem").Select(x => Item(x.Attr("ref"))).Where(x => x != null && keep(x))));
+                    group.Elements("assetItem").Select(x => x.Attribute("ref") == null ? new XElement(x) : Item(x.Attr("ref"))).Where(x => x != null && keep(x))));
             }
 
             return new XElement(page.Name, page.Attributes(), content);

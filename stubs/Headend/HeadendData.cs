@@ -112,7 +112,7 @@ namespace Headend
         /// </summary>
         private void Check()
         {
-            var refs = Home.Descendants("assetItem").Concat(Kids.Descendants("assetItem")).Concat(Promos.Descendants("promoItem")).Select(x => x.Attr("ref"))
+            var refs = Home.Descendants("assetItem").Concat(Kids.Descendants("assetItem")).Concat(Promos.Descendants("promoItem")).Where(x => x.Attribute("ref") != null).Select(x => x.Attr("ref"))
                 .Concat(_programmes.Values.SelectMany(x => x).Where(x => x.Attribute("assetId") != null).Select(x => x.Attr("assetId")))
                 .Concat(Users.SelectMany(x => x["watchlist"].AsArray().Concat(x["continueWatching"].AsArray())).Select(x => (string)x["assetId"]));
             var missing = refs.Where(x => Asset(x) == null && Channel(x) == null)

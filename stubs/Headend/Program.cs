@@ -71,6 +71,9 @@ namespace Headend
             app.Map(Api + "asset.class.api.php/GOgetAssetData/{site}/{assetId}", Handler(content.AssetData));
             app.Map(Api + "epg.class.api.php/GOgetEventByID/{site}/{channelId}/{eventId}", Handler(content.EventById));
             app.Map(Api + "bundle.class.api.php/getPromoCarousel/{carousel}", Handler(content.PromoCarousel));
+            var browse = new BrowseApi(data, store, content);
+            app.Map(Api + "categoryTree.class.api.php/GOgetAssets/{site}", Handler(browse.CategoryTreeOfPath));
+            app.Map(Api + "iq.class.api.php/{operation}/{site}", Handler(browse.Iq));
 
             app.Map(Api + "playback.class.api.php/GOgetVODConfig/{site}/{version}/{assetId}", Handler(c => playback.Config(c, false)));
             app.Map(Api + "playback.class.api.php/GOgetLiveConfig/{site}/{version}/{assetId}", Handler(c => playback.Config(c, true)));

@@ -41,7 +41,7 @@ namespace Zenvimex.Core.Carousels
         {
             // Throws if position is outside AssetItems; no bounds check is made here.
             var item = raw.AssetItems[position];
-            return CatalogItemForAsset(item, raw);
+            return CatalogItemForAsset((IPhxAsset)item, raw);
         }
 
         /// <summary>
@@ -55,11 +55,20 @@ namespace Zenvimex.Core.Carousels
             {
                 catalogItems = raw
                 .AssetItems
-                .Select(arg => CatalogItemForAsset(arg, raw))
+                .Select(arg => CatalogItemForAsset((IPhxAsset)arg, raw))
                 .ToList();
             }
 
             return catalogItems;
+        }
+
+        /// <summary>
+        /// Each asset goes through this virtual, so that a subclass (the promo rows') may build its
+        /// own tiles.
+        /// </summary>
+        protected override IPhxCatalogItemViewModel CatalogItemForAsset(IPhxAsset asset, CanvasContentGroup contentGroup)
+        {
+            return CatalogItemForAsset(asset as AssetBase, contentGroup);
         }
 
         /// <summary>

@@ -160,7 +160,7 @@ namespace Zenvimex.Core.Carousels
 			var catalogType = CatalogTypeForContentGroup(contentGroup, dataSource);
 
 			// Choose converter...
-			var converter = ConverterForContentGroup(contentGroup, catalogType);
+			var converter = ConverterForContentGroup(contentGroup, catalogType, dataSource);
 
 			// Choose updater...
 			var updater = UpdaterForContentGroup(contentGroup, catalogType);
@@ -227,7 +227,7 @@ namespace Zenvimex.Core.Carousels
 		}
 
 		/// <summary>
-		/// Only a usercatalog source that is not supported returns null, which lets the next source
+		/// Only a usercatalog or promo source that is not supported returns null, which lets the next source
 		/// be tried. An unrecognised scheme, such as the "unknown" placeholder, returns a
 		/// ContentGroupDataSource at once, so any later fallback is never reached.
 		/// </summary>
@@ -257,13 +257,23 @@ namespace Zenvimex.Core.Carousels
 				return new RecommendationsDataSource(contentGroup);
 			case "cache":
 				return new CacheDataSource(contentGroup, source);
+			case "promo":
+				// Like an unsupported usercatalog source, promos switched off let the next source
+				// be tried.
+				if (Mvx.Resolve<IPhxBehaviours>().BoolBehaviourForKey("support_promo_tiles", null)) {
+					return new PromoDataSource(contentGroup, source);
+				}
+				return null;
 			}
 
 			return new ContentGroupDataSource(contentGroup);
 		}
 
-		private IPhxObjectListConverter<CanvasContentGroup, IPhxCatalogItemViewModel> ConverterForContentGroup(CanvasContentGroup contentGroup, PhxCatalogType catalogType)
+		private IPhxObjectListConverter<CanvasContentGroup, IPhxCatalogItemViewModel> ConverterForContentGroup(CanvasContentGroup contentGroup, PhxCatalogType catalogType, IPhxObjectDataSource<CanvasContentGroup> dataSource)
 		{
+			if (dataSource is PromoDataSource) {
+				return new PromoContentGroupCatalogItemConverter (_setupBundle);
+			}
 			if (catalogType == PhxCatalogType.TYPE_RECOMMENDATIONS_CAROUSEL) {
 				return new RecommendationsContentGroupCatalogItemConverter ();
 			}

@@ -21,6 +21,7 @@ namespace Zenvimex.Core.Carousels
             var viewModel = CreateCatalogItemViewModel(asset) as PromoCatalogItemViewModel;
             SetContentMode(viewModel, asset as AssetBase, contentGroup);
             SetRenderMode(viewModel, contentGroup);
+            viewModel.RenderMode = PhxCatalogItemRenderMode.Promo;
 
             // These direct casts assume every asset here is a PromoItem. The later is-check only
             // guards the link, preview and watchlist flags.

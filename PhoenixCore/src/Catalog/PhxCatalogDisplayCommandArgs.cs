@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Phoenix.Core.Carousels;
 
-namespace Phoenix.Platform.Droid
+namespace Phoenix.Core.Carousels
 {
     /// <summary>
     /// How a list's report of its shown cells is meant: Reset replaces every earlier report.

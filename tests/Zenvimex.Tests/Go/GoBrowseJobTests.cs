@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Threading;
+using MvvmCross.Binding.BindingContext;
+using Xunit;
+using Zenvimex.Core.Carousels;
+using Zenvimex.Go.Core.Droid;
+
+namespace Zenvimex.Tests.Go
+{
+    /// <summary>
+    /// The Go app's browsing jobs through the host, against the server stand-in: home rows, the
+    /// promo row, live TV's set-top box recording, the on-demand tree, kids and search.
+    /// </summary>
+    public class GoBrowseJobTests
+    {
+        static AndroidHost.Host SignedIn(string username = "anna", string password = "sunflower42")
+        {
+            var host = AndroidHost.Host.Start("go");
+            host.Do("tap MarketingLoginButton");
+            host.Do("type UsernameEdit " + username);
+            host.Do("type PasswordEdit " + password);
+            host.Do("tap LoginButton");
+            return host;
+        }
+
+        /// <summary>The menu takes one tap a second (its command drops faster ones).</summary>
+        static string TapMenu(AndroidHost.Host host, string item)
+        {
+            Thread.Sleep(1000);
+            host.Do("tap drawerButton");
+            return host.Do("tap " + item);
+        }
+
+        [Fact]
+        public void TheRowsSeeAllTileOpensItsCollectionAndAHomeTileOpensItsSynopsis()
+        {
+            using (var host = SignedIn())
+            {
+                // The "New movies" row ends in a see-all tile: every movie, the latest first.
+                var collection = host.Do("tap See all");
+                Assert.StartsWith("activity CollectionView (CollectionCategoryTreeViewModel)", collection);
+                Assert.Contains("#carousels CategoryTreeRecyclerView 14 items", collection);
+                Assert.Equal("#carouselItemLine1 TextView \"Northern Static\"", collection.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("#carouselItemLine1")));
+
+                Assert.Contains("fragment HomeView (HomeCatalogViewModel)", host.Do("back"));
+                var synopsis = host.Do("tap Skyward Bound");
+                Assert.Contains("fragment SynopsisView (SynopsisViewModel)", synopsis);
+                Assert.Contains("#AssetTitle TextView \"Skyward Bound\"", synopsis);
+            }
+        }
+
+        [Fact]
+        public void ThePromoRowShowsTheServersPromotionsAndATileInViewCountsDownToItsPreview()
+        {
+            using (var host = SignedIn())
+            {
+                Assert.Contains("#carouselItemLine1 TextView \"New this week\"", host.Screen);
+                var home = host.Process.TopActivity.ShownFragments.Select(x => x.Key).OfType<HomeView>().Single();
+                var featured = ((HomeCatalogViewModel)((IMvxBindingContextOwner)home).BindingContext.DataContext).Items.Cast<CatalogViewModel>().First().Items.Cast<PromoCatalogItemViewModel>().ToList();
+                Assert.All(featured, x => Assert.Equal(PromoPlaybackState.IDLE, x.PromoPlaybackState));
+
+                // Dragging the page tells each row which tiles it shows; a promo tile fully in view
+                // starts its dwell countdown.
+                host.Do("scroll carousels");
+                Assert.All(featured, x => Assert.Equal(PromoPlaybackState.COUNTDOWN, x.PromoPlaybackState));
+            }
+        }
+
+        [Fact]
+        public void TheIqButtonRecordsOnTheUsersSetTopBoxAndAUserWithoutOneIsTold()
+        {
+            using (var host = SignedIn())
+            {
+                TapMenu(host, "Live TV");
+                Assert.Contains("#IqImageButton ImageView selected", host.Do("tap IqImageButton"));
+            }
+
+            using (var host = SignedIn("cara", "meadowlark3"))
+            {
+                TapMenu(host, "Live TV");
+                var refused = host.Do("tap IqImageButton");
+                Assert.Contains("#MessageText TextView \"No set-top box is paired with your account.\"", refused);
+            }
+        }
+    }
+}
