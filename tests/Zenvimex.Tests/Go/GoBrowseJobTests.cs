@@ -82,5 +82,38 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#MessageText TextView \"No set-top box is paired with your account.\"", refused);
             }
         }
+
+        [Fact]
+        public void AnytimeShowsACarouselPerCategoryAndATabFiltersToThatCategory()
+        {
+            using (var host = SignedIn())
+            {
+                var anytime = TapMenu(host, "Anytime");
+                Assert.Contains("#Tabs MvxRecyclerView 6 items", anytime);
+                Assert.Contains("#carousels CategoryTreeRecyclerView 5 items", anytime);
+
+                // The tabs take one tap half a second.
+                Thread.Sleep(600);
+                var drama = host.Do("tap Drama");
+                Assert.Contains("#carousels CategoryTreeRecyclerView 4 items", drama);
+                Assert.Contains("#carouselItemLine1 TextView \"Paper Lanterns\"", drama);
+                Assert.DoesNotContain("Iron Meadow", drama);
+            }
+        }
+
+        [Fact]
+        public void KidsShowsTheKidsRowsAndAKidsTileOpensItsSynopsis()
+        {
+            using (var host = SignedIn())
+            {
+                var kids = TapMenu(host, "Kids");
+                Assert.StartsWith("activity KidsView (KidsViewModel)", kids);
+                Assert.Contains("#CatalogTitle TextView \"Movies for kids\"", kids);
+                Assert.DoesNotContain("Iron Meadow", kids);
+
+                var synopsis = host.Do("tap Rustle and the Moon Kite");
+                Assert.Contains("#AssetTitle TextView \"Rustle and the Moon Kite\"", synopsis);
+            }
+        }
     }
 }
