@@ -6,7 +6,8 @@ namespace Android.OS
 {
     public abstract partial class CountDownTimer : Java.Lang.Object
     {
-        static readonly Handler MainHandler = new Handler(Looper.MainLooper);
+        // The main looper of the process the timer was made in (a host may run one process after another).
+        readonly Handler _handler = new Handler(Looper.MainLooper);
         readonly long _millisInFuture;
         readonly long _countDownInterval;
         readonly Action _step;
@@ -28,15 +29,15 @@ namespace Android.OS
         /// </summary>
         public CountDownTimer Start()
         {
-            MainHandler.RemoveCallbacks(_step);
+            _handler.RemoveCallbacks(_step);
             _stopAt = SystemClock.UptimeMillis() + _millisInFuture;
-            MainHandler.Post(_step);
+            _handler.Post(_step);
             return this;
         }
 
         public void Cancel()
         {
-            MainHandler.RemoveCallbacks(_step);
+            _handler.RemoveCallbacks(_step);
         }
 
         void Step()
@@ -49,7 +50,7 @@ namespace Android.OS
             }
 
             OnTick(left);
-            MainHandler.PostDelayed(_step, _countDownInterval > 0 ? Math.Min(_countDownInterval, left) : left);
+            _handler.PostDelayed(_step, _countDownInterval > 0 ? Math.Min(_countDownInterval, left) : left);
         }
     }
 }
