@@ -6,8 +6,7 @@ namespace Android.OS
 {
     public abstract partial class CountDownTimer : Java.Lang.Object
     {
-        // The main looper of the process the timer was made in (a host may run one process after another).
-        readonly Handler _handler = new Handler(Looper.MainLooper);
+        static readonly Handler MainHandler = new Handler(Looper.MainLooper);
         readonly long _millisInFuture;
         readonly long _countDownInterval;
         readonly Action _step;
@@ -29,15 +28,15 @@ namespace Android.OS
         /// </summary>
         public CountDownTimer Start()
         {
-            _handler.RemoveCallbacks(_step);
+            MainHandler.RemoveCallbacks(_step);
             _stopAt = SystemClock.UptimeMillis() + _millisInFuture;
-            _handler.Post(_step);
+            MainHandler.Post(_step);
             return this;
         }
 
         public void Cancel()
         {
-            _handler.RemoveCallbacks(_step);
+            MainHandler.RemoveCallbacks(_step);
         }
 
         void Step()
@@ -50,7 +49,7 @@ namespace Android.OS
             }
 
             OnTick(left);
-            _handler.PostDelayed(_step, _countDownInterval > 0 ? Math.Min(_countDownInterval, left) : left);
+            MainHandler.PostDelayed(_step, _countDownInterval > 0 ? Math.Min(_countDownInterval, left) : left);
         }
     }
 }
