@@ -22,6 +22,10 @@ namespace Zenvimex.Go.Core.Droid
             SupportActionBar.SetDisplayShowCustomEnabled(true);
 
             InitialiseSearch();
+
+            // The search screen's toolbar keeps only accessibility and settings, so its search
+            // field stands on its own at the right of the action bar.
+            SupportActionBar.CustomView?.FindViewById<Android.Views.ViewGroup>(Resource.Id.RightItem)?.AddView(SearchView);
         }
     }
 }

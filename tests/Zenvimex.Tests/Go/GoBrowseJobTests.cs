@@ -115,5 +115,23 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#AssetTitle TextView \"Rustle and the Moon Kite\"", synopsis);
             }
         }
+
+        [Fact]
+        public void SearchSuggestsTermsFindsTitlesFindsNothingForANonsenseTermAndKeepsRecentSearches()
+        {
+            using (var host = SignedIn())
+            {
+                Assert.Contains("#search_src_text EditText hint=\"Search movies, shows and channels\"", host.Do("tap Search"));
+                var suggested = host.Do("type search_src_text Harbour");
+                Assert.Contains("#SearchTerms MvxRecyclerView 2 items", suggested);
+                Assert.Contains("TextView \"The Quiet Harbour\"", host.Do("key enter").Split("#SearchResults")[1]);
+
+                host.Do("type search_src_text zzqx");
+                Assert.Contains("#SearchResults MvxRecyclerView 0 items", host.Do("key enter"));
+
+                var recent = host.Do("type search_src_text ");
+                Assert.Contains("#SearchTerms MvxRecyclerView 2 items" + System.Environment.NewLine + "    TextView \"zzqx\"" + System.Environment.NewLine + "    TextView \"Harbour\"", recent);
+            }
+        }
     }
 }

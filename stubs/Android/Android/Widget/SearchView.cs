@@ -18,7 +18,8 @@ namespace Android.Widget
         public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             FocusChange += (sender, e) => QueryTextFocusChange?.Invoke(this, e);
-            _field = new EditText(context) { ImeOptions = ImeAction.Search };
+            // The query field has the support library's id where the app's resources hold it.
+            _field = new EditText(context) { ImeOptions = ImeAction.Search, Id = context.Resources.GetIdentifier("search_src_text", "id", context.PackageName) };
             _field.TextChanged += (sender, e) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, _field.Text));
             _field.EditorAction += (sender, e) => QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, _field.Text));
             AddView(_field);
