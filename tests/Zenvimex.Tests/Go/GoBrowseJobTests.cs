@@ -37,6 +37,7 @@ namespace Zenvimex.Tests.Go
             using (var host = SignedIn())
             {
                 // The "New movies" row ends in a see-all tile: every movie, the latest first.
+                host.Do("wait");
                 var collection = host.Do("tap See all");
                 Assert.StartsWith("activity CollectionView (CollectionCategoryTreeViewModel)", collection);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 14 items", collection);
