@@ -283,6 +283,9 @@ namespace AndroidHost
                 case "cast":
                     Cast(Required(rest, "cast <name>|play|pause|finish|fail"));
                     break;
+                case "scroll":
+                    Scroll(Required(rest, "scroll <id-name>"));
+                    break;
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -312,6 +315,7 @@ namespace AndroidHost
             "vm <command> [arg]    run a command of the screen's view model",
             "cast <name>           put a cast receiver of that name on the network; cast play|pause|finish|fail",
             "                      tells it what its player does",
+            "scroll <id-name>      drag that list with a finger and let it go",
             "screen                show the screen again",
             "quit                  stop");
 
