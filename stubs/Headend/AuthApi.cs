@@ -73,8 +73,8 @@ namespace Headend
                 new XElement("EntitlementTiers"),
                 new XElement("NotificationTags", new XElement("array", "account-" + user.AccountId)),
                 new XElement("ParentalLevel", user.ParentalLevel),
-                new XElement("PinSet", "true"),
-                new XElement("ParentalControlEnabled", "true"),
+                new XElement("PinSet", user.PinSet ? "true" : "false"),
+                new XElement("ParentalControlEnabled", user.ParentalControlEnabled ? "true" : "false"),
                 new XElement("WatchlistCount", _store.Catalog(user, UserStore.WatchlistCatalog + "/" + _data.VodSiteId).Count),
                 DeviceList(user));
         }
@@ -225,8 +225,8 @@ namespace Headend
             var answer = errorCode == null ? new XElement("Parental", new XElement("Status", "Success")) : Failure("Parental", errorCode, message);
             answer.Add(
                 new XElement("ParentalLevel", user.ParentalLevel),
-                new XElement("PinSet", "true"),
-                new XElement("ParentalControlEnabled", "true"),
+                new XElement("PinSet", user.PinSet ? "true" : "false"),
+                new XElement("ParentalControlEnabled", user.ParentalControlEnabled ? "true" : "false"),
                 new XElement("AttemptsRemaining", _store.PinAttemptsRemaining(user)),
                 new XElement("LockoutMinutes", _store.PinLockoutMinutes(user)));
             return answer;

@@ -38,6 +38,13 @@ namespace Headend
         public int PinFailures { get; set; }
         public DateTime PinLockedUntil { get; set; }
         public string ParentalLevel { get; set; }
+
+        /// <summary>Whether the user has a PIN: one in users.json, or one the app set.</summary>
+        public bool PinSet { get; set; }
+
+        /// <summary>On while the user has a PIN and a level other than NC (the app's "off").</summary>
+        public bool ParentalControlEnabled { get; set; }
+
         public string AccountId { get; set; }
         public string Email { get; set; }
         public int MaxDevices { get; set; }
@@ -113,7 +120,8 @@ namespace Headend
                 {
                     Username = (string)node["username"],
                     Password = (string)node["password"],
-                    PinHash = Sha1((string)node["pin"]),
+                    PinHash = string.IsNullOrEmpty((string)node["pin"]) ? null : Sha1((string)node["pin"]),
+                    PinSet = !string.IsNullOrEmpty((string)node["pin"]),
                     ParentalLevel = (string)node["parentalLevel"],
                     AccountId = (string)node["accountId"],
                     Email = (string)node["email"],
@@ -132,6 +140,7 @@ namespace Headend
                     Catalogs = new Dictionary<string, List<CatalogItem>>(),
                     SyncTokens = new Dictionary<string, string>()
                 };
+                user.ParentalControlEnabled = user.PinSet && user.ParentalLevel != "NC";
                 foreach (var name in new[] { WatchlistCatalog, ContinueWatchingCatalog })
                 {
                     foreach (var site in new[] { data.VodSiteId, data.LiveSiteId })
@@ -377,7 +386,8 @@ namespace Headend
         }
 
         /// <summary>
-        /// Sets the PIN (its SHA-1) when one is given and the parental level when one is given.
+        /// Sets the PIN (its SHA-1) when one is given and the parental level when one is given;
+        /// the controls are on while there is a PIN and the level is not NC.
         /// </summary>
         public void SetParental(User user, string pinHash, string level)
         {
@@ -394,6 +404,9 @@ namespace Headend
                 {
                     user.ParentalLevel = level;
                 }
+
+                user.PinSet = user.PinHash != null;
+                user.ParentalControlEnabled = user.PinSet && user.ParentalLevel != "NC";
             }
         }
 
