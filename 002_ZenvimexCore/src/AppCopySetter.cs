@@ -19,6 +19,7 @@ namespace Phoenix.Core
         private readonly object _lock = new object();
         private readonly List<Registration> _registrations = new List<Registration>();
         private readonly Dictionary<Registration, IFormattedText> _texts = new Dictionary<Registration, IFormattedText>();
+        private readonly List<Action<List<IFormattedText>>> _applies = new List<Action<List<IFormattedText>>>();
         private IAppCopyManager _copyManager;
 
         public AppCopySetter(IZenvimexAPIService apiService)
@@ -36,7 +37,26 @@ namespace Phoenix.Core
             Register(new Registration(id, true), null);
         }
 
+        /// <summary>
+        /// Reads the copy again and hands it once more to each apply callback given so far, so a
+        /// page that refreshes after a change (a device removed, a preference switched) shows
+        /// the new text.
+        /// </summary>
         public async Task RefreshCopyAsync()
+        {
+            await ReadCopyAsync().ConfigureAwait(false);
+            List<Action<List<IFormattedText>>> applies;
+            lock (_lock)
+            {
+                applies = _applies.ToList();
+            }
+            foreach (var apply in applies)
+            {
+                apply(Texts());
+            }
+        }
+
+        private async Task ReadCopyAsync()
         {
             var copyManager = await FetchCopyManagerAsync().ConfigureAwait(false);
 
@@ -91,19 +111,27 @@ namespace Phoenix.Core
 
         public async Task ApplyAsync(Action<List<IFormattedText>> apply)
         {
-            await RefreshCopyAsync().ConfigureAwait(false);
+            await ReadCopyAsync().ConfigureAwait(false);
+            if (apply != null)
+            {
+                lock (_lock)
+                {
+                    _applies.Add(apply);
+                }
+                apply(Texts());
+            }
+        }
 
-            List<IFormattedText> texts;
+        private List<IFormattedText> Texts()
+        {
             lock (_lock)
             {
                 // An id registered while the refresh ran is looked up now.
-                texts = _registrations
+                return _registrations
                     .OrderBy(x => x.IsError)
                     .Select(x => _texts.TryGetValue(x, out IFormattedText text) ? text : Lookup(_copyManager, x))
                     .ToList();
             }
-
-            apply?.Invoke(texts);
         }
 
         private void Register(Registration registration, object[] copyParams)

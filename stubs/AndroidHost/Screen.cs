@@ -124,6 +124,7 @@ namespace AndroidHost
 
             if (view is CompoundButton button)
             {
+                shows = true;
                 parts.Add(button.Checked ? "checked" : "unchecked");
             }
 

@@ -45,6 +45,12 @@ namespace Headend
         /// <summary>On while the user has a PIN and a level other than NC (the app's "off").</summary>
         public bool ParentalControlEnabled { get; set; }
 
+        /// <summary>
+        /// How many devices the user may still remove this month (the app's "registrations
+        /// remaining"): users.json's deregistrationsPerMonth, else 2; each removal takes one.
+        /// </summary>
+        public int DeregistrationsLeft { get; set; }
+
         public string AccountId { get; set; }
         public string Email { get; set; }
         public int MaxDevices { get; set; }
@@ -122,6 +128,7 @@ namespace Headend
                     Password = (string)node["password"],
                     PinHash = string.IsNullOrEmpty((string)node["pin"]) ? null : Sha1((string)node["pin"]),
                     PinSet = !string.IsNullOrEmpty((string)node["pin"]),
+                    DeregistrationsLeft = (int?)node["deregistrationsPerMonth"] ?? 2,
                     ParentalLevel = (string)node["parentalLevel"],
                     AccountId = (string)node["accountId"],
                     Email = (string)node["email"],
@@ -312,6 +319,7 @@ namespace Headend
                 }
 
                 user.Devices.Remove(device);
+                user.DeregistrationsLeft = Math.Max(0, user.DeregistrationsLeft - 1);
                 foreach (var token in _loginTokens.Where(x => x.Value.Item1 == user && x.Value.Item2 == deviceId).Select(x => x.Key).ToList())
                 {
                     _loginTokens.Remove(token);
