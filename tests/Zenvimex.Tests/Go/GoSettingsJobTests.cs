@@ -24,9 +24,16 @@ namespace Zenvimex.Tests.Go
                 Thread.Sleep(1000);
                 host.Do("tap drawerButton");
                 host.Do("tap Settings");
-                host.Do("tap Terms of use");
-                var vm = (Zenvimex.Core.TermsConditionsViewModel)((IMvxBindingContextOwner)host.Process.TopActivity.ShownFragments.Select(x => x.Key).Last()).BindingContext.DataContext;
-                _out.WriteLine("terms: " + (vm.TermsConditions == null ? "null" : vm.TermsConditions.RawValue + " | " + vm.TermsConditions.StringValue));
+                host.Do("tap Parental controls");
+                foreach (var d in "9999") host.Do("vm Digit " + d);
+                _out.WriteLine(host.Screen);
+                Thread.Sleep(6000);
+                host.Do("wait");
+                var vm = (Zenvimex.Core.PinViewModel)((IMvxBindingContextOwner)host.Process.TopActivity.ShownFragments.Select(x => x.Key).Last()).BindingContext.DataContext;
+                _out.WriteLine("pin=" + vm.Pin + " locked=" + vm.PinLocked + " state=" + vm.State + " error=" + vm.Error?.RawValue);
+                foreach (var d in "1234") host.Do("vm Digit " + d);
+                _out.WriteLine("pin=" + vm.Pin + " locked=" + vm.PinLocked + " state=" + vm.State + " error=" + vm.Error?.RawValue);
+                _out.WriteLine(host.Do("wait"));
             }
         }
     }
