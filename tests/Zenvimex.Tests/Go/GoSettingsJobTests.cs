@@ -1,39 +1,187 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platform;
 using Xunit;
-using Xunit.Abstractions;
+using Zenvimex.API.Authentication;
 
 namespace Zenvimex.Tests.Go
 {
+    /// <summary>
+    /// The Go app's settings jobs (G4, G21 to G30) through the host, from the app's start against
+    /// the server stand-in, each with a harmless mistake first.
+    /// </summary>
     public class GoSettingsJobTests
     {
-        readonly ITestOutputHelper _out;
-        public GoSettingsJobTests(ITestOutputHelper o) { _out = o; }
+        /// <summary>Signs in (the menu takes one tap a second) and opens the settings.</summary>
+        static AndroidHost.Host SignedInSettings(string user, string password)
+        {
+            var host = AndroidHost.Host.Start("go");
+            host.Do("tap MarketingLoginButton");
+            host.Do("type UsernameEdit " + user);
+            host.Do("type PasswordEdit " + password);
+            host.Do("tap LoginButton");
+            Thread.Sleep(1000);
+            host.Do("tap drawerButton");
+            Assert.Contains("fragment SettingsView (SettingsViewModel)", host.Do("tap Settings"));
+            return host;
+        }
+
+        static string TypePin(AndroidHost.Host host, string pin)
+        {
+            foreach (var digit in pin)
+            {
+                host.Do("vm Digit " + digit);
+            }
+            return host.Screen;
+        }
+
+        /// <summary>The line shown after that one (a list item's next view).</summary>
+        static string After(string screen, string line)
+        {
+            var lines = screen.Split('\n').Select(x => x.Trim()).ToList();
+            return lines[lines.IndexOf(line) + 1];
+        }
+
+        /// <summary>Lets the PIN dialog's five seconds of error pass.</summary>
+        static void AfterPinError(AndroidHost.Host host)
+        {
+            Thread.Sleep(5500);
+            host.Do("wait");
+        }
 
         [Fact]
-        public void Debug()
+        public void G21_G26_G27_G29_TheHubListsTheBundlesEntriesAndOpensHelpPrivacyAndTheTerms()
+        {
+            using (var host = SignedInSettings("anna", "sunflower42"))
+            {
+                var hub = host.Screen;
+                Assert.Contains("#WelcomeText TextView \"Hello anna\"", hub);
+                foreach (var entry in new[] { "Help", "Parental controls", "Manage devices", "Data usage", "Send feedback", "Sign out" })
+                {
+                    Assert.Contains("TextView \"" + entry + "\"", hub);
+                }
+
+                Assert.Contains("#QuestionText TextView \"What is the parental PIN for?\"", host.Do("tap Help"));
+                host.Do("back");
+                var privacy = host.Do("tap Privacy");
+                Assert.Contains("fragment PrivacyView (PrivacyViewModel)", privacy);
+                const string Suggestions = "TextView \"Suggestions based on what I watch\"";
+                Assert.NotEqual(After(privacy, Suggestions), After(host.Do("tap Suggestions based on what I watch"), Suggestions));
+                host.Do("back");
+                Assert.Contains("#TermsText TextView \"<html><body><h2>Terms of use</h2>", host.Do("tap Terms of use"));
+            }
+        }
+
+        [Fact]
+        public void G22_G23_AWrongPinTellsTheAttemptsLeftTheRightOneOpensParentalControlsWhichSwitchOffAndChangeThePin()
+        {
+            using (var host = SignedInSettings("anna", "sunflower42"))
+            {
+                Assert.Contains("#TitleText TextView \"Enter your PIN\"", host.Do("tap Parental controls"));
+                Assert.Contains("#ErrorText TextView \"2 attempts remaining\"", TypePin(host, "9999"));
+                AfterPinError(host);
+
+                var parental = TypePin(host, "1234");
+                Assert.Contains("fragment ParentalView (ParentalViewModel)", parental);
+                Assert.Contains("#EnabledControlSwitch Switch checked", parental);
+                Assert.Contains("#EnabledControlSwitch Switch unchecked", host.Do("tap EnabledControlSwitch"));
+                Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsParentalControlEnabled);
+                Assert.Contains("#EnabledControlSwitch Switch checked", host.Do("tap EnabledControlSwitch"));
+
+                Assert.Contains("#MessageText TextView \"Enter a new PIN\"", host.Do("tap ChangePinLayout"));
+                TypePin(host, "5678");
+                Assert.Contains("#MessageText TextView \"Confirm your new PIN\"", host.Do("tap ActionButton"));
+                TypePin(host, "5678");
+                Assert.Contains("#DisabledMessage TextView \"Your PIN has been changed.\"", host.Do("tap ActionButton"));
+            }
+        }
+
+        [Fact]
+        public void G23_AUserWithoutAPinCreatesOneConfirmingItAfterAMismatchAndGetsParentalControls()
+        {
+            using (var host = SignedInSettings("carol", "meadowlark3"))
+            {
+                Assert.Contains("#TitleText TextView \"Create a PIN\"", host.Do("tap Parental controls"));
+                TypePin(host, "2580");
+                Assert.Contains("#TitleText TextView \"Re-enter your PIN\"", host.Do("tap ActionButton"));
+                TypePin(host, "2581");
+                host.Do("tap ActionButton");
+                AfterPinError(host);
+                TypePin(host, "2580");
+                Assert.Contains("#DisabledMessage TextView \"Your PIN has been set.\"", host.Do("tap ActionButton"));
+                var parental = host.Do("back");
+                Assert.Contains("fragment ParentalView (ParentalViewModel)", parental);
+                Assert.Contains("#EnabledControlSwitch Switch checked", parental);
+                Assert.True(Mvx.Resolve<IZenvimexAuthenticationSession>().IsParentalControlSet);
+            }
+        }
+
+        [Fact]
+        public void G24_G25_ADeviceIsRemovedAfterItsPromptAndTheMobileQualityIsChosen()
+        {
+            using (var host = SignedInSettings("anna", "sunflower42"))
+            {
+                var devices = host.Do("tap Manage devices");
+                Assert.Contains("#RegistrationsText TextView \"Registrations remaining: 2\"", devices);
+                Assert.Contains("TextView \"Living room box\" disabled", devices);
+                Assert.Contains("#MessageText TextView \"Remove this device from your account?\"", host.Do("tap Anna's phone"));
+                Assert.Contains("TextView \"Anna's phone\"", host.Do("tap Cancel"));
+                host.Do("tap Anna's phone");
+                devices = host.Do("tap Remove");
+                Assert.DoesNotContain("Anna's phone", devices);
+                Assert.Contains("#RegistrationsText TextView \"Registrations remaining: 1\"", devices);
+
+                host.Do("back");
+                Assert.Contains("fragment DataUsageView (DataUsageViewModel)", host.Do("tap Data usage"));
+                var quality = host.Do("tap High quality");
+                Assert.Equal("CheckBox checked", After(quality, "TextView \"High quality\""));
+                Assert.Equal("CheckBox unchecked", After(quality, "TextView \"Low quality\""));
+            }
+        }
+
+        [Fact]
+        public void G4_AtTheDeviceLimitSignInOffersTheDevicesToReplace()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
                 host.Do("tap MarketingLoginButton");
-                host.Do("type UsernameEdit anna");
-                host.Do("type PasswordEdit sunflower42");
+                host.Do("type UsernameEdit ben");
+                host.Do("type PasswordEdit riverstone7");
+                var replace = host.Do("tap LoginButton");
+                Assert.Contains("fragment DeviceReplaceView (DeviceReplaceViewModel)", replace);
+                Assert.Contains("TextView \"Bedroom TV\"", replace);
+                Assert.Contains("fragment PromptView (PromptViewModel)", host.Do("tap Cancel"));
+                Assert.Contains("fragment LoginView (LoginViewModel)", host.Do("tap OK"));
+
+                host.Do("type PasswordEdit riverstone7");
                 host.Do("tap LoginButton");
-                Thread.Sleep(1000);
-                host.Do("tap drawerButton");
-                host.Do("tap Settings");
-                host.Do("tap Parental controls");
-                foreach (var d in "9999") host.Do("vm Digit " + d);
-                _out.WriteLine(host.Screen);
-                Thread.Sleep(6000);
-                host.Do("wait");
-                var vm = (Zenvimex.Core.PinViewModel)((IMvxBindingContextOwner)host.Process.TopActivity.ShownFragments.Select(x => x.Key).Last()).BindingContext.DataContext;
-                _out.WriteLine("pin=" + vm.Pin + " locked=" + vm.PinLocked + " state=" + vm.State + " error=" + vm.Error?.RawValue);
-                foreach (var d in "1234") host.Do("vm Digit " + d);
-                _out.WriteLine("pin=" + vm.Pin + " locked=" + vm.PinLocked + " state=" + vm.State + " error=" + vm.Error?.RawValue);
-                _out.WriteLine(host.Do("wait"));
+                Assert.StartsWith("activity MainView (MainViewModel)" + Environment.NewLine + "fragment HomeView", host.Do("tap Bedroom TV"));
+                Assert.DoesNotContain(Mvx.Resolve<IZenvimexAuthenticationSession>().Devices, x => x.DeviceNickname == "Bedroom TV");
+            }
+        }
+
+        [Fact]
+        public void G28_G30_FeedbackNeedsAnEmailAndReachesTheServerSignOutAsksThenGoesBackToTheGate()
+        {
+            using (var host = SignedInSettings("anna", "sunflower42"))
+            {
+                host.Do("tap Send feedback");
+                host.Do("type EmailEdit anna");
+                Assert.Contains("#SendButton Button \"Send\" disabled", host.Do("type FeedbackEdit The guide is great"));
+                host.Do("type EmailEdit anna@example.test");
+                Assert.Contains("#MessageText TextView \"Your feedback has been sent.\"", host.Do("tap SendButton"));
+                host.Do("back");
+                host.Do("back");
+
+                Assert.Contains("#MessageText TextView \"Are you sure you want to sign out?\"", host.Do("tap Sign out"));
+                Assert.Contains("#WelcomeText TextView \"Hello anna\"", host.Do("tap Cancel"));
+                host.Do("tap Sign out");
+                Assert.StartsWith("activity ModalStackView (PhxModalStackViewModel)" + Environment.NewLine + "fragment MarketingView", host.Do("vm SelectIndex 0"));
+                var session = Mvx.Resolve<IZenvimexAuthenticationSession>();
+                Assert.False(session.IsAuthenticated);
+                Assert.Null(session.LoginToken);
             }
         }
     }
