@@ -95,6 +95,7 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#MessageText TextView \"Confirm your new PIN\"", host.Do("tap ActionButton"));
                 TypePin(host, "5678");
                 Assert.Contains("#DisabledMessage TextView \"Your PIN has been changed.\"", host.Do("tap ActionButton"));
+
             }
         }
 
@@ -119,10 +120,14 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G24_G25_ADeviceIsRemovedAfterItsPromptAndTheMobileQualityIsChosen()
+        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptAndTheMobileQualityIsChosen()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
+                host.Do("tap Parental controls");
+                Assert.Contains("#MessageText TextView \"Email sent\"", host.Do("tap ForgotPinLink"));
+                Assert.Contains("fragment SettingsView (SettingsViewModel)", host.Do("back"));
+
                 var devices = host.Do("tap Manage devices");
                 Assert.Contains("#RegistrationsText TextView \"Registrations remaining: 2\"", devices);
                 Assert.Contains("TextView \"Living room box\" disabled", devices);
