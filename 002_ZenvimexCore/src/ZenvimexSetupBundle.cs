@@ -1072,6 +1072,7 @@ namespace Zenvimex.Core
 
 						// Unlike the FAQ, terms are cached on every platform.
 						await store.StoreAsync(termsKey, stream);
+						stream.Position = 0;
 					}
 					if ((stream != null) && (stream.Length > 0))
 					{

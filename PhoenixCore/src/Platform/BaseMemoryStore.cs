@@ -24,17 +24,10 @@ namespace Phoenix.Core
                 return;
             }
 
-            // The caller may read the stream on after storing it (the setup bundle's terms do),
-            // so a seekable stream is left where it was.
-            var start = stream.CanSeek ? stream.Position : 0;
             using (var buffer = new MemoryStream())
             {
                 await stream.CopyToAsync(buffer).ConfigureAwait(false);
                 Store[key] = buffer.ToArray();
-            }
-            if (stream.CanSeek)
-            {
-                stream.Position = start;
             }
         }
 
