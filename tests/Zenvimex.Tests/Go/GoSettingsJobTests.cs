@@ -44,6 +44,16 @@ namespace Zenvimex.Tests.Go
             return lines[lines.IndexOf(line) + 1];
         }
 
+        /// <summary>
+        /// Lets the app's background saving (sign-in, settings) end before the host goes, so that
+        /// none of it lands in the next app's start.
+        /// </summary>
+        static void Settle(AndroidHost.Host host)
+        {
+            Thread.Sleep(2000);
+            host.Do("wait");
+        }
+
         /// <summary>Lets the PIN dialog's five seconds of error pass.</summary>
         static void AfterPinError(AndroidHost.Host host)
         {
@@ -71,6 +81,7 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("TextView \"Suggestions based on what I watch\"", privacy);
                 host.Do("back");
                 Assert.Contains("#TermsText TextView \"<html><body><h2>Terms of use</h2>", host.Do("tap Terms of use"));
+                Settle(host);
             }
         }
 
@@ -96,6 +107,7 @@ namespace Zenvimex.Tests.Go
                 TypePin(host, "5678");
                 Assert.Contains("#DisabledMessage TextView \"Your PIN has been changed.\"", host.Do("tap ActionButton"));
 
+                Settle(host);
             }
         }
 
@@ -116,6 +128,7 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("fragment ParentalView (ParentalViewModel)", parental);
                 Assert.Contains("#EnabledControlSwitch Switch checked", parental);
                 Assert.True(Mvx.Resolve<IZenvimexAuthenticationSession>().IsParentalControlSet);
+                Settle(host);
             }
         }
 
@@ -143,6 +156,7 @@ namespace Zenvimex.Tests.Go
                 var quality = host.Do("tap High quality");
                 Assert.Equal("CheckBox checked", After(quality, "TextView \"High quality\""));
                 Assert.Equal("CheckBox unchecked", After(quality, "TextView \"Low quality\""));
+                Settle(host);
             }
         }
 
@@ -164,6 +178,7 @@ namespace Zenvimex.Tests.Go
                 host.Do("tap LoginButton");
                 Assert.StartsWith("activity MainView (MainViewModel)" + Environment.NewLine + "fragment HomeView", host.Do("tap Bedroom TV"));
                 Assert.DoesNotContain(Mvx.Resolve<IZenvimexAuthenticationSession>().Devices, x => x.DeviceNickname == "Bedroom TV");
+                Settle(host);
             }
         }
 
@@ -187,6 +202,7 @@ namespace Zenvimex.Tests.Go
                 var session = Mvx.Resolve<IZenvimexAuthenticationSession>();
                 Assert.False(session.IsAuthenticated);
                 Assert.Null(session.LoginToken);
+                Settle(host);
             }
         }
     }
