@@ -126,6 +126,7 @@ namespace AndroidHost
 
             if (view is CompoundButton button)
             {
+                shows = true;
                 parts.Add(button.Checked ? "checked" : "unchecked");
             }
 

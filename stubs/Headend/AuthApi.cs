@@ -45,7 +45,7 @@ namespace Headend
 
         /// <summary>
         /// The user's devices as &lt;CurrentDevices&gt;&lt;array&gt; entries (DeviceID,
-        /// DeviceNickname, IsStaticDevice, DeviceType) and the registrations left.
+        /// DeviceNickname, IsStaticDevice, DeviceType) and the removals left this month.
         /// </summary>
         private object[] DeviceList(User user)
         {
@@ -57,7 +57,7 @@ namespace Headend
                     new XElement("DeviceNickname", x.Nickname),
                     new XElement("IsStaticDevice", x.IsStatic ? "true" : "false"),
                     new XElement("DeviceType", x.DeviceType ?? "")))),
-                new XElement("RegistrationsRemain", Math.Max(0, user.MaxDevices - devices.Count))
+                new XElement("RegistrationsRemain", user.DeregistrationsLeft)
             };
         }
 
@@ -74,8 +74,8 @@ namespace Headend
                 new XElement("EntitlementTiers", (_data.EntitlementTiers[user.Username] as JsonArray ?? new JsonArray()).Select(x => new XElement("array", (string)x))),
                 new XElement("NotificationTags", new XElement("array", "account-" + user.AccountId)),
                 new XElement("ParentalLevel", user.ParentalLevel),
-                new XElement("PinSet", "true"),
-                new XElement("ParentalControlEnabled", "true"),
+                new XElement("PinSet", user.PinSet ? "true" : "false"),
+                new XElement("ParentalControlEnabled", user.ParentalControlEnabled ? "true" : "false"),
                 new XElement("WatchlistCount", _store.Catalog(user, UserStore.WatchlistCatalog + "/" + _data.VodSiteId).Count),
                 DeviceList(user));
         }
@@ -226,8 +226,8 @@ namespace Headend
             var answer = errorCode == null ? new XElement("Parental", new XElement("Status", "Success")) : Failure("Parental", errorCode, message);
             answer.Add(
                 new XElement("ParentalLevel", user.ParentalLevel),
-                new XElement("PinSet", "true"),
-                new XElement("ParentalControlEnabled", "true"),
+                new XElement("PinSet", user.PinSet ? "true" : "false"),
+                new XElement("ParentalControlEnabled", user.ParentalControlEnabled ? "true" : "false"),
                 new XElement("AttemptsRemaining", _store.PinAttemptsRemaining(user)),
                 new XElement("LockoutMinutes", _store.PinLockoutMinutes(user)));
             return answer;
