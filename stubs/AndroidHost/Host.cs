@@ -66,7 +66,7 @@ namespace AndroidHost
         readonly HashSet<Intent> _own = new HashSet<Intent>(ReferenceEqualityComparer.Instance);
         readonly List<string> _toasts = new List<string>();
         readonly List<Intent> _elsewhere = new List<Intent>();
-        readonly int _idleWorkers = BusyWorkers;
+        int _idleWorkers = BusyWorkers;
         readonly bool _tv;
         readonly string _dataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-host", Guid.NewGuid().ToString("N"));
         HeadendProcess _headend;
@@ -388,7 +388,11 @@ namespace AndroidHost
         {
             get
             {
-                var workers = BusyWorkers - _idleWorkers;
+                // Threads that were busy before the app started (an earlier app's, still ending) count
+                // as the caller's only while they run: once they end, the app's own work shows.
+                var busyWorkers = BusyWorkers;
+                _idleWorkers = Math.Min(_idleWorkers, busyWorkers);
+                var workers = busyWorkers - _idleWorkers;
                 var busy = new[]
                 {
                     Pending.Requests > 0 ? Pending.Requests + " server requests" : null,
