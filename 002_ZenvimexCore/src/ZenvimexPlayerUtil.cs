@@ -79,6 +79,8 @@ namespace Zenvimex.Core
                 TrackSession = download.TrackDownloadSession,
                 ProgressTiming = download.DownloadTrackTiming,
                 StreamDuration = TimeSpan.FromSeconds(download.Duration),
+                // A download is one mp4 file on the device, whatever the streams were.
+                StreamType = OBSAFEN.Core.MELVOTRAStreamType.Mp4VoD,
             };
             config.Streams["LOCAL"] = new VideoStream
             {

@@ -291,6 +291,7 @@ namespace Zenvimex.Go.Core
             Progress = progress;
             IsOnWatchlist = onWatchlist;
             IsLocked = locked;
+            await LoadDownloadAsync(asset);
             YmalAssets = ymal ?? new List<AssetBase>();
             RaisePropertyChanged(nameof(ShowWatchNowButton));
             RaisePropertyChanged(nameof(ShowWatchListButton));
@@ -306,13 +307,13 @@ namespace Zenvimex.Go.Core
                 return;
             }
 
-            await _mediaService.Execute(new MediaItem
+            await _mediaService.Execute(await PlayableMediaItemAsync(new MediaItem
             {
                 Asset = AssetBase,
                 Creator = this,
                 NavigationContext = NavigationContext,
                 Parameters = new Dictionary<string, string>(Properties)
-            });
+            }));
         }
 
         async Task ToggleWatchlistAsync()

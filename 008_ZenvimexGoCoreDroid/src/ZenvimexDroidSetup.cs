@@ -409,6 +409,10 @@ namespace Zenvimex.Go.Core.Droid
             // Lazy, so no cast service is created until something resolves one.
             Mvx.LazyConstructAndRegisterSingleton<ChromecastLibrary.IChromeCastService, ChromecastLibrary.Droid.ChromeCastService>();
             Mvx.LazyConstructAndRegisterSingleton<ICastService, CastService>();
+            Mvx.LazyConstructAndRegisterSingleton<Zenvimex.Core.Interfaces.IDownloadImplementation, GoDownloadImplementation>();
+            Mvx.LazyConstructAndRegisterSingleton<Zenvimex.Core.Interfaces.IDownloadManager, ZenvimexDownloadManager>();
+            Mvx.RegisterSingleton<IDownloadService>(() => (IDownloadService)Mvx.Resolve<Zenvimex.Core.Interfaces.IDownloadManager>());
+            Mvx.RegisterType<IDownloadFlowWorker, DownloadFlowWorker>();
  
             // IXSUPlayerFactory must already be registered when this runs. DASH and Smooth
             // Streaming both map to MELVOTRAExoPlayer, which is a RegisterType, so each player request
@@ -416,6 +420,7 @@ namespace Zenvimex.Go.Core.Droid
             IXSUPlayerFactory factory = Mvx.Resolve<IXSUPlayerFactory>();
             factory.RegisterPlayer(MELVOTRAStreamType.Dash, typeof(MELVOTRAExoPlayer));
             factory.RegisterPlayer(MELVOTRAStreamType.SmoothStreaming, typeof(MELVOTRAExoPlayer)); // Use ExoPlayer for smooth streaming too
+            factory.RegisterPlayer(MELVOTRAStreamType.Mp4VoD, typeof(MELVOTRAExoPlayer)); // downloads play from their mp4 file
         }
 
         protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)

@@ -48,8 +48,9 @@ namespace Com.Google.Android.Exoplayer2.Upstream
     }
 
     /// <summary>
-    /// Opens http, https and file URIs. A host under the reserved top-level domain "invalid" never
-    /// answers; a file must exist. Any other scheme is not supported.
+    /// Opens http, https and file URIs (a URI without a scheme is a file path). A host under the
+    /// reserved top-level domain "invalid" never answers; a file must exist. Any other scheme is
+    /// not supported.
     /// </summary>
     internal sealed class DefaultDataSource : Java.Lang.Object, IDataSource
     {
@@ -68,6 +69,7 @@ namespace Com.Google.Android.Exoplayer2.Upstream
                         throw new Java.IO.IOException("Unable to connect to " + uri);
                     }
                     return C.LengthUnset;
+                case null:
                 case "file":
                     if (!System.IO.File.Exists(uri.Path))
                     {

@@ -219,8 +219,8 @@ namespace Headend
 
         /// <summary>
         /// POST api/playback.class.api.php/GOactivateDownload/{site}/1/{assetId}, form deviceId and
-        /// loginToken: records the download against the user; DL4090 past the user's most
-        /// downloads.
+        /// loginToken: records the download against the user and answers its licence (a playback
+        /// element with drmLicence, as the app reads it); DL4090 past the user's most downloads.
         /// </summary>
         public async Task<IResult> ActivateDownload(HttpContext context)
         {
@@ -238,8 +238,9 @@ namespace Headend
                 return Wire.Error(context.Request, "download", "DL4090", "You have reached your download limit of " + user.MaxDownloads + ".");
             }
 
-            return Wire.Xml(context.Request, new XElement("download",
+            return Wire.Xml(context.Request, new XElement("playback",
                 new XAttribute("status", "success"),
+                new XAttribute("drmLicence", "licence-" + asset.Attr("id") + "-" + fields.Get("deviceId")),
                 new XAttribute("assetId", asset.Attr("id")),
                 new XAttribute("deviceId", fields.Get("deviceId")),
                 new XAttribute("expiresAt", Wire.Iso(DateTime.UtcNow.AddDays(30)))));

@@ -155,6 +155,33 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
+        public void AUserWithTheDownloadTierDownloadsATitleAndPlaysItOfflineAndOneWithoutIsNotOfferedTheDownload()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                var downloaded = host.Do("tap Download");
+                Assert.Contains("#DownloadStatusText TextView \"ReadyToPlay\"", downloaded);
+                Assert.DoesNotContain("#DownloadButton", downloaded);
+
+                Assert.DoesNotContain("No internet connection", host.Do("offline"));
+                Assert.StartsWith("activity FullscreenPlayerActivity (PlayerViewModel)", host.Do("tap Watch now"));
+                host.Do("advance 1");
+                var player = Com.Google.Android.Exoplayer2.ExoPlayerHost.Players.Last();
+                Assert.EndsWith("files/downloads/mv1011.mp4", player.MediaSource.Uri.Path);
+                Assert.True(System.IO.File.Exists(player.MediaSource.Uri.Path));
+                Assert.Equal(Com.Google.Android.Exoplayer2.Player.StateReady, player.PlaybackState);
+            }
+
+            using (var host = SignIn("carl", "meadowlark3"))
+            {
+                var synopsis = host.Do("tap S2 E4, Zen Drama");
+                Assert.Contains("#WatchNowButton", synopsis);
+                Assert.DoesNotContain("#DownloadButton", synopsis);
+            }
+        }
+
+        [Fact]
         public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
         {
             using (var host = SignIn())
