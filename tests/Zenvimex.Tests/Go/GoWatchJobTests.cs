@@ -182,6 +182,27 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
+        public void ADownloadTileInEditModeDeletesTheDownloadAndItsFileAndTheSynopsisOffersTheDownloadAgain()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Download");
+                var item = MvvmCross.Platform.Mvx.Resolve<Zenvimex.Core.Interfaces.IDownloadManager>().Queue.Single();
+                var file = item.DownloadPath;
+                Assert.True(System.IO.File.Exists(file));
+
+                var tile = new Zenvimex.Core.DownloadCarouselTileViewModel { Asset = (Zenvimex.Core.AssetBase)item, IsInEditMode = true };
+                tile.SelectionCommand.Execute(tile);
+                var synopsis = host.Do("wait");
+
+                Assert.False(System.IO.File.Exists(file));
+                Assert.Contains("#DownloadButton Button \"Download\"", synopsis);
+                Assert.DoesNotContain("ReadyToPlay", synopsis);
+            }
+        }
+
+        [Fact]
         public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
         {
             using (var host = SignIn())
