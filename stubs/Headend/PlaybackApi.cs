@@ -161,7 +161,12 @@ namespace Headend
             var session = _store.StartSession(user, fields.Get("deviceId"));
             var castToken = fields.Get("castDeviceId") == "" ? null : _store.CastToken(user, fields.Get("castDeviceId"));
             var dash = fields.Get("plt").EndsWith("_phone") || fields.Get("plt").EndsWith("_tablet");
-            return Wire.Xml(context.Request, Playback(_data, asset, session.Id, castToken, fields.Get("rate"), false, dash));
+            var config = Playback(_data, asset, session.Id, castToken, fields.Get("rate"), false, dash);
+            foreach (var stream in config.Descendants("stream").Where(x => user.StreamBase != null))
+            {
+                stream.SetAttributeValue("url", stream.Attr("url").Replace("{base}", user.StreamBase));
+            }
+            return Wire.Xml(context.Request, config);
         }
 
         /// <summary>

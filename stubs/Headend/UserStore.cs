@@ -43,6 +43,8 @@ namespace Headend
         public int MaxDevices { get; set; }
         public int MaxStreams { get; set; }
         public int MaxDownloads { get; set; }
+        /// <summary>Where the user's streams are served from, when not from the headend (users.json's streamBase).</summary>
+        public string StreamBase { get; set; }
         public List<string> Entitlements { get; set; }
         public List<Device> Devices { get; set; }
         public List<string> Downloads { get; set; }
@@ -120,6 +122,7 @@ namespace Headend
                     MaxDevices = (int)node["maxDevices"],
                     MaxStreams = (int)node["maxStreams"],
                     MaxDownloads = (int)node["maxDownloads"],
+                    StreamBase = (string)node["streamBase"],
                     Entitlements = node["entitlements"].AsArray().Select(x => (string)x).ToList(),
                     Devices = node["devices"].AsArray().Select(x => new Device
                     {

@@ -203,6 +203,23 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
+        public void AStreamThatCannotBeReachedShowsThePlayersErrorPrompt()
+        {
+            using (var host = SignIn("dora", "lanternfish7"))
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Watch now");
+                var prompt = host.Do("advance 1");
+                Assert.Contains("fragment PromptView (PromptViewModel)", prompt);
+                Assert.Contains("#TitleText TextView \"PE8100\"", prompt);
+                Assert.Contains("#MessageText TextView \"Unable to connect to http://cdn.unreachable.invalid/stream/mv1011/", prompt);
+
+                Assert.StartsWith("activity FullscreenPlayerActivity", host.Do("tap OK"));
+                Assert.StartsWith("activity SynopsisDeckView", host.Do("tap Close"));
+            }
+        }
+
+        [Fact]
         public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
         {
             using (var host = SignIn())
