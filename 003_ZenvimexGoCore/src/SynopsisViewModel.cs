@@ -291,6 +291,7 @@ namespace Zenvimex.Go.Core
             Progress = progress;
             IsOnWatchlist = onWatchlist;
             IsLocked = locked;
+            await LoadDownloadAsync(asset);
             YmalAssets = ymal ?? new List<AssetBase>();
             RaisePropertyChanged(nameof(ShowWatchNowButton));
             RaisePropertyChanged(nameof(ShowWatchListButton));
@@ -306,7 +307,7 @@ namespace Zenvimex.Go.Core
                 return;
             }
 
-            await _mediaService.Execute(new MediaItem
+            await _mediaService.Execute(await PlayableMediaItemAsync(new MediaItem
             {
                 Asset = AssetBase,
                 Creator = this,
@@ -314,7 +315,7 @@ namespace Zenvimex.Go.Core
                 Parameters = new Dictionary<string, string>(Properties),
                 // Watch picks up where the user left off (the button then reads Resume).
                 Options = new MediaOptions { ResumePlayback = true }
-            });
+            }));
         }
 
         async Task ToggleWatchlistAsync()

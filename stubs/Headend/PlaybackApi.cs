@@ -161,7 +161,12 @@ namespace Headend
             var session = _store.StartSession(user, fields.Get("deviceId"));
             var castToken = fields.Get("castDeviceId") == "" ? null : _store.CastToken(user, fields.Get("castDeviceId"));
             var dash = fields.Get("plt").EndsWith("_phone") || fields.Get("plt").EndsWith("_tablet");
-            return Wire.Xml(context.Request, Playback(_data, asset, session.Id, castToken, fields.Get("rate"), false, dash));
+            var config = Playback(_data, asset, session.Id, castToken, fields.Get("rate"), false, dash);
+            foreach (var stream in config.Descendants("stream").Where(x => user.StreamBase != null))
+            {
+                stream.SetAttributeValue("url", stream.Attr("url").Replace("{base}", user.StreamBase));
+            }
+            return Wire.Xml(context.Request, config);
         }
 
         /// <summary>
@@ -219,8 +224,8 @@ namespace Headend
 
         /// <summary>
         /// POST api/playback.class.api.php/GOactivateDownload/{site}/1/{assetId}, form deviceId and
-        /// loginToken: records the download against the user; DL4090 past the user's most
-        /// downloads.
+        /// loginToken: records the download against the user and answers its licence (a playback
+        /// element with drmLicence, as the app reads it); DL4090 past the user's most downloads.
         /// </summary>
         public async Task<IResult> ActivateDownload(HttpContext context)
         {
@@ -238,8 +243,9 @@ namespace Headend
                 return Wire.Error(context.Request, "download", "DL4090", "You have reached your download limit of " + user.MaxDownloads + ".");
             }
 
-            return Wire.Xml(context.Request, new XElement("download",
+            return Wire.Xml(context.Request, new XElement("playback",
                 new XAttribute("status", "success"),
+                new XAttribute("drmLicence", "licence-" + asset.Attr("id") + "-" + fields.Get("deviceId")),
                 new XAttribute("assetId", asset.Attr("id")),
                 new XAttribute("deviceId", fields.Get("deviceId")),
                 new XAttribute("expiresAt", Wire.Iso(DateTime.UtcNow.AddDays(30)))));

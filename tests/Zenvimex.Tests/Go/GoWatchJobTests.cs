@@ -155,6 +155,71 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
+        public void AUserWithTheDownloadTierDownloadsATitleAndPlaysItOfflineAndOneWithoutIsNotOfferedTheDownload()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                var downloaded = host.Do("tap Download");
+                Assert.Contains("#DownloadStatusText TextView \"ReadyToPlay\"", downloaded);
+                Assert.DoesNotContain("#DownloadButton", downloaded);
+
+                Assert.DoesNotContain("No internet connection", host.Do("offline"));
+                Assert.StartsWith("activity FullscreenPlayerActivity (PlayerViewModel)", host.Do("tap Watch now"));
+                host.Do("advance 1");
+                var player = Com.Google.Android.Exoplayer2.ExoPlayerHost.Players.Last();
+                Assert.EndsWith("files/downloads/mv1011.mp4", player.MediaSource.Uri.Path);
+                Assert.True(System.IO.File.Exists(player.MediaSource.Uri.Path));
+                Assert.Equal(Com.Google.Android.Exoplayer2.Player.StateReady, player.PlaybackState);
+            }
+
+            using (var host = SignIn("carl", "meadowlark3"))
+            {
+                var synopsis = host.Do("tap S2 E4, Zen Drama");
+                Assert.Contains("#WatchNowButton", synopsis);
+                Assert.DoesNotContain("#DownloadButton", synopsis);
+            }
+        }
+
+        [Fact]
+        public void ADownloadTileInEditModeDeletesTheDownloadAndItsFileAndTheSynopsisOffersTheDownloadAgain()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Download");
+                var item = MvvmCross.Platform.Mvx.Resolve<Zenvimex.Core.Interfaces.IDownloadManager>().Queue.Single();
+                var file = item.DownloadPath;
+                Assert.True(System.IO.File.Exists(file));
+
+                var tile = new Zenvimex.Core.DownloadCarouselTileViewModel { Asset = (Zenvimex.Core.AssetBase)item, IsInEditMode = true };
+                tile.SelectionCommand.Execute(tile);
+                var synopsis = host.Do("wait");
+
+                Assert.False(System.IO.File.Exists(file));
+                Assert.Contains("#DownloadButton Button \"Download\"", synopsis);
+                Assert.DoesNotContain("ReadyToPlay", synopsis);
+            }
+        }
+
+        [Fact]
+        public void AStreamThatCannotBeReachedShowsThePlayersErrorPrompt()
+        {
+            using (var host = SignIn("dora", "lanternfish7"))
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Watch now");
+                var prompt = host.Do("advance 1");
+                Assert.Contains("fragment PromptView (PromptViewModel)", prompt);
+                Assert.Contains("#TitleText TextView \"PE8100\"", prompt);
+                Assert.Contains("#MessageText TextView \"Unable to connect to http://cdn.unreachable.invalid/stream/mv1011/", prompt);
+
+                Assert.StartsWith("activity FullscreenPlayerActivity", host.Do("tap OK"));
+                Assert.StartsWith("activity SynopsisDeckView", host.Do("tap Close"));
+            }
+        }
+
+        [Fact]
         public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
         {
             using (var host = SignIn())
