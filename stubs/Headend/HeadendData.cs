@@ -45,6 +45,9 @@ namespace Headend
         public string CacheVersion { get; private set; }
         public List<string> ServiceIds { get; private set; }
         public XElement Setup { get; private set; }
+
+        /// <summary>An app's own menu items by its appID (setup/menu.{appID}.xml).</summary>
+        public Dictionary<string, List<XElement>> AppMenus { get; } = new Dictionary<string, List<XElement>>();
         public JsonObject Configuration { get; private set; }
         public XElement Copy { get; private set; }
         public XElement Faq { get; private set; }
@@ -74,6 +77,11 @@ namespace Headend
             data.CacheVersion = data.Configuration["cacheVersion"].GetValue<string>();
             data.ServiceIds = data.Configuration["serviceIds"].AsArray().Select(x => x.GetValue<string>()).ToList();
             data.Setup = xml(Path.Combine("setup", "bundleData.xml"));
+            foreach (var file in Directory.GetFiles(Path.Combine(folder, "setup"), "menu.*.xml"))
+            {
+                data.AppMenus[Path.GetFileNameWithoutExtension(file).Substring("menu.".Length)] = XDocument.Load(file).Root.Elements("menuItem").ToList();
+            }
+
             data.Copy = xml(Path.Combine("setup", "copy.xml"));
             data.Faq = xml(Path.Combine("setup", "faq.xml"));
             data.Terms = File.ReadAllText(Path.Combine(folder, "setup", "terms.xml"));

@@ -22,11 +22,28 @@ namespace Headend
         /// <summary>
         /// The setup bundle with the channel list added.
         /// </summary>
-        private XElement BundleData()
+        private XElement BundleData(string appId)
         {
             var setup = new XElement(_data.Setup);
+            setup.Element("menuItems").ReplaceNodes(MenuItems(appId).Select(x => new XElement(x)));
             setup.Add(new XElement("channels", _data.Channels.Select(x => new XElement(x))));
             return setup;
+        }
+
+        /// <summary>
+        /// The menu items of the setup bundle for an app: those of bundleData.xml, where the app's
+        /// own menu (setup/menu.{appID}.xml) names a location, its items in their place.
+        /// </summary>
+        private List<XElement> MenuItems(string appId)
+        {
+            var items = _data.Setup.Element("menuItems").Elements("menuItem").ToList();
+            if (!_data.AppMenus.TryGetValue(appId, out var own))
+            {
+                return items;
+            }
+
+            var locations = own.Select(x => x.Attr("location")).ToList();
+            return items.Where(x => !locations.Contains(x.Attr("location"))).Concat(own).ToList();
         }
 
         /// <summary>
@@ -42,7 +59,7 @@ namespace Headend
                 return Wire.Error(context.Request, "setup", "AS4000", "appID is required.");
             }
 
-            var bundle = BundleData().ToString();
+            var bundle = BundleData(fields.Get("appID")).ToString();
             var files = new List<KeyValuePair<string, string>>();
             foreach (var id in _data.ServiceIds)
             {
@@ -70,7 +87,7 @@ namespace Headend
             }
 
             var root = _data.Configuration.DeepClone().AsObject();
-            var items = _data.Setup.Element("menuItems").Elements("menuItem").ToList();
+            var items = MenuItems(fields.Get("appID"));
             var menuItems = new JsonArray();
             foreach (var location in items.Select(x => x.Attr("location")).Distinct())
             {

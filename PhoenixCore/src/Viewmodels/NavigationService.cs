@@ -511,7 +511,9 @@ namespace Phoenix.Core
                 }
                 else if (!config.DeckBackStack && deck != null)
                 {
-                    toClose = deck.Entries.Where(x => x != _baseEntry && !IsDeckHost(deckName, x)).Reverse().ToList();
+                    // A screen that embeds this one (its EmbeddableViewModels) stays as its host.
+                    toClose = deck.Entries.Where(x => x != _baseEntry && !IsDeckHost(deckName, x)
+                        && x.Config?.EmbeddableViewModels?.Contains(segment.Name) != true).Reverse().ToList();
                 }
                 else
                 {
