@@ -160,6 +160,7 @@ namespace AndroidHost
             if (_tv)
             {
                 Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
+                StartBox();
             }
 
             _connectivity.SetActiveNetwork(Network);
@@ -272,6 +273,17 @@ namespace AndroidHost
                     break;
                 case "wait":
                     return Wait() ? Screen : throw new CommandException("the app was not quiet within " + WaitBound.TotalSeconds + " s: " + (Working ?? "it kept running messages or delays"));
+                case "install":
+                case "remove":
+                    ChangePackage(verb == "install", Required(rest, verb + " <package>" + (verb == "install" ? " <label>" : string.Empty)));
+                    break;
+                case "update":
+                    ReadyUpdate(Required(rest, "update sw|fw [mandatory]"));
+                    break;
+                case "standby":
+                case "wake":
+                    Standby(verb == "standby");
+                    break;
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -295,6 +307,9 @@ namespace AndroidHost
             "intent <uri>          open the uri from another app (a deep link)",
             "push <json>           deliver a push notification with that payload",
             "advance <seconds>     let the time pass (queued messages, players)",
+            "install <pkg> <label> install an app on the box; remove <pkg> removes one",
+            "update sw|fw [mandatory]  the box's updater has an update ready",
+            "standby, wake         the screen goes off or on",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",
             "screen                show the screen again",
