@@ -29,6 +29,12 @@ namespace Zenvimex.Play.Droid
         /// </summary>
         protected ChangePinView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
+        public override void OnActivityCreated(Bundle savedInstanceState)
+        {
+            base.OnActivityCreated(savedInstanceState);
+            Dialog.TypeDigitsInto(ViewModel);
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
 			return OnCreateDialogView(inflater, container, savedInstanceState, Resource.Layout.ChangePinView);

@@ -30,6 +30,12 @@ namespace Zenvimex.Play.Droid
 		{
 		}
 
+		public override void OnActivityCreated(Android.OS.Bundle savedInstanceState)
+		{
+			base.OnActivityCreated(savedInstanceState);
+			Dialog.TypeDigitsInto(ViewModel);
+		}
+
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
 		{
 			// The shared dialog helper inflates pin_view, so the base class does the layout setup.

@@ -153,7 +153,7 @@ namespace Android.App
 
         public virtual bool DispatchKeyEvent(KeyEvent e)
         {
-            return Window.SuperDispatchKeyEvent(e) || e.Dispatch(this);
+            return OnKeyPress(e) || Window.SuperDispatchKeyEvent(e) || e.Dispatch(this);
         }
 
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => keyCode == Keycode.Back;
