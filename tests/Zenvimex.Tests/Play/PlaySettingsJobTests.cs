@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Zenvimex.Tests.Play
+{
+    /// <summary>
+    /// The Play app's settings and account jobs on a TV box through the host, against the server
+    /// stand-in: the settings hub and its pages, the PIN dialogs, the sign-in screens, the device
+    /// limit, prompts, the app grid, system updates, the recommendations row, standby.
+    /// </summary>
+    public class PlaySettingsJobTests
+    {
+        static AndroidHost.Host SignedIn()
+        {
+            var host = AndroidHost.Host.Start("play");
+            host.Do("type LoginView_Username anna");
+            host.Do("key enter");
+            host.Do("type LoginView_Password sunflower42");
+            Assert.Contains("fragment HomeView", host.Do("key enter"));
+            return host;
+        }
+
+        /// <summary>The lines of the dialog on top of the screen.</summary>
+        static string[] Dialog(string screen)
+        {
+            return screen.Split(Environment.NewLine).SkipWhile(line => !line.StartsWith("dialog ", StringComparison.Ordinal)).ToArray();
+        }
+
+        [Fact]
+        public void TheSettingsHubOpensEachPageOfTheServersMenuAndSendsFeedback()
+        {
+            using (var host = SignedIn())
+            {
+                var hub = host.Do("tap menuToolbar2");
+                Assert.Contains("  #listSettings VerticalCarouselGridView 10 items", hub);
+                Assert.Contains("    TextView \"Parental controls\" selected", hub);
+
+                Assert.Contains("  TextView \"Registrations remaining: 1\"", host.Do("tap Devices"));
+                Assert.Contains("    TextView \"Recommend programmes outside my package\"", host.Do("tap Privacy"));
+                Assert.Contains("  TextView \"You have no recent searches.\"", host.Do("tap Search history"));
+                Assert.Contains("  TextView \"App version 1.0, setup 3.2.1, device STANDIN, firmware 1, serial 0000000000\"", host.Do("tap Help"));
+                Assert.Contains("  Button \"Scan\"", host.Do("tap TV channels"));
+
+                // Nothing typed: nothing to send.
+                Assert.Contains("  #send_feedback Button \"Send\" disabled", host.Do("tap Send feedback"));
+                host.Do("type feedbackToSend The guide is great");
+                var sent = Dialog(host.Do("tap send_feedback"));
+                Assert.Contains("  TextView \"Your feedback has been sent.\"", sent);
+            }
+        }
+
+        [Fact]
+        public void ThePinDialogsTakeTheRemotesDigitsRefuseAWrongPinAndChangeIt()
+        {
+            using (var host = SignedIn())
+            {
+                host.Do("tap menuToolbar2");
+                host.Do("tap PIN");
+                host.Do("tap Parental controls");
+                Assert.Contains("  TextView \"Enter your PIN to continue.\"", Dialog(host.Do("vm CreatePinAuthenticatedSession")));
+                foreach (var digit in "111")
+                {
+                    host.Do("key " + digit);
+                }
+
+                Assert.Contains("  TextView \"2 attempts remaining\"", Dialog(host.Do("key 1")));
+                Thread.Sleep(5000);
+                host.Do("wait");
+                foreach (var digit in "123")
+                {
+                    host.Do("key " + digit);
+                }
+
+                // The right PIN opens the classification list.
+                Assert.DoesNotContain("dialog PhxDialog", host.Do("key 4"));
+
+                host.Do("tap PIN");
+                host.Do("tap Change PIN");
+                foreach (var digit in "5678")
+                {
+                    host.Do("key " + digit);
+                }
+
+                Assert.Contains("  TextView \"Confirm your new PIN\"", Dialog(host.Do("tap Next")));
+                foreach (var digit in "5679")
+                {
+                    host.Do("key " + digit);
+                }
+
+                Assert.Contains("  TextView \"The PINs do not match.\"", Dialog(host.Do("tap Confirm")));
+            }
+        }
+    }
+}
