@@ -44,7 +44,9 @@ namespace Headend
 
         /// <summary>
         /// The user's devices as &lt;CurrentDevices&gt;&lt;array&gt; entries (DeviceID,
-        /// DeviceNickname, IsStaticDevice, DeviceType) and the registrations left.
+        /// DeviceNickname, IsStaticDevice, DeviceType) and the registrations left (the devices the
+        /// account may still remove: ManageDevicesViewModel lets a device be removed only while
+        /// there are some, and the device limit's replace list likewise).
         /// </summary>
         private object[] DeviceList(User user)
         {
@@ -56,7 +58,7 @@ namespace Headend
                     new XElement("DeviceNickname", x.Nickname),
                     new XElement("IsStaticDevice", x.IsStatic ? "true" : "false"),
                     new XElement("DeviceType", x.DeviceType ?? "")))),
-                new XElement("RegistrationsRemain", Math.Max(0, user.MaxDevices - devices.Count))
+                new XElement("RegistrationsRemain", user.Deregistrations)
             };
         }
 

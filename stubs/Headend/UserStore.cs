@@ -41,6 +41,9 @@ namespace Headend
         public string AccountId { get; set; }
         public string Email { get; set; }
         public int MaxDevices { get; set; }
+
+        /// <summary>How many more devices the account may remove (deregistrations; "deregistrations" in users.json, else 2).</summary>
+        public int Deregistrations { get; set; }
         public int MaxStreams { get; set; }
         public int MaxDownloads { get; set; }
         public List<string> Entitlements { get; set; }
@@ -118,6 +121,7 @@ namespace Headend
                     AccountId = (string)node["accountId"],
                     Email = (string)node["email"],
                     MaxDevices = (int)node["maxDevices"],
+                    Deregistrations = (int?)node["deregistrations"] ?? 2,
                     MaxStreams = (int)node["maxStreams"],
                     MaxDownloads = (int)node["maxDownloads"],
                     Entitlements = node["entitlements"].AsArray().Select(x => (string)x).ToList(),
@@ -302,7 +306,13 @@ namespace Headend
                     return "DM4030";
                 }
 
+                if (user.Deregistrations == 0)
+                {
+                    return "DM4030";
+                }
+
                 user.Devices.Remove(device);
+                user.Deregistrations--;
                 foreach (var token in _loginTokens.Where(x => x.Value.Item1 == user && x.Value.Item2 == deviceId).Select(x => x.Key).ToList())
                 {
                     _loginTokens.Remove(token);

@@ -37,7 +37,7 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  #listSettings VerticalCarouselGridView 10 items", hub);
                 Assert.Contains("    TextView \"Parental controls\" selected", hub);
 
-                Assert.Contains("  TextView \"Registrations remaining: 1\"", host.Do("tap Devices"));
+                Assert.Contains("  TextView \"Registrations remaining: 2\"", host.Do("tap Devices"));
                 Assert.Contains("    TextView \"Recommend programmes outside my package\"", host.Do("tap Privacy"));
                 Assert.Contains("  TextView \"You have no recent searches.\"", host.Do("tap Search history"));
                 Assert.Contains("  TextView \"App version 1.0, setup 3.2.1, device STANDIN, firmware 1, serial 0000000000\"", host.Do("tap Help"));
