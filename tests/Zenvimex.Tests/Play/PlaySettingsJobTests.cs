@@ -92,5 +92,42 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  TextView \"The PINs do not match.\"", Dialog(host.Do("tap Confirm")));
             }
         }
+
+        [Fact]
+        public void AtTheDeviceLimitSigningInReplacesTheDeviceChosen()
+        {
+            using (var host = AndroidHost.Host.Start("play"))
+            {
+                host.Do("type LoginView_Username ben");
+                host.Do("key enter");
+                host.Do("type LoginView_Password riverstone7");
+                var limit = Dialog(host.Do("key enter"));
+                Assert.Contains("  TextView \"You have reached your device limit. Choose a device to remove so you can sign in here.\"", limit);
+                Assert.Contains("    TextView \"Bedroom TV\"", limit);
+
+                Assert.Contains("fragment HomeView", host.Do("tap Bedroom TV"));
+                host.Do("tap menuToolbar2");
+                var devices = host.Do("tap Devices");
+                Assert.Contains("  TextView \"Registrations remaining: 1\"", devices);
+                Assert.DoesNotContain("Bedroom TV", devices);
+            }
+        }
+
+        [Fact]
+        public void TheAppGridListsTheBoxsAppsFollowsInstallsAndHandsALaunchToTheBox()
+        {
+            using (var host = SignedIn())
+            {
+                var apps = host.Do("tap Apps");
+                Assert.StartsWith("activity AppGridView (AppGridViewModel)", apps);
+                Assert.Contains("      #ci_Line1 TextView \"Weather\"", apps);
+
+                var changed = host.Do("install org.example.news News");
+                Assert.Contains("      #ci_Line1 TextView \"News\"", changed);
+                Assert.DoesNotContain("\"Radio\"", host.Do("remove org.example.radio"));
+
+                Assert.Contains("elsewhere Intent { act=android.intent.action.MAIN cat=[android.intent.category.LAUNCHER] flg=0x10000000 pkg=org.example.weather }", host.Do("tap Weather"));
+            }
+        }
     }
 }

@@ -375,6 +375,12 @@ namespace Android.App
         /// </summary>
         static Type Resolve(Intent intent, Type kind)
         {
+            // An intent for another app's package reaches none of this app's components.
+            if (intent.Package != null && intent.Package != Current?.PackageName)
+            {
+                return null;
+            }
+
             var component = intent.Component;
             if (component != null)
             {
