@@ -33,6 +33,13 @@ namespace Phoenix.Core
                 _workerTypesById[flowWorkerId] = typeof(TFlowWorker);
                 _idsByInterface[typeof(TInterface)] = flowWorkerId;
             }
+
+            // The apps also take a worker straight from the container (Mvx.Resolve<IPromptFlowWorker>()):
+            // there it is a new one of the type registered here last.
+            if (!Mvx.CanResolve<TInterface>())
+            {
+                Mvx.RegisterType<TInterface>(() => ResolveFlowWorker<TInterface>());
+            }
         }
 
         /// <summary>
