@@ -129,5 +129,38 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("elsewhere Intent { act=android.intent.action.MAIN cat=[android.intent.category.LAUNCHER] flg=0x10000000 pkg=org.example.weather }", host.Do("tap Weather"));
             }
         }
+
+        [Fact]
+        public void ASystemUpdateIsOfferedPutOffThenAppliedWithTheInstallingScreen()
+        {
+            using (var host = SignedIn())
+            {
+                var offer = Dialog(host.Do("update sw"));
+                Assert.Contains("  TextView \"A software update is ready to install.\"", offer);
+                host.Do("tap Later");
+
+                // Offered again, it is taken.
+                Assert.Contains("    TextView \"Update\"", Dialog(host.Do("update sw")));
+                var installing = host.Do("tap Update");
+                Assert.StartsWith("activity LoadingView (LoadingViewModel)", installing);
+                Assert.Contains("elsewhere Intent { act=dormeren.box.setup.OTA_SW_APPLY }", installing);
+            }
+        }
+
+        [Fact]
+        public void AMandatoryUpdateThatCameInStandbyIsShownOnWaking()
+        {
+            using (var host = SignedIn())
+            {
+                host.Do("standby");
+                host.Do("update sw mandatory");
+                host.Do("wake");
+
+                // The launcher looks at the update status recorded while asleep once it resumes.
+                var prompt = Dialog(host.Do("advance 3"));
+                Assert.Contains("  TextView \"This software update is needed to keep watching.\"", prompt);
+                Assert.Contains("elsewhere Intent { act=dormeren.box.setup.OTA_SW_APPLY }", host.Do("tap Update"));
+            }
+        }
     }
 }
