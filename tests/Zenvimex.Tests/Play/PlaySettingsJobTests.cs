@@ -162,5 +162,23 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("elsewhere Intent { act=dormeren.box.setup.OTA_SW_APPLY }", host.Do("tap Update"));
             }
         }
+
+        [Fact]
+        public void AfterHoursOfPlaybackTheStillWatchingDialogAsksAndPlaybackGoesOn()
+        {
+            using (var host = SignedIn())
+            {
+                host.Do("tap Skyward Bound");
+                Assert.StartsWith("activity PlayerActivity (PlayTVPlayerViewModel)", host.Do("tap watchButton"));
+
+                var asked = host.Do("advance 10801");
+                Assert.Contains("fragment DialogPromptView (DialogPromptViewModel)", asked);
+                Assert.Contains("  TextView \"Are you still watching?\"", Dialog(asked));
+
+                var goesOn = host.Do("tap Continue watching");
+                Assert.StartsWith("activity PlayerActivity (PlayTVPlayerViewModel)", goesOn);
+                Assert.DoesNotContain("dialog PhxDialog", goesOn);
+            }
+        }
     }
 }
