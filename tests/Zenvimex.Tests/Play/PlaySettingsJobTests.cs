@@ -178,6 +178,9 @@ namespace Zenvimex.Tests.Play
                 var goesOn = host.Do("tap Continue watching");
                 Assert.StartsWith("activity PlayerActivity (PlayTVPlayerViewModel)", goesOn);
                 Assert.DoesNotContain("dialog PhxDialog", goesOn);
+
+                // Leaving the player releases it (the players are the process's).
+                Assert.StartsWith("activity SynopsisView", host.Do("back"));
             }
         }
     }
