@@ -65,10 +65,10 @@ namespace Zenvimex.Play.Droid
             {
                 // Reads the BaseGridView styleable by raw index: 2 focus scale, 0 default adapter,
                 // 4 shadows, 5 focus change; these must follow the order the styleable declares.
-                focusScale = basegridview.GetFloat(2, 0f);
-                useDefaultAdapter = basegridview.GetBoolean(0, true);
-                useShadows = basegridview.GetBoolean(4, false);
-                useFocusChange = basegridview.GetBoolean(5, false);
+                focusScale = basegridview.GetFloat(Resource.Styleable.BaseGridView_focusScale, 0f);
+                useDefaultAdapter = basegridview.GetBoolean(Resource.Styleable.BaseGridView_isCatalogItemAdapter, true);
+                useShadows = basegridview.GetBoolean(Resource.Styleable.BaseGridView_hasShadow, false);
+                useFocusChange = basegridview.GetBoolean(Resource.Styleable.BaseGridView_setHasFocus, false);
             }
             finally
             {

@@ -161,6 +161,7 @@ namespace AndroidHost
             {
                 Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
                 StartBox();
+                StartRecommendations();
             }
 
             _connectivity.SetActiveNetwork(Network);
@@ -280,6 +281,9 @@ namespace AndroidHost
                 case "update":
                     ReadyUpdate(Required(rest, "update sw|fw [mandatory]"));
                     break;
+                case "recommend":
+                    Recommend(rest);
+                    break;
                 case "standby":
                 case "wake":
                     Standby(verb == "standby");
@@ -309,6 +313,7 @@ namespace AndroidHost
             "advance <seconds>     let the time pass (queued messages, players)",
             "install <pkg> <label> install an app on the box; remove <pkg> removes one",
             "update sw|fw [mandatory]  the box's updater has an update ready",
+            "recommend <pkg> <title>  an app on the box posts a TV recommendation",
             "standby, wake         the screen goes off or on",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",

@@ -89,7 +89,7 @@ namespace Zenvimex.Tests.Headend
             var home = await new HomeXMLDataSource().FetchAsync();
 
             Assert.Equal(
-                new[] { "home-featured", "home-live", "home-continue", "home-watchlist", "home-new-movies", "home-shows", "home-trending", "home-latest-episodes", "home-free" },
+                new[] { "home-featured", "home-live", "home-continue", "home-watchlist", "home-new-movies", "home-shows", "home-trending", "home-latest-episodes", "home-free", "home-recommendations" },
                 home.Content.Select(row => row.RowId));
             var live = home.Content[1];
             Assert.Equal("On now", live.Name);

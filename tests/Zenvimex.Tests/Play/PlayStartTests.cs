@@ -53,7 +53,7 @@ namespace Zenvimex.Tests.Play
                 Assert.Equal("activity MainView (MainViewModel)", home[0]);
                 Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
                 Assert.Contains("  #menu1 TextView \"Home\" selected", home);
-                Assert.Contains("  VerticalCarouselListGridView 9 items", home);
+                Assert.Contains("  VerticalCarouselListGridView 10 items", home);
                 // The rows with tiles, in the server's order (its watchlist and free-to-air rows are empty here).
                 Assert.Equal(
                     new[] { "Featured", "On now", "Continue watching", "New movies", "Popular shows", "Trending now", "Latest episodes" },

@@ -356,6 +356,11 @@ namespace Android.App
             var type = Resolve(intent, typeof(Service));
             if (type == null)
             {
+                if (BindDeviceService(intent, connection))
+                {
+                    return true;
+                }
+
                 Unanswered(intent);
                 return false;
             }
@@ -385,6 +390,11 @@ namespace Android.App
 
         internal void UnbindService(IServiceConnection connection)
         {
+            if (UnbindDeviceService(connection))
+            {
+                return;
+            }
+
             foreach (var record in _services.Where(s => s.Connections.Any(c => c.Key == connection)).ToArray())
             {
                 record.Connections.RemoveAll(c => c.Key == connection);

@@ -7,7 +7,9 @@ namespace Com.Google.Android.Tvrecommendations {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='RecommendationsClient']"
 	/// <summary>
 	/// Binds to the recommendations service; a subclass hears of the connection (with the service's
-	/// interface) and of its loss.
+	/// interface) and of its loss. There is no Java side here: connect and disconnect do plainly what
+	/// the library's Java class does, binding the service that the device offers under
+	/// <see cref="ServiceAction"/>.
 	/// </summary>
 	[global::Android.Runtime.Register ("com/google/android/tvrecommendations/RecommendationsClient", DoNotGenerateAcw=true)]
 	public abstract partial class RecommendationsClient : global::Java.Lang.Object {
@@ -38,6 +40,7 @@ namespace Com.Google.Android.Tvrecommendations {
 		public unsafe RecommendationsClient (global::Android.Content.Context p0) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			const string __id = "(Landroid/content/Context;)V";
+			_context = p0;
 
 			if (((global::Java.Lang.Object) this).Handle != IntPtr.Zero)
 				return;
@@ -55,23 +58,48 @@ namespace Com.Google.Android.Tvrecommendations {
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='RecommendationsClient']/method[@name='connect' and count(parameter)=0]"
 		[Register ("connect", "()V", "GetConnectHandler")]
-		public virtual unsafe void Connect ()
+		public virtual void Connect ()
 		{
-			const string __id = "connect.()V";
-			try {
-				_members.InstanceMethods.InvokeVirtualVoidMethod (__id, this, null);
-			} finally {
+			if (_connection == null) {
+				_connection = new Connection (this);
+				_context.BindService (new global::Android.Content.Intent (ServiceAction), _connection, global::Android.Content.Bind.AutoCreate);
 			}
 		}
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='RecommendationsClient']/method[@name='disconnect' and count(parameter)=0]"
 		[Register ("disconnect", "()V", "GetDisconnectHandler")]
-		public virtual unsafe void Disconnect ()
+		public virtual void Disconnect ()
 		{
-			const string __id = "disconnect.()V";
-			try {
-				_members.InstanceMethods.InvokeVirtualVoidMethod (__id, this, null);
-			} finally {
+			if (_connection != null) {
+				_context.UnbindService (_connection);
+				_connection = null;
+				OnDisconnected ();
+			}
+		}
+
+		/// <summary>The action under which the device offers the recommendations service.</summary>
+		public const string ServiceAction = "com.google.android.tvrecommendations.IRecommendationsService";
+
+		readonly global::Android.Content.Context _context;
+		Connection _connection;
+
+		/// <summary>Hands the bound service's interface, or its loss, to the client.</summary>
+		sealed class Connection : global::Java.Lang.Object, global::Android.Content.IServiceConnection {
+			readonly RecommendationsClient _client;
+
+			public Connection (RecommendationsClient client)
+			{
+				_client = client;
+			}
+
+			public void OnServiceConnected (global::Android.Content.ComponentName name, global::Android.OS.IBinder service)
+			{
+				_client.OnConnected (service as global::Com.Google.Android.Tvrecommendations.IRecommendationsService);
+			}
+
+			public void OnServiceDisconnected (global::Android.Content.ComponentName name)
+			{
+				_client.OnDisconnected ();
 			}
 		}
 

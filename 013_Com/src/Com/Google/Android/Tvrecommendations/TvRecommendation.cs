@@ -7,7 +7,8 @@ namespace Com.Google.Android.Tvrecommendations {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']"
 	/// <summary>
 	/// One recommendation as the service sends it: its key and group, texts, images, ordering and
-	/// the intent that opens it.
+	/// the intent that opens it. There is no Java side here: the values are kept on this object, set
+	/// by the service that makes it.
 	/// </summary>
 	[global::Android.Runtime.Register ("com/google/android/tvrecommendations/TvRecommendation", DoNotGenerateAcw=true)]
 	public partial class TvRecommendation : global::Java.Lang.Object {
@@ -33,186 +34,77 @@ namespace Com.Google.Android.Tvrecommendations {
 
 		protected TvRecommendation (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
-		public virtual unsafe int Width {
+		/// <summary>A recommendation as the service makes it, its values given by initializers.</summary>
+		public TvRecommendation () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer) {}
+
+		public virtual int Width {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getWidth' and count(parameter)=0]"
-			[Register ("getWidth", "()I", "GetGetWidthHandler")]
-			get {
-				const string __id = "getWidth.()I";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualInt32Method (__id, this, null);
-					return __rm;
-				} finally {
-				}
-			}
+			[Register ("getWidth", "()I", "GetGetWidthHandler")] get; init;
 		}
 
-		public virtual unsafe int Height {
+		public virtual int Height {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getHeight' and count(parameter)=0]"
-			[Register ("getHeight", "()I", "GetGetHeightHandler")]
-			get {
-				const string __id = "getHeight.()I";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualInt32Method (__id, this, null);
-					return __rm;
-				} finally {
-				}
-			}
+			[Register ("getHeight", "()I", "GetGetHeightHandler")] get; init;
 		}
 
-		public virtual unsafe int BadgeIcon {
+		public virtual int BadgeIcon {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getBadgeIcon' and count(parameter)=0]"
-			[Register ("getBadgeIcon", "()I", "GetGetBadgeIconHandler")]
-			get {
-				const string __id = "getBadgeIcon.()I";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualInt32Method (__id, this, null);
-					return __rm;
-				} finally {
-				}
-			}
+			[Register ("getBadgeIcon", "()I", "GetGetBadgeIconHandler")] get; init;
 		}
 
-		public virtual unsafe double Score {
+		public virtual double Score {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getScore' and count(parameter)=0]"
-			[Register ("getScore", "()D", "GetGetScoreHandler")]
-			get {
-				const string __id = "getScore.()D";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualDoubleMethod (__id, this, null);
-					return __rm;
-				} finally {
-				}
-			}
+			[Register ("getScore", "()D", "GetGetScoreHandler")] get; init;
 		}
 
-		public virtual unsafe bool IsAutoDismiss {
+		public virtual bool IsAutoDismiss {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='isAutoDismiss' and count(parameter)=0]"
-			[Register ("isAutoDismiss", "()Z", "GetIsAutoDismissHandler")]
-			get {
-				const string __id = "isAutoDismiss.()Z";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualBooleanMethod (__id, this, null);
-					return __rm;
-				} finally {
-				}
-			}
+			[Register ("isAutoDismiss", "()Z", "GetIsAutoDismissHandler")] get; init;
 		}
 
-		public virtual unsafe global::Android.Graphics.Bitmap ContentImage {
+		public virtual global::Android.Graphics.Bitmap ContentImage {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getContentImage' and count(parameter)=0]"
-			[Register ("getContentImage", "()Landroid/graphics/Bitmap;", "GetGetContentImageHandler")]
-			get {
-				const string __id = "getContentImage.()Landroid/graphics/Bitmap;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return global::Java.Lang.Object.GetObject<global::Android.Graphics.Bitmap> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getContentImage", "()Landroid/graphics/Bitmap;", "GetGetContentImageHandler")] get; init;
 		}
 
-		public virtual unsafe global::Android.App.PendingIntent ContentIntent {
+		public virtual global::Android.App.PendingIntent ContentIntent {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getContentIntent' and count(parameter)=0]"
-			[Register ("getContentIntent", "()Landroid/app/PendingIntent;", "GetGetContentIntentHandler")]
-			get {
-				const string __id = "getContentIntent.()Landroid/app/PendingIntent;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return global::Java.Lang.Object.GetObject<global::Android.App.PendingIntent> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getContentIntent", "()Landroid/app/PendingIntent;", "GetGetContentIntentHandler")] get; init;
 		}
 
-		public virtual unsafe string Group {
+		public virtual string Group {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getGroup' and count(parameter)=0]"
-			[Register ("getGroup", "()Ljava/lang/String;", "GetGetGroupHandler")]
-			get {
-				const string __id = "getGroup.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getGroup", "()Ljava/lang/String;", "GetGetGroupHandler")] get; init;
 		}
 
-		public virtual unsafe string Key {
+		public virtual string Key {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getKey' and count(parameter)=0]"
-			[Register ("getKey", "()Ljava/lang/String;", "GetGetKeyHandler")]
-			get {
-				const string __id = "getKey.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getKey", "()Ljava/lang/String;", "GetGetKeyHandler")] get; init;
 		}
 
-		public virtual unsafe string PackageName {
+		public virtual string PackageName {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getPackageName' and count(parameter)=0]"
-			[Register ("getPackageName", "()Ljava/lang/String;", "GetGetPackageNameHandler")]
-			get {
-				const string __id = "getPackageName.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getPackageName", "()Ljava/lang/String;", "GetGetPackageNameHandler")] get; init;
 		}
 
-		public virtual unsafe string SortKey {
+		public virtual string SortKey {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getSortKey' and count(parameter)=0]"
-			[Register ("getSortKey", "()Ljava/lang/String;", "GetGetSortKeyHandler")]
-			get {
-				const string __id = "getSortKey.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getSortKey", "()Ljava/lang/String;", "GetGetSortKeyHandler")] get; init;
 		}
 
-		public virtual unsafe string SourceName {
+		public virtual string SourceName {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getSourceName' and count(parameter)=0]"
-			[Register ("getSourceName", "()Ljava/lang/String;", "GetGetSourceNameHandler")]
-			get {
-				const string __id = "getSourceName.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getSourceName", "()Ljava/lang/String;", "GetGetSourceNameHandler")] get; init;
 		}
 
-		public virtual unsafe string Text {
+		public virtual string Text {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getText' and count(parameter)=0]"
-			[Register ("getText", "()Ljava/lang/String;", "GetGetTextHandler")]
-			get {
-				const string __id = "getText.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getText", "()Ljava/lang/String;", "GetGetTextHandler")] get; init;
 		}
 
-		public virtual unsafe string Title {
+		public virtual string Title {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.google.android.tvrecommendations']/class[@name='TvRecommendation']/method[@name='getTitle' and count(parameter)=0]"
-			[Register ("getTitle", "()Ljava/lang/String;", "GetGetTitleHandler")]
-			get {
-				const string __id = "getTitle.()Ljava/lang/String;";
-				try {
-					var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod (__id, this, null);
-					return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
-				} finally {
-				}
-			}
+			[Register ("getTitle", "()Ljava/lang/String;", "GetGetTitleHandler")] get; init;
 		}
 	}
 }
