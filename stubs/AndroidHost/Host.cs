@@ -161,6 +161,8 @@ namespace AndroidHost
             {
                 Process.PackageManager.AddSystemFeature(Android.Content.PM.PackageManager.FeatureLeanback);
                 InstallTuner();
+                StartBox();
+                StartRecommendations();
             }
 
             _connectivity.SetActiveNetwork(Network);
@@ -286,6 +288,20 @@ namespace AndroidHost
                 case "scroll":
                     Scroll(Required(rest, "scroll <id-name>"));
                     break;
+                case "install":
+                case "remove":
+                    ChangePackage(verb == "install", Required(rest, verb + " <package>" + (verb == "install" ? " <label>" : string.Empty)));
+                    break;
+                case "update":
+                    ReadyUpdate(Required(rest, "update sw|fw [mandatory]"));
+                    break;
+                case "recommend":
+                    Recommend(rest);
+                    break;
+                case "standby":
+                case "wake":
+                    Standby(verb == "standby");
+                    break;
                 case "vm":
                     var parts = Required(rest, "vm <command-name> [arg]").Split(new[] { ' ' }, 2);
                     RunCommand(parts[0], parts.Length > 1 ? parts[1] : null);
@@ -311,6 +327,10 @@ namespace AndroidHost
             "notification <text>   open the status bar's notification with that title, or its button with that text",
             "display on|off        connect or disconnect a second display (an HDMI screen)",
             "advance <seconds>     let the time pass (queued messages, players)",
+            "install <pkg> <label> install an app on the box; remove <pkg> removes one",
+            "update sw|fw [mandatory]  the box's updater has an update ready",
+            "recommend <pkg> <title>  an app on the box posts a TV recommendation",
+            "standby, wake         the screen goes off or on",
             "wait                  run until the app is quiet",
             "vm <command> [arg]    run a command of the screen's view model",
             "cast <name>           put a cast receiver of that name on the network; cast play|pause|finish|fail",

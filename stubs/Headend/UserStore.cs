@@ -54,6 +54,7 @@ namespace Headend
         public string AccountId { get; set; }
         public string Email { get; set; }
         public int MaxDevices { get; set; }
+
         public int MaxStreams { get; set; }
         public int MaxDownloads { get; set; }
         /// <summary>Where the user's streams are served from, when not from the headend (users.json's streamBase).</summary>

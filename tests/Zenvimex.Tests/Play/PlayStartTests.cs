@@ -53,8 +53,8 @@ namespace Zenvimex.Tests.Play
                 Assert.Equal("activity MainView (MainViewModel)", home[0]);
                 Assert.Equal("fragment HomeView (HomeCatalogViewModel)", home[1]);
                 Assert.Contains("  #menu1 TextView \"Home\" selected", home);
-                Assert.Contains("  VerticalCarouselListGridView 9 items", home);
-                // The rows with tiles, in the server's order (its free-to-air rows are empty here).
+                Assert.Contains("  VerticalCarouselListGridView 10 items", home);
+                // The rows with tiles, in the server's order (its free-to-air and recommendations rows are empty here).
                 Assert.Equal(
                     new[] { "Featured", "On now", "Continue watching", "My watchlist", "New movies", "Popular shows", "Trending now", "Latest episodes" },
                     home.Where(line => line.StartsWith("    TextView \"", StringComparison.Ordinal)).Select(line => line.Split('"')[1]));
