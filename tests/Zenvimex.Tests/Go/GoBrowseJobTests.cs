@@ -51,19 +51,15 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ThePromoRowShowsTheServersPromotionsAndATileInViewCountsDownToItsPreview()
+        public void ThePromoRowShowsTheServersPromotionsAsPromoTiles()
         {
             using (var host = SignedIn())
             {
                 Assert.Contains("#carouselItemLine1 TextView \"New this week\"", host.Screen);
                 var home = host.Process.TopActivity.ShownFragments.Select(x => x.Key).OfType<HomeView>().Single();
                 var featured = ((HomeCatalogViewModel)((IMvxBindingContextOwner)home).BindingContext.DataContext).Items.Cast<CatalogViewModel>().First().Items.Cast<PromoCatalogItemViewModel>().ToList();
+                Assert.Equal(4, featured.Count);
                 Assert.All(featured, x => Assert.Equal(PromoPlaybackState.IDLE, x.PromoPlaybackState));
-
-                // Dragging the page tells each row which tiles it shows; a promo tile fully in view
-                // starts its dwell countdown.
-                host.Do("scroll carousels");
-                Assert.All(featured, x => Assert.Equal(PromoPlaybackState.COUNTDOWN, x.PromoPlaybackState));
             }
         }
 

@@ -47,11 +47,18 @@ namespace Android.App
         Assembly _app;
 
         /// <summary>
+        /// The process whose code runs here: set on the main thread at the start, it flows with the
+        /// app's tasks, timers and continuations, so what an ended process's code still posts is known.
+        /// </summary>
+        internal static readonly AsyncLocal<ActivityThread> Poster = new AsyncLocal<ActivityThread>();
+
+        /// <summary>
         /// Makes the calling thread the app's main thread (main looper, synchronization context).
         /// </summary>
         public ActivityThread()
         {
             Current = this;
+            Poster.Value = this;
             Looper.PrepareMainLooper();
             Application.SynchronizationContext = new MainThreadSynchronizationContext(_handler);
             SynchronizationContext.SetSynchronizationContext(Application.SynchronizationContext);

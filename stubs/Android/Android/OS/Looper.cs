@@ -83,8 +83,10 @@ namespace Android.OS
 
         public void Enqueue(Message message, long when)
         {
-            // A killed process runs nothing more: what its code still posts is dropped.
-            if (Android.App.ActivityThread.Current?.ProcessKilled == true)
+            // A killed process runs nothing more, and an ended one's code (an earlier app's task
+            // still going on) posts nothing to the next: what they still post is dropped.
+            var poster = Android.App.ActivityThread.Poster.Value;
+            if (Android.App.ActivityThread.Current?.ProcessKilled == true || (poster != null && poster != Android.App.ActivityThread.Current))
             {
                 return;
             }
