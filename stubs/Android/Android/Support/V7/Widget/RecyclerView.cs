@@ -159,6 +159,16 @@ namespace Android.Support.V7.Widget
         {
         }
 
+        /// <summary>
+        /// As Android asks for a layout pass when the list is attached again: what its layout
+        /// manager removed while it was detached (a row of an outer list that moved) comes back.
+        /// </summary>
+        internal override void DispatchAttachedToWindow()
+        {
+            base.DispatchAttachedToWindow();
+            QueueLayout();
+        }
+
         public override void OnViewAdded(View child)
         {
             base.OnViewAdded(child);
