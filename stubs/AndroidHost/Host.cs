@@ -138,6 +138,7 @@ namespace AndroidHost
             // Read when first used; set here too in case an earlier run in this process used it.
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             MvxSingleton.ClearAllSingletons();
+            Pending.Forget();
             Process = new ActivityThread();
             // A device of its own for each start: the app's private data begins empty.
             Process.DataDirectory = _dataDirectory;

@@ -1,6 +1,6 @@
 // stubs/AndroidHost: the app's work under way that a wait must see, from the runtime's own events:
 // HTTP requests to the server, and the Task.Delay timers not yet due (on any thread: a flow on a
-// worker thread pauses too).
+// worker thread pauses too), of the app that runs now.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;
@@ -41,6 +41,18 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>
+        /// Forgets the work under way: at an app's start, what is still going on is an ended app's.
+        /// </summary>
+        public void Forget()
+        {
+            Interlocked.Exchange(ref _requests, 0);
+            lock (_delays)
+            {
+                _delays.Clear();
+            }
+        }
+
         protected override void OnEventSourceCreated(EventSource source)
         {
             if (source.Name == "System.Net.Http")
@@ -55,6 +67,13 @@ namespace AndroidHost
 
         protected override void OnEventWritten(EventWrittenEventArgs e)
         {
+            // An ended app's requests and delays (its tasks still going on) are not the running app's work.
+            var caller = Android.App.ActivityThread.Caller;
+            if (caller != null && caller != Android.App.ActivityThread.Current)
+            {
+                return;
+            }
+
             switch (e.EventName)
             {
                 case "RequestStart":

@@ -14,6 +14,11 @@ namespace Android.App
         public ActivityState? TopActivityState => _activities.LastOrDefault()?.State;
 
         /// <summary>
+        /// The process whose code the calling thread runs (an ended one's tasks may still run), or null.
+        /// </summary>
+        public static ActivityThread Caller => Poster.Value;
+
+        /// <summary>
         /// The process ends, as when Android kills it: no life-cycle call runs, the main queue is
         /// emptied and this is no longer the current process, so that a host can start another.
         /// </summary>
