@@ -1,0 +1,46 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Zenvimex.Tests.Go
+{
+    /// <summary>
+    /// The Go app's prompt jobs (G36) through the host, from the app's start against the server
+    /// stand-in.
+    /// </summary>
+    public class GoPromptJobTests
+    {
+        /// <summary>The first programme's IQ button line of the Live TV screen.</summary>
+        static string FirstIq(string screen)
+        {
+            return screen.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("#IqImageButton", StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void G36_AUserWithTwoSetTopBoxesPicksOneFromThePopoverAndDismissingItRecordsNothing()
+        {
+            using (var host = AndroidHost.Host.Start("go"))
+            {
+                host.Do("tap MarketingLoginButton");
+                host.Do("type UsernameEdit iris");
+                host.Do("type PasswordEdit kingfisher5");
+                host.Do("tap LoginButton");
+                Thread.Sleep(1000);
+                host.Do("tap drawerButton");
+                host.Do("tap Live TV");
+
+                var popover = host.Do("tap IqImageButton");
+                Assert.Contains("#popover_options MvxRecyclerView 2 items" + Environment.NewLine + "    #popover_option TextView \"Lounge box\"" + Environment.NewLine + "    #popover_option TextView \"Study box\"", popover);
+                var dismissed = host.Do("back");
+                Assert.DoesNotContain("#popover_options", dismissed);
+                Assert.Equal("#IqImageButton ImageView", FirstIq(dismissed));
+
+                host.Do("tap IqImageButton");
+                var recorded = host.Do("tap Study box");
+                Assert.DoesNotContain("#popover_options", recorded);
+                Assert.Equal("#IqImageButton ImageView selected", FirstIq(recorded));
+            }
+        }
+    }
+}
