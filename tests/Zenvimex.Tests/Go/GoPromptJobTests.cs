@@ -6,7 +6,7 @@ using Xunit;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The Go app's prompt jobs (G36) through the host, from the app's start against the server
+    /// The Go app's prompt jobs (G29's accept dialog, G36) through the host, from the app's start against the server
     /// stand-in.
     /// </summary>
     public class GoPromptJobTests
@@ -40,6 +40,28 @@ namespace Zenvimex.Tests.Go
                 var recorded = host.Do("tap Study box");
                 Assert.DoesNotContain("#popover_options", recorded);
                 Assert.Equal("#IqImageButton ImageView selected", FirstIq(recorded));
+            }
+        }
+
+        [Fact]
+        public void G29_APromptsFooterOpensTheTermsToAcceptOrDeclineAndBackClosesThemUnanswered()
+        {
+            using (var host = AndroidHost.Host.Start("go"))
+            {
+                host.Do("tap MarketingLoginButton");
+                host.Do("type UsernameEdit anna");
+                host.Do("type PasswordEdit sunflower41");
+                Assert.Contains("#FooterButton Button \"Close\"", host.Do("tap LoginButton"));
+
+                var terms = host.Do("tap FooterButton");
+                Assert.Contains("fragment DialogTermsConditionsView (DialogTermsConditionsViewModel)", terms);
+                Assert.Contains("#TermsText TextView \"<html><body><h2>Terms of use</h2>", terms);
+                Assert.Contains("#NegativeButton Button \"Decline\" focused" + Environment.NewLine + "  #PositiveButton Button \"Accept\"", terms);
+
+                var prompt = host.Do("back");
+                Assert.DoesNotContain("DialogTermsConditionsView", prompt);
+                Assert.Contains("#MessageText TextView \"The username or password is incorrect.\"", prompt);
+                Assert.Contains("fragment LoginView (LoginViewModel)", host.Do("tap OK"));
             }
         }
     }
