@@ -1,7 +1,9 @@
 // stubs/AndroidHost: the apps' server stand-in (stubs/Headend, built with the host) run as a child
-// process on a free loopback port while the host runs.
+// process on a free loopback port while the host runs (and for the tests of a class that call the
+// server themselves).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -15,10 +17,11 @@ namespace AndroidHost
     /// stubs/Headend's built Headend.dll started on a free loopback port; answering once made;
     /// stopped on Dispose or when this process ends.
     /// </summary>
-    sealed class HeadendProcess : IDisposable
+    public sealed class HeadendProcess : IDisposable
     {
         readonly Process _process;
         readonly ConcurrentQueue<string> _output = new ConcurrentQueue<string>();
+        readonly ConcurrentQueue<string> _unanswered = new ConcurrentQueue<string>();
 
         public HeadendProcess()
         {
@@ -46,6 +49,9 @@ namespace AndroidHost
         /// <summary>Such as http://127.0.0.1:5099 (no trailing slash).</summary>
         public string BaseAddress { get; }
 
+        /// <summary>The requests the stand-in logged as served by nobody, in order.</summary>
+        public IEnumerable<string> Unanswered => _unanswered;
+
         public void Dispose()
         {
             try
@@ -66,6 +72,11 @@ namespace AndroidHost
             if (line == null)
             {
                 return;
+            }
+
+            if (line.Contains("UNANSWERED"))
+            {
+                _unanswered.Enqueue(line);
             }
 
             _output.Enqueue(line);

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using MvvmCross.Platform;
 using Phoenix.Core;
 using Xunit;
@@ -15,19 +12,17 @@ using Zenvimex.Tests.Support;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The rules of the Go app's screens that the jobs rest on, at its core (003's ZenvimexApp
-    /// against the headend stand-in, without its Android views); its start through the host is
-    /// GoAppTests'.
+    /// The rules of the Go app's screens that the jobs rest on and no host test checks, at its core
+    /// (003's ZenvimexApp against the headend stand-in, without its Android views); its start
+    /// through the host is GoAppTests'.
     /// </summary>
-    public class GoStartTests : IClassFixture<HeadendServer>
+    public class GoStartTests : IClassFixture<AndroidHost.HeadendProcess>
     {
         readonly RecordingViewDispatcher _views;
-        readonly TestPlatformProperties _platform;
 
-        public GoStartTests(HeadendServer server)
+        public GoStartTests(AndroidHost.HeadendProcess server)
         {
             _views = HeadendHost.StartGo(server);
-            _platform = (TestPlatformProperties)Mvx.Resolve<IPlatformProperties>();
         }
 
         static IZenvimexAuthenticationSession Session => Mvx.Resolve<IZenvimexAuthenticationSession>();
@@ -38,33 +33,6 @@ namespace Zenvimex.Tests.Go
             Assert.True((await Session.Login("anna", "sunflower42")).Success);
             HeadendHost.StartApp();
             return _views.WaitFor<HomeCatalogViewModel>(x => x.Items.Count > 0);
-        }
-
-        [Fact]
-        public async Task TheSynopsisDeckKeepsAtMostFiveViewsAndRecyclesThemForLaterPages()
-        {
-            var navigation = Mvx.Resolve<IPhxNavigationService>();
-            var ids = Enumerable.Range(1, 7).Select(i => "mv100" + i).ToList();
-            foreach (var id in ids)
-            {
-                await navigation.NavigateToAsync("synopsis?id=" + id + "&provider=SWITCH&isLiveEvent=False");
-            }
-            var deck = _views.WaitFor<SynopsisDeckViewModel>();
-            // The deck's view shows each change and lets the deck go on.
-            deck.PropertyChanged += (s, e) => (e as SynopsisDeckPropertyChangedEventArgs)?.TaskCompletionSource.TrySetResult(true);
-
-            Assert.Equal(7, deck.DataStackSize);
-            Assert.Equal(5, deck.ViewBufferSize);
-            Assert.Equal("mv1001", deck.SynopsisViewModelBuffer[0].Properties["id"]);
-            Assert.Equal("mv1007", deck.SynopsisViewModelBuffer.Last().Properties["id"]);
-
-            Assert.True(await deck.HandleBack());
-            Assert.Equal(6, deck.DataStackSize);
-            Assert.Equal(5, deck.ViewBufferSize);
-            Assert.True(await deck.HandleBack());
-            Assert.True(await deck.HandleBack());
-            Assert.Equal(4, deck.DataStackSize);
-            Assert.Equal(4, deck.ViewBufferSize);
         }
 
         [Theory]
@@ -82,24 +50,6 @@ namespace Zenvimex.Tests.Go
             parental.SelectClassificationCommand.Execute(selections.Single(x => x.Identifier == picked));
 
             await Eventually(() => Session.ParentalLevel == level && parental.ClassificationSelections.Count(x => x.Selected) == (int)level - 1);
-        }
-
-        [Fact]
-        public async Task OfflineAtStartOffersARetryThatGoesOnOnlyOnceConnected()
-        {
-            _platform.ConnectionType = ConnectionType.None;
-            HeadendHost.StartApp();
-            var offline = _views.WaitFor<OfflineViewModel>(x => x.Selections != null);
-            var retry = offline.Selections.Single();
-
-            offline.SelectCommand.Execute(retry);
-            await Task.Delay(500);
-            Assert.False(offline.FlowCompletionSource.Task.IsCompleted);
-
-            _platform.ConnectionType = ConnectionType.Wifi;
-            offline.SelectCommand.Execute(retry);
-            Assert.True((await offline.FlowCompletionSource.Task).Success);
-            _views.WaitFor<MarketingViewModel>();
         }
 
         static async Task Eventually(System.Func<bool> condition)

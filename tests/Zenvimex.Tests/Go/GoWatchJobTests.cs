@@ -250,9 +250,9 @@ namespace Zenvimex.Tests.Go
     using Zenvimex.Tests.Support;
 
     /// <summary>The rules the Go app's watching jobs rest on, at its core against the headend stand-in.</summary>
-    public class GoWatchRulesTests : IClassFixture<HeadendServer>
+    public class GoWatchRulesTests : IClassFixture<AndroidHost.HeadendProcess>
     {
-        public GoWatchRulesTests(HeadendServer server)
+        public GoWatchRulesTests(AndroidHost.HeadendProcess server)
         {
             HeadendHost.StartGo(server);
         }

@@ -18,12 +18,12 @@ namespace Zenvimex.Tests.Headend
     /// against the headend stand-in. The stand-in keeps its users' state for the whole class, so
     /// each test changes only what no other test reads.
     /// </summary>
-    public class HeadendTests : IClassFixture<HeadendServer>, IDisposable
+    public class HeadendTests : IClassFixture<AndroidHost.HeadendProcess>, IDisposable
     {
-        readonly HeadendServer _server;
+        readonly AndroidHost.HeadendProcess _server;
         readonly int _unansweredBefore;
 
-        public HeadendTests(HeadendServer server)
+        public HeadendTests(AndroidHost.HeadendProcess server)
         {
             _server = server;
             _unansweredBefore = server.Unanswered.Count();

@@ -13,11 +13,11 @@ namespace Zenvimex.Tests.Play
     /// The rules of the Play app's TV channel screens (005) against the headend stand-in, with the
     /// box's tuner played by the test.
     /// </summary>
-    public class PlayChannelTests : IClassFixture<HeadendServer>
+    public class PlayChannelTests : IClassFixture<AndroidHost.HeadendProcess>
     {
-        readonly HeadendServer _server;
+        readonly AndroidHost.HeadendProcess _server;
 
-        public PlayChannelTests(HeadendServer server)
+        public PlayChannelTests(AndroidHost.HeadendProcess server)
         {
             _server = server;
         }

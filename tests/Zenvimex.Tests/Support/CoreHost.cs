@@ -16,13 +16,14 @@ namespace Zenvimex.Tests.Support
     /// <summary>
     /// Plays the Android setup's part for tests of the core: a fresh container with the messenger,
     /// a main-thread dispatcher that runs actions at once, and the platform and application
-    /// properties the core resolves.
+    /// properties the core resolves; the server's address is the environment's again.
     /// </summary>
     public static class CoreHost
     {
         public static TestPlatformProperties Reset()
         {
             MvxSingleton.ClearAllSingletons();
+            BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
             MvxSimpleIoCContainer.Initialize();
             PluginLoader.Instance.EnsureLoaded();
             Mvx.RegisterSingleton<IMvxMainThreadDispatcher>(new ImmediateDispatcher());
@@ -58,7 +59,7 @@ namespace Zenvimex.Tests.Support
         public OSEnvironment OS => OSEnvironment.Android;
         public string OSVersion => "13";
         public FormFactor DeviceFormFactor { get; set; } = FormFactor.Handset;
-        public ConnectionType ConnectionType { get; set; } = ConnectionType.Wifi;
+        public ConnectionType ConnectionType => ConnectionType.Wifi;
         public event EventHandler<OnConnectionTypeChangedEventArgs> onConnectionChanged;
     }
 

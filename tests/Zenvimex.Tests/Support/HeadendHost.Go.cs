@@ -18,7 +18,7 @@ namespace Zenvimex.Tests.Support
         /// HTTP, folders, behaviours, memory profile) and a view dispatcher that records what is
         /// shown; then 003's ZenvimexApp initializes. Start the app with StartApp.
         /// </summary>
-        public static RecordingViewDispatcher StartGo(HeadendServer server)
+        public static RecordingViewDispatcher StartGo(AndroidHost.HeadendProcess server)
         {
             RegisterSetup(server);
             Mvx.RegisterSingleton<IPhxMemoryProfiler>(new TestMemoryProfiler());

@@ -20,7 +20,7 @@ namespace Zenvimex.Tests.Support
         /// dispatcher that records what is shown; then 005's PlayTVApp initializes. An HTTP factory
         /// given answers in place of the stand-in.
         /// </summary>
-        public static RecordingViewDispatcher StartPlay(HeadendServer server, IHttpClientFactory http = null)
+        public static RecordingViewDispatcher StartPlay(AndroidHost.HeadendProcess server, IHttpClientFactory http = null)
         {
             var platform = RegisterSetup(server);
             platform.DeviceFormFactor = FormFactor.TV;
