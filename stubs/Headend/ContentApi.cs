@@ -336,7 +336,7 @@ namespace Headend
                     new XAttribute("rating", asset.Attr("rating")),
                     ImageNames.Select(x => asset.Attribute(x)),
                     HeadendData.Flat(asset),
-                    PlaybackApi.Playback(_data, asset, null, null, "", false));
+                    PlaybackApi.Playback(_data, asset, null, null, "", false, fields.Get("plt").EndsWith("_phone") || fields.Get("plt").EndsWith("_tablet")));
                 var show = _data.Show(asset);
                 if (show != null)
                 {

@@ -35,7 +35,8 @@ namespace Headend
         /// parameter names them, e.g. WIFIHigh) served by /stream, the session to report progress
         /// on, a token for a cast receiver and, for an episode, the next episode as
         /// &lt;nextAsset&gt;. A show plays its first episode; a live channel has a two-hour window.
-        /// A preview (promo tiles) has no session. Phones and tablets (dash) get DASH manifests.
+        /// A preview (promo tiles) has no session. Phones and tablets (dash) get DASH manifests (their
+        /// previews too).
         /// </summary>
         public static XElement Playback(HeadendData data, XElement asset, string sessionId, string castToken, string rate, bool download, bool dash = false)
         {
@@ -47,7 +48,7 @@ namespace Headend
             var id = asset.Attr("id");
             var live = asset.Attr("contentType") == "LINEAR";
             var keys = Connections.SelectMany(c => Qualities.Select(q => c + q)).Concat(rate == "" ? new string[0] : new[] { rate }).Distinct();
-            var file = sessionId == null && !download ? "preview.m3u8" : (download ? "download.mp4" : (dash ? "manifest.mpd" : "master.m3u8"));
+            var file = download ? "download.mp4" : (sessionId == null ? "preview" : (dash ? "manifest" : "master")) + (dash ? ".mpd" : ".m3u8");
             var licence = "{base}/stream/" + id + "/licence";
             var config = new XElement("config",
                 new XAttribute("assetId", id),
@@ -58,13 +59,13 @@ namespace Headend
                 new XAttribute("chromecastToken", castToken ?? ""),
                 new XAttribute("licenceUrl", licence),
                 new XAttribute("certificateUrl", ""),
-                new XAttribute("streamType", download ? "Mp4VoD" : (dash && sessionId != null ? "DASH" : "HLS")),
+                new XAttribute("streamType", download ? "Mp4VoD" : (dash ? "DASH" : "HLS")),
                 new XAttribute("streamDuration", live ? "7200" : asset.Attr("duration")),
                 keys.Select(key => new XElement("stream",
                     new XAttribute("key", key),
                     new XAttribute("url", "{base}/stream/" + id + "/" + key + "-" + file),
                     new XAttribute("licenceUrl", licence),
-                    new XAttribute("mimeType", download ? "video/mp4" : (dash && sessionId != null ? "application/dash+xml" : "application/x-mpegURL")),
+                    new XAttribute("mimeType", download ? "video/mp4" : (dash ? "application/dash+xml" : "application/x-mpegURL")),
                     new XAttribute("quality", Qualities.FirstOrDefault(key.EndsWith) ?? ""),
                     new XAttribute("downloadCappedBitrate", "2500000"))));
             var next = live ? null : data.NextEpisode(asset);

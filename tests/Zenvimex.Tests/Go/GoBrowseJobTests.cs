@@ -1,5 +1,9 @@
 using System.Linq;
 using System.Threading;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using Com.Google.Android.Exoplayer2;
 using MvvmCross.Binding.BindingContext;
 using Xunit;
 using Zenvimex.Core.Carousels;
@@ -51,7 +55,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ThePromoRowShowsTheServersPromotionsAsPromoTiles()
+        public void APromoTileShownForTheDwellTimePlaysItsPreviewMutedInTheTileUnlessRatedAboveTheParentalLevel()
         {
             using (var host = SignedIn())
             {
@@ -60,6 +64,29 @@ namespace Zenvimex.Tests.Go
                 var featured = ((HomeCatalogViewModel)((IMvxBindingContextOwner)home).BindingContext.DataContext).Items.Cast<CatalogViewModel>().First().Items.Cast<PromoCatalogItemViewModel>().ToList();
                 Assert.Equal(4, featured.Count);
                 Assert.All(featured, x => Assert.Equal(PromoPlaybackState.IDLE, x.PromoPlaybackState));
+
+                // Once the page stops scrolling, the tiles it shows count down the dwell time (3 s).
+                host.Do("scroll carousels");
+                Assert.All(featured, x => Assert.Equal(PromoPlaybackState.COUNTDOWN, x.PromoPlaybackState));
+
+                // Then the M-rated promotions play in their tiles, muted; anna's level is M, so the
+                // MA15+ ones stay ready without a player.
+                var playing = host.Do("advance 4");
+                Assert.Equal(new[] { PromoPlaybackState.PLAYING, PromoPlaybackState.PLAYING, PromoPlaybackState.READY, PromoPlaybackState.READY }, featured.Select(x => x.PromoPlaybackState));
+                Assert.Equal(2, playing.Split('\n').Count(x => x.Trim() == "fragment MELVOTRAExoPlayer"));
+                host.Do("advance 1");
+                var tiles = host.Process.TopActivity.Window.DecorView.FindViewById<RecyclerView>(Resource.Id.carousels).FindViewById<RecyclerView>(Resource.Id.carousel);
+                var previews = Enumerable.Range(0, tiles.ChildCount).Select(tiles.GetChildAt)
+                    .Where(x => x.FindViewById<ViewGroup>(Resource.Id.player_holder).ChildCount > 0)
+                    .Select(x => x.FindViewById<TextView>(Resource.Id.carouselItemLine2).Text);
+                Assert.Equal(new[] { "Northern Static", "Harbour Street" }, previews);
+                Assert.All(ExoPlayerHost.Players, x =>
+                {
+                    Assert.Equal(Player.StateReady, x.PlaybackState);
+                    Assert.True(x.PlayWhenReady);
+                    Assert.Equal(0f, x.Volume);
+                    Assert.EndsWith("-preview.mpd", x.MediaSource.Uri.ToString());
+                });
             }
         }
 
