@@ -224,8 +224,16 @@ namespace Zenvimex.Go.Core
                 return;
             }
 
-            Select(channel);
             var cacheId = data.SafeGet("cacheId", null);
+            if (!string.IsNullOrEmpty(cacheId) && ChannelPlayer != null)
+            {
+                // The live view holds one player for its life: another channel opens the screen anew.
+                await NavigationService.NavigateCloseAsync(this, false, false);
+                await NavigationService.NavigateToAsync("live?" + string.Join("&", data.Select(x => x.Key + "=" + Uri.EscapeDataString(x.Value ?? ""))));
+                return;
+            }
+
+            Select(channel);
             if (!string.IsNullOrEmpty(cacheId))
             {
                 if (data.SafeGet("fullscreen", "False").Equals("True", StringComparison.OrdinalIgnoreCase))

@@ -250,6 +250,7 @@ namespace AndroidHost
                     var metrics = Process.DisplayMetrics;
                     (metrics.WidthPixels, metrics.HeightPixels) = (metrics.HeightPixels, metrics.WidthPixels);
                     Process.ChangeConfiguration(Configure(metrics));
+                    Process.TurnDevice(metrics.WidthPixels > metrics.HeightPixels ? 270 : 0);
                     break;
                 case "offline":
                     _connectivity.SetActiveNetwork(null);
@@ -320,7 +321,7 @@ namespace AndroidHost
             "key <name>            press a key: back, home, search, menu, up, down, left, right, centre, enter,",
             "                      play, pause, playpause, assist, 0-9 (or any Keycode name)",
             "back                  press back",
-            "rotate                turn the device (portrait/landscape)",
+            "rotate                turn the device (portrait/landscape; its orientation sensor tells the app)",
             "offline, online       lose or get back the network connection",
             "intent <uri>          open the uri from another app (a deep link)",
             "push <json>           deliver a push notification with that payload",

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android's Android.Views.OrientationEventListener: told the device's angle
-// by its orientation sensor while enabled (the stand-in has no sensor, so no angle arrives).
+// by its orientation sensor while enabled (the host turns the device: ActivityThread.TurnDevice).
+using Android.App;
 using Android.Content;
 
 namespace Android.Views
@@ -14,8 +15,16 @@ namespace Android.Views
 
         public abstract void OnOrientationChanged(int orientation);
 
-        public virtual void Enable() => Enabled = true;
+        public virtual void Enable()
+        {
+            Enabled = true;
+            ActivityThread.Current?.OrientationListeners.Add(this);
+        }
 
-        public virtual void Disable() => Enabled = false;
+        public virtual void Disable()
+        {
+            Enabled = false;
+            ActivityThread.Current?.OrientationListeners.Remove(this);
+        }
     }
 }
