@@ -214,7 +214,7 @@ namespace Headend
         /// <summary>
         /// GET api/categoryTree.class.api.php/GOgetAssets/{site}/{node}?apiVersion=2&amp;format=xml2
         /// &amp;showall&amp;filters&amp;sort&amp;plt&amp;appID: a canvas whose menu holds the node's
-        /// filters. With no filter, or "all" without showall=true, one carousel per filter; else
+        /// filters (a filter group with its options). With no filter, or "all" without showall=true, one carousel per filter; else
         /// one grid of the filter's assets. sort=latest orders by date added, pop by popularity,
         /// anything else by title.
         /// </summary>
@@ -230,7 +230,7 @@ namespace Headend
 
             var filter = fields.Get("filters");
             var items = node.Elements("menuItem").ToList();
-            var selected = items.FirstOrDefault(x => x.Attr("data") == filter);
+            var selected = node.Descendants("menuItem").FirstOrDefault(x => x.Attr("data") == filter);
             if (filter != "" && selected == null)
             {
                 return Wire.Error(context.Request, "categoryTree", "AS4040", "Unknown filter '" + filter + "' of '" + nodeId + "'.");
@@ -258,8 +258,14 @@ namespace Headend
             return Wire.Xml(context.Request, new XElement("categoryTree",
                 new XAttribute("id", node.Attr("id")),
                 new XAttribute("title", node.Attr("title")),
-                new XElement("menu", items.Select(x => new XElement("menuItem", x.Attributes().Where(a => MenuItemAttributes.Contains(a.Name.LocalName))))),
+                new XElement("menu", items.Select(MenuItem)),
                 new XElement("content", groups)));
+        }
+
+        /// <summary>A filter as the menu serves it, with the options of a filter group.</summary>
+        private static XElement MenuItem(XElement item)
+        {
+            return new XElement("menuItem", item.Attributes().Where(a => MenuItemAttributes.Contains(a.Name.LocalName)), item.Elements("menuItem").Select(MenuItem));
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace Zenvimex.Tests.Go
             using (var host = SignedIn())
             {
                 var anytime = TapMenu(host, "Anytime");
-                Assert.Contains("#Tabs MvxRecyclerView 6 items", anytime);
+                Assert.Contains("#Tabs AnytimeTabsRecyclerView 6 items", anytime);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 5 items", anytime);
 
                 // The tabs take one tap half a second.
@@ -122,6 +122,22 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#carousels CategoryTreeRecyclerView 4 items", drama);
                 Assert.Contains("#carouselItemLine1 TextView \"Paper Lanterns\"", drama);
                 Assert.DoesNotContain("Iron Meadow", drama);
+            }
+        }
+
+        [Fact]
+        public void AFilterGroupTabOpensItsOptionsAndAnOptionFiltersTheCategory()
+        {
+            using (var host = SignedIn())
+            {
+                TapMenu(host, "Anytime");
+                var options = host.Do("tap Thriller & Sci-Fi");
+                Assert.Contains("#FilterOptions MvxRecyclerView 2 items" + System.Environment.NewLine + "    TextView \"Thriller\"" + System.Environment.NewLine + "    TextView \"Sci-Fi\"", options);
+
+                var scifi = host.Do("tap Sci-Fi");
+                Assert.Contains("#carousels CategoryTreeRecyclerView 1 items", scifi);
+                Assert.Contains("#carouselItemLine1 TextView \"Northern Static\"", scifi);
+                Assert.DoesNotContain("Last Train to Wexley", scifi);
             }
         }
 
