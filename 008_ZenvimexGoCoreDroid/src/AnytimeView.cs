@@ -37,6 +37,7 @@ namespace Zenvimex.Go.Core.Droid
             }
         }
         RecyclerView _catalogView;
+        PopupWindow _filterPopup;
         LinearLayout _tabContainerView;
         JumpBar _jumpbar;
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -110,8 +111,10 @@ namespace Zenvimex.Go.Core.Droid
                 };
 
                 popup.ShowAsDropDown(filterButton);
-
+                _filterPopup = popup;
             }
+            else
+                _filterPopup?.Dismiss();
         }
     }
 }

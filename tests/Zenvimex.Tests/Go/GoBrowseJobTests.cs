@@ -134,7 +134,9 @@ namespace Zenvimex.Tests.Go
                 var options = host.Do("tap Thriller & Sci-Fi");
                 Assert.Contains("#FilterOptions MvxRecyclerView 2 items" + System.Environment.NewLine + "    TextView \"Thriller\"" + System.Environment.NewLine + "    TextView \"Sci-Fi\"", options);
 
+                // Picking an option closes the popup and shows the option's titles.
                 var scifi = host.Do("tap Sci-Fi");
+                Assert.DoesNotContain("#FilterOptions", scifi);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 1 items", scifi);
                 Assert.Contains("#carouselItemLine1 TextView \"Northern Static\"", scifi);
                 Assert.DoesNotContain("Last Train to Wexley", scifi);
