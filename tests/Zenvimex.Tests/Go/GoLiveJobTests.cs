@@ -30,7 +30,8 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#ErrorText TextView \"PS403\"", refused);
                 host.Do("tap OK");
 
-                var playing = host.Do("tap Zen Drama");
+                host.Do("tap Zen Drama");
+                var playing = host.Do("wait");
                 Assert.StartsWith("activity MainView (MainViewModel)\r\nfragment LiveView (LiveViewModel)\r\n  fragment MELVOTRAExoPlayer".Replace("\r\n", System.Environment.NewLine), playing);
                 Assert.Contains("#ProgrammeTitle TextView \"Zen Drama\" selected", playing);
                 host.Do("advance 1");
