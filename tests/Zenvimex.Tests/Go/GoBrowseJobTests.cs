@@ -1,5 +1,9 @@
 using System.Linq;
 using System.Threading;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using Com.Google.Android.Exoplayer2;
 using MvvmCross.Binding.BindingContext;
 using Xunit;
 using Zenvimex.Core.Carousels;
@@ -51,7 +55,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ThePromoRowShowsTheServersPromotionsAsPromoTiles()
+        public void APromoTileShownForTheDwellTimePlaysItsPreviewMutedInTheTileUnlessRatedAboveTheParentalLevel()
         {
             using (var host = SignedIn())
             {
@@ -60,6 +64,29 @@ namespace Zenvimex.Tests.Go
                 var featured = ((HomeCatalogViewModel)((IMvxBindingContextOwner)home).BindingContext.DataContext).Items.Cast<CatalogViewModel>().First().Items.Cast<PromoCatalogItemViewModel>().ToList();
                 Assert.Equal(4, featured.Count);
                 Assert.All(featured, x => Assert.Equal(PromoPlaybackState.IDLE, x.PromoPlaybackState));
+
+                // Once the page stops scrolling, the tiles it shows count down the dwell time (3 s).
+                host.Do("scroll carousels");
+                Assert.All(featured, x => Assert.Equal(PromoPlaybackState.COUNTDOWN, x.PromoPlaybackState));
+
+                // Then the M-rated promotions play in their tiles, muted; anna's level is M, so the
+                // MA15+ ones stay ready without a player.
+                var playing = host.Do("advance 4");
+                Assert.Equal(new[] { PromoPlaybackState.PLAYING, PromoPlaybackState.PLAYING, PromoPlaybackState.READY, PromoPlaybackState.READY }, featured.Select(x => x.PromoPlaybackState));
+                Assert.Equal(2, playing.Split('\n').Count(x => x.Trim() == "fragment MELVOTRAExoPlayer"));
+                host.Do("advance 1");
+                var tiles = host.Process.TopActivity.Window.DecorView.FindViewById<RecyclerView>(Resource.Id.carousels).FindViewById<RecyclerView>(Resource.Id.carousel);
+                var previews = Enumerable.Range(0, tiles.ChildCount).Select(tiles.GetChildAt)
+                    .Where(x => x.FindViewById<ViewGroup>(Resource.Id.player_holder).ChildCount > 0)
+                    .Select(x => x.FindViewById<TextView>(Resource.Id.carouselItemLine2).Text);
+                Assert.Equal(new[] { "Northern Static", "Harbour Street" }, previews);
+                Assert.All(ExoPlayerHost.Players, x =>
+                {
+                    Assert.Equal(Player.StateReady, x.PlaybackState);
+                    Assert.True(x.PlayWhenReady);
+                    Assert.Equal(0f, x.Volume);
+                    Assert.EndsWith("-preview.mpd", x.MediaSource.Uri.ToString());
+                });
             }
         }
 
@@ -86,7 +113,7 @@ namespace Zenvimex.Tests.Go
             using (var host = SignedIn())
             {
                 var anytime = TapMenu(host, "Anytime");
-                Assert.Contains("#Tabs MvxRecyclerView 6 items", anytime);
+                Assert.Contains("#Tabs AnytimeTabsRecyclerView 6 items", anytime);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 5 items", anytime);
 
                 // The tabs take one tap half a second.
@@ -95,6 +122,24 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#carousels CategoryTreeRecyclerView 4 items", drama);
                 Assert.Contains("#carouselItemLine1 TextView \"Paper Lanterns\"", drama);
                 Assert.DoesNotContain("Iron Meadow", drama);
+            }
+        }
+
+        [Fact]
+        public void AFilterGroupTabOpensItsOptionsAndAnOptionFiltersTheCategory()
+        {
+            using (var host = SignedIn())
+            {
+                TapMenu(host, "Anytime");
+                var options = host.Do("tap Thriller & Sci-Fi");
+                Assert.Contains("#FilterOptions MvxRecyclerView 2 items" + System.Environment.NewLine + "    TextView \"Thriller\"" + System.Environment.NewLine + "    TextView \"Sci-Fi\"", options);
+
+                // Picking an option closes the popup and shows the option's titles.
+                var scifi = host.Do("tap Sci-Fi");
+                Assert.DoesNotContain("#FilterOptions", scifi);
+                Assert.Contains("#carousels CategoryTreeRecyclerView 1 items", scifi);
+                Assert.Contains("#carouselItemLine1 TextView \"Northern Static\"", scifi);
+                Assert.DoesNotContain("Last Train to Wexley", scifi);
             }
         }
 
