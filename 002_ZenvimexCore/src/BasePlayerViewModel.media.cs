@@ -1217,6 +1217,9 @@ namespace Zenvimex.Core
 
             if (!_hasStartedPlaying)
             {
+                // The item plays: a stop asked for before it (one that found no item playing, so
+                // raised no stop) must not keep this item's end from playing the next or closing.
+                _preventPlayerFromClosingAfterStop = false;
                 _hasStartedPlaying = true;
                 var now = DateTime.UtcNow;
                 SessionInfo.StreamStartTime = now;

@@ -146,7 +146,7 @@ namespace Zenvimex.Tests.Play
         }
 
         [Fact]
-        public void AnEpisodeResumesWhereItWasLeftAndNearItsEndTellsThatTheNextOneComes()
+        public void AnEpisodeResumesWhereItWasLeftAndAtItsEndTheNextOnePlays()
         {
             using (var host = StartSignedIn())
             {
@@ -157,6 +157,12 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("#player_position TextView \"27m\"", resumed);
                 Assert.DoesNotContain("#next_episode", host.Do("advance 960"));
                 Assert.Contains("#next_episode TextView \"Next episode soon\"", host.Do("advance 100"));
+
+                // At the end the queued episode plays from its start.
+                Assert.Contains("#player_episode TextView \"Lights Out\"", host.Do("advance 40"));
+                var next = host.Do("advance 1");
+                Assert.Contains("#player_position TextView \"00m\"", next);
+                Assert.Contains("#player_state TextView \"PLAYING\"", next);
             }
         }
     }
