@@ -786,7 +786,7 @@ namespace Zenvimex.Play.Core
         /// </summary>
         private async Task ExecuteChannelChange(Selection<LiveTVChannelItem> channel, string searchQueryId=null, string cacheId=null)
         {
-            if (FinalizeCancellationSource.IsCancellationRequested)
+            if (FinalizeCancellationSource.IsCancellationRequested || channel == null)
             {
                 return;
             }

@@ -167,7 +167,8 @@ namespace Headend
             XElement asset = null;
             if (id != "0")
             {
-                asset = _data.Asset(id);
+                // A live channel's id gives the channel with the programme on now.
+                asset = _data.Asset(id) ?? Item(id);
             }
             else if (fields.Get("showId") != "")
             {
