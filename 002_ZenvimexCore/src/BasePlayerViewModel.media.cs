@@ -585,8 +585,7 @@ namespace Zenvimex.Core
             var response = sessionData.ConfigResponse;
             if (response == null || response.PlayerConfig == null)
             {
-                var isFTA = Mvx.Resolve<IApplicationProperties>().ProductType == ProductType.FTA;
-                response = await ZenvimexPlayerUtil.PerformConfigRequest(asset, behaviour, isFTA);
+                response = await RequestConfigAsync(asset, behaviour);
             }
 
             if (CancelIfRequired(token))
@@ -823,6 +822,15 @@ namespace Zenvimex.Core
         {
             SessionInfo.StreamOpenTime = DateTime.UtcNow;
             return SetupPlayer(item);
+        }
+
+        /// <summary>
+        /// The playback configuration of the asset, from the headend.
+        /// </summary>
+        protected virtual Task<PlaybackConfigResponse> RequestConfigAsync(AssetBase asset, PlayerBehaviour behaviour)
+        {
+            var isFTA = Mvx.Resolve<IApplicationProperties>().ProductType == ProductType.FTA;
+            return ZenvimexPlayerUtil.PerformConfigRequest(asset, behaviour, isFTA);
         }
 
         /// <summary>

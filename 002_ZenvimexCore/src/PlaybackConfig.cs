@@ -15,8 +15,9 @@ namespace Phoenix.Core
     {
         public PlaybackConfig()
         {
+            // A configuration built on the device (a tuner channel's) keeps the default stream
+            // type, FREE_TO_AIR; the headend's names its own (DASH when it does not).
             Streams = new Dictionary<string, VideoStream>();
-            StreamType = MELVOTRAStreamType.DASH;
             StreamDuration = TimeSpan.Zero;
         }
 

@@ -151,10 +151,7 @@ namespace Zenvimex.Core
 
             MELVOTRAStreamType streamType;
             var type = Text(x.Attribute("streamType"));
-            if (type != null && Enum.TryParse(type, true, out streamType))
-            {
-                config.StreamType = streamType;
-            }
+            config.StreamType = type != null && Enum.TryParse(type, true, out streamType) ? streamType : MELVOTRAStreamType.DASH;
 
             foreach (var s in x.Elements("stream"))
             {

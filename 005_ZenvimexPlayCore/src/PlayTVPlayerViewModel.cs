@@ -300,6 +300,20 @@ namespace Zenvimex.Play.Core
             }
         }
 
+        /// <summary>
+        /// A free-to-air channel that the TV's tuner found plays from the tuner, with the
+        /// configuration its scan service gives; any other item's comes from the headend.
+        /// </summary>
+        protected override async Task<PlaybackConfigResponse> RequestConfigAsync(AssetBase asset, PlayerBehaviour behaviour)
+        {
+            var bundle = await _zenvimexApiService.FetchSetupBundleAsync() as ZenvimexSetupBundle;
+            var channel = bundle?.ChannelManager.GetChannelForAsset(asset);
+            var tuned = channel != null && channel.IsFTA ? Mvx.Resolve<ITVScanService>().TryGetChannel(channel.LCN) : null;
+            return tuned != null
+                ? Mvx.Resolve<ITVScanService>().GetDTVPlaybackConfigResponse(tuned, asset)
+                : await base.RequestConfigAsync(asset, behaviour);
+        }
+
         /// <summary>The view counts the still-watching timeout down, so it is handed the bundle's value.</summary>
         protected override void SetupPlaybackTimeoutCounter()
         {

@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Android.Media.TV;
+using Android.Views;
+using Xunit;
+
+namespace Zenvimex.Tests.Play
+{
+    /// <summary>
+    /// The Play app's live TV through the host: a channel chosen in the guide plays on the page's
+    /// player (an IP channel from the server, a free-to-air one from the TV's tuner after a scan),
+    /// a channel above the viewer's classification asks for the PIN; and the TV channels settings
+    /// choose which of the tuner's channels fills a slot of the guide.
+    /// </summary>
+    public class PlayLiveJobTests
+    {
+        static string[] Lines(string screen)
+        {
+            return screen.Split(Environment.NewLine);
+        }
+
+        static AndroidHost.Host SignIn(string user, string password)
+        {
+            var host = AndroidHost.Host.Start("play");
+            host.Do("type LoginView_Username " + user);
+            host.Do("key enter");
+            host.Do("type LoginView_Password " + password);
+            host.Do("key enter");
+            return host;
+        }
+
+        /// <summary>Settings, TV channels, Scan, for the postcode 3000; back at the TV channels page.</summary>
+        static string Scan(AndroidHost.Host host)
+        {
+            host.Do("tap menuToolbar2");
+            host.Do("tap TV channels");
+            host.Do("tap Scan");
+            host.Do("type text_capture_input 3000");
+            Assert.Contains("  TextView \"Scan complete\"", Lines(host.Do("key enter")));
+            return host.Do("tap Cancel");
+        }
+
+        static TvView FindTvView(View view)
+        {
+            var group = view as ViewGroup;
+            return view as TvView ?? Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => FindTvView(group.GetChildAt(i))).FirstOrDefault(x => x != null);
+        }
+
+        [Fact]
+        public void AChannelChosenInTheGuidePlaysFromTheServerOrAfterAScanFromTheTuner()
+        {
+            using (var host = SignIn("anna", "sunflower42"))
+            {
+                // Before a scan there is no free channel to start with: nothing plays.
+                Assert.Contains("  #live_state TextView \"INACTIVE\"", Lines(host.Do("tap menu2")));
+                Assert.Contains("  fragment MELVOTRAExoPlayer", Lines(host.Do("tap Zen Kids")));
+                Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("advance 1")));
+
+                Scan(host);
+                host.Do("tap menu2");
+                var tuned = Lines(host.Do("tap Zen One"));
+                Assert.Contains("  fragment XSUFTATVPlayer", tuned);
+                Assert.Contains("    LinearLayout selected", tuned);
+                Assert.Contains("  #live_state TextView \"LOADING\"", tuned);
+
+                // The tuner's input says the channel's video is there.
+                host.Process.Post(() => FindTvView(host.Process.TopActivity.Window.DecorView).NotifyVideoAvailable());
+                Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("wait")));
+                Assert.Equal(new[] { "2", "7" }, host.Tuner.Found);
+            }
+        }
+
+        [Fact]
+        public void AChannelAboveTheViewersClassificationAsksForThePinAndPlaysOnlyWithTheRightOne()
+        {
+            using (var host = SignIn("gwen", "willowbank5"))
+            {
+                host.Do("tap menu2");
+                Assert.Contains("  TextView \"Enter your PIN to watch this programme.\"", Lines(host.Do("tap Zen Drama")));
+                foreach (var digit in "111")
+                {
+                    host.Do("key " + digit);
+                }
+
+                var refused = Lines(host.Do("key 1"));
+                Assert.Contains("  TextView \"2 attempts remaining\"", refused);
+                Assert.Contains("  #live_state TextView \"INACTIVE\"", refused);
+                Thread.Sleep(5000);
+                host.Do("wait");
+                foreach (var digit in "864")
+                {
+                    host.Do("key " + digit);
+                }
+
+                var played = Lines(host.Do("key 2"));
+                Assert.DoesNotContain("dialog PhxDialog", played);
+                Assert.Contains("  fragment MELVOTRAExoPlayer", played);
+                Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("advance 1")));
+            }
+        }
+    }
+}
