@@ -67,7 +67,31 @@ namespace Zenvimex.Tests.Play
                 // The tuner's input says the channel's video is there.
                 host.Process.Post(() => FindTvView(host.Process.TopActivity.Window.DecorView).NotifyVideoAvailable());
                 Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("wait")));
-                Assert.Equal(new[] { "2", "7" }, host.Tuner.Found);
+            }
+        }
+
+        [Fact]
+        public void TheChannelChosenForASlotFillsItInTheGuide()
+        {
+            using (var host = SignIn("anna", "sunflower42"))
+            {
+                Scan(host);
+                var slots = Lines(host.Do("tap Manage channels"));
+                Assert.Contains("  #rowList VerticalCarouselGridView 2 items", slots);
+                Assert.Contains("    PhxTextView \"Zen One\"", slots);
+
+                // Slot 2 (LCN 7 or 70): the right key shows its other channel.
+                host.Do("key down");
+                host.Do("key down");
+                Assert.Contains("      PhxTextView \"Zen One HD\"", Lines(host.Do("key right")));
+                host.Do("key back");
+                Assert.Contains("    PhxTextView \"Zen One HD\"", Lines(host.Do("tap Manage channels")));
+                host.Do("key back");
+
+                var guide = Lines(host.Do("tap menu2"));
+                Assert.Equal(
+                    new[] { "Zen News", "Zen One HD", "Zen Drama" },
+                    guide.SkipWhile(line => !line.Contains("#channel_list")).Where(line => line.Contains("TextView \"Zen")).Take(3).Select(line => line.Split('"')[1]));
             }
         }
 

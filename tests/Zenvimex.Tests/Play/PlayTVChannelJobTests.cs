@@ -43,8 +43,8 @@ namespace Zenvimex.Tests.Play
                 var scanned = Lines(host.Do("key enter"));
                 Assert.Equal("activity TVScanView (TVScanViewModel)", scanned[0]);
                 Assert.Contains("  TextView \"100%\"", scanned);
-                Assert.Contains("  TextView \"2 channels found.\"", scanned);
-                Assert.Equal(new[] { "2", "7" }, host.Tuner.Found);
+                Assert.Contains("  TextView \"3 channels found.\"", scanned);
+                Assert.Equal(new[] { "2", "7", "70" }, host.Tuner.Found);
 
                 host.Do("tap Cancel");
                 var guide = Lines(host.Do("tap menu2"));

@@ -726,6 +726,8 @@ namespace Android.Views
 
             IsAttachedToWindow = true;
             OnAttachedToWindow();
+            // The window lays out what it holds: a view is measured once it is attached.
+            Measure(0, 0);
             ViewAttachedToWindow?.Invoke(this, new ViewAttachedToWindowEventArgs(this));
         }
 
