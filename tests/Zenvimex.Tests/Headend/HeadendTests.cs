@@ -66,7 +66,7 @@ namespace Zenvimex.Tests.Headend
             var bundle = (IZenvimexSetupBundle)await Api.FetchSetupBundleAsync();
 
             Assert.False(bundle.UsingFallback);
-            Assert.Equal(8, bundle.ChannelManager.Channels.Count());
+            Assert.Equal(9, bundle.ChannelManager.Channels.Count());
             Assert.Contains(bundle.MenuItems, item => item.MenuLocation == MenuLocation.MainMenu && item.DeepLinkPath == "/home");
             Assert.StartsWith(_server.BaseAddress, bundle.ClientConfigApiEndpoint);
         }
