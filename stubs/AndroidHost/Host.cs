@@ -68,6 +68,7 @@ namespace AndroidHost
         readonly List<Intent> _elsewhere = new List<Intent>();
         int _idleWorkers = BusyWorkers;
         readonly bool _tv;
+        bool _tablet;
         readonly string _dataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-host", Guid.NewGuid().ToString("N"));
         HeadendProcess _headend;
 
@@ -104,7 +105,9 @@ namespace AndroidHost
                 throw new InvalidOperationException("The host runs one app at a time: dispose the other first.");
             }
 
-            var host = _current = new Host(app, entry.Tv);
+            // "tablet" among the extras starts the app on a tablet's screen (800 dp wide) instead of a phone's.
+            var host = _current = new Host(app, entry.Tv) { _tablet = launchExtras.Contains("tablet") };
+            launchExtras = launchExtras.Where(x => x != "tablet").ToArray();
             try
             {
                 host.Launch(entry.Assembly, launchExtras);
@@ -151,8 +154,8 @@ namespace AndroidHost
                 }
             };
             var metrics = Process.DisplayMetrics;
-            metrics.WidthPixels = _tv ? 1920 : 1080;
-            metrics.HeightPixels = _tv ? 1080 : 1920;
+            metrics.WidthPixels = _tv ? 1920 : _tablet ? 1600 : 1080;
+            metrics.HeightPixels = _tv ? 1080 : _tablet ? 2560 : 1920;
             Process.ChangeConfiguration(Configure(metrics));
             Process.AddSystemService(Context.ConnectivityService, _connectivity);
             Process.AddSystemService(Context.NotificationService, new NotificationManager());
