@@ -128,10 +128,22 @@ namespace Zenvimex.Go.Core.Droid
                     base.SetItemsSource(indexSource);
                 else
                 {
+                    // A row's items load after the rows: the index is built again when they come.
+                    foreach (var row in _contentList.OfType<System.ComponentModel.INotifyPropertyChanged>())
+                    {
+                        row.PropertyChanged -= OnRowChanged;
+                        row.PropertyChanged += OnRowChanged;
+                    }
                     IndexContentList(indexSource);
                     base.SetItemsSource(indexSource);
                 }
             }
+        }
+
+        void OnRowChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(CatalogViewModel.Items))
+                SetItemsSource(_contentList);
         }
     }
 }

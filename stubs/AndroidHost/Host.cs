@@ -293,6 +293,10 @@ namespace AndroidHost
                 case "scroll":
                     Scroll(Required(rest, "scroll <id-name>"));
                     break;
+                case "touch":
+                    var bar = Required(rest, "touch <id-name> <label>").Split(new[] { ' ' }, 2);
+                    Touch(bar[0], bar.Length > 1 ? bar[1] : string.Empty);
+                    break;
                 case "install":
                 case "remove":
                     ChangePackage(verb == "install", Required(rest, verb + " <package>" + (verb == "install" ? " <label>" : string.Empty)));
@@ -341,6 +345,7 @@ namespace AndroidHost
             "cast <name>           put a cast receiver of that name on the network; cast play|pause|finish|fail",
             "                      tells it what its player does",
             "scroll <id-name>      drag that list with a finger and let it go",
+            "touch <id-name> <label>  put a finger on that bar (the A-Z jump bar) over the label",
             "screen                show the screen again",
             "quit                  stop");
 

@@ -134,6 +134,10 @@ namespace AndroidHost
             {
                 shows = true;
                 parts.Add((list.GetAdapter()?.ItemCount ?? 0) + " items");
+                if (list.GetLayoutManager() is LinearLayoutManager layout && layout.ScrolledPosition > 0)
+                {
+                    parts.Add("scrolled to " + layout.ScrolledPosition);
+                }
             }
 
             if (!view.Enabled)

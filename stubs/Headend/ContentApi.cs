@@ -215,8 +215,8 @@ namespace Headend
         /// <summary>
         /// GET api/categoryTree.class.api.php/GOgetAssets/{site}/{node}?apiVersion=2&amp;format=xml2
         /// &amp;showall&amp;filters&amp;sort&amp;plt&amp;appID: a canvas whose menu holds the node's
-        /// filters (a filter group with its options). With no filter, or "all" without showall=true, one carousel per filter; else
-        /// one grid of the filter's assets. sort=latest orders by date added, pop by popularity,
+        /// filters (a filter group with its options). With no filter, or "all" without showall=true, one carousel per filter (but an A-Z one); else
+        /// one grid of the filter's assets (for an A-Z filter, grouping="letter", a text row per initial letter). sort=latest orders by date added, pop by popularity,
         /// anything else by title.
         /// </summary>
         public async Task<IResult> CategoryTree(HttpContext context)
@@ -241,7 +241,7 @@ namespace Headend
             var groups = new List<XElement>();
             if ((selected == null || selected.Attr("data") == "all") && fields.Get("showall") != "true")
             {
-                foreach (var item in items.Where(x => x.Attr("data") != "all"))
+                foreach (var item in items.Where(x => x.Attr("data") != "all" && x.Attr("grouping") != "letter"))
                 {
                     var assets = Sorted(AssetsOf(node, item), sort);
                     if (assets.Count > 0)
@@ -253,7 +253,21 @@ namespace Headend
             else
             {
                 var item = selected ?? items.First();
-                groups.Add(Group(node, item, "imageGrid", Sorted(AssetsOf(node, item), sort), 0));
+                if (item.Attr("grouping") == "letter")
+                {
+                    // An A-Z filter: one text row per initial letter ("#" for any other), titled by it.
+                    foreach (var letter in Sorted(AssetsOf(node, item), "").GroupBy(x => char.IsLetter(x.Attr("title")[0]) ? char.ToUpperInvariant(x.Attr("title")[0]).ToString() : "#"))
+                    {
+                        var row = Group(node, item, "textListWithGrouping", letter.ToList(), 0);
+                        row.SetAttributeValue("name", letter.Key);
+                        row.SetAttributeValue("rowId", row.Attr("rowId") + "-" + letter.Key);
+                        groups.Add(row);
+                    }
+                }
+                else
+                {
+                    groups.Add(Group(node, item, "imageGrid", Sorted(AssetsOf(node, item), sort), 0));
+                }
             }
 
             return Wire.Xml(context.Request, new XElement("categoryTree",

@@ -39,5 +39,19 @@ namespace Zenvimex.Tests.Go
                 Assert.Equal(new[] { "#carouselItemLine1 TextView \"Double Shift\"", "#carouselItemLine1 TextView \"The Pebble Collectors\"" }, Titles(host.Do("tap POPULAR")));
             }
         }
+
+        [Fact]
+        public void TheAToZJumpBarScrollsToTheLettersRowAndALetterWithoutTitlesLeavesTheList()
+        {
+            using (var host = SignedInAnytime())
+            {
+                // One row a letter: its header, then its titles (the rows' titles load after the rows).
+                Assert.Contains("#carousels CategoryTreeRecyclerView 26 items", host.Do("tap A-Z"));
+
+                // A, C, D, F, I and L come before M: six headers and their six titles.
+                Assert.Contains("#carousels CategoryTreeRecyclerView 26 items scrolled to 12", host.Do("touch jumpBar M"));
+                Assert.Contains("#carousels CategoryTreeRecyclerView 26 items scrolled to 12", host.Do("touch jumpBar B"));
+            }
+        }
     }
 }

@@ -113,7 +113,7 @@ namespace Zenvimex.Tests.Go
             using (var host = SignedIn())
             {
                 var anytime = TapMenu(host, "Anytime");
-                Assert.Contains("#Tabs AnytimeTabsRecyclerView 6 items", anytime);
+                Assert.Contains("#Tabs AnytimeTabsRecyclerView 7 items", anytime);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 5 items", anytime);
 
                 // The tabs take one tap half a second.
