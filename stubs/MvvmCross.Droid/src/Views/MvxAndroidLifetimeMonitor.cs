@@ -35,13 +35,17 @@ namespace MvvmCross.Droid.Views
         /// <summary>Raised on the main thread after an activity was created (its view model set), resumed or destroyed.</summary>
         public event EventHandler<MvxActivityEventArgs> ActivityChanged;
 
+        /// <summary>
+        /// The top activity that stays: one that is finishing (its finish queued behind what the
+        /// app posts meanwhile) is leaving, and a view shown now belongs to the one below.
+        /// </summary>
         public Activity Activity
         {
             get
             {
                 lock (_activities)
                 {
-                    return _activities.LastOrDefault();
+                    return _activities.LastOrDefault(a => !a.IsFinishing) ?? _activities.LastOrDefault();
                 }
             }
         }
