@@ -39,7 +39,6 @@ namespace AndroidHost
         {
             { "go", ("ZenvimexGoDroid", false) },
             { "play", ("ZenvimexPlayDroid", true) },
-            { "sample", ("AndroidHostSample", false) },
         };
 
         /// <summary>A queued message due (or a delay begun) within this time of the wait's start or of a server request is waited for.</summary>
