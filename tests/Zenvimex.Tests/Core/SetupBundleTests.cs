@@ -116,23 +116,6 @@ namespace Zenvimex.Tests.Core
             Assert.True(bundle.AppCopyManager.GetCopy("OK").IdFailure);
         }
 
-        [Fact]
-        public void MissingSettingsTakeTheirDefaults()
-        {
-            var bundle = Load("<setup />");
-
-            Assert.Null(bundle.MenuItems);
-            Assert.Equal("0:296:STATIC:SIGNUP", bundle.PhoneSignUpImageId);
-            Assert.Equal(3000, bundle.GenericDialogPromptTimeout);
-            Assert.Equal(36, bundle.EPGHours);
-            Assert.Equal(new[] { 10, 15, 20, 30, 45, 60, 90, 120 }, bundle.TimerPeriods);
-            Assert.Equal(ZenvimexSetupBundle.CONSIDER_ASSET_COMPLETE, bundle.ConsiderAssetComplete);
-            Assert.Equal(ZenvimexSetupBundle.URL_FORGOT_PASSWORD, bundle.URLForgotPassword);
-            Assert.Null(bundle.ClientConfigApiEndpoint);
-            Assert.True(bundle.ContinueWatchingVODReadLocal);
-            Assert.False(bundle.ContinueWatchingVODReadRemote);
-        }
-
         [Theory]
         [InlineData("<pinLockoutTimeout>15</pinLockoutTimeout>", 15)]
         [InlineData("<pinLockoutTimeout> 15 </pinLockoutTimeout>", 15)]

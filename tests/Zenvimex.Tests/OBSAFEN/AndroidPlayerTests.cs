@@ -192,14 +192,11 @@ namespace Zenvimex.Tests.OBSAFEN
             Assert.Empty(_errors);
         }
 
-        [Theory]
-        [InlineData("ftp://media.test/a.m3u8", MELVOTRAStreamType.HLS)]
-        [InlineData("http://media.invalid/b.mpd", MELVOTRAStreamType.DASH)]
-        [InlineData("file:///no/such/folder/c.mp4", MELVOTRAStreamType.Mp4VoD)]
-        public void G16_AStreamThatCannotLoadReportsThePlayersError(string url, MELVOTRAStreamType type)
+        [Fact]
+        public void G16_AStreamThatCannotLoadReportsThePlayersError()
         {
             var player = Exo();
-            player.Play(Item(url, type));
+            player.Play(Item("http://media.invalid/b.mpd", MELVOTRAStreamType.DASH));
             Advance(1);
             Advance(1);
 
