@@ -1,6 +1,6 @@
 // Part of the stand-in headend (see Program.cs): the setup variants that a run may choose
 // (data/setup/variants.json, chosen by the HEADEND_SETUP environment variable): a forced upgrade,
-// an unsupported device, push notifications with an in-app message. With none chosen the setup
+// push notifications with an in-app message, a home row of links. With none chosen the setup
 // data is served as it is.
 using System;
 using System.IO;

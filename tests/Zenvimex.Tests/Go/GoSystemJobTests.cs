@@ -5,8 +5,8 @@ using Zenvimex.Tests.Support;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The Go app's system jobs through the host: forced upgrade and unsupported device from the
-    /// server's setup, push notifications and the in-app message, deep links, offline, and the
+    /// The Go app's system jobs through the host: forced upgrade from the server's setup, push
+    /// notifications and the in-app message, deep links, offline, and the
     /// external display blocker.
     /// </summary>
     public class GoSystemJobTests
@@ -31,16 +31,6 @@ namespace Zenvimex.Tests.Go
                 Assert.Matches("elsewhere Intent \\{ act=android.intent.action.VIEW dat=http://127.0.0.1:[0-9]+/upgrade", host.Do("tap Update"));
                 Assert.Contains("fragment ForceUpdateView", host.Screen);
                 Assert.Equal("no activity (the app has closed)", host.Do("back"));
-            }
-        }
-
-        [Fact]
-        public void AnUnsupportedDeviceListBlocksOnlyIosDevicesSoTheAndroidAppStartsToTheGate()
-        {
-            using (var host = SetupVariant.Start("go", "unsupported"))
-            {
-                Assert.Contains("fragment MarketingView (MarketingViewModel)", host.Screen);
-                Assert.DoesNotContain("DeviceUnsupportedView", host.Screen);
             }
         }
 

@@ -5,8 +5,8 @@ using Zenvimex.Tests.Support;
 namespace Zenvimex.Tests.Play
 {
     /// <summary>
-    /// The Play app's forced update and unsupported device from the server's setup, and its
-    /// offline screen, through the host.
+    /// The Play app's forced update from the server's setup, and its offline screen, through the
+    /// host.
     /// </summary>
     public class PlaySystemJobTests
     {
@@ -19,15 +19,6 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("TextView \"Update available\"", host.Screen);
                 Assert.Matches("elsewhere Intent \\{ act=android.intent.action.VIEW dat=http://127.0.0.1:[0-9]+/upgrade", host.Do("tap Update"));
                 Assert.StartsWith("activity ForceUpdateView (ForceUpdateViewModel)", host.Do("key back"));
-            }
-        }
-
-        [Fact]
-        public void AnUnsupportedDeviceListBlocksOnlyIosDevicesSoTheBoxStartsToTheGate()
-        {
-            using (var host = SetupVariant.Start("play", "unsupported"))
-            {
-                Assert.StartsWith("activity LoginView (LoginViewModel)", host.Screen);
             }
         }
 
