@@ -1,6 +1,0 @@
-namespace Phoenix.Core
-{
-    public partial class PhxViewModelLocator
-    {
-    }
-}
