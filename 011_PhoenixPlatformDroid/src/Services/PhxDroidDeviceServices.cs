@@ -24,6 +24,8 @@ namespace Phoenix.Platform.Droid
     /// </summary>
     public interface IPhxRssService
     {
+        /// <summary>Empty on a safe device; else the mark that the platform's RssStatus gives.</summary>
+        string RssStatus { get; }
     }
 
     /// <summary>

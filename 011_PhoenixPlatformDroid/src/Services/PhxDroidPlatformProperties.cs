@@ -86,7 +86,8 @@ namespace Phoenix.Platform.Droid
 
         public virtual string SecurityLevel => "L3";
 
-        public virtual string RssStatus => string.Empty;
+        /// <summary>The registered IPhxRssService's answer; empty where the app registers none.</summary>
+        public virtual string RssStatus => Mvx.TryResolve(out IPhxRssService rss) ? rss.RssStatus : string.Empty;
 
         /// <summary>The environment the firmware reports; none on a plain Android device.</summary>
         public virtual string FirmwareEnvironment => string.Empty;

@@ -55,7 +55,8 @@ namespace Android.OS
     }
 
     /// <summary>
-    /// The device's build values: this stand-in is an API 26 device.
+    /// The device's build values: this stand-in is an API 26 device, a release build signed with
+    /// release keys (not rooted).
     /// </summary>
     public static partial class Build
     {
@@ -70,6 +71,8 @@ namespace Android.OS
         public static string Product { get { return "standin"; } }
 
         public static string Serial { get { return "0000000000"; } }
+
+        public static string Tags { get { return "release-keys"; } }
 
         public static partial class VERSION
         {

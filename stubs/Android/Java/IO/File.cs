@@ -9,5 +9,10 @@ namespace Java.IO
         }
 
         public string AbsolutePath { get; }
+
+        public bool Exists()
+        {
+            return System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath);
+        }
     }
 }
