@@ -28,11 +28,12 @@ namespace Zenvimex.Tests.Go
             return host;
         }
 
+        /// <summary>Types the PIN on the dialog's keypad.</summary>
         static string TypePin(AndroidHost.Host host, string pin)
         {
             foreach (var digit in pin)
             {
-                host.Do("vm Digit " + digit);
+                host.Do("tap " + digit);
             }
             return host.Screen;
         }

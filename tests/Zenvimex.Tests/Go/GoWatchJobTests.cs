@@ -107,7 +107,7 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#TitleText TextView \"Enter your PIN\"", pin);
                 foreach (var digit in "1234")
                 {
-                    host.Do("vm Digit " + digit);
+                    host.Do("tap " + digit);
                 }
 
                 var player = host.Do("wait");

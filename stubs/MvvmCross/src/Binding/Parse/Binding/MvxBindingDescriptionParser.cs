@@ -5,6 +5,7 @@ using System.Globalization;
 using MvvmCross.Binding.Binders;
 using MvvmCross.Binding.Bindings;
 using MvvmCross.Binding.Parse.PropertyPath;
+using MvvmCross.Binding.ValueConverters;
 using MvvmCross.Platform.Converters;
 
 namespace MvvmCross.Binding.Parse.Binding
@@ -13,7 +14,8 @@ namespace MvvmCross.Binding.Parse.Binding
     /// Reads "Target Source.Path, Converter=Name, ConverterParameter='text', FallbackValue=1,
     /// Mode=TwoWay; Next ..." into descriptions. A binding is a target name, an optional source path
     /// (none binds the whole data context) and options; values are quoted strings, numbers, true,
-    /// false, null or bare words. Converter names are looked up in the converter registry.
+    /// false, null or bare words. Converter names are looked up in the converter registry;
+    /// CommandParameter='x' binds a command to run with x.
     /// </summary>
     public class MvxBindingDescriptionParser : IMvxBindingDescriptionParser
     {
@@ -111,6 +113,10 @@ namespace MvvmCross.Binding.Parse.Binding
 
                     break;
                 case "converterparameter":
+                    description.ConverterParameter = value;
+                    break;
+                case "commandparameter":
+                    description.Converter = new MvxCommandParameterValueConverter();
                     description.ConverterParameter = value;
                     break;
                 case "fallbackvalue":
