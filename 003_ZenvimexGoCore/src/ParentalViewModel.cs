@@ -185,7 +185,7 @@ namespace Zenvimex.Go.Core
 
         void LoadClassificationSelections()
         {
-            _classificationSelections = new List<Selection<ClassificationCategory>>();
+            var classificationSelections = new List<Selection<ClassificationCategory>>();
 
             // Listed from most to least restrictive; both the focus index and the level arithmetic
             // depend on this order.
@@ -203,7 +203,7 @@ namespace Zenvimex.Go.Core
                 // level up to the current one reads as allowed.
                 var title = _authSession.ParentalLevel >= identifier ? _copySetter.GetCopy(ZenvimexAppCopy.PARENTAL_SELECT_CLASSIFICATION_ALLOWED) : _copySetter.GetCopy(ZenvimexAppCopy.PARENTAL_SELECT_CLASSIFICATION_RESTRICTED);
 
-				_classificationSelections.Add(new Selection<ClassificationCategory>
+				classificationSelections.Add(new Selection<ClassificationCategory>
 				{
 					Title = title,
 					Identifier = identifier,
@@ -213,11 +213,11 @@ namespace Zenvimex.Go.Core
 			}
 
 			// Focus goes to the last level not selected, or -1 when all are selected.
-			ClassificationFocusIndex = _classificationSelections.FindLastIndex((obj) => !obj.Selected);
+			ClassificationFocusIndex = classificationSelections.FindLastIndex((obj) => !obj.Selected);
 
-			// Reassigning the same list raises the change, as the list was already filled in
-			// place.
-			ClassificationSelections = _classificationSelections;
+			// A new list, filled before it is shown: a list read while it fills, then raised again
+			// as the same list, showed no rows.
+			ClassificationSelections = classificationSelections;
         }
 
         async Task ToggleParentalControlsCommandExecute()

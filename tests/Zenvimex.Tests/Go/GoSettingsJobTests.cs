@@ -98,6 +98,9 @@ namespace Zenvimex.Tests.Go
                 var parental = TypePin(host, "1234");
                 Assert.Contains("fragment ParentalView (ParentalViewModel)", parental);
                 Assert.Contains("#EnabledControlSwitch Switch checked", parental);
+                // Each rating with its state (anna's level is M).
+                Assert.Equal("TextView \"Needs PIN\"", After(parental, "TextView \"MA15+\""));
+                Assert.Equal("TextView \"Allowed\"", After(parental, "TextView \"M\""));
                 Assert.Contains("#EnabledControlSwitch Switch unchecked", host.Do("tap EnabledControlSwitch"));
                 Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsParentalControlEnabled);
                 Assert.Contains("#EnabledControlSwitch Switch checked", host.Do("tap EnabledControlSwitch"));

@@ -73,8 +73,10 @@ namespace Zenvimex.Tests.Play
                     host.Do("key " + digit);
                 }
 
-                // The right PIN opens the classification list.
-                Assert.DoesNotContain("dialog PhxDialog", host.Do("key 4"));
+                // The right PIN opens the classification list: each rating with its state (anna's level is M).
+                var parental = host.Do("key 4");
+                Assert.DoesNotContain("dialog PhxDialog", parental);
+                Assert.Contains("      TextView \"M\"" + Environment.NewLine + "      TextView \"Allowed\"", parental);
 
                 host.Do("tap PIN");
                 host.Do("tap Change PIN");
