@@ -21,6 +21,13 @@ namespace Zenvimex.Go.Core.Droid
             base.OnResume();
         }
 
+        public override void OnStop()
+        {
+            // The page's title goes with it: the main screen shows its menu's header again.
+            (Activity as MainView)?.UpdateHeaderDisplay();
+            base.OnStop();
+        }
+
         public override bool OnBackPressed()
         {
             // Back is always consumed here; the close command decides where to go.

@@ -510,7 +510,7 @@ namespace Zenvimex.Go.Core.Droid
             SetupDrawer();
         }
 
-        private void UpdateHeaderDisplay()
+        internal void UpdateHeaderDisplay()
         {
             // The header changes only on phones. Text mode shows the title without a logo. Logo
             // mode shows only the logo. Any other mode changes neither, but still invalidates the

@@ -75,6 +75,9 @@ namespace Zenvimex.Tests.Go
                 }
 
                 Assert.Contains("#QuestionText TextView \"What is the parental PIN for?\"", host.Do("tap Help"));
+                // Back on the hub, Help's title goes and Help opens again.
+                Assert.Contains("#navbarLogo ImageView", host.Do("back"));
+                Assert.Contains("#QuestionText TextView \"What is the parental PIN for?\"", host.Do("tap Help"));
                 host.Do("back");
                 var privacy = host.Do("tap Privacy");
                 Assert.Contains("fragment PrivacyView (PrivacyViewModel)", privacy);
