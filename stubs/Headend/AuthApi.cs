@@ -45,9 +45,10 @@ namespace Headend
 
         /// <summary>
         /// The user's devices as &lt;CurrentDevices&gt;&lt;array&gt; entries (DeviceID,
-        /// DeviceNickname, IsStaticDevice, DeviceType) and the removals left this month.
+        /// DeviceNickname, IsStaticDevice, DeviceType, and self for the device that asks) and the
+        /// removals left this month.
         /// </summary>
-        private object[] DeviceList(User user)
+        private object[] DeviceList(User user, string deviceId)
         {
             var devices = _store.Devices(user);
             return new object[]
@@ -56,12 +57,13 @@ namespace Headend
                     new XElement("DeviceID", x.DeviceId),
                     new XElement("DeviceNickname", x.Nickname),
                     new XElement("IsStaticDevice", x.IsStatic ? "true" : "false"),
-                    new XElement("DeviceType", x.DeviceType ?? "")))),
+                    new XElement("DeviceType", x.DeviceType ?? ""),
+                    new XElement("self", x.DeviceId == deviceId ? "true" : "false")))),
                 new XElement("RegistrationsRemain", user.DeregistrationsLeft)
             };
         }
 
-        private XElement SignedIn(User user, string loginToken)
+        private XElement SignedIn(User user, string loginToken, string deviceId)
         {
             return new XElement("Authentication",
                 new XElement("Status", "Success"),
@@ -77,7 +79,7 @@ namespace Headend
                 new XElement("PinSet", user.PinSet ? "true" : "false"),
                 new XElement("ParentalControlEnabled", user.ParentalControlEnabled ? "true" : "false"),
                 new XElement("WatchlistCount", _store.Catalog(user, UserStore.WatchlistCatalog + "/" + _data.VodSiteId).Count),
-                DeviceList(user));
+                DeviceList(user, deviceId));
         }
 
         /// <summary>
@@ -129,12 +131,12 @@ namespace Headend
                 var failure = Failure("Authentication", errorCode, errorCode == "AF4009"
                     ? "You have reached your limit of " + user.MaxDevices + " devices."
                     : "The device to replace cannot be removed.");
-                failure.Add(DeviceList(user));
+                failure.Add(DeviceList(user, deviceId));
                 return Wire.Xml(context.Request, failure);
             }
 
             Console.WriteLine("  " + user.Username + " signed in on " + deviceId);
-            return Wire.Xml(context.Request, SignedIn(user, token));
+            return Wire.Xml(context.Request, SignedIn(user, token, deviceId));
         }
 
         /// <summary>
@@ -175,7 +177,7 @@ namespace Headend
                 return Wire.Xml(context.Request, Failure("Authentication", "AS4024", "The login token is missing, invalid or expired."));
             }
 
-            return Wire.Xml(context.Request, SignedIn(user, token));
+            return Wire.Xml(context.Request, SignedIn(user, token, fields.Get("deviceId")));
         }
 
         /// <summary>
@@ -211,7 +213,7 @@ namespace Headend
                 new XElement("OperationMessage", error == null ? "The device was removed." : (error == "AS4024" ? "The login token is missing, invalid or expired." : "The device cannot be removed.")));
             if (user != null)
             {
-                answer.Add(DeviceList(user));
+                answer.Add(DeviceList(user, fields.Get("deviceId")));
             }
 
             Console.WriteLine(error == null ? "  device " + fields.Get("kickOffDeviceId") + " removed" : "  -> " + error);

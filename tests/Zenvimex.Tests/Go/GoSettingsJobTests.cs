@@ -140,7 +140,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptAndTheMobileQualityIsChosen()
+        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptTheMobileQualityIsChosenAndRemovingThisDeviceSignsOut()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
@@ -163,6 +163,13 @@ namespace Zenvimex.Tests.Go
                 var quality = host.Do("tap High quality");
                 Assert.Equal("CheckBox checked", After(quality, "TextView \"High quality\""));
                 Assert.Equal("CheckBox unchecked", After(quality, "TextView \"Low quality\""));
+
+                host.Do("back");
+                host.Do("tap Manage devices");
+                Assert.Contains("#MessageText TextView \"Removing StandIn will sign you out.\"", host.Do("tap This device (StandIn)"));
+                host.Do("tap Remove");
+                Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsAuthenticated);
+                Assert.DoesNotContain("Manage devices", host.Do("back"));
                 Settle(host);
             }
         }
