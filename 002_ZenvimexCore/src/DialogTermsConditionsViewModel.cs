@@ -56,9 +56,7 @@ namespace Zenvimex.Core
                 return _negativeCommand ??
                     (_negativeCommand = new MvxCommand(() =>
                     {
-                        // Uses the field, not the property, so pressing a button before
-                        // TermsConditionsCompletionSource or Reset has created it throws.
-                        _termsConditionsCompletionSource.TrySetResult(new FlowReceipt("TC", false));
+                        Answer(false);
                     }));
             }
         }
@@ -70,9 +68,7 @@ namespace Zenvimex.Core
                 return _positiveCommand ??
                     (_positiveCommand = new MvxCommand(() =>
                     {
-                        // TrySetResult means only the first button press counts until Reset is
-                        // called.
-                        _termsConditionsCompletionSource.TrySetResult(new FlowReceipt("TC", true));
+                        Answer(true);
                     }));
             }
         }
@@ -146,6 +142,22 @@ namespace Zenvimex.Core
             _termsConditionsCompletionSource = new TaskCompletionSource<IFlowReceipt>();
         }
         #endregion
+
+        /// <summary>
+        /// Completes the receipt TC for the flow that asked for the answer
+        /// (TermsConditionsCompletionSource), which closes the dialog; TrySetResult means only the
+        /// first button press counts until Reset is called. With no flow asking (the terms opened
+        /// from a prompt's footer), the answer closes the dialog.
+        /// </summary>
+        void Answer(bool accepted)
+        {
+            if (_termsConditionsCompletionSource == null)
+            {
+                CloseSelf();
+                return;
+            }
+            _termsConditionsCompletionSource.TrySetResult(new FlowReceipt("TC", accepted));
+        }
 
         /// <summary>
         /// Left empty so closing the dialog does not complete or cancel the terms result.

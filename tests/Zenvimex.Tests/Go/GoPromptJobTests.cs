@@ -51,7 +51,7 @@ namespace Zenvimex.Tests.Go
                 host.Do("tap MarketingLoginButton");
                 host.Do("type UsernameEdit anna");
                 host.Do("type PasswordEdit sunflower41");
-                Assert.Contains("#FooterButton Button \"Close\"", host.Do("tap LoginButton"));
+                Assert.Contains("#FooterButton Button \"Terms of use\"", host.Do("tap LoginButton"));
 
                 var terms = host.Do("tap FooterButton");
                 Assert.Contains("fragment DialogTermsConditionsView (DialogTermsConditionsViewModel)", terms);
@@ -59,6 +59,11 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#NegativeButton Button \"Decline\" focused" + Environment.NewLine + "  #PositiveButton Button \"Accept\"", terms);
 
                 var prompt = host.Do("back");
+                Assert.DoesNotContain("DialogTermsConditionsView", prompt);
+                Assert.Contains("#MessageText TextView \"The username or password is incorrect.\"", prompt);
+
+                host.Do("tap FooterButton");
+                prompt = host.Do("tap Accept");
                 Assert.DoesNotContain("DialogTermsConditionsView", prompt);
                 Assert.Contains("#MessageText TextView \"The username or password is incorrect.\"", prompt);
                 Assert.Contains("fragment LoginView (LoginViewModel)", host.Do("tap OK"));
