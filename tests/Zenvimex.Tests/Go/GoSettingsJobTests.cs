@@ -28,11 +28,12 @@ namespace Zenvimex.Tests.Go
             return host;
         }
 
+        /// <summary>Types the PIN on the dialog's keypad.</summary>
         static string TypePin(AndroidHost.Host host, string pin)
         {
             foreach (var digit in pin)
             {
-                host.Do("vm Digit " + digit);
+                host.Do("tap " + digit);
             }
             return host.Screen;
         }
@@ -74,6 +75,9 @@ namespace Zenvimex.Tests.Go
                 }
 
                 Assert.Contains("#QuestionText TextView \"What is the parental PIN for?\"", host.Do("tap Help"));
+                // Back on the hub, Help's title goes and Help opens again.
+                Assert.Contains("#navbarLogo ImageView", host.Do("back"));
+                Assert.Contains("#QuestionText TextView \"What is the parental PIN for?\"", host.Do("tap Help"));
                 host.Do("back");
                 var privacy = host.Do("tap Privacy");
                 Assert.Contains("fragment PrivacyView (PrivacyViewModel)", privacy);
@@ -97,6 +101,9 @@ namespace Zenvimex.Tests.Go
                 var parental = TypePin(host, "1234");
                 Assert.Contains("fragment ParentalView (ParentalViewModel)", parental);
                 Assert.Contains("#EnabledControlSwitch Switch checked", parental);
+                // Each rating with its state (anna's level is M).
+                Assert.Equal("TextView \"Needs PIN\"", After(parental, "TextView \"MA15+\""));
+                Assert.Equal("TextView \"Allowed\"", After(parental, "TextView \"M\""));
                 Assert.Contains("#EnabledControlSwitch Switch unchecked", host.Do("tap EnabledControlSwitch"));
                 Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsParentalControlEnabled);
                 Assert.Contains("#EnabledControlSwitch Switch checked", host.Do("tap EnabledControlSwitch"));
@@ -133,7 +140,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptAndTheMobileQualityIsChosen()
+        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptTheMobileQualityIsChosenAndRemovingThisDeviceSignsOut()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
@@ -156,6 +163,13 @@ namespace Zenvimex.Tests.Go
                 var quality = host.Do("tap High quality");
                 Assert.Equal("CheckBox checked", After(quality, "TextView \"High quality\""));
                 Assert.Equal("CheckBox unchecked", After(quality, "TextView \"Low quality\""));
+
+                host.Do("back");
+                host.Do("tap Manage devices");
+                Assert.Contains("#MessageText TextView \"Removing StandIn will sign you out.\"", host.Do("tap This device (StandIn)"));
+                host.Do("tap Remove");
+                Assert.False(Mvx.Resolve<IZenvimexAuthenticationSession>().IsAuthenticated);
+                Assert.DoesNotContain("Manage devices", host.Do("back"));
                 Settle(host);
             }
         }
