@@ -395,8 +395,8 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
-        /// Fills this instance with the programme of a guide item: a linear asset whose Id is the
-        /// channel's asset id, so it matches the channel tile it is shown on.
+        /// Fills this instance with the programme of a guide item: a linear asset and live event
+        /// whose Id is the channel's asset id, so it matches the channel tile it is shown on.
         /// </summary>
         public AssetBase Convert(EPGItem value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -416,6 +416,7 @@ namespace Zenvimex.Core
             Duration = Math.Max(0, (int)(value.EndTimeUTC - value.StartTimeUTC).TotalSeconds);
             Default = value.Default;
             ContentType = ContentItemType.LINEAR;
+            isLiveEvent = true;
             return this;
         }
 

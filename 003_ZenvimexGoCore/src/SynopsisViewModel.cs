@@ -262,8 +262,12 @@ namespace Zenvimex.Go.Core
 
             var id = properties.SafeGet("id", "");
             var showId = properties.SafeGet("showId", "");
+            bool isLiveEvent;
+            bool.TryParse(properties.SafeGet("isLiveEvent", "False"), out isLiveEvent);
+            // A programme on a channel is named by its event id, which the guide looks up.
             var asset = string.IsNullOrEmpty(id) || id == "unknowAssetId"
                 ? await _apiService.FetchShowAsset(showId, source)
+                : isLiveEvent ? await _apiService.FetchAssetWithEventID(id, id, source, true)
                 : await _apiService.FetchAsset(id, source);
 
             if (token.IsCancellationRequested)
