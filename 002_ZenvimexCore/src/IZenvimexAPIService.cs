@@ -52,14 +52,18 @@ namespace Zenvimex.Core
 
         #region Assets
 
-        Task<AssetBase> FetchDetailedAssetAsync(AssetBase asset);
+        /// <summary>
+        /// The asset, or null; the server's error for an asset it has not is published as an error
+        /// of errorSender, when one is given.
+        /// </summary>
+        Task<AssetBase> FetchDetailedAssetAsync(AssetBase asset, object errorSender = null);
 
-        Task<AssetBase> FetchAsset(string assetId, ContentSource source);
+        Task<AssetBase> FetchAsset(string assetId, ContentSource source, object errorSender = null);
 
-        Task<AssetBase> FetchAssetWithEventID(string assetId, string eventId, ContentSource source, bool assetIsLive = false);
+        Task<AssetBase> FetchAssetWithEventID(string assetId, string eventId, ContentSource source, bool assetIsLive = false, object errorSender = null);
 
         /// <summary>A show with its seasons and their episodes as child assets.</summary>
-        Task<AssetBase> FetchShowAsset(string showId, ContentSource source);
+        Task<AssetBase> FetchShowAsset(string showId, ContentSource source, object errorSender = null);
 
         #endregion
 

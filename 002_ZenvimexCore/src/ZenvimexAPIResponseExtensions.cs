@@ -142,13 +142,21 @@ namespace Zenvimex.Core
 
         /// <summary>
         /// The asset of a detail answer: its first "assetItem" (with the show's seasons and
-        /// episodes as child assets), or the root element itself. Null when there is none.
+        /// episodes as child assets), or the root element itself. Null when there is none; the
+        /// error of a failed answer (its errorCode and errorMessage) is then published as an error
+        /// of errorSender, when one is given.
         /// </summary>
-        public static async Task<AssetBase> ToZenvimexAsset(this Task<HttpResponseMessage> response)
+        public static async Task<AssetBase> ToZenvimexAsset(this Task<HttpResponseMessage> response, object errorSender = null)
         {
             var document = await response.ReadToXDocumentAsync();
             if (document == null || document.Root == null)
             {
+                return null;
+            }
+            var errorCode = (string)document.Root.Attribute("errorCode");
+            if (errorSender != null && !string.IsNullOrEmpty(errorCode))
+            {
+                Mvx.Resolve<MvvmCross.Plugins.Messenger.IMvxMessenger>().Publish(new ErrorMessage(errorSender, ErrorCategoryConstants.WEB_SERVICE_ERROR, errorCode, (string)document.Root.Attribute("errorMessage")));
                 return null;
             }
             var element = document.Root.DescendantsAndSelf(AssetBase.ASSET_ELEMENT_NAME).FirstOrDefault() ?? document.Root;

@@ -261,10 +261,10 @@ namespace Zenvimex.Core
             return await Task.FromResult(HomeBundle);
         }
 
-	    public async Task<AssetBase> FetchDetailedAssetAsync(AssetBase asset)
+	    public async Task<AssetBase> FetchDetailedAssetAsync(AssetBase asset, object errorSender = null)
 	    {
 	        var response = Headend.CreateDetailedAssetRequest(asset).GetAsync(LogLevel.Info);
-	        var result = response != null ? await response.ToZenvimexAsset() : null;
+	        var result = response != null ? await response.ToZenvimexAsset(errorSender) : null;
 	        return result;
 	    }
 
@@ -280,21 +280,21 @@ namespace Zenvimex.Core
             return await Task.FromResult(response.IsSuccessStatusCode);
         }
 
-		public async Task<AssetBase> FetchAsset(string assetId, ContentSource source)
+		public async Task<AssetBase> FetchAsset(string assetId, ContentSource source, object errorSender = null)
 		{
 		    // A single id is used as both Id and ProgramId, so the detail request can resolve it
 		    // either way.
-		    return await FetchDetailedAssetAsync(new AssetBase {Id = assetId, ProgramId = assetId, ContentProvider = source});
+		    return await FetchDetailedAssetAsync(new AssetBase {Id = assetId, ProgramId = assetId, ContentProvider = source}, errorSender);
 		}
 
-	    public async Task<AssetBase> FetchAssetWithEventID(string assetId, string eventId, ContentSource source, bool assetIsLive = false)
+	    public async Task<AssetBase> FetchAssetWithEventID(string assetId, string eventId, ContentSource source, bool assetIsLive = false, object errorSender = null)
 	    {
-            return await FetchDetailedAssetAsync(new AssetBase { Id = assetId, ProgramId = assetId, ContentProvider = source, EventId = eventId, isLiveEvent = assetIsLive });
+            return await FetchDetailedAssetAsync(new AssetBase { Id = assetId, ProgramId = assetId, ContentProvider = source, EventId = eventId, isLiveEvent = assetIsLive }, errorSender);
 	    }
 
-        public async Task<AssetBase> FetchShowAsset(string showId, ContentSource source)
+        public async Task<AssetBase> FetchShowAsset(string showId, ContentSource source, object errorSender = null)
         {
-            return await FetchDetailedAssetAsync(new AssetBase { ShowId = showId, ContentProvider = source });
+            return await FetchDetailedAssetAsync(new AssetBase { ShowId = showId, ContentProvider = source }, errorSender);
         }
 
         public async Task<List<AssetBase>> FetchUserCatalogCarouselEmbeddedAssets(Uri source, int limit, string syncToken)

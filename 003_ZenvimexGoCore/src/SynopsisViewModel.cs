@@ -265,10 +265,11 @@ namespace Zenvimex.Go.Core
             bool isLiveEvent;
             bool.TryParse(properties.SafeGet("isLiveEvent", "False"), out isLiveEvent);
             // A programme on a channel is named by its event id, which the guide looks up.
+            // The server's error for a title it has not is told to the user.
             var asset = string.IsNullOrEmpty(id) || id == "unknowAssetId"
-                ? await _apiService.FetchShowAsset(showId, source)
-                : isLiveEvent ? await _apiService.FetchAssetWithEventID(id, id, source, true)
-                : await _apiService.FetchAsset(id, source);
+                ? await _apiService.FetchShowAsset(showId, source, this)
+                : isLiveEvent ? await _apiService.FetchAssetWithEventID(id, id, source, true, this)
+                : await _apiService.FetchAsset(id, source, this);
 
             if (token.IsCancellationRequested)
             {
