@@ -96,6 +96,8 @@ namespace Zenvimex.Core
 
         public string Title { get; set; }
         public string EpisodeTitle { get; set; }
+        /// <summary>The description of the title (its "synopsis").</summary>
+        public string Synopsis { get; set; }
         public int SeasonNumber { get; set; }
         public int EpisodeNumber { get; set; }
         public int Year { get; set; }
@@ -463,6 +465,7 @@ namespace Zenvimex.Core
 
             Title = get("title");
             EpisodeTitle = get("episodeTitle");
+            Synopsis = get("synopsis");
             SeasonNumber = ParseInt(get("seasonNumber"), 0);
             EpisodeNumber = ParseInt(get("episodeNumber"), 0);
             Year = ParseInt(get("year"), 0);

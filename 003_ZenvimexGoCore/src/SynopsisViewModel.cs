@@ -79,6 +79,12 @@ namespace Zenvimex.Go.Core
             private set { SetProperty(ref _assetBase, value); }
         }
 
+        /// <summary>The asset's description.</summary>
+        public string Description
+        {
+            get { return AssetBase?.Synopsis; }
+        }
+
         /// <summary>How much of the asset was watched, 0 to 1.</summary>
         public double Progress
         {
@@ -298,6 +304,7 @@ namespace Zenvimex.Go.Core
             IsLocked = locked;
             await LoadDownloadAsync(asset);
             YmalAssets = ymal ?? new List<AssetBase>();
+            RaisePropertyChanged(nameof(Description));
             RaisePropertyChanged(nameof(ShowWatchNowButton));
             RaisePropertyChanged(nameof(ShowWatchListButton));
             RaisePropertyChanged(nameof(ShowAlternateShowButton));
