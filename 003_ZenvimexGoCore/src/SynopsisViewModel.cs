@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform.Platform;
 using MvvmCross.Plugins.Messenger;
 using Phoenix.Core;
+using Phoenix.Core.Carousels;
 using Zenvimex.API.Authentication;
 using Zenvimex.Core;
+using Zenvimex.Core.Carousels;
 
 namespace Zenvimex.Go.Core
 {
@@ -43,6 +46,7 @@ namespace Zenvimex.Go.Core
         bool _moreInfoSelected;
         bool _isLocked;
         List<AssetBase> _ymalAssets = new List<AssetBase>();
+        SynopsisCatalogViewModel _episodes;
         IMvxCommand _watchNowCommand;
         IMvxCommand _alternateShowCommand;
         IMvxCommand _remoteRecordCommand;
@@ -110,6 +114,13 @@ namespace Zenvimex.Go.Core
         {
             get { return _ymalAssets; }
             private set { SetProperty(ref _ymalAssets, value); }
+        }
+
+        /// <summary>A show's seasons, each a row of its episodes; null for other assets.</summary>
+        public SynopsisCatalogViewModel Episodes
+        {
+            get { return _episodes; }
+            private set { SetProperty(ref _episodes, value); }
         }
 
         public bool MoreInfoSelected
@@ -292,6 +303,11 @@ namespace Zenvimex.Go.Core
             var onWatchlist = _authSession.IsAuthenticated && await _userCatalogService.IsAssetInCatalog(asset, await WatchlistAsync());
             var locked = await _authSession.ShowEntitlementLockAsync(asset);
             var ymal = string.IsNullOrEmpty(asset.ProgramId) ? new List<AssetBase>() : await _discoveryService.FetchYamlAssets(asset.ProgramId);
+            var episodes = asset.ContentType == ContentItemType.TV_SHOW ? EpisodesBySeason(asset) : null;
+            if (episodes != null)
+            {
+                await episodes.Initialize();
+            }
             if (token.IsCancellationRequested)
             {
                 return;
@@ -304,12 +320,31 @@ namespace Zenvimex.Go.Core
             IsLocked = locked;
             await LoadDownloadAsync(asset);
             YmalAssets = ymal ?? new List<AssetBase>();
+            var shownEpisodes = Episodes;
+            Episodes = episodes;
+            shownEpisodes?.Finalize();
             RaisePropertyChanged(nameof(Description));
             RaisePropertyChanged(nameof(ShowWatchNowButton));
             RaisePropertyChanged(nameof(ShowWatchListButton));
             RaisePropertyChanged(nameof(ShowAlternateShowButton));
             RaisePropertyChanged(nameof(PresentationType));
             LoadingState = LoadingState.Loaded;
+        }
+
+        /// <summary>The show's seasons as rows of the synopsis's catalog, each holding the season's episodes.</summary>
+        static SynopsisCatalogViewModel EpisodesBySeason(AssetBase show)
+        {
+            var seasons = show.ChildAssets.Select(season => new CanvasContentGroup
+            {
+                Name = "Season " + season.SeasonNumber,
+                Tag = SynopsisCatalogViewModel.EPISODES_CATALOG_TAG,
+                RowAspect = "landscape",
+                RenderMode = PhxCatalogRenderMode.IMAGE_CAROUSEL,
+                Image = new ImageInfo(),
+                Sources = new Uri[0],
+                AssetItems = season.ChildAssets
+            });
+            return new SynopsisCatalogViewModel(new CanvasDataSource(new Canvas { Menu = new List<CanvasMenuItem>(), Content = seasons.ToList() }));
         }
 
         async Task WatchNowAsync()
@@ -356,6 +391,7 @@ namespace Zenvimex.Go.Core
         public override async Task Finalize()
         {
             _loadCancellation?.Cancel();
+            Episodes?.Finalize();
             await base.Finalize();
         }
     }
