@@ -63,8 +63,9 @@ namespace Zenvimex.Core.Carousels
             }
             else
             {
+                // A tile's AssetBase is its title (a promotion's is the asset it promotes).
                 string uri = MvvmCross.Platform.Mvx.Resolve<ITileNavigationFactory>()
-                    .WithAsset(item.Asset as AssetBase).ToString().WithQueryParameter("breadcrumb",_navigationService.CurrentTopViewModel.Breadcrumb);
+                    .WithAsset((item as CatalogItemViewModel)?.AssetBase ?? item.Asset as AssetBase).ToString().WithQueryParameter("breadcrumb",_navigationService.CurrentTopViewModel.Breadcrumb);
                 _navigationService.NavigateToAsync(uri);
             }
         }
