@@ -42,6 +42,7 @@ namespace Zenvimex.Go.Core
         MvxCommand _finaliseSearchExitCommand;
         MvxCommand<SearchResultSelection> _selectResultTabCommand;
         MvxCommand _clearRecentSearchesCommand;
+        MvxCommand<AssetBase> _selectResultCommand;
 
         public bool IsEnteringSearch
         {
@@ -137,6 +138,16 @@ namespace Zenvimex.Go.Core
         public MvxCommand<SearchResultSelection> SelectResultTabCommand
         {
             get { return _selectResultTabCommand ?? (_selectResultTabCommand = new MvxCommand<SearchResultSelection>(tab => SelectResultTab(tab))); }
+        }
+
+        /// <summary>Opens a result's synopsis, as a tile opens its asset's.</summary>
+        public MvxCommand<AssetBase> SelectResultCommand
+        {
+            get
+            {
+                return _selectResultCommand ?? (_selectResultCommand = new MvxCommand<AssetBase>(asset =>
+                    NavigationService.NavigateToAsync(Mvx.Resolve<ITileNavigationFactory>().WithAsset(asset).ToString())));
+            }
         }
 
         public MvxCommand ClearRecentSearchesCommand

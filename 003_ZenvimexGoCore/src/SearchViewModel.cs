@@ -51,9 +51,8 @@ namespace Zenvimex.Go.Core
 
                 var resultState = _currentSearchResults[_selectedResultTab.Identifier].AssetsFound.Count == 0 ? SearchState.NoResults : SearchState.CompleteResults;
 
-                // The message is set only when the state moves out of NoResults while this getter
-                // is read.
-                if (resultState != SearchState && SearchState == SearchState.NoResults)
+                // The message is set when the state moves into NoResults while this getter is read.
+                if (resultState != SearchState && resultState == SearchState.NoResults)
                 {
                     Message = _copySetter.GetCopy(ZenvimexAppCopy.ERROR_SEARCH_FAILED);
                 }
