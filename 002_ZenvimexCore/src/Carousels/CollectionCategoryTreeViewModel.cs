@@ -1,4 +1,5 @@
 using Phoenix.Core;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Zenvimex.Core.Carousels
@@ -13,6 +14,22 @@ namespace Zenvimex.Core.Carousels
 
         public CollectionCategoryTreeViewModel(IZenvimexAPIService apiService, IPlatformProperties platformProperties, IAppCopySetter copySetter) : base(apiService, platformProperties, copySetter)
         {
+        }
+
+        /// <summary>
+        /// A row's see-all names its collection by the row's data, a path, as the filter
+        /// ("collection?rootNodeId=movies&amp;filter=all"): the node is the path's root node and
+        /// filter, by which its menu item is found and its sorts reload.
+        /// </summary>
+        protected override void InitialiseRootNodeFromBundle(IDictionary<string, string> bundle)
+        {
+            var path = bundle.SafeGet("filter", "").ParseQueryParameters();
+            if (path.ContainsKey(RootNodeIdKey))
+            {
+                bundle = new Dictionary<string, string>(bundle) { [RootNodeIdKey] = path[RootNodeIdKey], ["filter"] = path.SafeGet("filter", "") };
+            }
+
+            base.InitialiseRootNodeFromBundle(bundle);
         }
 
         /// <summary>

@@ -1066,7 +1066,7 @@ namespace Phoenix.Core
                 return parsed;
             }
 
-            /// <summary>"a=1&amp;b=2" as a dictionary; values are kept as written (not decoded).</summary>
+            /// <summary>"a=1&amp;b=%20" as a dictionary, keys and values decoded ({ a: "1", b: " " }).</summary>
             public static Dictionary<string, string> ParseQuery(string query)
             {
                 var values = new Dictionary<string, string>(StringComparer.Ordinal);
@@ -1083,8 +1083,8 @@ namespace Phoenix.Core
                     }
 
                     var equals = pair.IndexOf('=');
-                    var key = equals >= 0 ? pair.Substring(0, equals) : pair;
-                    var value = equals >= 0 ? pair.Substring(equals + 1) : string.Empty;
+                    var key = Uri.UnescapeDataString(equals >= 0 ? pair.Substring(0, equals) : pair);
+                    var value = equals >= 0 ? Uri.UnescapeDataString(pair.Substring(equals + 1)) : string.Empty;
                     if (key.Length > 0)
                     {
                         values[key] = value;
