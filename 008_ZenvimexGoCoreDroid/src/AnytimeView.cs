@@ -16,10 +16,10 @@ using Zenvimex.Core.Carousels;
 namespace Zenvimex.Go.Core.Droid
 {
     /// <summary>
-    /// Fragment for the category catalogue: binds the filter popup flag and lets the jump bar
-    /// scroll the list to a section.
+    /// Fragment for the category catalogue: its toolbar (the trees: movies, TV shows, kids), binds
+    /// the filter popup flag and lets the jump bar scroll the list to a section.
     /// </summary>
-    public class AnytimeView : PhxFragment<AnytimeCategoryTreeViewModel>
+    public class AnytimeView : BaseToolbarFragment<AnytimeCategoryTreeViewModel>
     {
         private bool _showFilterView;
         public bool ShowFilterView

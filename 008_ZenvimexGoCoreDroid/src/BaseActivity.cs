@@ -208,7 +208,8 @@ namespace Zenvimex.Go.Core.Droid
         private void ToolbarMenu_MenuItemClick(object sender, Toolbar.MenuItemClickEventArgs e)
         {
             var selectedMenuItem = e.Item;
-            var item = ViewModel.ToolBarMenuItems.FirstOrDefault(arg => (int)arg.MenuItemId == selectedMenuItem.ItemId);
+            // Items may share an id (the browse items), so the title tells them apart.
+            var item = ViewModel.ToolBarMenuItems.FirstOrDefault(arg => (int)arg.MenuItemId == selectedMenuItem.ItemId && arg.Text == selectedMenuItem.Title);
             if (item != null)
             {
                 // Taps inside the click timeout are dropped so a double tap does not navigate

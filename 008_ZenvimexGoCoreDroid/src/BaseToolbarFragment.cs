@@ -136,6 +136,19 @@ namespace Zenvimex.Go.Core.Droid
             }
         }
 
+        /// <summary>
+        /// A toolbar item opens its deep link; items may share an id (the browse items), so the
+        /// title tells them apart.
+        /// </summary>
+        private void MenuToolbar_MenuItemClick(object sender, Android.Support.V7.Widget.Toolbar.MenuItemClickEventArgs e)
+        {
+            var item = ViewModel?.ToolBarMenuItems?.FirstOrDefault(arg => (int)arg.MenuItemId == e.Item.ItemId && arg.Text == e.Item.Title);
+            if (item != null && !string.IsNullOrEmpty(item.DeepLinkPath))
+            {
+                Mvx.Resolve<IPhxNavigationService>().NavigateToAsync(item.DeepLinkPath, null);
+            }
+        }
+
         private void CreateToolbarMenu()
         {
             // Runs from OnResume and from property changes, so it may run before the view is
@@ -144,6 +157,8 @@ namespace Zenvimex.Go.Core.Droid
 
             _menuToolbar = this.View.FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.actionbar_menu);
             if (_menuToolbar == null) return;
+            _menuToolbar.MenuItemClick -= MenuToolbar_MenuItemClick;
+            _menuToolbar.MenuItemClick += MenuToolbar_MenuItemClick;
 
             var menu = _menuToolbar.Menu;
             // Cleared before the view model check, so a null item list leaves an empty menu
