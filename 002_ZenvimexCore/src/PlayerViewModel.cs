@@ -19,5 +19,25 @@ namespace Zenvimex.Core
                   applicationSettings, phxBehaviours, streamPositionConverter)
         {
         }
+
+        MvvmCross.Core.ViewModels.MvxCommand _playPauseCommand;
+        /// <summary>The play/pause button: pauses a playing player, else resumes it.</summary>
+        public MvvmCross.Core.ViewModels.MvxCommand PlayPauseCommand
+        {
+            get
+            {
+                return _playPauseCommand ?? (_playPauseCommand = new MvvmCross.Core.ViewModels.MvxCommand(() =>
+                {
+                    if (Player?.Status == MELVOTRAPlayerStatus.PLAYING)
+                    {
+                        Player.Pause();
+                    }
+                    else
+                    {
+                        Resume();
+                    }
+                }));
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ namespace Phoenix.Core
 {
     /// <summary>
     /// Which session consumers a player creates; sent between view models as an integer mask.
+    /// Catalogue and Promotion mark a tile's preview; All is a full player's.
     /// </summary>
     [Flags]
     public enum PlayerSessionConsumerType
@@ -14,6 +15,6 @@ namespace Phoenix.Core
         Analytics = 1 << 2,
         DeviceManagement = 1 << 3,
         ContinueWatching = 1 << 4,
-        All = Catalogue | Analytics | DeviceManagement | ContinueWatching
+        All = Analytics | DeviceManagement | ContinueWatching
     }
 }
