@@ -42,7 +42,7 @@ namespace Zenvimex.Tests.Core
         [Theory]
         [InlineData("home", "home", "", "")]
         [InlineData("/home?UserHistory=true&row=2", "home", "UserHistory", "true")]
-        [InlineData("collection?title=My%20List", "collection", "title", "My%20List")]
+        [InlineData("collection?title=My%20List", "collection", "title", "My List")]
         [InlineData("collection?title=X|AwaitClose=false", "collection", "title", "X")]
         [InlineData("://main/anytime/collection?title=X", "collection", "title", "X")]
         public async Task ARouteNamesTheScreenItOpensAndItsQueryBecomesTheParameters(string route, string name, string key, string value)
