@@ -35,22 +35,40 @@ namespace Zenvimex.Tests.Go
             return host.Do("tap " + item);
         }
 
+        static string FirstTitle(string screen)
+        {
+            return screen.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("#carouselItemLine1"));
+        }
+
         [Fact]
         public void TheRowsSeeAllTileOpensItsCollectionAndAHomeTileOpensItsSynopsis()
         {
             using (var host = SignedIn())
             {
-                // The "New movies" row ends in a see-all tile: every movie, the latest first.
+                // The "New movies" row ends in a see-all tile: every movie, the latest first, under
+                // the row's title, with the sort options of its category.
                 host.Do("wait");
                 var collection = host.Do("tap See all");
                 Assert.StartsWith("activity CollectionView (CollectionCategoryTreeViewModel)", collection);
+                Assert.Contains("#navBarTitle TextView \"New movies\"", collection);
                 Assert.Contains("#carousels CategoryTreeRecyclerView 14 items", collection);
-                Assert.Equal("#carouselItemLine1 TextView \"Northern Static\"", collection.Split('\n').Select(x => x.Trim()).First(x => x.StartsWith("#carouselItemLine1")));
+                Assert.Equal("#carouselItemLine1 TextView \"Northern Static\"", FirstTitle(collection));
+                Assert.Equal("#carouselItemLine1 TextView \"Iron Meadow\"", FirstTitle(host.Do("tap POPULAR")));
 
                 Assert.Contains("fragment HomeView (HomeCatalogViewModel)", host.Do("back"));
                 var synopsis = host.Do("tap Skyward Bound");
                 Assert.Contains("fragment SynopsisView (SynopsisViewModel)", synopsis);
                 Assert.Contains("#AssetTitle TextView \"Skyward Bound\"", synopsis);
+                Assert.Contains("#DetailsText TextView \"A glider pilot and her grandfather cross the salt flats.\"", synopsis);
+
+                // A programme on now opens its synopsis from the guide, ready to watch.
+                host.Do("back");
+                var onNow = ((HomeCatalogViewModel)((IMvxBindingContextOwner)host.Process.TopActivity.ShownFragments.Select(x => x.Key).OfType<HomeView>().Single()).BindingContext.DataContext)
+                    .Items.Cast<CatalogViewModel>().Single(x => x.Title == "On now");
+                onNow.SelectCommand.Execute(onNow.Items[0]);
+                var programme = host.Do("wait");
+                Assert.Contains("#AssetTitle TextView \"" + ((CatalogItemViewModel)onNow.Items[0]).Line1 + "\"", programme);
+                Assert.Contains("#WatchNowButton Button \"Watch now\"", programme);
             }
         }
 
@@ -87,6 +105,15 @@ namespace Zenvimex.Tests.Go
                     Assert.Equal(0f, x.Volume);
                     Assert.EndsWith("-preview.mpd", x.MediaSource.Uri.ToString());
                 });
+
+                // A promotion opens its title: a show's page lists its seasons' episodes, and an
+                // episode opens its own page, which plays it.
+                var show = host.Do("tap Season 2 now streaming");
+                Assert.Contains("#AssetTitle TextView \"Harbour Street\"", show);
+                Assert.Contains("#Episodes CatalogListRecyclerView 2 items" + System.Environment.NewLine + "    #CatalogTitle TextView \"Season 1\"" + System.Environment.NewLine + "    #carousel CatalogItemRecyclerView 4 items", show);
+                var episode = host.Do("tap S1 E2, Zen Drama");
+                Assert.Contains("#EpisodeTitle TextView \"The New Tenant\"", episode);
+                Assert.StartsWith("activity FullscreenPlayerActivity (PlayerViewModel)", host.Do("tap Watch now"));
             }
         }
 
@@ -122,6 +149,9 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#carousels CategoryTreeRecyclerView 4 items", drama);
                 Assert.Contains("#carouselItemLine1 TextView \"Paper Lanterns\"", drama);
                 Assert.DoesNotContain("Iron Meadow", drama);
+
+                // The toolbar's trees: TV shows opens its own.
+                Assert.Contains("#Tabs AnytimeTabsRecyclerView 4 items" + System.Environment.NewLine + "    TextView \"All shows\"", host.Do("tap TV Shows"));
             }
         }
 
@@ -167,9 +197,13 @@ namespace Zenvimex.Tests.Go
                 var suggested = host.Do("type search_src_text Harbour");
                 Assert.Contains("#SearchTerms MvxRecyclerView 2 items", suggested);
                 Assert.Contains("TextView \"The Quiet Harbour\"", host.Do("key enter").Split("#SearchResults")[1]);
+                Assert.Contains("#AssetTitle TextView \"The Quiet Harbour\"", host.Do("tap The Quiet Harbour"));
+                host.Do("back");
 
                 host.Do("type search_src_text zzqx");
-                Assert.Contains("#SearchResults MvxRecyclerView 0 items", host.Do("key enter"));
+                var none = host.Do("key enter");
+                Assert.Contains("#SearchResults MvxRecyclerView 0 items", none);
+                Assert.Contains("#SearchMessage TextView \"Search is not available right now. Please try again.\"", none);
 
                 var recent = host.Do("type search_src_text ");
                 Assert.Contains("#SearchTerms MvxRecyclerView 2 items" + System.Environment.NewLine + "    TextView \"zzqx\"" + System.Environment.NewLine + "    TextView \"Harbour\"", recent);

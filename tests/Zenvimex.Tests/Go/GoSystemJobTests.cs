@@ -78,6 +78,11 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
                 Assert.StartsWith(Home, host.Do("tap OK").Replace(Environment.NewLine, "\n"));
+
+                // A title the server has not: its error, told with the server's copy.
+                var unknown = host.Do("intent zenvimex://movie?movie=mv9999");
+                Assert.Contains("#TitleText TextView \"Not found\"", unknown);
+                Assert.Contains("#MessageText TextView \"This programme is no longer available.\"", unknown);
             }
         }
 

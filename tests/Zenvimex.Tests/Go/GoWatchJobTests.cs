@@ -220,6 +220,26 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
+        public void APausedTitleShowsFirstInTheContinueWatchingRowWithItsProgress()
+        {
+            using (var host = SignIn())
+            {
+                host.Do("tap Double Shift");
+                host.Do("tap Watch now");
+                host.Do("advance 1");
+                host.Do("advance 600");
+                host.Do("tap PlayPauseButton");
+                host.Do("tap Close");
+                Assert.Equal("#carouselItemLine1 TextView \"Double Shift\"", Lines(host.Do("back").Split("\"Continue watching\"")[1], "#carouselItemLine1")[0]);
+
+                var home = host.Process.TopActivity.ShownFragments.Select(x => x.Key).OfType<HomeView>().Single();
+                var row = ((Zenvimex.Core.Carousels.HomeCatalogViewModel)((MvvmCross.Binding.BindingContext.IMvxBindingContextOwner)home).BindingContext.DataContext)
+                    .Items.Cast<Zenvimex.Core.Carousels.CatalogViewModel>().Single(x => x.Title == "Continue watching");
+                Assert.Equal(600.0 / 5760, row.Items[0].Progress.Progress, 1);
+            }
+        }
+
+        [Fact]
         public void AfterThreeHoursOfPlayingThePlayerAsksWhetherTheUserIsStillWatchingAndClosesUnanswered()
         {
             using (var host = SignIn())
