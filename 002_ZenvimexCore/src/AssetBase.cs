@@ -96,6 +96,8 @@ namespace Zenvimex.Core
 
         public string Title { get; set; }
         public string EpisodeTitle { get; set; }
+        /// <summary>The description of the title (its "synopsis").</summary>
+        public string Synopsis { get; set; }
         public int SeasonNumber { get; set; }
         public int EpisodeNumber { get; set; }
         public int Year { get; set; }
@@ -395,8 +397,8 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
-        /// Fills this instance with the programme of a guide item: a linear asset whose Id is the
-        /// channel's asset id, so it matches the channel tile it is shown on.
+        /// Fills this instance with the programme of a guide item: a linear asset and live event
+        /// whose Id is the channel's asset id, so it matches the channel tile it is shown on.
         /// </summary>
         public AssetBase Convert(EPGItem value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -416,6 +418,7 @@ namespace Zenvimex.Core
             Duration = Math.Max(0, (int)(value.EndTimeUTC - value.StartTimeUTC).TotalSeconds);
             Default = value.Default;
             ContentType = ContentItemType.LINEAR;
+            isLiveEvent = true;
             return this;
         }
 
@@ -462,6 +465,7 @@ namespace Zenvimex.Core
 
             Title = get("title");
             EpisodeTitle = get("episodeTitle");
+            Synopsis = get("synopsis");
             SeasonNumber = ParseInt(get("seasonNumber"), 0);
             EpisodeNumber = ParseInt(get("episodeNumber"), 0);
             Year = ParseInt(get("year"), 0);
