@@ -82,4 +82,12 @@ namespace Zenvimex.Go.Core.Droid
             _webView.LoadUrl(ViewModel.URL);
         }
     }
+
+    /// <summary>
+    /// The app's browser ("browser": sign-up and forgotten details pages): the page in its web
+    /// view; back closes it.
+    /// </summary>
+    public class BrowserView : BrowserView<BrowserViewModel>
+    {
+    }
 }

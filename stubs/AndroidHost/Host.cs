@@ -324,7 +324,7 @@ namespace AndroidHost
         }
 
         public static string Help => string.Join(Environment.NewLine,
-            "tap <id-name|text>    click the visible view with that id name or text",
+            "tap <id-name|text>    click the visible view with that id name or text, or the link with that text",
             "type <id-name> <text> type the text into that field",
             "key <name>            press a key: back, home, search, menu, up, down, left, right, centre, enter,",
             "                      play, pause, playpause, assist, 0-9 (or any Keycode name)",
@@ -481,8 +481,9 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// A touch on the view: it goes to the view and, while no view takes it, to its parents; in
-        /// the background, a tap on the app's name in the launcher brings the app back.
+        /// A touch on the view: it goes to the view and, while no view takes it, to its parents; with
+        /// no such view, on the link of that text in a shown text; in the background, a tap on the
+        /// app's name in the launcher brings the app back.
         /// </summary>
         void Tap(string target)
         {
@@ -492,7 +493,13 @@ namespace AndroidHost
                 return;
             }
 
-            var view = FindShown(target, false) ?? throw new CommandException("no visible view \"" + target + "\"");
+            var view = FindShown(target, false);
+            if (view == null && TapLink(target))
+            {
+                return;
+            }
+
+            view = view ?? throw new CommandException("no visible view \"" + target + "\"");
             if (view.FocusableInTouchMode)
             {
                 view.RequestFocus();

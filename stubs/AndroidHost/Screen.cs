@@ -7,6 +7,9 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Text.Method;
+using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.BindingContext;
@@ -130,6 +133,12 @@ namespace AndroidHost
                 parts.Add(button.Checked ? "checked" : "unchecked");
             }
 
+            if (view is Android.Webkit.WebView web && web.Url != null)
+            {
+                shows = true;
+                parts.Add(web.Url);
+            }
+
             if (view is RecyclerView list)
             {
                 shows = true;
@@ -176,19 +185,46 @@ namespace AndroidHost
         /// </summary>
         View FindShown(string target, bool idOnly)
         {
-            var top = Process.TopActivity;
-            var dialog = Process.Dialogs.LastOrDefault(d => d.IsShowing && (d.OwnerActivity == null || d.OwnerActivity == top));
-            var root = dialog?.Window.DecorView ?? top?.Window.DecorView;
-            if (root == null || Process.TopActivityState == ActivityState.Stopped)
-            {
-                return null;
-            }
-
-            var shown = new List<View>();
-            Shown(root, shown);
+            var shown = ShownInTopWindow();
             return shown.FirstOrDefault(v => IdName(v) == target)
                 ?? (idOnly ? null : shown.FirstOrDefault(v => (v as TextView)?.Text == target)
                     ?? shown.FirstOrDefault(v => string.Equals((v as TextView)?.Text, target, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>
+        /// Clicks the link (clickable span) with that text in a shown text view of the top window
+        /// that moves through its links; false when there is none.
+        /// </summary>
+        bool TapLink(string target)
+        {
+            foreach (var view in ShownInTopWindow().OfType<TextView>().Where(t => t.MovementMethod is LinkMovementMethod))
+            {
+                var text = view.TextFormatted as ISpanned;
+                var link = text?.GetSpans(0, text.Length(), Java.Lang.Class.FromType(typeof(ClickableSpan))).Cast<ClickableSpan>()
+                    .FirstOrDefault(s => text.ToString().Substring(text.GetSpanStart(s), text.GetSpanEnd(s) - text.GetSpanStart(s)) == target);
+                if (link != null)
+                {
+                    link.OnClick(view);
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>The shown views of the top window (a dialog over the activity, else the activity).</summary>
+        List<View> ShownInTopWindow()
+        {
+            var top = Process.TopActivity;
+            var dialog = Process.Dialogs.LastOrDefault(d => d.IsShowing && (d.OwnerActivity == null || d.OwnerActivity == top));
+            var root = dialog?.Window.DecorView ?? top?.Window.DecorView;
+            var shown = new List<View>();
+            if (root != null && Process.TopActivityState != ActivityState.Stopped)
+            {
+                Shown(root, shown);
+            }
+
+            return shown;
         }
 
         static void Shown(View view, List<View> shown)

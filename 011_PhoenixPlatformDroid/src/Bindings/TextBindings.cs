@@ -1,5 +1,8 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Text;
+using Android.Text.Method;
+using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.Droid.Target;
@@ -10,11 +13,15 @@ namespace Phoenix.Platform.Droid
 {
     /// <summary>
     /// "SW_FormattedText": the text view shows the bound formatted text (or string). With
-    /// preserveFormattedText, rich text keeps its styling (a spannable text); without it, every text
-    /// is shown as plain text.
+    /// preserveFormattedText, rich text keeps its styling (a spannable text), and the clickable
+    /// regions of a text (links in its copy, <c>&lt;a href="switch://username"&gt;username&lt;/a&gt;</c>)
+    /// show their text and take taps, each selecting its region on the formatted text; without it,
+    /// every text is shown as plain text.
     /// </summary>
     public class TextViewAndroidFormattedTextBinding : MvxAndroidTargetBinding<TextView, object>
     {
+        private static readonly Regex ClickableRegion = new Regex("<a href=\"([^\"]*)\">(.*?)</a>");
+
         private readonly bool _preserveFormattedText;
 
         public TextViewAndroidFormattedTextBinding(TextView target, bool preserveFormattedText)
@@ -25,13 +32,46 @@ namespace Phoenix.Platform.Droid
 
         protected override void SetValueImpl(TextView target, object value)
         {
-            if (_preserveFormattedText && value is IFormattedText formatted && formatted.IsRichText)
+            var text = AndroidFormattedStringConverter.PlainText(value);
+            var regions = ClickableRegion.Matches(text);
+            if (_preserveFormattedText && value is IFormattedText formatted && (formatted.IsRichText || regions.Count > 0))
             {
-                target.SetText(new SpannableString(AndroidFormattedStringConverter.PlainText(value)), TextView.BufferType.Spannable);
+                var spannable = new SpannableString(ClickableRegion.Replace(text, "$2"));
+                var removed = 0;
+                foreach (Match region in regions)
+                {
+                    var start = region.Index - removed;
+                    spannable.SetSpan(new ClickableRegionSpan(formatted, region.Groups[1].Value), start, start + region.Groups[2].Length, SpanTypes.ExclusiveExclusive);
+                    removed += region.Length - region.Groups[2].Length;
+                }
+
+                target.SetText(spannable, TextView.BufferType.Spannable);
+                if (regions.Count > 0)
+                {
+                    target.MovementMethod = LinkMovementMethod.Instance;
+                }
             }
             else
             {
-                target.Text = AndroidFormattedStringConverter.PlainText(value);
+                target.Text = text;
+            }
+        }
+
+        /// <summary>A clickable region of a formatted text: a tap selects it by its link.</summary>
+        private class ClickableRegionSpan : ClickableSpan
+        {
+            private readonly IFormattedText _text;
+            private readonly string _link;
+
+            public ClickableRegionSpan(IFormattedText text, string link)
+            {
+                _text = text;
+                _link = link;
+            }
+
+            public override void OnClick(View widget)
+            {
+                _text.SelectClickableRegion(_link);
             }
         }
     }

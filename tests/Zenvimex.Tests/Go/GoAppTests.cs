@@ -41,6 +41,13 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith("activity ModalStackView (PhxModalStackViewModel)" + Environment.NewLine + "fragment MarketingView (MarketingViewModel)", host.Screen);
                 Assert.Contains("fragment LoginView (LoginViewModel)", host.Do("tap MarketingLoginButton"));
 
+                // Sign up, and the forgotten password's link in the copy, open their pages in the
+                // app's browser; back closes it.
+                Assert.Matches("fragment BrowserView \\(BrowserViewModel\\)\\s+#webView WebView http://127.0.0.1:[0-9]+/account/create", host.Do("tap CreateZenvimexButton"));
+                Assert.DoesNotContain("BrowserView", host.Do("back"));
+                Assert.Matches("#webView WebView http://127.0.0.1:[0-9]+/account/forgot-password", host.Do("tap password"));
+                Assert.DoesNotContain("BrowserView", host.Do("back"));
+
                 host.Do("type UsernameEdit anna");
                 host.Do("type PasswordEdit sunflower41");
                 var refused = host.Do("tap LoginButton");

@@ -20,6 +20,8 @@ namespace Java.Lang
 
         internal Type Type { get; }
 
+        public static Class FromType(Type type) => new Class(type);
+
         /// <summary>The public method of that Java name taking parameters of those classes.</summary>
         public Reflect.Method GetMethod(string name, params Class[] parameterTypes)
         {
