@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using MvvmCross.Platform;
+using Newtonsoft.Json;
 using Phoenix.Core;
 using Plugin.AzurePushNotification;
 using Plugin.AzurePushNotification.Abstractions;
@@ -21,8 +23,10 @@ namespace Phoenix.Platform.Droid
     }
 
     /// <summary>
-    /// The app core's push registration on Android. Initialize records the hub in the plugin's
-    /// preferences (so the app delegate sets push up natively on the next start), takes the
+    /// The app core's push registration on Android. Initialize registers the notification
+    /// categories that the app's <see cref="IPhxNotificationUserCategoryBuilder"/> builds (their
+    /// actions are a notification's buttons), records them and the hub in the plugin's preferences
+    /// (so the app delegate sets push up natively on the next start), takes the
     /// notifications over from the app delegate and then handles them: one that arrives goes to
     /// the registered <see cref="IPhxPushNotificationPresenter"/>, one that is opened has its deep
     /// link ("deeplink", "deepLink" or "url") queued and, once the app's main screen is up,
@@ -35,6 +39,7 @@ namespace Phoenix.Platform.Droid
         public const string RegisteredKey = "RegisteredKey";
         public const string HubConnectionStringKey = "HubConnectionStringKey";
         public const string HubPathKey = "HubPathKey";
+        public const string CacheCategorySetKey = "CacheCategorySetKey";
 
         private static readonly string[] DismissActions = { "dismiss", "notnow" };
 
@@ -52,11 +57,11 @@ namespace Phoenix.Platform.Droid
 
         public bool Enabled { get; set; }
 
-        public Task Initialize(Dictionary<string, string> parameters)
+        public async Task Initialize(Dictionary<string, string> parameters)
         {
             if (!Enabled)
             {
-                return Task.CompletedTask;
+                return;
             }
 
             parameters.TryGetValue("notificationHubConnectionString", out var connection);
@@ -65,6 +70,13 @@ namespace Phoenix.Platform.Droid
             editor.PutBoolean(RegisteredKey, true);
             editor.PutString(HubConnectionStringKey, connection ?? string.Empty);
             editor.PutString(HubPathKey, hub ?? string.Empty);
+            if (Mvx.TryResolve(out IPhxNotificationUserCategoryBuilder categoryBuilder))
+            {
+                var categories = await categoryBuilder.BuildAsync();
+                AzurePushNotificationManager.RegisterUserNotificationCategories(categories);
+                editor.PutStringSet(CacheCategorySetKey, categories.Select(category => JsonConvert.SerializeObject(category)).ToList());
+            }
+
             editor.Apply();
 
             AzurePushNotificationManager.NotificationActivityType = NotificationActivityType;
@@ -79,8 +91,6 @@ namespace Phoenix.Platform.Droid
                 CrossAzurePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                 CrossAzurePushNotification.Current.OnNotificationOpened += OnNotificationOpened;
             }
-
-            return Task.CompletedTask;
         }
 
         /// <summary>Takes the notification with <paramref name="id"/> and <paramref name="tag"/> out of the status bar.</summary>

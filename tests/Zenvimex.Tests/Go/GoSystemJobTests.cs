@@ -54,11 +54,16 @@ namespace Zenvimex.Tests.Go
                 host.Do("tap Dismiss");
                 Assert.StartsWith(Home, SignIn(host));
 
-                // One of no category the app knows is not shown; one of a known category is.
+                // One of no category the app knows is not shown; one of a known category is, with
+                // its category's buttons: Dismiss opens nothing, Watch opens the link.
                 Assert.DoesNotContain("notification ", host.Do("push {\"title\":\"Odd\",\"body\":\"No category\"}"));
-                var shown = host.Do("push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}");
-                Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\"", shown);
-                var opened = host.Do("notification New movie");
+                const string Movie = "push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}";
+                Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\" [Watch] [Dismiss]", host.Do(Movie));
+                var dismissed = host.Do("notification Dismiss").Replace(Environment.NewLine, "\n");
+                Assert.StartsWith(Home, dismissed);
+                Assert.DoesNotContain("notification ", dismissed);
+                host.Do(Movie);
+                var opened = host.Do("notification Watch");
                 Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", opened);
                 Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", opened);
                 Assert.DoesNotContain("notification ", opened);
