@@ -93,7 +93,8 @@ namespace Phoenix.Core
 
         /// <summary>
         /// Shows the message unless it has no text or its id was shown before. Choosing the
-        /// positive option of a message with a deep link follows the link.
+        /// positive option of a message with a deep link follows the link (once the app's setup is
+        /// done).
         /// </summary>
         public async Task PresentIfRequired()
         {
@@ -144,8 +145,11 @@ namespace Phoenix.Core
 
             if (hasDeeplink && receipt.Success && prompt.SelectedOption != null && prompt.SelectedOption.Index == 0)
             {
+                // Before the app's setup is done (a message at start, ahead of the sign-in) the
+                // link stays queued, as a link that arrives at start does: the main screen follows
+                // it once the user is in.
                 var deeplinkService = Mvx.Resolve<IPhxDeeplinkService>();
-                if (deeplinkService.QueueDeeplink(Deeplink))
+                if (deeplinkService.QueueDeeplink(Deeplink) && (Mvx.Resolve<IPhxNavigationService>().MainViewModel as IPhxMainViewModel)?.SetupSuccess != false)
                 {
                     await deeplinkService.TryToNavigateToDeepLink();
                 }

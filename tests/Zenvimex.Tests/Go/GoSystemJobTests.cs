@@ -45,14 +45,19 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void TheServersInAppMessageShowsAtStartAndATappedNotificationOpensItsTitle()
+        public void TheServersInAppMessageAtStartOpensItsLinkOnceSignedInAndANotificationsButtonOpensItsTitle()
         {
             using (var host = SetupVariant.Start("go", "push"))
             {
                 Assert.Contains("fragment PushMessageView (PushMessageViewModel)", host.Screen);
                 Assert.Contains("#MessageText TextView \"The cup final starts at 8pm on Zen Sport.\"", host.Screen);
-                host.Do("tap Dismiss");
-                Assert.StartsWith(Home, SignIn(host));
+
+                // Its link, taken before the sign-in, opens once the user is in.
+                host.Do("tap Watch live");
+                const string Live = "activity MainView (MainViewModel)\nfragment LiveView (LiveViewModel)";
+                var live = SignIn(host);
+                Assert.StartsWith(Live, live);
+                Assert.Contains("#ProgrammeTitle TextView \"Zen Sport\" selected", live);
 
                 // One of no category the app knows is not shown; one of a known category is, with
                 // its category's buttons: Dismiss opens nothing, Watch opens the link.
@@ -60,7 +65,7 @@ namespace Zenvimex.Tests.Go
                 const string Movie = "push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}";
                 Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\" [Watch] [Dismiss]", host.Do(Movie));
                 var dismissed = host.Do("notification Dismiss").Replace(Environment.NewLine, "\n");
-                Assert.StartsWith(Home, dismissed);
+                Assert.StartsWith(Live, dismissed);
                 Assert.DoesNotContain("notification ", dismissed);
                 host.Do(Movie);
                 var opened = host.Do("notification Watch");

@@ -200,7 +200,8 @@ namespace Android.App
         }
 
         /// <summary>
-        /// A Finish (or FinishAffinity) from the app: queued; the activity below resumes.
+        /// A Finish (or FinishAffinity) from the app: queued; the activity below resumes, then the
+        /// finishing one stops and goes (so the app is not in the background in between).
         /// </summary>
         internal void RequestFinish(Activity activity, bool affinity)
         {
@@ -228,8 +229,8 @@ namespace Android.App
                         Destroy(other);
                     }
 
-                    Destroy(record);
                     Resume(below);
+                    Destroy(record);
                 }
                 else
                 {
