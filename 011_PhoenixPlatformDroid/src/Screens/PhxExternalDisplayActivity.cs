@@ -10,7 +10,10 @@ namespace Phoenix.Platform.Droid
     /// starting activity names it all in the intent: "Layout" (the layout), "TextView" (the id of
     /// its message view), "ShowText", "hdmi_extra" (an HDMI cable rather than screen sharing) and
     /// the messages "HDMI_Blocker_String" and "AllShare_Blocker_String". It finishes when its
-    /// starter finishes it (or on Back), and its starter hears of that as an activity result.
+    /// starter finishes it (the display has gone), and its starter hears of that as an activity
+    /// result. While it shows, the display is connected: Back leaves the app (its activities
+    /// finish, as the main screen does when the blocker returns to it with the display still
+    /// connected) rather than uncovering whatever is under the blocker.
     /// </summary>
     [Activity]
     public class PhxExternalDisplayActivity : Activity
@@ -40,6 +43,11 @@ namespace Phoenix.Platform.Droid
             {
                 message.Visibility = ViewStates.Gone;
             }
+        }
+
+        public override void OnBackPressed()
+        {
+            FinishAffinity();
         }
     }
 }

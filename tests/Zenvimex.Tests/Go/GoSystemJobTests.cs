@@ -106,7 +106,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ASecondDisplayBlocksTheAppUntilItIsDisconnected()
+        public void ASecondDisplayBlocksTheAppUntilItIsDisconnectedAndBackOnTheBlockerLeavesTheApp()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -115,6 +115,11 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith("activity PhxExternalDisplayActivity", blocked);
                 Assert.Contains("#Message TextView \"Playback is not available while the screen is shared.\"", blocked);
                 Assert.StartsWith(Home, host.Do("display off").Replace(Environment.NewLine, "\n"));
+
+                // Over a title, Back on the blocker leaves the app rather than uncover Watch now.
+                host.Do("tap Double Shift");
+                Assert.StartsWith("activity PhxExternalDisplayActivity", host.Do("display on"));
+                Assert.Equal("no activity (the app has closed)", host.Do("back"));
             }
         }
 

@@ -20,6 +20,7 @@ namespace Android.App
             public Result ResultCode = Result.Canceled;
             public Intent ResultData;
             public ActivityState State;
+            public bool ResultSent;
             public readonly List<Action> PendingResults = new List<Action>();
         }
 
@@ -191,12 +192,20 @@ namespace Android.App
             record.Activity.PerformDestroy();
             _activities.Remove(record);
             Changed(record, ActivityState.Destroyed);
-            if (record.ResultTo != null && _activities.Contains(record.ResultTo))
+            SendResult(record);
+        }
+
+        /// <summary>The finishing activity's result goes to the one that started it for one (once), before that one resumes.</summary>
+        void SendResult(ActivityRecord record)
+        {
+            if (!record.ResultSent && record.ResultTo != null && _activities.Contains(record.ResultTo))
             {
                 var to = record.ResultTo;
                 var (code, data, requestCode) = (record.ResultCode, record.ResultData, record.RequestCode);
                 to.PendingResults.Add(() => to.Activity.PerformActivityResult(requestCode, code, data));
             }
+
+            record.ResultSent = true;
         }
 
         /// <summary>
@@ -229,6 +238,7 @@ namespace Android.App
                         Destroy(other);
                     }
 
+                    SendResult(record);
                     Resume(below);
                     Destroy(record);
                 }
