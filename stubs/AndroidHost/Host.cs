@@ -140,10 +140,30 @@ namespace AndroidHost
 
             // Read when first used; set here too in case an earlier run in this process used it.
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
+            StartProcess(assembly);
+            if (launchExtras.Length == 0)
+            {
+                Process.LaunchMainActivity();
+            }
+            else
+            {
+                Process.StartActivity(LauncherIntent(assembly, launchExtras));
+            }
+
+            Wait();
+        }
+
+        /// <summary>
+        /// A new process for the app: the system's services for it, the TV's parts, its
+        /// [Application].
+        /// </summary>
+        void StartProcess(Assembly assembly)
+        {
             MvxSingleton.ClearAllSingletons();
             Pending.Forget();
             Process = new ActivityThread();
-            // A device of its own for each start: the app's private data begins empty.
+            // A device of its own for each start: the app's private data begins empty (and stays
+            // for a later process of the app).
             Process.DataDirectory = _dataDirectory;
             Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
             Process.IntentUnanswered += (sender, intent) =>
@@ -172,16 +192,6 @@ namespace AndroidHost
             _connectivity.SetActiveNetwork(Network);
             ExoPlayerHost.Describer = DescribeMedia;
             Process.Start(assembly);
-            if (launchExtras.Length == 0)
-            {
-                Process.LaunchMainActivity();
-            }
-            else
-            {
-                Process.StartActivity(LauncherIntent(assembly, launchExtras));
-            }
-
-            Wait();
         }
 
         ConnectivityType Network => _tv ? ConnectivityType.Ethernet : ConnectivityType.Wifi;
@@ -265,6 +275,15 @@ namespace AndroidHost
                 case "intent":
                     var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(Required(rest, "intent <uri>")));
                     intent.AddCategory(Intent.CategoryDefault).AddCategory(Intent.CategoryBrowsable);
+                    if (Process.ProcessKilled)
+                    {
+                        // The app has ended: Android starts its process anew for the activity
+                        // whose intent filter takes the link.
+                        var app = Process.Application.GetType().Assembly;
+                        EndProcess();
+                        StartProcess(app);
+                    }
+
                     Process.StartActivity(intent);
                     break;
                 case "push":
@@ -331,7 +350,7 @@ namespace AndroidHost
             "back                  press back",
             "rotate                turn the device (portrait/landscape; its orientation sensor tells the app)",
             "offline, online       lose or get back the network connection",
-            "intent <uri>          open the uri from another app (a deep link)",
+            "intent <uri>          open the uri from another app (a deep link; it starts an app that has ended)",
             "push <json>           deliver a push notification with that payload",
             "notification <text>   open the status bar's notification with that title, or its button with that text",
             "display on|off        connect or disconnect a second display (an HDMI screen)",
@@ -435,13 +454,7 @@ namespace AndroidHost
 
         public void Dispose()
         {
-            Process?.Exit();
-            // The device's players go with the app's process.
-            foreach (var player in Com.Google.Android.Exoplayer2.ExoPlayerHost.Players)
-            {
-                player.Release();
-            }
-
+            EndProcess();
             ExoPlayerHost.Describer = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
@@ -460,6 +473,16 @@ namespace AndroidHost
             if (_current == this)
             {
                 _current = null;
+            }
+        }
+
+        void EndProcess()
+        {
+            Process?.Exit();
+            // The device's players go with the app's process.
+            foreach (var player in Com.Google.Android.Exoplayer2.ExoPlayerHost.Players)
+            {
+                player.Release();
             }
         }
 

@@ -76,7 +76,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ALinkFromAnotherAppOpensItsScreenAndOneOfNoRuleIsAnError()
+        public void ALinkFromAnotherAppOpensItsScreenAndOneOfNoRuleIsAnErrorAndALinkStartsTheEndedApp()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -88,6 +88,12 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
                 Assert.StartsWith(Home, host.Do("tap OK").Replace(Environment.NewLine, "\n"));
+
+                // Once the app has ended, a link starts it (signed in still) on its title.
+                Assert.Equal("no activity (the app has closed)", host.Do("back"));
+                var cold = host.Do("intent zenvimex://movie?movie=mv1007");
+                Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", cold);
+                Assert.Contains("#AssetTitle TextView \"Midnight at the Orchard\"", cold);
             }
         }
 
