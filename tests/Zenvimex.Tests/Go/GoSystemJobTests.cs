@@ -86,6 +86,7 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", movie);
                 var nowhere = host.Do("intent zenvimex://nowhere");
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
+                Assert.Contains("#TitleText TextView \"Link not found\"", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
                 Assert.StartsWith(Home, host.Do("tap OK").Replace(Environment.NewLine, "\n"));
 
