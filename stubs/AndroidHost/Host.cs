@@ -139,10 +139,30 @@ namespace AndroidHost
 
             // Read when first used; set here too in case an earlier run in this process used it.
             BaseEndPoint.BaseAddressOverride = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
+            StartProcess(assembly);
+            if (launchExtras.Length == 0)
+            {
+                Process.LaunchMainActivity();
+            }
+            else
+            {
+                Process.StartActivity(LauncherIntent(assembly, launchExtras));
+            }
+
+            Wait();
+        }
+
+        /// <summary>
+        /// A new process for the app: the system's services for it, the TV's parts, its
+        /// [Application].
+        /// </summary>
+        void StartProcess(Assembly assembly)
+        {
             MvxSingleton.ClearAllSingletons();
             Pending.Forget();
             Process = new ActivityThread();
-            // A device of its own for each start: the app's private data begins empty.
+            // A device of its own for each start: the app's private data begins empty (and stays
+            // for a later process of the app).
             Process.DataDirectory = _dataDirectory;
             Process.ToastShown += (sender, toast) => _toasts.Add(toast.Text);
             Process.IntentUnanswered += (sender, intent) =>
@@ -171,16 +191,6 @@ namespace AndroidHost
             _connectivity.SetActiveNetwork(Network);
             ExoPlayerHost.Describer = DescribeMedia;
             Process.Start(assembly);
-            if (launchExtras.Length == 0)
-            {
-                Process.LaunchMainActivity();
-            }
-            else
-            {
-                Process.StartActivity(LauncherIntent(assembly, launchExtras));
-            }
-
-            Wait();
         }
 
         ConnectivityType Network => _tv ? ConnectivityType.Ethernet : ConnectivityType.Wifi;
@@ -264,6 +274,15 @@ namespace AndroidHost
                 case "intent":
                     var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(Required(rest, "intent <uri>")));
                     intent.AddCategory(Intent.CategoryDefault).AddCategory(Intent.CategoryBrowsable);
+                    if (Process.ProcessKilled)
+                    {
+                        // The app has ended: Android starts its process anew for the activity
+                        // whose intent filter takes the link.
+                        var app = Process.Application.GetType().Assembly;
+                        EndProcess();
+                        StartProcess(app);
+                    }
+
                     Process.StartActivity(intent);
                     break;
                 case "push":
@@ -323,14 +342,14 @@ namespace AndroidHost
         }
 
         public static string Help => string.Join(Environment.NewLine,
-            "tap <id-name|text>    click the visible view with that id name or text",
+            "tap <id-name|text>    click the visible view with that id name or text, or the link with that text",
             "type <id-name> <text> type the text into that field",
             "key <name>            press a key: back, home, search, menu, up, down, left, right, centre, enter,",
             "                      play, pause, playpause, assist, 0-9 (or any Keycode name)",
             "back                  press back",
             "rotate                turn the device (portrait/landscape; its orientation sensor tells the app)",
             "offline, online       lose or get back the network connection",
-            "intent <uri>          open the uri from another app (a deep link)",
+            "intent <uri>          open the uri from another app (a deep link; it starts an app that has ended)",
             "push <json>           deliver a push notification with that payload",
             "notification <text>   open the status bar's notification with that title, or its button with that text",
             "display on|off        connect or disconnect a second display (an HDMI screen)",
@@ -434,13 +453,7 @@ namespace AndroidHost
 
         public void Dispose()
         {
-            Process?.Exit();
-            // The device's players go with the app's process.
-            foreach (var player in Com.Google.Android.Exoplayer2.ExoPlayerHost.Players)
-            {
-                player.Release();
-            }
-
+            EndProcess();
             ExoPlayerHost.Describer = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
@@ -462,6 +475,16 @@ namespace AndroidHost
             }
         }
 
+        void EndProcess()
+        {
+            Process?.Exit();
+            // The device's players go with the app's process.
+            foreach (var player in Com.Google.Android.Exoplayer2.ExoPlayerHost.Players)
+            {
+                player.Release();
+            }
+        }
+
         static Configuration Configure(Android.Util.DisplayMetrics metrics)
         {
             var configuration = new Configuration(Resources.System.Configuration)
@@ -480,8 +503,9 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// A touch on the view: it goes to the view and, while no view takes it, to its parents; in
-        /// the background, a tap on the app's name in the launcher brings the app back.
+        /// A touch on the view: it goes to the view and, while no view takes it, to its parents; with
+        /// no such view, on the link of that text in a shown text; in the background, a tap on the
+        /// app's name in the launcher brings the app back.
         /// </summary>
         void Tap(string target)
         {
@@ -491,7 +515,13 @@ namespace AndroidHost
                 return;
             }
 
-            var view = FindShown(target, false) ?? throw new CommandException("no visible view \"" + target + "\"");
+            var view = FindShown(target, false);
+            if (view == null && TapLink(target))
+            {
+                return;
+            }
+
+            view = view ?? throw new CommandException("no visible view \"" + target + "\"");
             if (view.FocusableInTouchMode)
             {
                 view.RequestFocus();

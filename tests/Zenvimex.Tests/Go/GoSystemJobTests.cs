@@ -35,20 +35,30 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void TheServersInAppMessageShowsAtStartAndATappedNotificationOpensItsTitle()
+        public void TheServersInAppMessageAtStartOpensItsLinkOnceSignedInAndANotificationsButtonOpensItsTitle()
         {
             using (var host = SetupVariant.Start("go", "push"))
             {
                 Assert.Contains("fragment PushMessageView (PushMessageViewModel)", host.Screen);
                 Assert.Contains("#MessageText TextView \"The cup final starts at 8pm on Zen Sport.\"", host.Screen);
-                host.Do("tap Dismiss");
-                Assert.StartsWith(Home, SignIn(host));
 
-                // One of no category the app knows is not shown; one of a known category is.
+                // Its link, taken before the sign-in, opens once the user is in.
+                host.Do("tap Watch live");
+                const string Live = "activity MainView (MainViewModel)\nfragment LiveView (LiveViewModel)";
+                var live = SignIn(host);
+                Assert.StartsWith(Live, live);
+                Assert.Contains("#ProgrammeTitle TextView \"Zen Sport\" selected", live);
+
+                // One of no category the app knows is not shown; one of a known category is, with
+                // its category's buttons: Dismiss opens nothing, Watch opens the link.
                 Assert.DoesNotContain("notification ", host.Do("push {\"title\":\"Odd\",\"body\":\"No category\"}"));
-                var shown = host.Do("push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}");
-                Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\"", shown);
-                var opened = host.Do("notification New movie");
+                const string Movie = "push {\"category\":\"watch-dismiss\",\"title\":\"New movie\",\"body\":\"Last Train to Wexley is here\",\"deeplink\":\"zenvimex://movie?movie=mv1002\"}";
+                Assert.Contains("notification \"New movie\" \"Last Train to Wexley is here\" [Watch] [Dismiss]", host.Do(Movie));
+                var dismissed = host.Do("notification Dismiss").Replace(Environment.NewLine, "\n");
+                Assert.StartsWith(Live, dismissed);
+                Assert.DoesNotContain("notification ", dismissed);
+                host.Do(Movie);
+                var opened = host.Do("notification Watch");
                 Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", opened);
                 Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", opened);
                 Assert.DoesNotContain("notification ", opened);
@@ -56,7 +66,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ALinkFromAnotherAppOpensItsScreenAndOneOfNoRuleIsAnError()
+        public void ALinkFromAnotherAppOpensItsScreenAndOneOfNoRuleIsAnErrorAndALinkStartsTheEndedApp()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -66,8 +76,15 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("#AssetTitle TextView \"Last Train to Wexley\"", movie);
                 var nowhere = host.Do("intent zenvimex://nowhere");
                 Assert.Contains("fragment PromptView (PromptViewModel)", nowhere);
+                Assert.Contains("#TitleText TextView \"Link not found\"", nowhere);
                 Assert.Contains("#ErrorText TextView \"FE030\"", nowhere);
                 Assert.StartsWith(Home, host.Do("tap OK").Replace(Environment.NewLine, "\n"));
+
+                // Once the app has ended, a link starts it (signed in still) on its title.
+                Assert.Equal("no activity (the app has closed)", host.Do("back"));
+                var cold = host.Do("intent zenvimex://movie?movie=mv1007");
+                Assert.StartsWith("activity SynopsisDeckView (SynopsisDeckViewModel)", cold);
+                Assert.Contains("#AssetTitle TextView \"Midnight at the Orchard\"", cold);
 
                 // A title the server has not: its error, told with the server's copy.
                 var unknown = host.Do("intent zenvimex://movie?movie=mv9999");
@@ -91,7 +108,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void ASecondDisplayBlocksTheAppUntilItIsDisconnected()
+        public void ASecondDisplayBlocksTheAppUntilItIsDisconnectedAndBackOnTheBlockerLeavesTheApp()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -100,6 +117,11 @@ namespace Zenvimex.Tests.Go
                 Assert.StartsWith("activity PhxExternalDisplayActivity", blocked);
                 Assert.Contains("#Message TextView \"Playback is not available while the screen is shared.\"", blocked);
                 Assert.StartsWith(Home, host.Do("display off").Replace(Environment.NewLine, "\n"));
+
+                // Over a title, Back on the blocker leaves the app rather than uncover Watch now.
+                host.Do("tap Double Shift");
+                Assert.StartsWith("activity PhxExternalDisplayActivity", host.Do("display on"));
+                Assert.Equal("no activity (the app has closed)", host.Do("back"));
             }
         }
 
