@@ -32,8 +32,8 @@ namespace Headend
 
     /// <summary>
     /// The data of the headend, loaded once at start: assets.xml (movies, shows with their seasons
-    /// and episodes), channels.xml, epg.xml (a day of programmes per channel, repeated every day),
-    /// the canvases, promos.xml, users.json and the setup files.
+    /// and episodes), ads.json, channels.xml, epg.xml (a day of programmes per channel, repeated
+    /// every day), the canvases, promos.xml, users.json and the setup files.
     /// </summary>
     public class HeadendData
     {
@@ -66,6 +66,13 @@ namespace Headend
 
         public JsonArray Users { get; private set; }
 
+        /// <summary>
+        /// The ad breaks stitched into the streams of the assets that have them, by asset id
+        /// (ads.json): each {start, duration} in seconds, the start on the stream's timeline (the
+        /// ads before it included).
+        /// </summary>
+        public JsonObject AdBreaks { get; private set; }
+
         /// <summary>The entitlement tiers by username (tiers.json).</summary>
         public JsonObject EntitlementTiers { get; private set; }
 
@@ -94,6 +101,7 @@ namespace Headend
             data.CategoryTree = xml(Path.Combine("canvas", "categoryTree.xml"));
             data.Promos = xml("promos.xml");
             data.Users = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "users.json")))["users"].AsArray();
+            data.AdBreaks = JsonNode.Parse(File.ReadAllText(Path.Combine(folder, "ads.json"))).AsObject();
 
             data.ChannelData = xml("channels.xml");
             data.Channels = data.ChannelData.Elements("channel").ToList();
@@ -120,13 +128,14 @@ namespace Headend
 
         /// <summary>
         /// Refuses data whose references lead nowhere: canvas and promo items, programmes' assets,
-        /// the users' catalog entries and the channels without a schedule.
+        /// the users' catalog entries, the assets with ad breaks and the channels without a schedule.
         /// </summary>
         private void Check()
         {
             var refs = Home.Descendants("assetItem").Concat(Kids.Descendants("assetItem")).Concat(Promos.Descendants("promoItem")).Where(x => x.Attribute("ref") != null).Select(x => x.Attr("ref"))
                 .Concat(_programmes.Values.SelectMany(x => x).Where(x => x.Attribute("assetId") != null).Select(x => x.Attr("assetId")))
-                .Concat(Users.SelectMany(x => x["watchlist"].AsArray().Concat(x["continueWatching"].AsArray())).Select(x => (string)x["assetId"]));
+                .Concat(Users.SelectMany(x => x["watchlist"].AsArray().Concat(x["continueWatching"].AsArray())).Select(x => (string)x["assetId"]))
+                .Concat(AdBreaks.Select(x => x.Key));
             var missing = refs.Where(x => Asset(x) == null && Channel(x) == null)
                 .Concat(Channels.Where(x => !_programmes.ContainsKey(x.Attr("code"))).Select(x => "schedule of " + x.Attr("code")))
                 .Distinct().ToList();
@@ -193,6 +202,14 @@ namespace Headend
             {
                 element.SetAttributeValue(name, value);
             }
+        }
+
+        /// <summary>
+        /// The seconds of ads in the stream of the asset.
+        /// </summary>
+        public int AdSeconds(string id)
+        {
+            return AdBreaks[id]?.AsArray().Sum(x => (int)x["duration"]) ?? 0;
         }
 
         public XElement Asset(string id)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Microsoft.AspNetCore.Http;
@@ -33,8 +34,10 @@ namespace Headend
         /// The &lt;playback status="success"&gt; answer, as PlaybackConfigResponse reads it: a
         /// &lt;config&gt; with one &lt;stream&gt; per key (connection and quality as the rate
         /// parameter names them, e.g. WIFIHigh) served by /stream, the session to report progress
-        /// on, a token for a cast receiver and, for an episode, the next episode as
-        /// &lt;nextAsset&gt;. A show plays its first episode; a live channel has a two-hour window.
+        /// on, a token for a cast receiver, for an episode the next episode as &lt;nextAsset&gt; and,
+        /// for an asset with ad breaks (ads.json), the breaks as &lt;adEasePayload&gt;
+        /// {"adEasePayload":{"breaks":[{start, duration}]}} and a stream that long the more. A
+        /// show plays its first episode; a live channel has a two-hour window.
         /// A preview (promo tiles) has no session. Phones and tablets (dash) get DASH manifests (their
         /// previews too).
         /// </summary>
@@ -50,6 +53,7 @@ namespace Headend
             var keys = Connections.SelectMany(c => Qualities.Select(q => c + q)).Concat(rate == "" ? new string[0] : new[] { rate }).Distinct();
             var file = download ? "download.mp4" : (sessionId == null ? "preview" : (dash ? "manifest" : "master")) + (dash ? ".mpd" : ".m3u8");
             var licence = "{base}/stream/" + id + "/licence";
+            var ads = live || download || sessionId == null ? null : data.AdBreaks[id];
             var config = new XElement("config",
                 new XAttribute("assetId", id),
                 new XAttribute("programId", asset.Attr("programId")),
@@ -60,7 +64,7 @@ namespace Headend
                 new XAttribute("licenceUrl", licence),
                 new XAttribute("certificateUrl", ""),
                 new XAttribute("streamType", download ? "Mp4VoD" : (dash ? "DASH" : "HLS")),
-                new XAttribute("streamDuration", live ? "7200" : asset.Attr("duration")),
+                new XAttribute("streamDuration", live ? "7200" : (Wire.ToInt(asset.Attr("duration"), 0) + (ads == null ? 0 : data.AdSeconds(id))).ToString(CultureInfo.InvariantCulture)),
                 keys.Select(key => new XElement("stream",
                     new XAttribute("key", key),
                     new XAttribute("url", "{base}/stream/" + id + "/" + key + "-" + file),
@@ -68,6 +72,11 @@ namespace Headend
                     new XAttribute("mimeType", download ? "video/mp4" : (dash ? "application/dash+xml" : "application/x-mpegURL")),
                     new XAttribute("quality", Qualities.FirstOrDefault(key.EndsWith) ?? ""),
                     new XAttribute("downloadCappedBitrate", "2500000"))));
+            if (ads != null)
+            {
+                config.Add(new XElement("adEasePayload", new JsonObject { ["adEasePayload"] = new JsonObject { ["breaks"] = ads.DeepClone() } }.ToJsonString()));
+            }
+
             var next = live ? null : data.NextEpisode(asset);
             if (next != null)
             {
@@ -253,8 +262,9 @@ namespace Headend
         }
 
         /// <summary>
-        /// GET stream/{assetId}/{file}: an HLS playlist (.m3u8) of the asset's length, a few bytes standing for a
-        /// segment, an mp4 or a licence; nothing here is decoded.
+        /// GET stream/{assetId}/{file}: an HLS playlist (.m3u8) of the asset's length (a played
+        /// stream's, master.m3u8, with its ad breaks), a few bytes standing for a segment, an mp4 or
+        /// a licence; nothing here is decoded.
         /// </summary>
         public IResult Stream(HttpContext context)
         {
@@ -264,7 +274,8 @@ namespace Headend
                 // An on-demand asset's playlist lasts as long as the asset and ends; a live one
                 // (a channel, or an asset of no length) keeps three segments open.
                 var asset = _data.Asset((string)context.Request.RouteValues["assetId"]);
-                var seconds = asset == null || asset.Attr("contentType") == "LINEAR" ? 0 : Wire.ToInt(asset.Attr("duration"), 0);
+                var seconds = asset == null || asset.Attr("contentType") == "LINEAR" ? 0 : Wire.ToInt(asset.Attr("duration"), 0)
+                    + (file.EndsWith("-master.m3u8", StringComparison.OrdinalIgnoreCase) ? _data.AdSeconds(asset.Attr("id")) : 0);
                 var playlist = new StringBuilder("#EXTM3U\n#EXT-X-VERSION:3\n#EXT-X-TARGETDURATION:10\n#EXT-X-MEDIA-SEQUENCE:0\n");
                 for (var i = 0; i < (seconds > 0 ? (seconds + 9) / 10 : 3); i++)
                 {
