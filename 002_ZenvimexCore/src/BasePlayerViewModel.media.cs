@@ -84,10 +84,9 @@ namespace Zenvimex.Core
         protected IDictionary<string, string> currentData;
 
         bool _hasStartedPlaying;
-        bool _adInProgress;
+        MELVOTRATimeSpan _currentAd;
         DateTime _lastProgressReport = DateTime.MinValue;
         PlayerSessionConsumerType _consumerMask = PlayerSessionConsumerType.All;
-        List<Cuepoint> _adBreaks = new List<Cuepoint>();
         CancellationTokenSource _loadCancellation = new CancellationTokenSource();
         TimeSpan? _playbackTimeoutFrom;
         TimeSpan _playbackTimeout = TimeSpan.Zero;
@@ -231,9 +230,20 @@ namespace Zenvimex.Core
             }
         }
 
+        /// <summary>
+        /// Where the progress bar stands in the programme: ScrubPosition less the ads before it.
+        /// </summary>
         public TimeSpan ContentPosition
         {
-            get { return _player != null ? _player.ContentPosition : TimeSpan.Zero; }
+            get { return ToContentPosition(ScrubPosition); }
+        }
+
+        /// <summary>
+        /// The programme's length: PlayerDuration less the ads.
+        /// </summary>
+        public TimeSpan ContentDuration
+        {
+            get { return ToContentPosition(PlayerDuration); }
         }
 
         public TimeSpan PlayerDuration
@@ -243,6 +253,7 @@ namespace Zenvimex.Core
             {
                 _playerDuration = value;
                 RaisePropertyChanged(nameof(PlayerDuration));
+                RaisePropertyChanged(nameof(ContentDuration));
             }
         }
 
@@ -256,6 +267,7 @@ namespace Zenvimex.Core
             {
                 _scrubPosition = value;
                 RaisePropertyChanged(nameof(ScrubPosition));
+                RaisePropertyChanged(nameof(ContentPosition));
             }
         }
 
@@ -290,7 +302,7 @@ namespace Zenvimex.Core
 
         public bool IsAdInProgress
         {
-            get { return _adInProgress; }
+            get { return _currentAd != null; }
         }
 
         #endregion
@@ -918,9 +930,10 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
-        /// Registers the configuration's ad breaks with the position converter, so content
-        /// positions leave them out, and keeps them to follow the ad state. The breaks come from
-        /// the ad payload's "breaks": [{ "start": seconds, "duration": seconds }].
+        /// Hands the configuration's ad breaks to the player, whose cue points follow the ad
+        /// state, and registers them with the position converter, so content positions leave them
+        /// out. The breaks come from the ad payload's "breaks": [{ "start": seconds, "duration":
+        /// seconds }], on the player's timeline.
         /// </summary>
         protected void RegisterAdsInPlayer(IXSUPlayer player, PlaybackConfig config)
         {
@@ -940,10 +953,10 @@ namespace Zenvimex.Core
                 }
             }
 
-            breaks.Sort();
-            _adBreaks = breaks;
-            _adInProgress = false;
+            _currentAd = null;
             CurrentAdState = AdStatus.OFF;
+            RaisePropertyChanged(nameof(IsAdInProgress));
+            player?.RegisterCuepoints(breaks.Cast<MELVOTRACuePoint>().ToList());
 
             if (_streamPositionConverter != null)
             {
@@ -956,35 +969,41 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
-        /// Follows the player position across the ad breaks: the consumers hear when an ad starts
-        /// and ends, and CurrentAdState tells pre-roll from mid-roll.
+        /// Follows the player's ad break: the consumers hear when an ad starts and ends, and
+        /// CurrentAdState tells pre-roll from mid-roll.
         /// </summary>
         protected virtual void CheckIfAdInProgress()
         {
             var player = _player;
-            if (player == null || _adBreaks.Count == 0)
+            if (player == null)
             {
                 return;
             }
 
-            var position = player.Position;
-            var inAd = _adBreaks.FirstOrDefault(x => position >= x.StartTime && position < x.EndTime);
-
-            if (inAd != null && !_adInProgress)
+            var ad = player.CurrentAd;
+            if (_currentAd != null && !ReferenceEquals(ad, _currentAd))
             {
-                _adInProgress = true;
-                CurrentAdState = inAd.StartTime == TimeSpan.Zero ? AdStatus.AdsPodEpisodeInProgress : AdStatus.AdsPodInProgress;
-                SessionInfo.AdState = CurrentAdState;
-                SessionInfo.AdOpenTime = DateTime.UtcNow;
-                ObtainSessionConsumers(consumers => consumers.ForEach(c => c.ConsumeAdStart(Asset, SessionInfo)));
-            }
-            else if (inAd == null && _adInProgress)
-            {
-                _adInProgress = false;
+                _currentAd = null;
                 CurrentAdState = AdStatus.OFF;
                 SessionInfo.AdState = AdStatus.OFF;
                 ObtainSessionConsumers(consumers => consumers.ForEach(c => c.ConsumeAdEnd(Asset, SessionInfo)));
+                RaisePropertyChanged(nameof(IsAdInProgress));
             }
+
+            if (ad != null && _currentAd == null)
+            {
+                _currentAd = ad;
+                CurrentAdState = ad.StartTime == TimeSpan.Zero ? AdStatus.AdsPodEpisodeInProgress : AdStatus.AdsPodInProgress;
+                SessionInfo.AdState = CurrentAdState;
+                SessionInfo.AdOpenTime = DateTime.UtcNow;
+                ObtainSessionConsumers(consumers => consumers.ForEach(c => c.ConsumeAdStart(Asset, SessionInfo)));
+                RaisePropertyChanged(nameof(IsAdInProgress));
+            }
+        }
+
+        TimeSpan ToContentPosition(TimeSpan position)
+        {
+            return _streamPositionConverter != null ? _streamPositionConverter.ToContentPosition(position, PlayerDuration) : position;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace OBSAFEN.Core
@@ -19,6 +20,11 @@ namespace OBSAFEN.Core
         TimeSpan ContentPosition { get; }
         TimeSpan ContentDuration { get; }
 
+        /// <summary>
+        /// The ad break playing now; null in the programme.
+        /// </summary>
+        MELVOTRATimeSpan CurrentAd { get; }
+
         MELVOTRABitrate Bitrate { get; }
         bool Muted { get; set; }
 
@@ -33,6 +39,12 @@ namespace OBSAFEN.Core
         /// Takes the view and stream settings the player was created with.
         /// </summary>
         void ApplyBundle(IXSUPlayerBundle bundle);
+
+        /// <summary>
+        /// Takes the ad breaks of the item about to play (cue points on the player's timeline) in
+        /// place of those of the item before.
+        /// </summary>
+        void RegisterCuepoints(List<MELVOTRACuePoint> cuepoints);
 
         /// <summary>
         /// Loads the item, unless it is already loaded, and plays it from its resume point (or

@@ -21,9 +21,9 @@ namespace OBSAFEN.Core
 		#endregion
 
 		#region Properties
-		MELVOTRATimeSpan CurrentAd
+		public MELVOTRATimeSpan CurrentAd
 		{  get { return _currentAd; }
-			set
+			private set
 			{
 				Log("StreamPositionManager CurrentAd = {0}", value?.StartTime);
 				_currentAd = value;

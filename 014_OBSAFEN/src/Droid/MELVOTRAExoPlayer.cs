@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
@@ -20,7 +22,12 @@ namespace OBSAFEN.Droid
     /// else a surface view. ExoPlayer's states become the status: LOADING until the item is first
     /// ready, then PLAYING or PAUSED (READY when it does not auto play), BUFFERING while it buffers,
     /// SEEKING from a seek until it is ready again, STOPPED at the end, on a stop or after an error
-    /// (PE8100). The content positions leave out the ads registered with the position converter.
+    /// (PE8100). The item's ad breaks are cue points of a MELVOTRACuepointManager, which the
+    /// position feeds; the ad playing and the content positions, which leave the ads out, come
+    /// from a MELVOTRAStreamPositionManager over the position converter. Seeks go through a
+    /// MELVOTRASeekStateMachine, one at a time. Playback that gets past an ad break not watched
+    /// yet (a seek, or time passing in one step) plays that break first, as the manager's pending
+    /// ad, then goes on from where it got to.
     /// </summary>
     public class MELVOTRAExoPlayer : MELVOTRADroidPlayer, IXSUPlayer
     {
@@ -30,15 +37,21 @@ namespace OBSAFEN.Droid
         const long PositionPollMs = 500;
 
         readonly IXSUTrace _log;
-        readonly IXSUAdStreamPositionConverter _positionConverter;
         readonly Action _pollPosition;
+        readonly MELVOTRACuepointManager _cuepoints;
+        readonly MELVOTRAStreamPositionManager _positions;
+        readonly MELVOTRASeekStateMachine _seekState = new MELVOTRASeekStateMachine();
+        readonly MELVOTRAAsyncLock _seekLock = new MELVOTRAAsyncLock();
+        readonly List<MELVOTRACuePoint> _adBreaks = new List<MELVOTRACuePoint>();
+        readonly HashSet<MELVOTRACuePoint> _watchedAds = new HashSet<MELVOTRACuePoint>();
         SimpleExoPlayer _exoPlayer;
         ExoEvents _events;
         IXSUPlayerBundle _bundle;
         View _videoView;
         TaskCompletionSource<bool> _seek;
         MELVOTRAPlayerStatus _statusBeforeSeek;
-        bool _seeking;
+        TimeSpan? _pendingAdStart;
+        TimeSpan _afterPendingAd;
         bool _readyOnce;
         bool _errorReported;
         bool _cleanedUp;
@@ -55,8 +68,12 @@ namespace OBSAFEN.Droid
         public MELVOTRAExoPlayer(IXSUTrace log, IXSUAdStreamPositionConverter positionConverter)
         {
             _log = log;
-            _positionConverter = positionConverter;
             _pollPosition = PollPosition;
+            _cuepoints = new MELVOTRACuepointManager(log);
+            _positions = new MELVOTRAStreamPositionManager(log, positionConverter);
+            _cuepoints.CuepointStateChanged += _positions.HandleCuepointStateChanged;
+            _cuepoints.CuepointStateChanged += OnCuepointStateChanged;
+            _seekState.SeekEnded += (sender, e) => OnMainThread(() => _positions.SeekComplete(Position));
         }
 
         public TimeSpan Position
@@ -86,22 +103,22 @@ namespace OBSAFEN.Droid
             get { return Duration; }
         }
 
+        /// <summary>
+        /// At the position last reported.
+        /// </summary>
         public TimeSpan ContentPosition
         {
-            get
-            {
-                var duration = Duration;
-                return duration > TimeSpan.Zero ? _positionConverter.ToContentPosition(Position, duration) : Position;
-            }
+            get { return _positions.ContentPosition; }
         }
 
         public TimeSpan ContentDuration
         {
-            get
-            {
-                var duration = Duration;
-                return duration > TimeSpan.Zero ? _positionConverter.ToContentPosition(duration, duration) : duration;
-            }
+            get { return Duration > TimeSpan.Zero ? _positions.ContentDuration : TimeSpan.Zero; }
+        }
+
+        public MELVOTRATimeSpan CurrentAd
+        {
+            get { return _positions.CurrentAd; }
         }
 
         public MELVOTRABitrate Bitrate { get; private set; } = MELVOTRABitrate.FromBPS(0);
@@ -135,6 +152,22 @@ namespace OBSAFEN.Droid
             _bundle = bundle;
         }
 
+        public void RegisterCuepoints(List<MELVOTRACuePoint> cuepoints)
+        {
+            OnMainThread(() =>
+            {
+                _cuepoints.ClearCuepointList();
+                _positions.Reset();
+                _adBreaks.Clear();
+                _watchedAds.Clear();
+                _pendingAdStart = null;
+                _adBreaks.AddRange(cuepoints);
+                _adBreaks.Sort();
+                _cuepoints.RegisterCuepoints(_adBreaks.ToList());
+                _positions.Configure(_adBreaks);
+            });
+        }
+
         public Task<bool> Play(MELVOTRAVideoItem item)
         {
             return OnMainThread(() => PlayNow(item ?? CurrentItem));
@@ -153,10 +186,19 @@ namespace OBSAFEN.Droid
 
         /// <summary>
         /// Completes once the player has moved to the position; it then buffers before it plays on.
+        /// A seek waits for the one before to complete.
         /// </summary>
-        public Task Seek(TimeSpan position)
+        public async Task Seek(TimeSpan position)
         {
-            return OnMainThread(() => SeekNow(position)).Unwrap();
+            using (await _seekLock.LockAsync())
+            {
+                await OnMainThread(() =>
+                {
+                    // The user's seek replaces the return planned after a pending ad.
+                    _pendingAdStart = null;
+                    return SeekNow(position);
+                }).Unwrap();
+            }
         }
 
         public Task Stop(MELVOTRAPlayerStopReason reason)
@@ -237,6 +279,7 @@ namespace OBSAFEN.Droid
             _readyOnce = false;
             _errorReported = false;
             _reportedPositionMs = -1;
+            _pendingAdStart = null;
             EnsureExoPlayer();
             _exoPlayer.Prepare(BuildMediaSource(item));
             if (item.ResumeFrom > TimeSpan.Zero)
@@ -258,12 +301,12 @@ namespace OBSAFEN.Droid
             _seek?.TrySetResult(false);
             var seek = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             _seek = seek;
-            if (!_seeking)
+            if (!_seekState.SeekInProgress)
             {
                 _statusBeforeSeek = Status;
             }
 
-            _seeking = true;
+            _seekState.SetState(MELVOTRASeekStateMachine.SeekState.STARTED);
             SetStatus(MELVOTRAPlayerStatus.SEEKING);
             _exoPlayer.SeekTo((long)Math.Max(0, position.TotalMilliseconds));
             return seek.Task;
@@ -353,12 +396,17 @@ namespace OBSAFEN.Droid
             switch (_exoPlayer.PlaybackState)
             {
                 case Player.StateBuffering:
-                    SetStatus(_seeking ? MELVOTRAPlayerStatus.SEEKING
+                    if (_seekState.SeekInProgress)
+                    {
+                        _seekState.SetState(MELVOTRASeekStateMachine.SeekState.BUFFERING);
+                    }
+
+                    SetStatus(_seekState.SeekInProgress ? MELVOTRAPlayerStatus.SEEKING
                         : _readyOnce ? MELVOTRAPlayerStatus.BUFFERING : MELVOTRAPlayerStatus.LOADING);
                     break;
 
                 case Player.StateReady:
-                    _seeking = false;
+                    _seekState.SetState(MELVOTRASeekStateMachine.SeekState.ENDED);
                     var playing = _exoPlayer.PlayWhenReady;
                     SetStatus(playing ? MELVOTRAPlayerStatus.PLAYING : _readyOnce ? MELVOTRAPlayerStatus.PAUSED : MELVOTRAPlayerStatus.READY);
                     _readyOnce = true;
@@ -371,7 +419,7 @@ namespace OBSAFEN.Droid
                     break;
 
                 case Player.StateEnded:
-                    _seeking = false;
+                    _seekState.SetState(MELVOTRASeekStateMachine.SeekState.ENDED);
                     ReportPosition();
                     SetStatus(MELVOTRAPlayerStatus.STOPPED);
                     break;
@@ -391,7 +439,7 @@ namespace OBSAFEN.Droid
             if (_exoPlayer.PlaybackState == Player.StateIdle)
             {
                 // Nothing loaded to buffer: the player stays as it was.
-                _seeking = false;
+                _seekState.SetState(MELVOTRASeekStateMachine.SeekState.ENDED);
                 SetStatus(_statusBeforeSeek);
             }
             else
@@ -406,7 +454,7 @@ namespace OBSAFEN.Droid
         {
             _seek?.TrySetResult(false);
             _seek = null;
-            _seeking = false;
+            _seekState.SetState(MELVOTRASeekStateMachine.SeekState.ENDED);
         }
 
         void OnPlaybackError(Exception error)
@@ -438,11 +486,77 @@ namespace OBSAFEN.Droid
         void ReportPosition()
         {
             var position = _exoPlayer?.CurrentPosition ?? 0;
-            if (position != _reportedPositionMs)
+            if (position == _reportedPositionMs)
             {
-                _reportedPositionMs = position;
-                RaiseStreamPositionChanged();
+                return;
             }
+
+            var from = _reportedPositionMs;
+            _reportedPositionMs = position;
+            var at = TimeSpan.FromMilliseconds(position);
+            if (from >= 0 && PlayUnwatchedAdBefore(TimeSpan.FromMilliseconds(from), at))
+            {
+                return;
+            }
+
+            _cuepoints.OnPlayerPositionChanged(at);
+            _positions.PlayerPosition = at;
+            RaiseStreamPositionChanged();
+        }
+
+        /// <summary>
+        /// Moving from one position to the other passed a whole ad break not watched yet: it is
+        /// pending in the cue point manager, and the player goes back to play it (the first such
+        /// break), then on to where it got to.
+        /// </summary>
+        bool PlayUnwatchedAdBefore(TimeSpan from, TimeSpan to)
+        {
+            var skipped = _adBreaks.OfType<MELVOTRATimeSpan>().FirstOrDefault(x => x.StartTime > from && x.EndTime <= to && !_watchedAds.Contains(x));
+            if (skipped == null)
+            {
+                return false;
+            }
+
+            _pendingAdStart = null;
+            _afterPendingAd = to;
+            _cuepoints.UpdateCuepointPendingAtPosition(skipped.StartTime);
+            return _pendingAdStart.HasValue;
+        }
+
+        /// <summary>
+        /// A pending ad that starts is where the player goes; an ad that ends has been watched,
+        /// and when it was the pending one the player goes on to where it got to before.
+        /// </summary>
+        void OnCuepointStateChanged(object sender, MELVOTRACuepointStateChangedArgs e)
+        {
+            if (e.AdPending)
+            {
+                _pendingAdStart = e.Cuepoints.FirstOrDefault(x => x.State == OBSAFENCuepointState.STARTING)?.StartTime;
+                if (_pendingAdStart.HasValue)
+                {
+                    SeekNow(_pendingAdStart.Value);
+                }
+
+                return;
+            }
+
+            foreach (var ended in e.Cuepoints.OfType<MELVOTRATimeSpan>().Where(x => x.State == OBSAFENCuepointState.ENDING))
+            {
+                _watchedAds.UnionWith(_adBreaks.OfType<MELVOTRATimeSpan>().Where(x => x.StartTime >= ended.StartTime && x.EndTime <= ended.EndTime));
+                if (_pendingAdStart >= ended.StartTime && _pendingAdStart < ended.EndTime)
+                {
+                    _pendingAdStart = null;
+                    SeekNow(_afterPendingAd);
+                }
+            }
+        }
+
+        void OnDurationChanged()
+        {
+            var duration = Duration;
+            _positions.PlayerDuration = duration;
+            _cuepoints.PlayerDuration = duration > TimeSpan.Zero ? duration : TimeSpan.MinValue;
+            RaiseStreamDurationChanged();
         }
 
         void Trace(string format, params object[] parameters)
@@ -484,7 +598,7 @@ namespace OBSAFEN.Droid
             public override void OnTimelineChanged(Timeline timeline, Java.Lang.Object manifest, int reason)
             {
                 base.OnTimelineChanged(timeline, manifest, reason);
-                _player.RaiseStreamDurationChanged();
+                _player.OnDurationChanged();
             }
         }
     }

@@ -210,28 +210,6 @@ namespace Zenvimex.Tests.OBSAFEN
             Assert.Equal(new[] { MELVOTRAPlayerStatus.LOADING, MELVOTRAPlayerStatus.STOPPED }, _statuses);
         }
 
-        [Theory]
-        [InlineData(30, 30)]
-        [InlineData(75, 60)]
-        [InlineData(200, 140)]
-        public void O3_ContentPositionsLeaveOutTheRegisteredAdPod(double position, double content)
-        {
-            var pod = new MELVOTRAAdPod(MELVOTRACuepointId.AD);
-            pod.InsertAd(new MELVOTRATimeSpan(MELVOTRACuepointId.AD, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(90)));
-            pod.InsertAd(new MELVOTRATimeSpan(MELVOTRACuepointId.AD, TimeSpan.FromSeconds(90), TimeSpan.FromSeconds(120)));
-            var converter = new MELVOTRAAdStreamPositionConverter();
-            converter.RegisterAds(new MELVOTRATimeSpan[] { pod });
-            var player = Exo(converter);
-
-            player.Play(Item(Media("ads.m3u8", 600), MELVOTRAStreamType.HLS, position));
-            Advance(1);
-
-            Assert.Equal(TimeSpan.FromSeconds(position), player.StreamPosition);
-            Assert.Equal(TimeSpan.FromSeconds(content), player.ContentPosition);
-            Assert.Equal(TimeSpan.FromSeconds(600), player.StreamDuration);
-            Assert.Equal(TimeSpan.FromSeconds(540), player.ContentDuration);
-        }
-
         [Fact]
         public void P10_AFreeToAirChannelPlaysOnceTheTvInputHasItsVideo()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Media.TV;
 using Android.OS;
@@ -55,6 +56,11 @@ namespace OBSAFEN.Droid.TV
             get { return TimeSpan.Zero; }
         }
 
+        public MELVOTRATimeSpan CurrentAd
+        {
+            get { return null; }
+        }
+
         public MELVOTRABitrate Bitrate { get; } = MELVOTRABitrate.FromBPS(0);
 
         public bool Muted
@@ -76,6 +82,13 @@ namespace OBSAFEN.Droid.TV
         /// The TV view is the only surface; the bundle has nothing for it.
         /// </summary>
         public void ApplyBundle(IXSUPlayerBundle bundle)
+        {
+        }
+
+        /// <summary>
+        /// A broadcast carries no ad breaks.
+        /// </summary>
+        public void RegisterCuepoints(List<MELVOTRACuePoint> cuepoints)
         {
         }
 
