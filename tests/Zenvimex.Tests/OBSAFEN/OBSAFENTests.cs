@@ -107,12 +107,9 @@ namespace Zenvimex.Tests.OBSAFEN
             Assert.Equal(TimeSpan.Zero, positions.ContentPosition);
             positions.PlayerDuration = duration;
 
+            // Content positions past ads counted from the start are the playback test's; here the
+            // position within an ad, and an ad counted back from the end.
             Assert.Equal(TimeSpan.FromSeconds(540), positions.ContentDuration);
-            positions.PlayerPosition = TimeSpan.FromSeconds(50);
-            Assert.Equal(TimeSpan.FromSeconds(50), positions.ContentPosition);
-            positions.PlayerPosition = TimeSpan.FromSeconds(400);
-            Assert.Equal(TimeSpan.FromSeconds(340), positions.ContentPosition);
-
             cuepointManager.OnPlayerPositionChanged(TimeSpan.FromSeconds(310));
             positions.PlayerPosition = TimeSpan.FromSeconds(315);
             Assert.Equal(TimeSpan.FromSeconds(15), positions.AdPosition);

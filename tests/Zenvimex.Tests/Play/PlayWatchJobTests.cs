@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using Phoenix.Core;
 using Xunit;
+using Zenvimex.Core;
 
 namespace Zenvimex.Tests.Play
 {
@@ -142,6 +148,52 @@ namespace Zenvimex.Tests.Play
 
                 var asked = host.Do("advance 14400");
                 Assert.Contains("TextView \"Are you still watching?\"", asked);
+            }
+        }
+
+        [Fact]
+        public void AMoviesPreRollPlaysFirstAndASeekPastItsMidRollPlaysThatBeforeGoingOn()
+        {
+            using (var host = StartSignedIn())
+            {
+                var heard = new List<string>();
+                var token = Mvx.Resolve<IMvxMessenger>().Subscribe<AnalyticsMessage>(m =>
+                {
+                    lock (heard)
+                    {
+                        if (m.EventId.StartsWith("PlayerAd", StringComparison.Ordinal)) heard.Add(m.EventId);
+                    }
+                });
+                host.Do("tap The Quiet Harbour");
+                host.Do("key centre");
+                var preRoll = host.Do("advance 1");
+                Assert.Contains("#player_ad TextView \"Advertisement\"", preRoll);
+                // The stream lasts 01h 53m 30s, 90 s of it ads.
+                Assert.Contains("#player_duration TextView \"01h 52m\"", preRoll);
+
+                // 02m 15s into the stream, 30 s of them the pre-roll.
+                var programme = host.Do("advance 135");
+                Assert.DoesNotContain("#player_ad", programme);
+                Assert.Contains("#player_position TextView \"01m\"", programme);
+
+                // A seek to 20m of the stream, past the unwatched mid-roll (10m 30s to 11m 30s): asked
+                // of the view model as trick play asks it (whose pace is the wall clock's). The
+                // mid-roll plays first, 10m into the programme, then the seek goes on (18m 30s).
+                var player = (PlayerViewModel)((IMvxBindingContextOwner)host.Process.TopActivity).BindingContext.DataContext;
+                player.SeekStartCommand.Execute(TimeSpan.FromMinutes(20));
+                var midRoll = host.Do("wait");
+                Assert.Contains("#player_ad TextView \"Advertisement\"", midRoll);
+                Assert.Contains("#player_position TextView \"10m\"", midRoll);
+
+                host.Do("advance 1"); // buffered after the seek
+                var after = host.Do("advance 60");
+                Assert.DoesNotContain("#player_ad", after);
+                Assert.Contains("#player_position TextView \"18m\"", after);
+                lock (heard)
+                {
+                    Assert.Equal(new[] { "PlayerAdStart", "PlayerAdEnd", "PlayerAdStart", "PlayerAdEnd" }, heard);
+                }
+                token.Dispose();
             }
         }
 
