@@ -184,11 +184,6 @@ namespace Zenvimex.Core
                     cachedPosition = (offset - Asset.StartsAt.ToLocalTime());
                     cachedDuration = TimeSpan.FromSeconds(Asset.Duration);
                 }
-                else if (cachedDuration <= TimeSpan.Zero)
-                {
-                    // A stream that does not tell its length yet is as long as its asset.
-                    cachedDuration = TimeSpan.FromSeconds(Asset.Duration);
-                }
 
                 // Division happens before the guard below; a zero duration gives NaN or infinity,
                 // but that value is never saved because of the guard.

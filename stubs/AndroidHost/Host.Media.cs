@@ -1,10 +1,13 @@
 // stubs/AndroidHost: the device's look at the media that the app's players open (there is no
-// decoder here): an HLS playlist that ends (#EXT-X-ENDLIST) lasts as long as its segments; one that
-// does not end, or anything else, is live.
+// decoder here): an HLS playlist that ends (#EXT-X-ENDLIST) lasts as long as its segments, a DASH
+// manifest as long as its mediaPresentationDuration; one that does not end or say its length, or
+// anything else, is live.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Net.Http;
+using System.Xml;
+using System.Xml.Linq;
 
 namespace AndroidHost
 {
@@ -15,7 +18,8 @@ namespace AndroidHost
         /// <summary>The length of the media at the URI, or null for a live stream (or one that cannot be read).</summary>
         static TimeSpan? DescribeMedia(string uri)
         {
-            if (!uri.Split('?')[0].EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
+            var dash = uri.Split('?')[0].EndsWith(".mpd", StringComparison.OrdinalIgnoreCase);
+            if (!dash && !uri.Split('?')[0].EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
             {
                 return null;
             }
@@ -28,6 +32,12 @@ namespace AndroidHost
             catch (Exception e) when (e is HttpRequestException || e is System.Threading.Tasks.TaskCanceledException)
             {
                 return null;
+            }
+
+            if (dash)
+            {
+                var length = (string)XElement.Parse(playlist).Attribute("mediaPresentationDuration");
+                return length == null ? (TimeSpan?)null : XmlConvert.ToTimeSpan(length);
             }
 
             if (!playlist.Contains("#EXT-X-ENDLIST"))

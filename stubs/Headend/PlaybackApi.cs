@@ -262,20 +262,30 @@ namespace Headend
         }
 
         /// <summary>
-        /// GET stream/{assetId}/{file}: an HLS playlist (.m3u8) of the asset's length (a played
-        /// stream's, master.m3u8, with its ad breaks), a few bytes standing for a segment, an mp4 or
-        /// a licence; nothing here is decoded.
+        /// GET stream/{assetId}/{file}: an HLS playlist (.m3u8) or a DASH manifest (.mpd) of the
+        /// asset's length (a played stream's, master.m3u8 or manifest.mpd, with its ad breaks), a
+        /// few bytes standing for a segment, an mp4 or a licence; nothing here is decoded.
         /// </summary>
         public IResult Stream(HttpContext context)
         {
             var file = (string)context.Request.RouteValues["file"];
-            if (file.EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
+            if (file.EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase) || file.EndsWith(".mpd", StringComparison.OrdinalIgnoreCase))
             {
                 // An on-demand asset's playlist lasts as long as the asset and ends; a live one
                 // (a channel, or an asset of no length) keeps three segments open.
                 var asset = _data.Asset((string)context.Request.RouteValues["assetId"]);
                 var seconds = asset == null || asset.Attr("contentType") == "LINEAR" ? 0 : Wire.ToInt(asset.Attr("duration"), 0)
-                    + (file.EndsWith("-master.m3u8", StringComparison.OrdinalIgnoreCase) ? _data.AdSeconds(asset.Attr("id")) : 0);
+                    + (file.EndsWith("-master.m3u8", StringComparison.OrdinalIgnoreCase) || file.EndsWith("-manifest.mpd", StringComparison.OrdinalIgnoreCase) ? _data.AdSeconds(asset.Attr("id")) : 0);
+                if (file.EndsWith(".mpd", StringComparison.OrdinalIgnoreCase))
+                {
+                    // A static manifest says its length; a live one is dynamic and says none.
+                    XNamespace mpd = "urn:mpeg:dash:schema:mpd:2011";
+                    return Results.Text(new XElement(mpd + "MPD",
+                        new XAttribute("type", seconds > 0 ? "static" : "dynamic"),
+                        seconds > 0 ? new XAttribute("mediaPresentationDuration", "PT" + seconds + "S") : null,
+                        new XElement(mpd + "Period")).ToString(), "application/dash+xml");
+                }
+
                 var playlist = new StringBuilder("#EXTM3U\n#EXT-X-VERSION:3\n#EXT-X-TARGETDURATION:10\n#EXT-X-MEDIA-SEQUENCE:0\n");
                 for (var i = 0; i < (seconds > 0 ? (seconds + 9) / 10 : 3); i++)
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Android.Views;
 using Android.Widget;
+using Com.Google.Android.Exoplayer2;
 using Xunit;
 using Zenvimex.Go.Core.Droid;
 using GoResource = Zenvimex.Go.Core.Droid.Resource;
@@ -246,6 +247,8 @@ namespace Zenvimex.Tests.Go
             {
                 host.Do("tap Double Shift");
                 host.Do("tap Watch now");
+                // A stream longer than the timeout (the device is told so before it loads).
+                ExoPlayerHost.SetMedia(ExoPlayerHost.Players.Single().MediaSource.Uri.ToString(), TimeSpan.FromHours(8));
                 host.Do("advance 1");
                 Assert.DoesNotContain("Are you still watching?", host.Do("advance 10000"));
                 var asked = host.Do("advance 801");
