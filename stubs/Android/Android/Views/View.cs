@@ -328,7 +328,20 @@ namespace Android.Views
             }
         }
 
-        public event EventHandler Click;
+        EventHandler _click;
+
+        /// <summary>
+        /// Attaching a click handler makes the view clickable, as a click listener does.
+        /// </summary>
+        public event EventHandler Click
+        {
+            add
+            {
+                _click += value;
+                Clickable = true;
+            }
+            remove { _click -= value; }
+        }
 
         public event EventHandler<LongClickEventArgs> LongClick;
 
@@ -420,9 +433,9 @@ namespace Android.Views
                 handled = true;
             }
 
-            if (Click != null)
+            if (_click != null)
             {
-                Click(this, EventArgs.Empty);
+                _click(this, EventArgs.Empty);
                 handled = true;
             }
 
