@@ -488,7 +488,7 @@ namespace Zenvimex.Core
             _badgeBackgroundColorValue = get("badgeBackgroundColor");
             BadgeBackgroundColor = ParseColor(_badgeBackgroundColorValue, Color.Transparent);
             CustomAction = get("customAction");
-            OnClickData = get("onClickData");
+            OnClickData = get("onclickdata");
             Order = ParseInt(get("order"), 0);
             Permanent = ParseBool(get("permanent"), false);
             ReadFormat(get);
@@ -545,7 +545,7 @@ namespace Zenvimex.Core
             add("badgeTextColor", _badgeTextColorValue);
             add("badgeBackgroundColor", _badgeBackgroundColorValue);
             add("customAction", CustomAction);
-            add("onClickData", OnClickData);
+            add("onclickdata", OnClickData);
             add("order", Order != 0 ? Order.ToString(CultureInfo.InvariantCulture) : null);
             add("permanent", Permanent ? "true" : null);
             AddFormat(add);
