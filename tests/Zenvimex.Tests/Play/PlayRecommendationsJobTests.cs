@@ -39,7 +39,7 @@ namespace Zenvimex.Tests.Play
 
                 // Equal scores: by title.
                 Assert.Equal(
-                    new[] { "#gridView HorizontalCarouselGridView 2 items", "#ci_Line1 TextView \"Morning show\"", "#ci_Line3 TextView \"Radio\"", "#ci_Line1 TextView \"Storm warning\"", "#ci_Line3 TextView \"Weather\"" },
+                    new[] { "#gridView HorizontalCarouselGridView 2 items", "#catalogitem_card_root LinearLayout", "#ci_Line1 TextView \"Morning show\"", "#ci_Line3 TextView \"Radio\"", "#catalogitem_card_root LinearLayout", "#ci_Line1 TextView \"Storm warning\"", "#ci_Line3 TextView \"Weather\"" },
                     row.Where(line => !line.EndsWith("ImageView", StringComparison.Ordinal)).Select(line => line.Trim()));
 
                 Assert.Contains("elsewhere Intent { act=android.intent.action.MAIN cat=[android.intent.category.LAUNCHER] flg=0x10000000 pkg=org.example.weather }", host.Do("tap Storm warning"));

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Android's Android.Views.ViewGroup and its layout parameters: a view group
 // keeps its children in order with their layout parameters, passes keys to the focused child and
-// finds the next focusable view in tree order.
+// finds the next focusable view by direction (FocusFinder) or in tree order.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -272,8 +272,9 @@ namespace Android.Views
         }
 
         /// <summary>
-        /// The parent decides; the root finds the next focusable view in tree order (forward, down or
-        /// right: the next one; backward, up or left: the one before), or the view a NextFocus id names.
+        /// The parent decides; the root finds the view a NextFocus id names, else up, down, left or
+        /// right from a focused view the nearest focusable view that way (FocusFinder), else the
+        /// next focusable view in tree order (forward: the next one; backward: the one before).
         /// </summary>
         public virtual View FocusSearch(View focused, FocusSearchDirection direction)
         {
@@ -290,6 +291,11 @@ namespace Android.Views
                 {
                     return target;
                 }
+            }
+
+            if (focused != null && direction != FocusSearchDirection.Forward && direction != FocusSearchDirection.Backward)
+            {
+                return FocusFinder.Instance.FindNextFocus(this, focused, direction);
             }
 
             var focusables = new List<View>();
