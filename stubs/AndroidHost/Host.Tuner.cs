@@ -11,6 +11,7 @@ namespace AndroidHost
             Tuner = new TvTuner(Process);
             Process.AddContentProvider(Android.Media.TV.TvContract.Authority, Tuner.Query);
             Process.IntentUnanswered += Tuner.OnBroadcast;
+            Android.Media.TV.TvView.TvInput = Tuner.OnTune;
         }
     }
 }

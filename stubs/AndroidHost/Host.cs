@@ -443,6 +443,7 @@ namespace AndroidHost
             }
 
             ExoPlayerHost.Describer = null;
+            Android.Media.TV.TvView.TvInput = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();

@@ -2,7 +2,8 @@
 // fills, which the Play app's scan service talks to: a scan (the ACTION_START_SCAN broadcast) finds
 // the channels of tuner.json whose LCN it asks for and answers with SCAN_STATUS broadcasts (in
 // progress, then complete with the number found); the provider then lists the found channels of the
-// tuner's input and their programmes. Before any scan it holds none.
+// tuner's input and their programmes. Before any scan it holds none. A view tuned to a found channel
+// of its input gets the channel's video.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,6 +65,26 @@ namespace AndroidHost
             {
                 _handler.RemoveCallbacksAndMessages(null);
                 Status("cancelled", 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// A view tuned to a channel of the tuner's input: when the last scan found the channel, the
+        /// tuner locks on and says its video is there (on the main queue, unless the view has
+        /// been tuned elsewhere since).
+        /// </summary>
+        public void OnTune(Android.Media.TV.TvView view)
+        {
+            var channel = view.ChannelUri;
+            if (view.InputId == _inputId && _found.Any(c => channel?.Path == "/channel/" + c.GetProperty("id").GetInt64().ToString(CultureInfo.InvariantCulture)))
+            {
+                _handler.Post(() =>
+                {
+                    if (view.ChannelUri == channel)
+                    {
+                        view.NotifyVideoAvailable();
+                    }
+                });
             }
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Android's Android.Media.TV.TvView: the view that shows a channel of a TV
 // input (the TV's tuner). It keeps the input and channel it was tuned to and its volume. The TV
-// input is the host's device part: the host (or a test) says when the tuned channel's video is
-// available or not, and the view tells its callback at once, on the calling thread.
+// input is the host's device part: it hears of each tune, and the host (or a test) says when the
+// tuned channel's video is available or not; the view tells its callback at once, on the calling
+// thread.
 using Android.Content;
 using Android.Views;
 
@@ -42,6 +43,11 @@ namespace Android.Media.TV
         /// </summary>
         public float StreamVolume { get; private set; } = 1f;
 
+        /// <summary>
+        /// Stand-in only: the device's TV input, told of each tune (the host's tuner); none by default.
+        /// </summary>
+        public static System.Action<TvView> TvInput { get; set; }
+
         public void SetCallback(TvInputCallback callback)
         {
             _callback = callback;
@@ -51,6 +57,7 @@ namespace Android.Media.TV
         {
             InputId = inputId;
             ChannelUri = channelUri;
+            TvInput?.Invoke(this);
         }
 
         /// <summary>
