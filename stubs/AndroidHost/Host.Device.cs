@@ -15,7 +15,7 @@ namespace AndroidHost
         static readonly (string Package, string Label, string Version)[] BoxApps =
         {
             ("dormeren.box.setup", "Box setup", "3.2.1"),
-            ("com.android.vending", "Play Store", "30.1"),
+            ("com.android.vending", "App store", "30.1"),
             ("org.example.weather", "Weather", "2.4"),
             ("org.example.radio", "Radio", "1.7"),
         };

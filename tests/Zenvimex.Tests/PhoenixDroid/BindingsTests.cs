@@ -81,16 +81,16 @@ namespace Zenvimex.Tests.PhoenixDroid
         {
             using (var host = new ListsHost())
             {
-                var screen = new BoundScreen { Value = "7 News" };
+                var screen = new BoundScreen { Value = "Zen News" };
                 var channel = host.Show(new TextView(host.Activity));
                 host.Bind(screen, channel, "SW_TextSwitcher Value");
                 host.Wait(AndroidTextSwitcherTextBinding.FadeOutDurationMs);
-                Assert.Equal(("7 News", 1f), (channel.Text, channel.Alpha));
+                Assert.Equal(("Zen News", 1f), (channel.Text, channel.Alpha));
 
-                screen.Value = "9 Go";
-                Assert.Equal(("7 News", 0f), (channel.Text, channel.Alpha));
+                screen.Value = "Zen One";
+                Assert.Equal(("Zen News", 0f), (channel.Text, channel.Alpha));
                 host.Wait(AndroidTextSwitcherTextBinding.FadeOutDurationMs);
-                Assert.Equal(("9 Go", 1f), (channel.Text, channel.Alpha));
+                Assert.Equal(("Zen One", 1f), (channel.Text, channel.Alpha));
             }
         }
 
