@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Android.Media.TV;
-using Android.Views;
 using Xunit;
 
 namespace Zenvimex.Tests.Play
@@ -41,12 +39,6 @@ namespace Zenvimex.Tests.Play
             return host.Do("tap Cancel");
         }
 
-        static TvView FindTvView(View view)
-        {
-            var group = view as ViewGroup;
-            return view as TvView ?? Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => FindTvView(group.GetChildAt(i))).FirstOrDefault(x => x != null);
-        }
-
         [Fact]
         public void AChannelChosenInTheGuidePlaysFromTheServerOrAfterAScanFromTheTuner()
         {
@@ -57,16 +49,21 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  fragment MELVOTRAExoPlayer", Lines(host.Do("tap Zen Kids")));
                 Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("advance 1")));
 
+                // Another channel: the menu goes and the player keeps the focus; Back pauses, then
+                // brings the menu back.
+                Assert.Contains("  #player_container FrameLayout focused", Lines(host.Do("tap Zen Sport")));
+                host.Do("advance 1");
+                Assert.Contains("  #live_state TextView \"PAUSED\"", Lines(host.Do("back")));
+                Assert.Contains("  #menu2 TextView \"Live TV\" selected focused", Lines(host.Do("back")));
+
                 Scan(host);
                 host.Do("tap menu2");
                 var tuned = Lines(host.Do("tap Zen One"));
                 Assert.Contains("  fragment XSUFTATVPlayer", tuned);
                 Assert.Contains("    LinearLayout selected", tuned);
-                Assert.Contains("  #live_state TextView \"LOADING\"", tuned);
 
-                // The tuner's input says the channel's video is there.
-                host.Process.Post(() => FindTvView(host.Process.TopActivity.Window.DecorView).NotifyVideoAvailable());
-                Assert.Contains("  #live_state TextView \"PLAYING\"", Lines(host.Do("wait")));
+                // The tuner locks on to the channel that the scan found: its video is there.
+                Assert.Contains("  #live_state TextView \"PLAYING\"", tuned);
             }
         }
 
@@ -80,9 +77,11 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  #rowList VerticalCarouselGridView 2 items", slots);
                 Assert.Contains("    PhxTextView \"Zen One\"", slots);
 
-                // Slot 2 (LCN 7 or 70): the right key shows its other channel.
+                // Slot 2 (LCN 7 or 70): the right key shows its other channel, the left key the first again.
                 host.Do("key down");
                 host.Do("key down");
+                Assert.Contains("      PhxTextView \"Zen One HD\"", Lines(host.Do("key right")));
+                Assert.Contains("      PhxTextView \"Zen One\"", Lines(host.Do("key left")));
                 Assert.Contains("      PhxTextView \"Zen One HD\"", Lines(host.Do("key right")));
                 host.Do("key back");
                 Assert.Contains("    PhxTextView \"Zen One HD\"", Lines(host.Do("tap Manage channels")));

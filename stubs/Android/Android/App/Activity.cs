@@ -174,14 +174,24 @@ namespace Android.App
             return Window.SuperDispatchKeyEvent(e) || e.Dispatch(this);
         }
 
+        /// <summary>
+        /// Back is taken and tracked on its way down, and goes back on its way up (only when the
+        /// activity took its down event).
+        /// </summary>
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e)
         {
-            return keyCode == Keycode.Back;
+            if (keyCode == Keycode.Back)
+            {
+                e.StartTracking();
+                return true;
+            }
+
+            return false;
         }
 
         public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e)
         {
-            if (keyCode == Keycode.Back && !e.IsCanceled)
+            if (keyCode == Keycode.Back && e.IsTracking && !e.IsCanceled)
             {
                 OnBackPressed();
                 return true;

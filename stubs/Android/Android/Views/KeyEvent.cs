@@ -84,11 +84,57 @@ namespace Android.Views
         }
 
         /// <summary>
-        /// Hands the event to the receiver's OnKeyDown or OnKeyUp.
+        /// The key whose down event a receiver took and tracks (the dispatcher state; the host has
+        /// one window that takes keys at a time).
+        /// </summary>
+        static Keycode? _tracked;
+
+        bool _startTracking;
+
+        bool _dispatched;
+
+        /// <summary>
+        /// Whether this up event's down event was taken by a receiver that started tracking it.
+        /// </summary>
+        public bool IsTracking { get; private set; }
+
+        /// <summary>
+        /// Called from OnKeyDown: when it takes the event, the key's up event comes as tracked.
+        /// </summary>
+        public void StartTracking() => _startTracking = true;
+
+        /// <summary>
+        /// Hands the event to the receiver's OnKeyDown or OnKeyUp (an up event tracked when its
+        /// down event was; the first receiver to see an event settles the tracking).
         /// </summary>
         public bool Dispatch(ICallback receiver)
         {
-            return Action == KeyEventActions.Down ? receiver.OnKeyDown(KeyCode, this) : Action == KeyEventActions.Up && receiver.OnKeyUp(KeyCode, this);
+            var first = !_dispatched;
+            _dispatched = true;
+            if (Action == KeyEventActions.Down)
+            {
+                _startTracking = false;
+                var handled = receiver.OnKeyDown(KeyCode, this);
+                if (first || handled)
+                {
+                    _tracked = handled && _startTracking ? KeyCode : (Keycode?)null;
+                }
+
+                return handled;
+            }
+
+            if (Action != KeyEventActions.Up)
+            {
+                return false;
+            }
+
+            if (first)
+            {
+                IsTracking = _tracked == KeyCode;
+                _tracked = null;
+            }
+
+            return receiver.OnKeyUp(KeyCode, this);
         }
 
         public override string ToString() => "KeyEvent { action=" + Action + ", keyCode=" + KeyCode + " }";
