@@ -96,7 +96,8 @@ namespace Headend
         /// [&amp;filter][&amp;postCode][&amp;regionCode]: &lt;liveChannels regionCode&gt; with the
         /// genre groups and the channels of the filter's genre (9999999: free-to-air only). The
         /// region is the one given, else the one of the postcode's first digit; a postcode of no
-        /// region (outside the service area) gets no channels.
+        /// region (outside the service area) gets no channels, nor does a free-to-air request that
+        /// names no postcode or region (the channels on air are those of a place).
         /// </summary>
         public async Task<IResult> LiveChannels(HttpContext context)
         {
@@ -108,7 +109,7 @@ namespace Headend
             {
                 var postCode = fields.Get("postCode");
                 var match = _data.ChannelData.Elements("region").FirstOrDefault(x => postCode != "" && x.Attr("postcodePrefixes").Split(',').Contains(postCode.Substring(0, 1)));
-                outside = postCode != "" && match == null;
+                outside = postCode != "" ? match == null : filter == FreeToAirOnlyFilter;
                 region = match == null ? _data.ChannelData.Attr("defaultRegion") : match.Attr("code");
             }
 

@@ -127,6 +127,7 @@ namespace Zenvimex.Tests.Play
                 Assert.DoesNotContain("\"Radio\"", host.Do("remove org.example.radio"));
 
                 Assert.Contains("elsewhere Intent { act=android.intent.action.MAIN cat=[android.intent.category.LAUNCHER] flg=0x10000000 pkg=org.example.weather }", host.Do("tap Weather"));
+                Assert.Contains("elsewhere Intent { act=android.settings.APPLICATION_SETTINGS flg=0x10000000 }", host.Do("tap Manage Apps"));
             }
         }
 
@@ -139,9 +140,9 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  TextView \"A software update is ready to install.\"", offer);
                 host.Do("tap Later");
 
-                // Offered again, it is taken.
-                Assert.Contains("    TextView \"Update\"", Dialog(host.Do("update sw")));
-                var installing = host.Do("tap Update");
+                // Offered again, it is taken: OK on the focused option.
+                Assert.Contains("    TextView \"Update\" focused", Dialog(host.Do("update sw")));
+                var installing = host.Do("key centre");
                 Assert.StartsWith("activity LoadingView (LoadingViewModel)", installing);
                 Assert.Contains("elsewhere Intent { act=dormeren.box.setup.OTA_SW_APPLY }", installing);
             }

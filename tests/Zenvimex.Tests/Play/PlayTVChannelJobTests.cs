@@ -34,7 +34,8 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("TextView \"Your postcode\"", postcode);
                 Assert.Contains("#text_capture_input EditText hint=\"Postcode\" focused", postcode);
 
-                // A postcode outside the service area is refused: no scan starts.
+                // No postcode, or one outside the service area, is refused: no scan starts.
+                Assert.Contains("TextView \"Please enter a four digit postcode.\"", host.Do("key enter"));
                 host.Do("type text_capture_input 0800");
                 Assert.Contains("TextView \"Please enter a four digit postcode.\"", host.Do("key enter"));
                 Assert.Empty(host.Tuner.Found);
@@ -46,7 +47,9 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("  TextView \"3 channels found.\"", scanned);
                 Assert.Equal(new[] { "2", "7", "70" }, host.Tuner.Found);
 
-                host.Do("tap Cancel");
+                // The result's prompt focuses the option that the flow names; OK takes it.
+                Assert.Contains("    TextView \"Cancel\" focused", scanned);
+                Assert.DoesNotContain("fragment PromptView", host.Do("key centre"));
                 var guide = Lines(host.Do("tap menu2"));
                 Assert.Contains("  #channel_list VerticalCarouselGridView 8 items", guide);
                 Assert.Equal(

@@ -137,11 +137,15 @@ namespace Android.Views
                 DecorView.DispatchAttachedToWindow();
 
                 // As Android's view root does on a window's first layout out of touch mode: with
-                // nothing focused, the first focusable view takes the focus.
-                if (CurrentFocus == null)
+                // nothing focused, the first focusable view takes the focus (once the lists have
+                // laid out the items queued so far).
+                new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
                 {
-                    ((ViewGroup)DecorView).FocusSearch(null, FocusSearchDirection.Forward)?.RequestFocus();
-                }
+                    if (IsShowing && CurrentFocus == null)
+                    {
+                        ((ViewGroup)DecorView).FocusSearch(null, FocusSearchDirection.Forward)?.RequestFocus();
+                    }
+                });
             }
             else
             {
