@@ -31,7 +31,7 @@ namespace Zenvimex.Tests.Go
                 host.Do("tap Live TV");
 
                 var popover = host.Do("tap IqImageButton");
-                Assert.Contains("#popover_options MvxRecyclerView 2 items" + Environment.NewLine + "    #popover_option TextView \"Lounge box\"" + Environment.NewLine + "    #popover_option TextView \"Study box\"", popover);
+                Assert.Contains("#popover_options MvxRecyclerView 2 items" + Environment.NewLine + "    #popover_option TextView \"Lounge box\" focused" + Environment.NewLine + "    #popover_option TextView \"Study box\"", popover);
                 var dismissed = host.Do("back");
                 Assert.DoesNotContain("#popover_options", dismissed);
                 Assert.Equal("#IqImageButton ImageView", FirstIq(dismissed));
