@@ -455,6 +455,7 @@ namespace AndroidHost
         {
             EndProcess();
             ExoPlayerHost.Describer = null;
+            Android.Media.TV.TvView.TvInput = null;
             MvxSingleton.ClearAllSingletons();
             SynchronizationContext.SetSynchronizationContext(_previousContext);
             _headend?.Dispose();
