@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using MvvmCross.Platform.Platform;
 
 namespace Phoenix.Core
 {
@@ -165,7 +166,15 @@ namespace Phoenix.Core
                 }
             }
 
-            Elapsed?.Invoke(this, EventArgs.Empty);
+            // As System.Timers.Timer does, an exception of a handler ends that tick, not the process.
+            try
+            {
+                Elapsed?.Invoke(this, EventArgs.Empty);
+            }
+            catch (Exception exception)
+            {
+                MvxTrace.Warning("Timer: a handler of Elapsed failed: {0}", exception.Message);
+            }
         }
     }
 }
