@@ -98,17 +98,17 @@ namespace Zenvimex.Tests.Play
             using (var host = StartSignedIn())
             {
                 var synopsis = host.Do("tap Station Nine");
-                Assert.Contains("#watchButton Button \"Watch Now\" focused", synopsis);
+                Assert.Contains("#showEpisodesButton Button \"Episodes\" focused", synopsis);
+                Assert.DoesNotContain("watchButton", synopsis);
                 Assert.DoesNotContain("watchBlockedMessage", synopsis);
 
-                host.Do("key down");
                 var episodes = Lines(host.Do("key centre"));
                 Assert.Contains("  #episodeList VerticalCarouselGridView 2 items", episodes);
                 Assert.Contains("    TextView \"Season 2\"", episodes);
                 Assert.Contains("    TextView \"4 episodes\"", episodes);
                 Assert.Contains("      TextView \"Night Bus\"", episodes);
 
-                Assert.Contains("#watchButton Button \"Watch Now\"", host.Do("key back"));
+                Assert.Contains("#showEpisodesButton Button \"Episodes\" focused", host.Do("key back"));
             }
         }
 
