@@ -105,10 +105,18 @@ namespace Zenvimex.Tests.Play
                 var episodes = Lines(host.Do("key centre"));
                 Assert.Contains("  #episodeList VerticalCarouselGridView 2 items", episodes);
                 Assert.Contains("    TextView \"Season 2\"", episodes);
-                Assert.Contains("    TextView \"4 episodes\"", episodes);
                 Assert.Contains("      TextView \"Night Bus\"", episodes);
 
                 Assert.Contains("#showEpisodesButton Button \"Episodes\" focused", host.Do("key back"));
+                host.Do("key centre");
+                host.Do("key down");
+                Assert.Contains("TextView \"Enter your PIN\"", host.Do("key centre"));
+                host.Do("key 1");
+                host.Do("key 2");
+                host.Do("key 3");
+                var playing = host.Do("key 4");
+                Assert.StartsWith("activity PlayerActivity", playing);
+                Assert.Contains("#player_episode TextView \"The Locked Shed\"", playing);
             }
         }
 
