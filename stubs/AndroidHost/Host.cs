@@ -57,6 +57,16 @@ namespace AndroidHost
 
         static Host _current;
 
+        /// <summary>
+        /// A device's app has more threads to hand than a two-core machine's pool starts with: there,
+        /// a thread or two that wait leave the app's queued work waiting for the pool to grow (half a
+        /// second a thread), past a short timeout that the user would see.
+        /// </summary>
+        static Host()
+        {
+            ThreadPool.SetMinThreads(Math.Max(8, Environment.ProcessorCount), Math.Max(8, Environment.ProcessorCount));
+        }
+
         readonly string _name;
         readonly SynchronizationContext _previousContext = SynchronizationContext.Current;
         readonly string _previousAddress = Environment.GetEnvironmentVariable(BaseEndPoint.BaseAddressVariable);
