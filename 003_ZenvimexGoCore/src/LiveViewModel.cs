@@ -31,6 +31,7 @@ namespace Zenvimex.Go.Core
         readonly IMediaService _mediaService;
         readonly IMvxMessenger _messenger;
         MvxSubscriptionToken _epgChangeToken;
+        readonly TaskCompletionSource<bool> _viewShown = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
         List<Selection<LiveTVChannelItem>> _liveChannelItems = new List<Selection<LiveTVChannelItem>>();
         Selection<LiveTVChannelItem> _selectedItem;
@@ -144,7 +145,18 @@ namespace Zenvimex.Go.Core
         {
             await base.Initialize();
             await LoadChannelsAsync();
+            // The route's player goes into this screen's view, which takes it once it is shown.
+            await _viewShown.Task;
             await ApplyRouteAsync(ParameterBundle?.Data);
+        }
+
+        protected override void ViewVisibilityChanged(bool becameVisible)
+        {
+            base.ViewVisibilityChanged(becameVisible);
+            if (becameVisible)
+            {
+                _viewShown.TrySetResult(true);
+            }
         }
 
         /// <summary>Navigated to again (the media flow bringing a channel to play): plays it here.</summary>

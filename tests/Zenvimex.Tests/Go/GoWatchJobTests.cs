@@ -230,8 +230,10 @@ namespace Zenvimex.Tests.Go
                 host.Do("advance 1");
                 host.Do("advance 600");
                 host.Do("tap PlayPauseButton");
-                host.Do("tap Close");
-                Assert.Equal("#carouselItemLine1 TextView \"Double Shift\"", Lines(host.Do("back").Split("\"Continue watching\"")[1], "#carouselItemLine1")[0]);
+                Assert.StartsWith("activity SynopsisDeckView", host.Do("tap Close"));
+                var back = host.Do("back");
+                Assert.Contains("#CatalogTitle TextView \"Continue watching\"", back);
+                Assert.Equal("#carouselItemLine1 TextView \"Double Shift\"", Lines(back.Split("\"Continue watching\"")[1], "#carouselItemLine1")[0]);
 
                 var home = host.Process.TopActivity.ShownFragments.Select(x => x.Key).OfType<HomeView>().Single();
                 var row = ((Zenvimex.Core.Carousels.HomeCatalogViewModel)((MvvmCross.Binding.BindingContext.IMvxBindingContextOwner)home).BindingContext.DataContext)
