@@ -215,8 +215,7 @@ namespace Zenvimex.Go.Core
 			// Focus goes to the last level not selected, or -1 when all are selected.
 			ClassificationFocusIndex = classificationSelections.FindLastIndex((obj) => !obj.Selected);
 
-			// A new list, filled before it is shown: a list read while it fills, then raised again
-			// as the same list, showed no rows.
+			// A new list, shown once it is filled.
 			ClassificationSelections = classificationSelections;
         }
 
