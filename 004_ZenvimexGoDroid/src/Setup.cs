@@ -49,9 +49,10 @@ namespace Zenvimex.Go.Droid
             base.SetupCustomPresenter(presenter);
 
             // Login is shown as a fading fragment in the overlay container instead of its default
-            // presentation.
+            // presentation; so is the browser that it opens (sign-up, forgotten details), above it.
             MvxFragmentPresentationAttribute attr = CreateFadeFragmentPresentation(typeof(PhxModalStackViewModel), Resource.Layout.content_overlaycontainer, true);
             presenter.SetOverrideAttribute<LoginViewModel>(attr);
+            presenter.SetOverrideAttribute<Zenvimex.Core.ViewModels.BrowserViewModel>(attr);
         }
 
         protected override void RegisterDefaultSetupDependencies(MvvmCross.Platform.IoC.IMvxIoCProvider iocProvider)

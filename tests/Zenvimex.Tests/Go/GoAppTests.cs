@@ -42,8 +42,11 @@ namespace Zenvimex.Tests.Go
                 Assert.Contains("fragment LoginView (LoginViewModel)", host.Do("tap MarketingLoginButton"));
 
                 // Sign up, and the forgotten password's link in the copy, open their pages in the
-                // app's browser; back closes it.
-                Assert.Matches("fragment BrowserView \\(BrowserViewModel\\)\\s+#webView WebView http://127.0.0.1:[0-9]+/account/create", host.Do("tap CreateZenvimexButton"));
+                // app's browser, above the sign-in (its views last, the focus in it); back closes it.
+                var signUp = host.Do("tap CreateZenvimexButton");
+                Assert.Contains("fragment BrowserView (BrowserViewModel)", signUp);
+                Assert.Matches("\\n  #webView WebView http://127.0.0.1:[0-9]+/account/create focused\\s*$", signUp);
+                Assert.DoesNotContain("#UsernameEdit", signUp);
                 Assert.DoesNotContain("BrowserView", host.Do("back"));
                 Assert.Matches("#webView WebView http://127.0.0.1:[0-9]+/account/forgot-password", host.Do("tap password"));
                 Assert.DoesNotContain("BrowserView", host.Do("back"));

@@ -97,7 +97,13 @@ namespace Zenvimex.Tests.Play
         {
             using (var host = StartSignedIn())
             {
-                var synopsis = host.Do("tap Station Nine");
+                // With the remote: the menu, down into Home's first row, along it to Station Nine.
+                host.Do("key down");
+                host.Do("key down");
+                host.Do("key right");
+                host.Do("key right");
+                host.Do("key right");
+                var synopsis = host.Do("key centre");
                 Assert.Contains("#showEpisodesButton Button \"Episodes\" focused", synopsis);
                 Assert.DoesNotContain("watchButton", synopsis);
                 Assert.DoesNotContain("watchBlockedMessage", synopsis);
@@ -139,7 +145,8 @@ namespace Zenvimex.Tests.Play
         {
             using (var host = StartSignedIn())
             {
-                host.Do("tap Northern Static");
+                // A movie's page offers no episodes.
+                Assert.DoesNotContain("showEpisodesButton", host.Do("tap Northern Static"));
                 host.Do("key centre");
                 host.Do("advance 1");
                 var playing = host.Do("advance 125");

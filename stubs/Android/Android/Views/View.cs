@@ -105,6 +105,12 @@ namespace Android.Views
                 {
                     FindFocus()?.ClearFocus();
                 }
+                else if (value == ViewStates.Visible && IsAttachedToWindow && RootView.FindFocus() == null)
+                {
+                    // As Android's view root does out of touch mode: a view that comes into sight
+                    // while nothing in its window has the focus takes it (or a view within it).
+                    RequestFocus();
+                }
 
                 OnVisibilityChanged(this, value);
             }
@@ -587,7 +593,7 @@ namespace Android.Views
             }
         }
 
-        void LoseFocus(FocusSearchDirection direction)
+        internal void LoseFocus(FocusSearchDirection direction)
         {
             _isFocused = false;
             for (View child = this; child.Parent is ViewGroup parent && parent.FocusedChild == child; child = parent)

@@ -178,6 +178,13 @@ namespace Android.Views
         /// </summary>
         public virtual void RequestChildFocus(View child, View focused)
         {
+            // As Android does: a view that held the focus through another child loses it (one
+            // added to the window with a focus of its own takes it over).
+            if (FocusedChild != null && FocusedChild != child)
+            {
+                FocusedChild.FindFocus()?.LoseFocus(FocusSearchDirection.Forward);
+            }
+
             FocusedChild = child;
         }
 

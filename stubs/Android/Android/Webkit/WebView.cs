@@ -3,6 +3,7 @@
 // (nothing is fetched or drawn).
 using System;
 using Android.Content;
+using Android.Content.Res;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
@@ -55,8 +56,11 @@ namespace Android.Webkit
         {
         }
 
+        /// <summary>A web view takes the focus, as Android's does (for its page's keys).</summary>
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            Focusable = attrs?.GetAttributeBooleanValue(Resources.AndroidNamespace, "focusable", true) ?? true;
+            FocusableInTouchMode = true;
         }
 
         protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
