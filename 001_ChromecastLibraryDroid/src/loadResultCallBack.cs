@@ -27,8 +27,7 @@ namespace ChromecastLibrary.Droid
         }
         public void OnResult(Java.Lang.Object result)
         {
-            // If the session, client or status is missing, the task is never completed and
-            // LoadComplete waits forever.
+            // If the session, client or status is missing, the task completes with false.
             if (_currentSession != null && _currentSession.RemoteMediaClient != null && _currentSession.RemoteMediaClient.MediaStatus != null)
             {
                 // Only the playing state counts as success; paused or buffering yields false.
@@ -38,6 +37,7 @@ namespace ChromecastLibrary.Droid
                 _loadSuccessTaskCompletionSource.TrySetResult(isPlaying);
                 return;
             }
+            _loadSuccessTaskCompletionSource.TrySetResult(false);
             return;
         }
 
