@@ -164,9 +164,9 @@ namespace Zenvimex.Core
                 currState.Context = StringUtilities.ToTitleCase (path);
                 currState.LongContext = "";
                 currState.TabId = path;
-                // LongTabId stores the previous tab; for anytime with a title it is replaced by
+                // LongTabId stores the new tab; for anytime with a title it is replaced by
                 // e.g. "anytime/Movies".
-                currState.LongTabId = State.TabId;
+                currState.LongTabId = currState.TabId;
                 if (currState.TabId == "anytime" && queryParams.ContainsKey ("title")) {
                     currState.LongTabId = currState.TabId + "/" + queryParams ["title"];
                 }
