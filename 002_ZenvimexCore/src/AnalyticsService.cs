@@ -36,6 +36,8 @@ namespace Zenvimex.Core
         private AnalyticsPageModel _pageModel;
         private IPhxMemoryProfiler _memoryProfiler;
         private string _lastTabId;
+        private readonly object _queueLock = new object ();
+        private Task _queueTail = Task.FromResult (true);
 
         public AnalyticsService (IMvxMessenger messageHub)
         {
@@ -76,9 +78,9 @@ namespace Zenvimex.Core
                 }
             }
 
-            // Processing runs in the background, so messages can finish out of order, and
-            // _pageModel and _channelManager can be used by several tasks at once.
-            Task.Run(async () =>
+            // Processing runs in the background, one message at a time and in arrival order, so
+            // _pageModel and _channelManager are used by one task at a time.
+            lock (_queueLock) _queueTail = _queueTail.ContinueWith(async _ =>
             {
                 try {
                 // Ensure that all outgoing JSON objects are serialised with string 
@@ -120,7 +122,7 @@ namespace Zenvimex.Core
                     // Intentionally do not handle the exception(s) - we don't want the user to be aware if analytics
                     // are not enabled.
                 }
-			});
+			}, TaskScheduler.Default).Unwrap();
         }
 
         /// <summary>
