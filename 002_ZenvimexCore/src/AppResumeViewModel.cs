@@ -16,6 +16,7 @@ namespace Zenvimex.Core
         private Timer _offlineTimer;
         private readonly IFlowFactory _flowFactory;
         private AsyncLock _timerLock = new AsyncLock();
+        private volatile bool _isVisible;
 
 		public AppResumeViewModel(IAppCopySetter copySetter, IPlatformProperties platformProperties, IZenvimexAPIService apiService, IZenvimexAuthenticationSession authSession, IFlowFactory flowFactory)
             : base(copySetter, platformProperties, apiService, authSession)
@@ -31,6 +32,7 @@ namespace Zenvimex.Core
         protected override void ViewVisibilityChanged(bool becameVisible)
         {
             base.ViewVisibilityChanged(becameVisible);
+            _isVisible = becameVisible;
 
             // Becoming hidden cancels the offline timer so that offline mode does not start after
             // the user has left the screen.
@@ -58,6 +60,16 @@ namespace Zenvimex.Core
         {
             using (var releaser = await _timerLock.LockAsync())
             {
+                if (!_isVisible)
+                {
+                    return;
+                }
+                if (_offlineTimer != null)
+                {
+                    _offlineTimer.Stop();
+                    _offlineTimer.Elapsed -= OfflineTimer_Elapsed;
+                    _offlineTimer.Dispose();
+                }
                 _offlineTimer = new Timer();
                 // With AutoReset set to false, the timer fires once, so offline mode is entered at
                 // most once for each timer.
