@@ -301,7 +301,7 @@ namespace Zenvimex.Core
                     }
                     else if (totalMinutesLeft == MinutesInOneDay) //1 Day
                     {
-                        ExpiryText = string.Format("Expires in {0} day", new System.DateTime(differenceInTicks).Day);
+                        ExpiryText = string.Format("Expires in 1 day");
                     }
                     else if (totalMinutesLeft < MinutesInOneDay && totalMinutesLeft >= MinutesInTwelveHours)//12 Hours
                     {
