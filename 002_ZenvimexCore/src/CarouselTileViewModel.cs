@@ -439,9 +439,9 @@ namespace Zenvimex.Core
                 return;
             }
 
-            // This checks the tile's current Asset, not the argument, so Asset must already be set
-            // here or a NullReferenceException is thrown.
-            if (Asset.ContentType == ContentItemType.LINEAR && SizeType != TileSizeType.NORMAL_PLAY_INFO)
+            // This checks the tile's current Asset, not the argument; with no Asset set yet the
+            // general path below is taken.
+            if (Asset != null && Asset.ContentType == ContentItemType.LINEAR && SizeType != TileSizeType.NORMAL_PLAY_INFO)
             {
                 // This code is run on the standard channel list, which shows only the channel name in Line1 and nothing in Line2
                 // Since Line1 isn't updated, we must update the Asset manually with the current event information
