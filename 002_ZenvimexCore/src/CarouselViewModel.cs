@@ -352,7 +352,7 @@ namespace Zenvimex.Core
 		private void ShowAllCommand()
 		{
 			// A show-all tile that has a custom action wins over the generic collection route.
-			CarouselTileViewModel customTile = Tiles.FirstOrDefault (tile => (tile.Asset.IsShowAll() && !string.IsNullOrEmpty(tile.Asset.CustomAction)));
+			CarouselTileViewModel customTile = Tiles.FirstOrDefault (tile => (tile.Asset != null && tile.Asset.IsShowAll() && !string.IsNullOrEmpty(tile.Asset.CustomAction)));
 
 			if(customTile != null)
 			{
@@ -543,7 +543,13 @@ namespace Zenvimex.Core
 			if (_isCleanedUp)
 				return;
 
-			foreach (CarouselTileViewModel curTile in Tiles)
+			List<CarouselTileViewModel> currentTiles;
+			lock (this)
+			{
+				currentTiles = Tiles.ToList();
+			}
+
+			foreach (CarouselTileViewModel curTile in currentTiles)
 			{
 				EPGChange epgChange = message.ChangeForChannelCode(curTile.Channel.Code);
 				if (epgChange != null)
@@ -1236,7 +1242,7 @@ namespace Zenvimex.Core
 
 				// Tiles whose asset is not linear, or has no matching channel, get null here.
 				foreach (var tile in newTiles) 
-					tile.InitialiseWithEPGItem (epgResult.FirstOrDefault (arg => arg.ChannelAssetId == tile.Asset.Id));
+					tile.InitialiseWithEPGItem (epgResult.FirstOrDefault (arg => tile.Asset != null && arg.ChannelAssetId == tile.Asset.Id));
 
 				RegisterForEPGChange();
 			}
@@ -1326,6 +1332,7 @@ namespace Zenvimex.Core
 							int tileOldIndex = Tiles.IndexOf(oldTile);
 							oldTile.UpdateProperties(newTile);
 							oldTile.UpdateTileActionButtonState();
+							newTile.Cleanup();
 
 							// Moving a matched tile to the slot of its new tile keeps the final
 							// order equal to newTiles. For example, old [A,B] and new [B,A] move B
@@ -1338,7 +1345,7 @@ namespace Zenvimex.Core
 						}
 						else
 						{
-							Tiles.Add(newTile);    
+							Tiles.Insert(index, newTile);    
 						}
 
 						index++;
@@ -1348,6 +1355,7 @@ namespace Zenvimex.Core
 					foreach (var tileToRemove in Tiles.Where(x => !newTiles.Any(y => y.TileKey == x.TileKey)).ToList())
 					{
 						Tiles.Remove(tileToRemove);
+						tileToRemove.Cleanup();
 					}
 
 					if(TileCollectionInitialised != null)
