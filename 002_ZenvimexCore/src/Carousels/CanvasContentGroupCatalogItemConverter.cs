@@ -251,7 +251,7 @@ namespace Zenvimex.Core.Carousels
         protected virtual void SetDiscoImage(CatalogItemViewModel itemViewModel, AssetBase asset, CanvasContentGroup contentGroup, Channel channel)
         {
             // On a cache hit the image is set at once; otherwise a redirect image resolves it
-            // later and shows the channel logo meanwhile.
+            // later and shows the channel logo, when there is a channel, meanwhile.
             if (_discoImageDataSourceCache.Contains(asset.EventId))
             {
                 var discoAsset = _discoImageDataSourceCache.Fetch(asset.EventId);
@@ -261,7 +261,7 @@ namespace Zenvimex.Core.Carousels
             {
                 itemViewModel.Image = new PhxRedirectImageInfo(_cancellationToken)
                 {
-                    FallbackImage = channel.SmallImage.CreateImage(null, null, ImageAspectType.Landscape),
+                    FallbackImage = channel != null ? channel.SmallImage.CreateImage(null, null, ImageAspectType.Landscape) : null,
                     Target = itemViewModel,
                     Data = asset.EventId,
                     Redirect = FetchDiscoImage
