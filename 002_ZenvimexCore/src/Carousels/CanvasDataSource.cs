@@ -538,7 +538,7 @@ namespace Zenvimex.Core.Carousels
 				Type = element.Attribute ("type").ValueOrDefault (""),
 				Hidden = element.Attribute ("hidden").ValueOrDefault(false),
 				AssetGroup = element.Attribute("assetGroup").ValueOrDefault(""),
-				SubMenu = element.Descendants (MENU_ITEM_ELEMENT).Select (MenuItemForElement).ToList()
+				SubMenu = element.Elements (MENU_ITEM_ELEMENT).Select (MenuItemForElement).ToList()
 			};
 			return item;
 		}
