@@ -229,12 +229,12 @@ namespace Zenvimex.Core
 				await listenerSemaphore.WaitAsync();
 
 				// Only listeners waiting for this particular state are released. A listener that
-				// has already completed would throw on a second SetResult.
+				// has already completed is left as it is.
 				var toRelease = Listeners.Where(x => x.Item2 == connected);
 
 				foreach (var release in toRelease)
 				{
-					release.Item1.SetResult(true);
+					release.Item1.TrySetResult(true);
 				}
 
 				listenerSemaphore.Release();
