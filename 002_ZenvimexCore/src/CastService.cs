@@ -253,7 +253,7 @@ namespace Zenvimex.Core
                 var endPoint = Mvx.Resolve<IEndPoint>();
 
                 media.CustomData.Add("sessionDataURL", playbackConfig.AdEaseSessionDataUrl);
-                media.CustomData.Add("baseURL", endPoint.ServerBase("").Trim("http:".ToCharArray()));
+                media.CustomData.Add("baseURL", System.Text.RegularExpressions.Regex.Replace(endPoint.ServerBase(""), "^https?:", ""));
                 media.CustomData.Add("licenseUrl", video.FullLicenseUrl);
 
                 string publisherid = "";
@@ -371,14 +371,14 @@ namespace Zenvimex.Core
                                 // A failed or timed-out load may still have started playback, so
                                 // the receiver's current media is checked, and checked again after
                                 // five seconds.
-                                if (CastExtensions.IsCastingActive(this) && IsMediaEqualToAsset(media, asset) == true)
+                                if (CastExtensions.IsCastingActive(this) && IsMediaEqualToAsset(Cast.CurrentMedia, asset) == true)
                                 {
                                     didCast = true;
                                 }
                                 else
                                 {
                                     await System.Threading.Tasks.Task.Delay(5000);
-                                    if (CastExtensions.IsCastingActive(this) && IsMediaEqualToAsset(media, asset) == true)
+                                    if (CastExtensions.IsCastingActive(this) && IsMediaEqualToAsset(Cast.CurrentMedia, asset) == true)
                                     {
                                         didCast = true;
                                     }
