@@ -70,9 +70,9 @@ namespace Zenvimex.Core
 			set
 			{
 				_restrictionsEnabled = value;
-				// Any assignment flips the session flag regardless of the value given, so setting
-				// the same value twice toggles it twice.
-				ToggleChannelRestrictionsCommandExecute();
+				// The session flag is flipped only when the value given differs from the stored state.
+				if (value != _authSession.ChannelRestrictionsEnabled)
+					ToggleChannelRestrictionsCommandExecute();
 				RaisePropertyChanged(() => RestrictionsEnabled);
 			}
 		}
@@ -231,11 +231,14 @@ namespace Zenvimex.Core
 		{
 			_authSession.SetChannelRestrictionEnabled(!_authSession.ChannelRestrictionsEnabled);
 
-			// Throws if called before the channel list has loaded, because ChannelOptions is still
-			// null.
-			foreach (var currentOption in ChannelOptions)
+			// Options are updated only once the channel list has loaded; before that ChannelOptions
+			// is still null.
+			if (ChannelOptions != null)
 			{
-				currentOption.Enabled = _authSession.ChannelRestrictionsEnabled;
+				foreach (var currentOption in ChannelOptions)
+				{
+					currentOption.Enabled = _authSession.ChannelRestrictionsEnabled;
+				}
 			}
 			RaisePropertyChanged(() => RestrictionsEnabled);
 			_messageHub.Publish(new InvalidatePageBundleMessage(this, "ChannelRestrictionViewModel") { ChangeOccured = true });
