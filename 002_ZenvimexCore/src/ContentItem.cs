@@ -351,7 +351,7 @@ namespace Zenvimex.Core
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return this.Convert((ContentItem)value, targetType, parameter, culture);
+            return (ContentItem)value;
         }
         #endregion
 
