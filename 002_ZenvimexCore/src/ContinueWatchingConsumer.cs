@@ -139,11 +139,11 @@ namespace Zenvimex.Core
         #region API
 
         /// <summary>
-        /// Returns false without storing anything when ShowId is set; a null asset throws.
+        /// Returns false without storing anything when ShowId is not set; a null asset throws.
         /// </summary>
         public async Task<bool> StoreNextEpisodeForAsset(AssetBase asset)
         {
-            if(asset.ShowId != null)
+            if(asset.ShowId == null)
                 return false;
 
             if(_continueWatchingService == null)
