@@ -241,7 +241,7 @@ namespace Zenvimex.Core
 				// position has moved.
 				if (progress > 0 && duration > 0)
 				{
-					req.WithQueryParameter("completion", progress.ToString());
+					req.WithQueryParameter("completion", progress.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					req.WithQueryParameter("duration", duration.ToString());
 				}
 
