@@ -71,7 +71,7 @@ namespace Zenvimex.Core
 				else
 				{
 					// Assets that are not live show their own duration, which is held in seconds.
-					time = ZenvimexPlayerUtil.FormatTimeSpan(TimeSpan.FromSeconds(Asset.Duration));
+					time = (_asset != null) ? ZenvimexPlayerUtil.FormatTimeSpan(TimeSpan.FromSeconds(_asset.Duration)) : "--:--";
 				}
 
 				var durationDefinition = new ContentDefinition().WithFragment(FragmentDefinition.DefaultFragmentDefinition().WithFontColor(Phoenix.Core.Color.White).WithFontSize(-1).WithText(time));
