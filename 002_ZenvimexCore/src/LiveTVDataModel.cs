@@ -19,7 +19,7 @@ namespace Zenvimex.Core
 
         /// <summary>
         /// Untyped converter entry point; any value that is not an XElement arrives as null and
-        /// ends in the catch below, leaving properties unset or partial.
+        /// ends in the catch below, which returns null.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -40,8 +40,8 @@ namespace Zenvimex.Core
         /// <returns></returns>
         public ZenvimexLiveTVBundle Convert(XElement value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Any failure, including a missing channel or setup fetch error, is swallowed, so
-            // callers may get a bundle whose lists are null or only partly filled.
+            // Any failure, including a missing channel or setup fetch error, returns null, as no
+            // answer does, so callers can tell that it failed.
             try
             {
                 var genreItems = value.Descendants("genreGroup");
@@ -125,7 +125,7 @@ namespace Zenvimex.Core
             }
             catch (Exception)
             {
-               
+                return null;
             }
 
             return this;
