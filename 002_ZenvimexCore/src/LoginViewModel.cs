@@ -467,11 +467,11 @@ namespace Zenvimex.Core
             FlowCompletionSource.TrySetResult(receipt);
         }
 
-        private void HandleClickableRegionSelected(object sender, string url)
+        private async void HandleClickableRegionSelected(object sender, string url)
         {
             // The region id is matched against the two region constants below; any other region
             // navigates nowhere.
-            var setupBundle = _apiService.FetchSetupBundleAsync().Result as IZenvimexSetupBundle;
+            var setupBundle = await _apiService.FetchSetupBundleAsync() as IZenvimexSetupBundle;
 
             if (url == ZenvimexAppCopy.LOGIN_FORGOT_USERNAME_REGION)
             {
