@@ -28,12 +28,14 @@ namespace Zenvimex.Core
 		public async Task<IFlowReceipt> Execute(MediaItem item)
 		{
 			await Cancel ();
+			CancellationToken token;
 			using (await _ctsLock.LockAsync()) {
+				_cancellationTokenSource.Cancel ();
 				_cancellationTokenSource = new CancellationTokenSource ();
+				token = _cancellationTokenSource.Token;
 			}
-			// The token is read outside the lock, so a concurrent Execute may already have swapped
-			// the source.
-			return await CreateFlowWorker(item).WithCancellationToken(_cancellationTokenSource.Token).ExecuteAsync();
+			// The token is read inside the lock, so this flow keeps the token of the source it created.
+			return await CreateFlowWorker(item).WithCancellationToken(token).ExecuteAsync();
 		}
 
 		public async Task Cancel()
