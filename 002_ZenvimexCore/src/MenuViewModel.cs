@@ -200,7 +200,7 @@ namespace Zenvimex.Core
         }
 
         /// <summary>
-        /// Uses the backing field directly; the list is filled by LoadMenuItemsAsync, which runs on
+        /// Uses the ToolBarMenuItems property, which is never null; the list is filled by LoadMenuItemsAsync, which runs on
         /// Initialize.
         /// </summary>
         public List<MenuItem> CurrentSupportedToolbarMenuItems
@@ -211,7 +211,7 @@ namespace Zenvimex.Core
                 {
                     // Only toolbar items whose id is listed by the current main item are shown;
                     // with no current main item, the list is empty.
-                    return _toolBarMenuItems.Where(arg => _currentMainMenuItem.SupportedToolbarItems.Contains(arg.MenuItemId)).ToList();
+                    return ToolBarMenuItems.Where(arg => _currentMainMenuItem.SupportedToolbarItems.Contains(arg.MenuItemId)).ToList();
                 }
 
                 return new List<MenuItem>();
