@@ -41,7 +41,7 @@ namespace Zenvimex.Core
 
         private async Task<IFlowReceipt> ExecuteOfflineAsync()
         {
-            var receipt = new FlowReceipt("OFFLINEFLOW", false);
+            IFlowReceipt receipt = new FlowReceipt("OFFLINEFLOW", false);
 
             var vm = _navigationService.CurrentTopViewModel;
             //If current top view model does not support offline, then we'll display the default
@@ -69,6 +69,7 @@ namespace Zenvimex.Core
                 {
                     (offlineVM as OfflineViewModel).AutoRecover = _autoRecover;
                     ret = await(offlineVM as PhxFlowViewModel).FlowCompletionSource.Task;
+                    receipt = ret;
                 }
             
                 // The offline screen is closed here only when the flow did not close itself.
@@ -80,12 +81,12 @@ namespace Zenvimex.Core
             //The offline flow is already opened, so we'll just wait for the receipt
             else if (vm is OfflineViewModel)
             {
-                await ((vm as OfflineViewModel) as PhxFlowViewModel).FlowCompletionSource.Task;
+                receipt = await ((vm as OfflineViewModel) as PhxFlowViewModel).FlowCompletionSource.Task;
             }
 
 
-            // The receipt returned is always the initial unsuccessful one, whatever the screen's
-            // own receipt reported.
+            // The receipt returned is the screen's own receipt when one was awaited, otherwise the
+            // initial unsuccessful one.
             return await Task.FromResult(receipt);
         }
     }
