@@ -156,7 +156,7 @@ namespace Zenvimex.Core
 
 			// This only checks tiles gathered in the current pass for this carousel, which are not
 			// yet in UnifiedTiles. It keeps a show from appearing twice inside one carousel.
-			if (_setupBundle.IsDuplicateFilterEnabledWithinSource && tilesToAdd.OfType<CarouselTileViewModel>().FirstOrDefault(x => x.ShowId == tileToAdd.ShowId) != null)
+			if (_setupBundle != null && _setupBundle.IsDuplicateFilterEnabledWithinSource && tilesToAdd.OfType<CarouselTileViewModel>().FirstOrDefault(x => x.ShowId == tileToAdd.ShowId) != null)
 			{
 				return true;
 			}
@@ -421,7 +421,8 @@ namespace Zenvimex.Core
                 }
 
 				// Collections bound to the view are cleared on the main thread.
-				_mainThreadDispatcher.RequestSynchronousMainThreadAction(async () =>
+				var tilesToFinalize = new List<CarouselTileViewModel>();
+				_mainThreadDispatcher.RequestSynchronousMainThreadAction(() =>
 				{
 					Items.Clear();
 
@@ -430,11 +431,16 @@ namespace Zenvimex.Core
 	                foreach (var tile in UnifiedTiles.OfType<CarouselTileViewModel>())
 	                {
 						tile.Cleanup();
-						await tile.ViewModel.Finalize();
+						tilesToFinalize.Add(tile);
 	                }
 
 					UnifiedTiles.Clear();
 				});
+
+				foreach (var tile in tilesToFinalize)
+				{
+					await tile.ViewModel.Finalize();
+				}
             }
         }
 
