@@ -42,8 +42,8 @@ namespace Zenvimex.Core
             return this;
         }
         /// <summary>
-        /// The receipt starts as failed and is never changed on the direct path, so a caller sees
-        /// Success false even though navigation happened.
+        /// The receipt starts as failed and is marked successful once the direct path has
+        /// navigated.
         /// </summary>
         public override async Task<IFlowReceipt> ExecuteAsync()
         {
@@ -70,6 +70,7 @@ namespace Zenvimex.Core
             else
             {
                 await _navigationService.NavigateToAsync(_navigationSelector.SelectNavigationPath(this, _target), NavigationContext);
+                receipt.Success = true;
             }
             return await Task.FromResult(receipt);
         }
