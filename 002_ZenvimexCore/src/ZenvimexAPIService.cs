@@ -149,8 +149,13 @@ namespace Zenvimex.Core
                 }
             }
 
-            // FetchSetupBundleAsync takes SetupBundleLock itself, so it must be called before this
-            // method takes the lock. AsyncLock is not shown to be reentrant, and taking the lock
+            using (var releaser = await SetupBundleLock.LockAsync())
+            {
+                this.SetupBundle = null;
+            }
+
+            // FetchSetupBundleAsync takes SetupBundleLock itself, so it must be called while this
+            // method does not hold the lock. AsyncLock is not shown to be reentrant, and taking the lock
             // first could deadlock.
             var responsebundle = await FetchSetupBundleAsync();
 
@@ -271,13 +276,13 @@ namespace Zenvimex.Core
 	    public async Task<bool> SendFeedbackAsync(string email, string message, string loginToken)
 		{
 			HttpResponseMessage response = await Headend.CreateFeedbackRequest(email, message, loginToken).GetAsync(LogLevel.Warning);
-			return await Task.FromResult(response.IsSuccessStatusCode);
+			return await Task.FromResult(response != null && response.IsSuccessStatusCode);
 		}
 
         public async Task<bool> SendPromptActionAsync(string prompt, string action)
         {
             HttpResponseMessage response = await Headend.CreatePromptActionRequest(prompt, action).GetAsync(LogLevel.Warning);
-            return await Task.FromResult(response.IsSuccessStatusCode);
+            return await Task.FromResult(response != null && response.IsSuccessStatusCode);
         }
 
 		public async Task<AssetBase> FetchAsset(string assetId, ContentSource source, object errorSender = null)
