@@ -491,9 +491,8 @@ namespace Zenvimex.Core
 					this.ChromecastOnboardingComplete = node.Attribute("chromecastOnboardComplete").ValueOrDefault(false);
 					this.LastUpdate = node.Attribute("lastUpdate").ValueOrDefault(now);
 					this.TimeUsedInMinutes = node.Attribute("timeUsed").ValueOrDefault(0);
-					// A gap under ten seconds between the stored last run and first run counts as
-					// a first run. With no stored dates, both are now and the gap is 0.
-					this.IsFirstRun = ((this.LastRun - this.FirstRun).TotalSeconds) < 10;
+					// A first run is one where no last run has been stored yet.
+					this.IsFirstRun = node.Attribute("lastRun") == null;
 
 					this.UseSwitchProxy = node.Attribute("useSP").ValueOrDefault(false);
 
@@ -515,6 +514,7 @@ namespace Zenvimex.Core
 				else
 				{
 					this.PlaybackTimer_DurationInMinutes = -1;
+					this.IsFirstRun = true;
 				}
 				// defaults here:
 
@@ -635,7 +635,7 @@ namespace Zenvimex.Core
 				// the previous run.
 				node.SetAttributeDateTimeValue("lastRun", _launchTime);
 
-				if (!this.HasEverLoggedIn)
+				if (this.HasEverLoggedIn || node.Attribute("hasLoggedIn") == null)
 				{
 					node.SetAttributeValue("hasLoggedIn", this.HasEverLoggedIn.ToString());
 				}
