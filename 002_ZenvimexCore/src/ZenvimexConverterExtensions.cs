@@ -13,9 +13,12 @@ namespace Zenvimex.Core
                 return age;
             }
 
-            // TryParse sets age to the enum default on failure, so the result is ignored and age
+            // TryParse sets age to the enum default on failure, so the result is checked and age
             // is reset below only if parsing fails.
-            Enum.TryParse(str, out age);
+            if (!Enum.TryParse(str, out age))
+            {
+                age = defaultValue;
+            }
 
             return age;
         }
