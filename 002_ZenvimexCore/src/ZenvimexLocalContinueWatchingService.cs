@@ -109,8 +109,8 @@ namespace Zenvimex.Core
                 Title = asset.Title,
                 Rating = asset.Rating,
                 FreeAsset = asset.FreeAssetState,
-                ImageSource = image.ImageSource.Provider(),
-                ImageUrl = image.ImageUrl,
+                ImageSource = image == null ? 0 : image.ImageSource.Provider(),
+                ImageUrl = image?.ImageUrl,
                 EpisodeNumber = asset.EpisodeNumber,
                 SeasonNumber = asset.SeasonNumber,
                 ContentType = asset.isLiveEvent ? ContentItemType.LINEAR : asset.ContentType,
@@ -329,7 +329,7 @@ namespace Zenvimex.Core
         public virtual async Task<ObservableCollection<AssetBase>> GetRecentlyWatchedItemsAsync(bool isLinear, int limit)
         {   await Initialise();
             // The third format argument is never used by the format string. Rows are newest first,
-            // so UniqueBy keeps the most recent record for each show.
+            // so UniqueBy keeps the most recent record for each show, standalone asset or channel.
             string query = String.Format("SELECT * FROM {0} WHERE isLinear={1} AND accountId=? ORDER BY lastModifiedSinceEpoch DESC", COMPLETIONRECORD_TABLE_NAME_AND_VERSION, isLinear ? 1 : 0, isLinear ? "channelCode" : "showId");
             var session = await InitialiseDbConnectionAsync();
             DebugSQL(query);
@@ -358,7 +358,7 @@ namespace Zenvimex.Core
 
                     return true;
                 })
-                .UniqueBy(x => { return x.ShowId; })
+                .UniqueBy(x => { return isLinear ? x.ChannelCode : (string.IsNullOrEmpty(x.ShowId) ? x.AssetId : x.ShowId); })
                 .Take(limit).ToArray();
 
             var assets = new ObservableCollection<AssetBase>();

@@ -156,9 +156,10 @@ namespace Zenvimex.Tests.Core
         }
 
         [Fact]
-        public async Task TheOnDemandRailKeepsTheLatestUnfinishedItemOfEachShow()
+        public async Task TheOnDemandRailKeepsTheLatestUnfinishedItemOfEachShowAndEachUnfinishedMovie()
         {
             var host = Start();
+            await host.Service.UpdateCompletionAsync(Movie("mv4"), 0.2);
             await host.Service.UpdateCompletionAsync(Episode(1), 0.3);
             await host.Service.UpdateCompletionAsync(Movie("mv1"), 0.5);
             await host.Service.UpdateCompletionAsync(Episode(2), 0.6);
@@ -167,7 +168,7 @@ namespace Zenvimex.Tests.Core
 
             var rail = await host.Service.FetchCatalogData(PhxCatalogType.ON_DEMAND_CONTINUE_WATCHING, null, 10);
 
-            Assert.Equal(new[] { "s1e2", "mv1" }, rail.Select(x => x.Id));
+            Assert.Equal(new[] { "s1e2", "mv1", "mv4" }, rail.Select(x => x.Id));
         }
 
         [Fact]
