@@ -48,6 +48,7 @@ namespace Zenvimex.Core
             // to set.
             this.WasLoggedIn = loginNode.Attribute("loggedIn").ValueOrDefault(false);
 
+            this.PinHash = loginNode.Attribute("pinHash").ValueOrDefault<string>(null);
             this.PinCheckAvailable = loginNode.Attribute("pinAvailable").ValueOrDefault(DateTime.MinValue);
 
             this.AccountProvider = ZenvimexLoginUtils.GetAuthenticationProviderID(loginNode.Attribute("accountType").ValueOrDefault(""));
