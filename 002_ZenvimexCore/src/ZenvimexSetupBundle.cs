@@ -686,7 +686,10 @@ namespace Zenvimex.Core
 			} else {
 				PlayerMaxNumberOfShowItemsToShowAfterCurrentItem = DefaultPlayerMaxNumberOfShowItemsToShowAfterCurrentItem;
 				PlayerYMALUseShowTitle = DefaultPlayerYMALUseShowTitle;
+				GracePeriodInMinutes = DefaultGracePeriodInMinutes;
+				TimerBufferToCheckEnablingGracePeriodInSeconds = DefaultTimerBufferToCheckEnablingGracePeriodInSeconds;
 				PlayerControlAutoDismissInterval = TimeSpan.FromMilliseconds (DefaultPlayerControlAutoDismissInterval);
+				PlayerNextEpisodeNotificationPeriod = TimeSpan.FromSeconds (DefaultPlayerNextEpisodeNotificationPeriodInSeconds);
 			}
 
 			var downloadNode = value.Element ("download");
@@ -694,12 +697,12 @@ namespace Zenvimex.Core
 				DownloadFailureRetrySeed = downloadNode.Attribute ("DownloadFailureRetrySeed").ValueOrDefault (DefaultDownloadFailureRetrySeed);
 				DownloadSyncPeriod = TimeSpan.FromSeconds (downloadNode.Attribute ("DownloadSyncPeriodInSeconds").ValueOrDefault (DefaultDownloadSyncPeriodInSeconds));
 				AutoDeleteFailedDownloadAfterPeriod = TimeSpan.FromMinutes (downloadNode.Attribute ("AutoDeleteFailedDownloadAfterPeriod").ValueOrDefault (DefaultAutoDeleteFailedDownloadAfterMinutes));
-				DownloadGraceSafetyPeriod = TimeSpan.FromMilliseconds (downloadNode.Attribute ("DownloadGraceSafetyPeriod").ValueOrDefault (0));
+				DownloadGraceSafetyPeriod = TimeSpan.FromMilliseconds (downloadNode.Attribute ("DownloadGraceSafetyPeriod").ValueOrDefault (DefaultDownloadGraceSafetyPeriod));
 				// The error codes come from a root-level errorCodes element, not from the download
 				// node, but they are only read when a download node exists. For example, "A1,B2"
 				// becomes ["A1", "B2"].
 				DownloadErrorCodes = value.Element ("errorCodes").ValueOrDefault (DefaultDownloadErrorCodes).Split (',').ToList ();
-				TTLExpiredDownloads = TimeSpan.FromMinutes (downloadNode.Attribute ("TTLExpiredDownloads").ValueOrDefault (DefaultTTLExpiredDownloadsInSeconds));
+				TTLExpiredDownloads = TimeSpan.FromSeconds (downloadNode.Attribute ("TTLExpiredDownloads").ValueOrDefault (DefaultTTLExpiredDownloadsInSeconds));
 				DownloadKickStartWaitTime = TimeSpan.FromMilliseconds (downloadNode.Attribute ("downloadKickStartWaitTime").ValueOrDefault (DefaultDownloadKickstartWaitTime));
 				DownloadKickStartThrottlePeriod = TimeSpan.FromMilliseconds (downloadNode.Attribute ("downloadKickStartThrottlePeriod").ValueOrDefault (DefaultDownloadKickstartThrottle));
 				EnableDownloadKickStart = downloadNode.Attribute ("EnableKickStart").ValueOrDefault (DefaultDownloadKickStartEnabled);
@@ -709,7 +712,7 @@ namespace Zenvimex.Core
 				AutoDeleteFailedDownloadAfterPeriod = TimeSpan.FromMinutes (DefaultAutoDeleteFailedDownloadAfterMinutes);
 				DownloadGraceSafetyPeriod = TimeSpan.FromMilliseconds (DefaultDownloadGraceSafetyPeriod);
 				DownloadErrorCodes = DefaultDownloadErrorCodes.Split (',').ToList ();
-				TTLExpiredDownloads = TimeSpan.FromMinutes (DefaultTTLExpiredDownloadsInSeconds);
+				TTLExpiredDownloads = TimeSpan.FromSeconds (DefaultTTLExpiredDownloadsInSeconds);
 				DownloadKickStartWaitTime = TimeSpan.FromMilliseconds (DefaultDownloadKickstartWaitTime);
 				DownloadKickStartThrottlePeriod = TimeSpan.FromMilliseconds (DefaultDownloadKickstartThrottle);
 				EnableDownloadKickStart = DefaultDownloadKickStartEnabled;
@@ -811,7 +814,7 @@ namespace Zenvimex.Core
 			TimerPeriods = "10,15,20,30,45,60,90,120".Split (',').Select(x => int.Parse (x)).ToList ();
 			// Double.Parse accepts the spaces after each comma, so the default gives [0.25, 0.5,
 			// 0.9].
-			SegmentPlayerViewedPositions = DefaultSegmentPlayerPosition.Split (',').Select (x => Double.Parse (x)).ToList ();
+			SegmentPlayerViewedPositions = DefaultSegmentPlayerPosition.Split (',').Select (x => Double.Parse (x, CultureInfo.InvariantCulture)).ToList ();
 
 			PlayerStillWatchingNoActionTimeout = TimeSpan.FromSeconds (DefaultPlayerStillWatchingNoActionTimeOutInSeconds);
 			PlayerMaxNumberOfShowItemsToShowAfterCurrentItem = DefaultPlayerMaxNumberOfShowItemsToShowAfterCurrentItem;
@@ -1225,7 +1228,7 @@ namespace Zenvimex.Core
 			// timerPeriods and segment are looked up at the document root, not under settings. The
 			// same parsing rules apply as in the XML path: any empty entry makes Parse throw.
 			TimerPeriods = (value.GetNodeAtPath ("timerPeriods").ValueOrDefault ("10,15,20,30,45,60,90,120")).Split (',').Select(x => int.Parse (x)).ToList ();
-			SegmentPlayerViewedPositions = (value.GetNodeAtPath ("segment.playerViewedPositions").ValueOrDefault (DefaultSegmentPlayerPosition)).Split (',').Select (x => Double.Parse (x)).ToList ();
+			SegmentPlayerViewedPositions = (value.GetNodeAtPath ("segment.playerViewedPositions").ValueOrDefault (DefaultSegmentPlayerPosition)).Split (',').Select (x => Double.Parse (x, CultureInfo.InvariantCulture)).ToList ();
 
 			PlayerStillWatchingNoActionTimeout = TimeSpan.FromSeconds(settings.GetNodeAtPath ("player.stillWatchingNoActionTimeout").ValueOrDefault (DefaultPlayerStillWatchingNoActionTimeOutInSeconds));
 			PlayerMaxNumberOfShowItemsToShowAfterCurrentItem = settings.GetNodeAtPath ("player.maxNumberOfShowItemsToShowAfterCurrentItem").ValueOrDefault (DefaultPlayerMaxNumberOfShowItemsToShowAfterCurrentItem);
