@@ -122,11 +122,9 @@ namespace Zenvimex.Go.Core
 					factory.RegisterFlowWorker<IDeviceReplaceFlowWorker,DeviceReplaceFlowWorker>(DeviceReplaceFlowWorker.REGISTER_ID);
 					factory.RegisterFlowWorker<IPromptFlowWorker,PromptFlowWorker>(PromptFlowWorker.REGISTER_ID);
 					factory.RegisterFlowWorker<IAppSetupFlowWorker,AppSetupFlowWorker>(AppSetupFlowWorker.REGISTER_ID);
-					// This worker is registered under the literal key "APPSETUPFLOW", a key passed
-					// in the same way as the REGISTER_ID values around it, so the order of this
-					// line against the AppSetupFlowWorker line decides which type ends up under a
-					// shared key.
-					factory.RegisterFlowWorker<IOfflineFlowWorker,OfflineFlowWorker>("APPSETUPFLOW");
+					// This worker is registered under its own REGISTER_ID, in the same way as the
+					// workers around it.
+					factory.RegisterFlowWorker<IOfflineFlowWorker,OfflineFlowWorker>(OfflineFlowWorker.REGISTER_ID);
 					// The key comes from EntitlementFlowWorker while the type is
 					// GoEntitlementFlowWorker, so anything looking up the entitlement key gets the
 					// Go type.
