@@ -104,9 +104,11 @@ namespace Zenvimex.Go.Core
         void AppStart()
         {
             // Setup runs off the calling thread so Start returns at once; exceptions inside this
-            // task are not observed here.
+            // task are logged.
             Task.Run(async () =>
             {
+              try
+              {
                 var setupReceipt = await PerformAppSetup();
 
                 SetupSuccess = setupReceipt.Success;
@@ -143,6 +145,11 @@ namespace Zenvimex.Go.Core
                         await errorFlow.ExecuteAsync();
                     }
                 }
+              }
+              catch (Exception ex)
+              {
+                  Mvx.Error("App start failed: {0}", ex);
+              }
             });
         }
 
