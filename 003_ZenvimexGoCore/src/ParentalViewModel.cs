@@ -110,9 +110,12 @@ namespace Zenvimex.Go.Core
             set
             {
                 parentalControlEnabled = value;
-                // Setting the value toggles the level without awaiting and without comparing to
-                // the value asked for, so a set is a flip.
-                ToggleParentalControlsCommandExecute();
+                // Setting the value toggles the level without awaiting, and only when it differs
+                // from the session state.
+                if (value != _authSession.IsParentalControlEnabled)
+                {
+                    ToggleParentalControlsCommandExecute();
+                }
                 RaisePropertyChanged(() => ParentalControlEnabled);
             }
         }
@@ -233,6 +236,7 @@ namespace Zenvimex.Go.Core
                 {
                     //Raise the change
                     RaisePropertyChanged(() => ParentalControlEnabled);
+                    LoadClassificationSelections();
                 }
 
                 // Enabled flags follow the session even when setting the level failed.
