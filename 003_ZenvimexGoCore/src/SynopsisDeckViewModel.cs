@@ -212,9 +212,10 @@ namespace Zenvimex.Go.Core
                 // reads element 3: the fourth-newest entry left after the pop.
                 var props2 = _synopsisStack.ToArray()[ViewBufferLimit - 1 - ViewReuseStartIndex];
                 props["id"] = props2.Id;
-                // The provider is written under "type", while AddSynopsis reads it from
-                // "provider". ShowId is not carried over.
-                props["type"] = props2.Provider;
+                // The provider is written under "provider", the key AddSynopsis reads it from.
+                // ShowId is carried over as well.
+                props["provider"] = props2.Provider;
+                props["showId"] = props2.ShowId;
                 props["isLiveEvent"] = props2.IsLiveEvent;
                 props["searchQueryId"] = props2.SearchQueryId;
                 Task.Delay(250)                                // NOTE : This delay has been added to let finalize have time to cancel web service connections off the network thread
