@@ -827,10 +827,17 @@ namespace Zenvimex.Go.Core
             // The refresh runs on a pool thread, so the caller gets the pending task back at once.
             Task.Run(async () =>
                 {
-                    await epgService.RefreshEPGAsync();
+                    try
+                    {
+                        await epgService.RefreshEPGAsync();
 
-                    // TrySetResult does not throw if the task has already completed.
-                    epgLoaded.TrySetResult(epgService.EPGIsLoaded);
+                        // TrySetResult does not throw if the task has already completed.
+                        epgLoaded.TrySetResult(epgService.EPGIsLoaded);
+                    }
+                    catch (Exception)
+                    {
+                        epgLoaded.TrySetResult(false);
+                    }
                 });
 
             return epgLoaded;
