@@ -121,8 +121,14 @@ namespace Zenvimex.Play.Core
                 }
                 else
                 {
+                    PhxCatalogListViewModel<Canvas> previousCatalog = AppsGridCatalog;
                     AppsGridCatalog = catalogList;
                     this.AddChildViewModel(AppsGridCatalog);
+                    if (previousCatalog != null && previousCatalog != catalogList)
+                    {
+                        this.RemoveChildViewModel(previousCatalog);
+                        await previousCatalog.Finalize();
+                    }
                 }
                 
                 catalogList = null;
