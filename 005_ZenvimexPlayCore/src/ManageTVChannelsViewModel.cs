@@ -37,6 +37,7 @@ namespace Zenvimex.Play.Core
         readonly IZenvimexAPIService _apiService;
         readonly IZenvimexApplicationSettings _appSettings;
         IMvxMessenger _mvxMessenger;
+        volatile bool _channelsLoaded;
 
         public ManageTVChannelsViewModel(IAppCopySetter copySetter, ITVScanService scanService, IZenvimexAPIService apiService, IApplicationSettings appSettings, IMvxMessenger mvxMessenger)
 		{
@@ -65,6 +66,7 @@ namespace Zenvimex.Play.Core
         void LoadChannelList()
         {
             Task.Run(async () => {
+              try {
                 LoadingState = LoadingState.LOADING;
                 var setupBundle = (IZenvimexSetupBundle)await _apiService.FetchSetupBundleAsync();
 
@@ -132,15 +134,24 @@ namespace Zenvimex.Play.Core
 				// Channels is assigned once, after all selections are set, so bindings see the
 				// finished list.
 				Channels = groups;
+				_channelsLoaded = true;
 
 				await Task.Delay(250);
 				LoadingState = LoadingState.LOADED;
+              } catch (Exception) {
+                LoadingState = LoadingState.LOADED;
+              }
             });
         }
 
 
 		public override async Task Finalize ()
 		{
+            if (!_channelsLoaded)
+            {
+                await base.Finalize();
+                return;
+            }
             var chList = new List<string>(); // To store the channel LCNs in local storage
             bool sameOrder = true;
             foreach (var group in Channels)
