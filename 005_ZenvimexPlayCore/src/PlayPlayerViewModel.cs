@@ -56,6 +56,7 @@ namespace Zenvimex.Play.Core
                 if (behaviour == PlayerBehaviour.ResumePlayback)
                 {
                     // Only for musicvod
+                    CastService.CastConnectionChanged -= CastService_CastConnectionChanged;
                     CastService.CastConnectionChanged += CastService_CastConnectionChanged;
                 }
                 else
