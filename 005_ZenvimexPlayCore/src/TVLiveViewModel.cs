@@ -506,7 +506,13 @@ namespace Zenvimex.Play.Core
         public override System.Threading.Tasks.Task Initialize()
         {
 
-            FillUIAsync(ParameterBundle?.Data);
+            FillUIAsync(ParameterBundle?.Data ?? new Dictionary<string, string>()).ContinueWith(t =>
+            {
+                if (t.Exception != null)
+                {
+                    LoadingState = LoadingState.Finished;
+                }
+            });
             return base.Initialize();
         }
 
@@ -1231,14 +1237,14 @@ namespace Zenvimex.Play.Core
                         _nextEPGChannelItem = null;
 
                         //avoid performing the same request as last time, unless instructed to to so
-                        if ((!(_focusChannelItem == channelItem) || forceReload) && SelectedChannelItem != null)
+                        if ((!(_focusChannelItem == tmpEpgChannel) || forceReload) && SelectedChannelItem != null)
                         {
-                            _focusChannelItem = channelItem;
-                            if (channelItem != null)
+                            _focusChannelItem = tmpEpgChannel;
+                            if (tmpEpgChannel != null)
                             {
                                 try
                                 {
-                                    var assets = await _epgService.GetAssetsForChannelByCodeWithinRange(channelItem.Identifier.ChannelCode,
+                                    var assets = await _epgService.GetAssetsForChannelByCodeWithinRange(tmpEpgChannel.Identifier.ChannelCode,
                                                                                                         DateTime.UtcNow,
                                                                                                         DateTime.MaxValue);
                                     FocusChannelAssetList = assets.Select(x => new AssetBase().Convert((EPGItem)x, typeof(AssetBase), null, null)).ToList();
