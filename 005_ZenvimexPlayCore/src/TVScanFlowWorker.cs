@@ -295,6 +295,8 @@ namespace Zenvimex.Play.Core
 
             PhxTask.RunOnBackground(async () =>
             {
+                try
+                {
                 var result = await _apiService.FetchLiveTVBundle(ZenvimexLiveTVBundle.FTA_ONLY_FILTER, postcode);
                 // A null result and an empty free-to-air list are both reported as an invalid
                 // postcode with the same error copy.
@@ -317,6 +319,13 @@ namespace Zenvimex.Play.Core
                     };
                     receipt.Extra = JsonConvert.SerializeObject(ret);
                     postcodeResult.TrySetResult(receipt);
+                }
+                }
+                catch (Exception)
+                {
+                    postcodeResult.TrySetResult(new FlowReceipt("PostcodeInputValidator", false) {
+                        ErrorMessage = _copySetter.GetCopy(ZenvimexAppCopy.TV_SCAN_POSTCODE_ERROR)
+                    });
                 }
             });
             return postcodeResult;
