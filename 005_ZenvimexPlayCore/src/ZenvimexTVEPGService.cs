@@ -140,11 +140,12 @@ namespace Zenvimex.Play.Core
             List<IEPGItem> items = new List<IEPGItem> ();
             foreach (var channelId in channelAssetIds) {
                 var channel = channelManager.GetChannelWithChannelAssetId (channelId);
+                var countBefore = items.Count;
                 if (channel.IsFTA && channel.TunerEPG) {
                     items.AddRange (_tvscanService.GetEPGItemsForChannel (channel, startTime, endTime, 
                         limit));
                 }
-                if (items.Count == 0) {
+                if (items.Count == countBefore) {
                     items.Add (DefaultListingForChannel (channel));
                 }
             }
@@ -158,11 +159,12 @@ namespace Zenvimex.Play.Core
             foreach (var channelCode in channelCodes) {
                 var channels = channelManager.GetChannelsWithCode (channelCode);
                 var channel = channels.First ();
+                var countBefore = items.Count;
                 if (channel.IsFTA && channel.TunerEPG) {
                     if (channels.Count > 1) channel = GetPreferredOrDefaultChannelFromChannels (channels);
                     items.AddRange (_tvscanService.GetEPGItemsForChannel (channel, startTime, endTime, limit));
                 }
-                if (items.Count == 0) {
+                if (items.Count == countBefore) {
                     items.Add (DefaultListingForChannel (channel));
                 }
             }
