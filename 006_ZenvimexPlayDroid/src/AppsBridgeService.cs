@@ -216,7 +216,7 @@ namespace Zenvimex.Play.Droid
                             await PersistUpdateStatus(status, Settings.SWUpdateStatus);
 
                         }
-                        await ProcessOTAStatus(status);
+                        await ProcessSettingsUpdateStatus();
                     });
                 }
 

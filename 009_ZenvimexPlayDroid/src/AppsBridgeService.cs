@@ -101,7 +101,7 @@ namespace Zenvimex.Play.Droid
                         }
 
                         //Now process the out
-                        await ProcessOTAStatus(status);
+                        await ProcessSettingsUpdateStatus();
                     });
                 }
                 else
