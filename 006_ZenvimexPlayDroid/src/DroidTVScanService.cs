@@ -129,6 +129,7 @@ namespace Zenvimex.Play.Droid
 						Mvx.TaggedTrace("DroidTVScanService", channel.ToString());
 					}
 				}
+				c?.Close();
 			}
 
 			return list;
@@ -275,6 +276,7 @@ namespace Zenvimex.Play.Droid
                         });
                     }
                 }
+                cur?.Close();
             }
 
             return list;

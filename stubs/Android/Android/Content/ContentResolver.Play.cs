@@ -35,5 +35,7 @@ namespace Android.Database
         long GetLong(int columnIndex);
 
         string GetString(int columnIndex);
+
+        void Close();
     }
 }

@@ -42,6 +42,13 @@ namespace Android.Database
 
         public string GetString(int columnIndex) => Value(columnIndex) == null ? null : Convert.ToString(Value(columnIndex), CultureInfo.InvariantCulture);
 
+        /// <summary>Lets the rows go; the cursor is then on none.</summary>
+        public void Close()
+        {
+            _rows.Clear();
+            _position = -1;
+        }
+
         object Value(int columnIndex)
         {
             if (_position < 0 || _position >= _rows.Count)
