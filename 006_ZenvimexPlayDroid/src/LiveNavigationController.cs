@@ -305,8 +305,7 @@ namespace Zenvimex.Play.Droid
         }
 
         /// <summary>
-        /// Keys on the video surface. Because &amp;&amp; binds tighter than ||, up and down trigger
-        /// ENTER on any key action, while centre does so only on key-down.
+        /// Keys on the video surface. Centre, up and down trigger ENTER on key-down only.
         /// </summary>
         private void VideoView_KeyPress(object sender, View.KeyEventArgs e)
         {
@@ -314,8 +313,8 @@ namespace Zenvimex.Play.Droid
             {
                 e.Handled = true;
             }
-            else if (e.Event.Action == KeyEventActions.Down && e.Event.KeyCode == Keycode.DpadCenter
-                || e.Event.KeyCode == Keycode.DpadUp || e.Event.KeyCode == Keycode.DpadDown)
+            else if (e.Event.Action == KeyEventActions.Down && (e.Event.KeyCode == Keycode.DpadCenter
+                || e.Event.KeyCode == Keycode.DpadUp || e.Event.KeyCode == Keycode.DpadDown))
             {
                 this.HandleInput(NavigationInput.ENTER);
                 e.Handled = true;
