@@ -46,13 +46,21 @@ namespace Zenvimex.Play.Droid
 
             // The badge icon id belongs to the posting app, so it has to be read from that app's
             // resources, not from this one's.
-            var icon = Application.Context.PackageManager.GetResourcesForApplication(tvRecommendation.PackageName).GetDrawable(tvRecommendation.BadgeIcon, null);
+            Drawable icon = null;
+            try {
+                icon = Application.Context.PackageManager.GetResourcesForApplication(tvRecommendation.PackageName).GetDrawable(tvRecommendation.BadgeIcon, null);
+            } catch (PackageManager.NameNotFoundException) {
+            }
 
             string source = tvRecommendation.SourceName;
 
             // When found, the installed app's label replaces the recommendation's own source name.
-            // An uninstalled package throws rather than returning null.
-            ApplicationInfo ai = Application.Context.PackageManager.GetApplicationInfo (tvRecommendation.PackageName, 0);
+            // An uninstalled package throws rather than returning null, which keeps the source name.
+            ApplicationInfo ai = null;
+            try {
+                ai = Application.Context.PackageManager.GetApplicationInfo (tvRecommendation.PackageName, 0);
+            } catch (PackageManager.NameNotFoundException) {
+            }
             if (ai != null) {
                 source = Application.Context.PackageManager.GetApplicationLabel (ai);
             }

@@ -50,11 +50,26 @@ namespace Zenvimex.Play.Droid
             // The bitmap is scaled to exactly the card size, so its aspect ratio can change when
             // the width was clamped.
             var image = new BitmapDrawable(resources, Bitmap.CreateScaledBitmap(bmp, cardWidth, cardHeight, true));
-            var icon = Android.App.Application.Context.PackageManager.GetResourcesForApplication(tvRecommendation.PackageName).GetDrawable(tvRecommendation.BadgeIcon, null);
+            Drawable icon = null;
+            try
+            {
+                icon = Android.App.Application.Context.PackageManager.GetResourcesForApplication(tvRecommendation.PackageName).GetDrawable(tvRecommendation.BadgeIcon, null);
+            }
+            catch (PackageManager.NameNotFoundException)
+            {
+            }
 
             var subtitle = tvRecommendation.SourceName;
-            ApplicationInfo applicationInfo = Android.App.Application.Context.PackageManager.GetApplicationInfo(tvRecommendation.PackageName, 0);
-            // The installed app's label is preferred over the recommendation's source name.
+            ApplicationInfo applicationInfo = null;
+            try
+            {
+                applicationInfo = Android.App.Application.Context.PackageManager.GetApplicationInfo(tvRecommendation.PackageName, 0);
+            }
+            catch (PackageManager.NameNotFoundException)
+            {
+            }
+            // The installed app's label is preferred over the recommendation's source name; an
+            // uninstalled package keeps the source name.
             if (applicationInfo != null)
             {
                 subtitle = Android.App.Application.Context.PackageManager.GetApplicationLabel(applicationInfo);
