@@ -415,11 +415,14 @@ namespace Zenvimex.Play.Droid
 		void ShowHideBlockedMessage()
 		{
 			// The message fades in only when every condition holds: the action button has focus,
-			// the content is not unblocked, there is a valid action, and the message is not
-			// already fully shown. In every other case it fades out, unless it is already hidden.
-			if (_actionButton.HasFocus && _blockedState != ContentBlockedState.Unblocked && ViewModel.ActionOutlet != SynopsisActionType.Invalid && _blockedMessage.Alpha < 1f)
+			// the content is not unblocked, and there is a valid action; a message already fully
+			// shown is left as is. In every other case it fades out, unless it is already hidden.
+			if (_actionButton.HasFocus && _blockedState != ContentBlockedState.Unblocked && ViewModel.ActionOutlet != SynopsisActionType.Invalid)
 			{
-				AnimationUtils.FadeIn(_blockedMessage, ANIMATION_DURATION_MS, 1, null);
+				if (_blockedMessage.Alpha < 1f)
+				{
+					AnimationUtils.FadeIn(_blockedMessage, ANIMATION_DURATION_MS, 1, null);
+				}
 			}
 			else if (_blockedMessage.Alpha > 0f)
 			{

@@ -424,15 +424,18 @@ namespace Zenvimex.Play.Droid
         private void ShowHideBlockedMessage()
         {
             // The notice fades in only when all of these hold: the watch button is focused, the
-            // content is blocked, the action is not a download, the notice is not already fully
-            // shown, and no view switch is running. Any other case fades it out if it is at all
-            // visible.
+            // content is blocked, the action is not a download, and no view switch is running; a
+            // notice already fully shown is left as is. Any other case fades it out if it is at
+            // all visible.
             if (_actionButton.HasFocus
                 && _blockedState != ContentBlockedState.NotBlocked
                 && ViewModel.ActionOutlet != SynopsisActionType.DownloadButton
-                && _blockedMessage.Alpha < 1 && !_viewTransitioning)
+                && !_viewTransitioning)
             {
-                AnimationUtils.FadeIn(_blockedMessage, ANIMATION_DURATION_MS, 1f, null);
+                if (_blockedMessage.Alpha < 1)
+                {
+                    AnimationUtils.FadeIn(_blockedMessage, ANIMATION_DURATION_MS, 1f, null);
+                }
                 return;
             }
 
