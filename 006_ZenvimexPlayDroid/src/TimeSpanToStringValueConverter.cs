@@ -61,7 +61,7 @@ namespace Zenvimex.Play.Droid
             // from just under a minute ago onwards shows as 0 min.
             if (value.TotalMinutes <= -1)
             {
-                return value.ToString(@"\-m\ \m\i\n");
+                return "-" + (int)(-value.TotalMinutes) + " min";
             }
 
             return "0 min";
