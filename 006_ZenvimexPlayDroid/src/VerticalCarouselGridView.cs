@@ -120,13 +120,26 @@ namespace Zenvimex.Play.Droid
         private void HandleFocusChange(View arg1, bool arg2)
         {
             var viewHolder = GetChildViewHolder(arg1);
-            if (OnFocusChange != null && _hasFocus != arg2)
+            if (!arg2)
+            {
+                // A tile losing focus only reports once focus has left the grid.
+                var lostPos = viewHolder.AdapterPosition;
+                Post(() =>
+                {
+                    if (!HasFocus && _hasFocus)
+                    {
+                        _hasFocus = false;
+                        OnFocusChange?.Invoke(this, new OnFocusChangeEventArgs(false, lostPos));
+                    }
+                });
+            }
+            else if (OnFocusChange != null && _hasFocus != arg2)
             {
                 var pos = viewHolder.AdapterPosition;
                 OnFocusChange(this, new OnFocusChangeEventArgs(arg2, pos));
             }
 
-            _hasFocus = arg2;
+            _hasFocus = _hasFocus || arg2;
 
             // Focus-aware holders see every change.
             if (viewHolder is IFocusViewHolder)
