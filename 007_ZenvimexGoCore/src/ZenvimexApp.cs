@@ -889,9 +889,17 @@ namespace Zenvimex.Go.Core
             // guide downloads.
             Task.Run(async () =>
             {
-                // If RefreshEPGAsync throws, the result below is never set and the returned task
-                // never completes.
-                await epgService.RefreshEPGAsync();
+                // If RefreshEPGAsync throws, the result is set to false so the returned task
+                // still completes.
+                try
+                {
+                    await epgService.RefreshEPGAsync();
+                }
+                catch
+                {
+                    epgLoaded.TrySetResult(false);
+                    return;
+                }
 
                 // TrySetResult is used because setting a result twice would throw. A false result
                 // means the EPG did not load, so "live" does not open.
