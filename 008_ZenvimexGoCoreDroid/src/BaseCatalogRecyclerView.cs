@@ -202,7 +202,7 @@ namespace Zenvimex.Go.Core.Droid
             OffsetDescendantRectToMyCoords(viewHolder.ItemView, displayRect);
 
             var top = displayRect.Top + padding.Top;
-            var bottom = Bottom - (displayRect.Bottom - padding.Bottom);
+            var bottom = Height - (displayRect.Bottom - padding.Bottom);
 
             return top >= -1 && bottom >= -1;
         }
