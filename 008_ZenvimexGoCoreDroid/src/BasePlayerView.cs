@@ -225,8 +225,9 @@ namespace Zenvimex.Go.Core.Droid
             if (Player != null)
             {
                 Fragment f = Player as Fragment;
-                // Uses a plain commit, which fails if state has already been saved.
-                _fragmentManager.BeginTransaction().Remove(f).Commit();
+                // Allows state loss because destroy can run after the activity has saved its
+                // state.
+                _fragmentManager.BeginTransaction().Remove(f).CommitAllowingStateLoss();
 
                 Player.Dispose();
                 Player = null;
