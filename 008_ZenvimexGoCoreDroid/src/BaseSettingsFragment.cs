@@ -18,7 +18,7 @@ namespace Zenvimex.Go.Core.Droid
         public override void OnStart()
         {
             (Activity as INavigationActivity).SetActionBarTitle(ViewModel.NavigationTitle);
-            base.OnResume();
+            base.OnStart();
         }
 
         public override void OnStop()
