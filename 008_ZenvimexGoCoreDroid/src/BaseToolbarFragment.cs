@@ -117,9 +117,10 @@ namespace Zenvimex.Go.Core.Droid
             {
                 if (this.parent._menuToolbar != null && this.parent._menuToolbar.Menu != null)
                 {
-                    // Removing any route hides the toolbar outright, even if it still has non-cast
-                    // items.
-                    this.parent._menuToolbar.Visibility = ViewStates.Gone;
+                    // Removing a route hides the toolbar only when it has no visible items left.
+                    this.parent._menuToolbar.Visibility = !this.parent._menuToolbar.Menu.HasVisibleItems
+                        ? ViewStates.Gone
+                        : ViewStates.Visible;
                 }
 
                 base.OnRouteRemoved(router, route);
