@@ -35,7 +35,7 @@ namespace Zenvimex.Go.Core.Droid
             _webView.Settings.SetAppCacheEnabled(true);
             _webView.Settings.DomStorageEnabled = true;
 
-            _webView.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
+            _webView.Settings.MixedContentMode = MixedContentHandling.NeverAllow;
 
             // Links with this scheme are caught by the client and raised as UrlRequest instead of
             // being loaded.
