@@ -244,7 +244,7 @@ namespace Zenvimex.Go.Core.Droid
         private void OnGridCatalogItemsChanged(object sender, PropertyChangedEventArgs e)
         {
             var catalogViewModel = sender as CatalogViewModel;
-            if (catalogViewModel != null && catalogViewModel.Items != null)
+            if (catalogViewModel != null && catalogViewModel.Items != null && GetLayoutManager() is GridLayoutManager)
             {
                 IPhxCatalogItemViewModel previewItem = catalogViewModel.Items.FirstOrDefault();
                 if (previewItem != null)
@@ -270,8 +270,8 @@ namespace Zenvimex.Go.Core.Droid
             float itemWidth = widthId != 0 ? Resources.GetDimension(widthId) : ViewHolderUtils.AbsoluteWidthForTile(item);
 
             // Example: width 1080, tile 300, padding 16 gives floor(1080/316)=3 columns. A tile
-            // wider than the screen gives 0, and the division below then fails.
-            int columns = Math.Min((int)Math.Floor((double)width / (itemWidth + padding)), MAX_HORIZONTAL_TILES);
+            // wider than the screen still gets one column.
+            int columns = Math.Max(1, Math.Min((int)Math.Floor((double)width / (itemWidth + padding)), MAX_HORIZONTAL_TILES));
             (GetLayoutManager() as GridLayoutManager).SpanCount = columns;
 
             // Padding counts when choosing the column count but not here, so the gap is worked out
