@@ -90,7 +90,7 @@ namespace Zenvimex.Go.Core.Droid
                     // touching the view.
                     if(this.myView != null)
                     {
-                        this.myView.Enabled = true;
+                        this.myView.Enabled = this.enabled;
                     }
                 }, 1000);
             }
