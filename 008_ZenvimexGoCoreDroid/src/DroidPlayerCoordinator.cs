@@ -125,7 +125,7 @@ namespace Zenvimex.Go.Core.Droid
                 ViewGroup holder = null;
                 // With no holder for the owner, the player is parked as an orphan and the embed
                 // operation is queued with a null holder.
-                _playerHolders.TryGetValue(epv.DataContext as IPlayerViewModelOwner, out holder);
+                holder = HolderForPlayerViewModelOwner(epv.DataContext as IPlayerViewModelOwner);
                 if (holder == null)
                 {
                     Orphan(epv);
@@ -142,7 +142,11 @@ namespace Zenvimex.Go.Core.Droid
         {
             lock (_orphanLock)
             {
-                _orphanedPlayers.Add(orphan);
+                // A player parked already is not added twice.
+                if (!_orphanedPlayers.Contains(orphan))
+                {
+                    _orphanedPlayers.Add(orphan);
+                }
                 _sweepOrphans.TailRun(
                     SweepOrphans);
             }
