@@ -188,6 +188,17 @@ namespace Zenvimex.Go.Core.Droid
 
             var playerViewModel = (operation as PhxOperation<PlayerViewOperationType, PlayerViewModel>).P;
 
+            // A player view still attached from an earlier load is removed, and its playback
+            // stopped, before the new one is added; the session stays with the new load.
+            if (_playerView != null)
+            {
+                _playerView.Cleanup();
+                this.RemoveView(_playerView);
+                if (_playerView.ViewModel != playerViewModel)
+                    _playerView.ViewModel?.StopPlayback(OBSAFEN.Core.MELVOTRAPlayerStopReason.Canceled);
+                _playerView = null;
+            }
+
             // Navigation is unblocked on load; only the fullscreen transition blocks it.
             ToggleNavigation(false);
             
