@@ -49,6 +49,8 @@ namespace Zenvimex.Go.Core.Droid
 
 		private bool _showCastOverlay;
 
+		private volatile int _pauseGeneration;
+
 		private List<Selection<LiveTVChannelItem>> _liveChannelItems;
 
 		public override View PopoverSourceView => _rootView;
@@ -157,6 +159,8 @@ namespace Zenvimex.Go.Core.Droid
 
 		public override void OnResume()
 		{
+			_pauseGeneration++;
+
 			if (viewModelListener == null)
 				viewModelListener = new MvxPropertyChangedListener(ViewModel);
 
@@ -263,9 +267,12 @@ namespace Zenvimex.Go.Core.Droid
 				// Unregistering is deferred by one second on a background task so a quick pause
 				// and resume does not tear down the player host; it is skipped entirely while an
 				// entitlement check or push message is showing.
+				var pauseGeneration = ++_pauseGeneration;
 				Task.Run(async () =>
 				{
 					await Task.Delay(1000);
+					if (pauseGeneration != _pauseGeneration)
+						return;
 					var presenter = Mvx.Resolve<IPhxEmbeddedViewPresenter>();
 					presenter.UnregisterViewModelAtViewHost<BasePlayerViewModel>(this);
 				});
@@ -407,9 +414,9 @@ namespace Zenvimex.Go.Core.Droid
 			}
 			if (fullscreenRequested || ViewModel.LivePlayerWindowedState == PlayerWindowedState.Fullscreen)
 			{
-				// The fullscreen switch runs off the calling thread so Show can return and the
+				// The fullscreen switch is posted to the UI thread so Show can return and the
 				// player view is attached before the transition starts.
-				Task.Run(async () =>
+				_rootView.Post(async () =>
 				{
 					// If the view model is already fullscreen, only the view is moved; otherwise a
 					// forced toggle asks the view model to change state, which then reaches
