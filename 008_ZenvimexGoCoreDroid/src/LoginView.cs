@@ -181,9 +181,9 @@ namespace Zenvimex.Go.Core.Droid
 
 		void OnHideErrTxtTimerElapsed(object sender, EventArgs e)
 		{
-			// Runs on a timer thread, not the UI thread. Sliding left by the same width the error
-			// moved in returns it off screen.
-			errTxt.Animate().TranslationX(-errXDelta);
+			// Runs on a timer thread, so the animation is posted to the UI thread. Sliding left by
+			// the same width the error moved in returns it off screen.
+			errTxt.Post(() => errTxt.Animate().TranslationX(-errXDelta));
 		}
 
 		void OnError()
