@@ -36,16 +36,17 @@ namespace Zenvimex.Go.Core.Droid
 			base.OnPause ();
 		}
 
-		bool _confirmingExit = false;
+		volatile bool _confirmingExit = false;
 		public override bool IsBackDisabled ()
 		{
 			// The exit prompt runs asynchronously, so this always returns true and the default
 			// back handling never fires; the app only closes through FinishAffinity after a
 			// confirmed exit.
+			if (_confirmingExit)
+				return true;
+			_confirmingExit = true;
 			PhxTask.RunOnBackground(async () =>
 				{
-			        if (!_confirmingExit)
-				        _confirmingExit = true;
 					IExitFlowWorker flowWorker = MvvmCross.Platform.Mvx.Resolve<IFlowFactory>().ResolveFlowWorker<IExitFlowWorker>();
 					IFlowReceipt result = await ((IFlowWorker)flowWorker).ExecuteAsync();
 					if(result.Success && flowWorker.Exit)
