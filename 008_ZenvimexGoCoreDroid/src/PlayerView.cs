@@ -609,6 +609,11 @@ namespace Zenvimex.Go.Core.Droid
                 bottomBarButtons.Orientation = Orientation.Horizontal;
                 container.AddView(bottomBarButtons, new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.MatchParent));
             }
+            else if (bottomBarButtons.Parent == null)
+            {
+                bottomBarButtons.RemoveAllViews();
+                container.AddView(bottomBarButtons, new RelativeLayout.LayoutParams(LayoutParams.WrapContent, LayoutParams.MatchParent));
+            }
 
             View contextView = null;
             switch (control.Type)
