@@ -40,14 +40,19 @@ namespace Zenvimex.Go.Core.Droid
 			return (ItemsSource as IEnumerable<object>).ElementAt(position) is AssetBase ? 0 : 1;
 		}
 
-		public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
+		public override async void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
 		{
 			base.OnBindViewHolder(holder, position);
-			// Only entitlement items on this holder type get the lock; other rows keep whatever
-			// the holder last showed.
+			// Only entitlement items on this holder type get the lock; other rows have it
+			// cleared.
+			var searchHolder = holder as SearchResultMvxRecyclerViewHolder;
+			if(searchHolder != null)
+				searchHolder.ShowKeyIcon = false;
 			if(holder as SearchResultMvxRecyclerViewHolder != null && GetItem(position) is EntitlementBase)
 			{
-				(holder as SearchResultMvxRecyclerViewHolder).ShowKeyIcon = _authSession.ShowEntitlementLockAsync(GetItem(position) as EntitlementBase).Result;
+				var showKeyIcon = await _authSession.ShowEntitlementLockAsync(GetItem(position) as EntitlementBase);
+				if(searchHolder.AdapterPosition == position)
+					searchHolder.ShowKeyIcon = showKeyIcon;
 			}
 
 		}
