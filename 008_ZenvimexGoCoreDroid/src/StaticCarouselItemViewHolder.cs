@@ -208,6 +208,8 @@ namespace Zenvimex.Go.Core.Droid
         {
             if (_imageView != null)
             {
+                Picasso.With(_imageView.Context).CancelRequest(_imageView);
+
                 if (item.Image != null && !string.IsNullOrEmpty(item.Image.ImageUrl))
                 {
                     if (item.Image.ImageSource.Provider() == ImageSourceProvider.Resource)

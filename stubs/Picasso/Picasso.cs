@@ -19,6 +19,13 @@ namespace Square.Picasso
         public static Picasso With(Context context) => Singleton;
 
         public RequestCreator Load(string path) => new RequestCreator(path);
+
+        /// <summary>
+        /// A request here is done as soon as it is made, so none is left pending for the view.
+        /// </summary>
+        public void CancelRequest(ImageView view)
+        {
+        }
     }
 
     public sealed partial class RequestCreator : Java.Lang.Object

@@ -91,6 +91,7 @@ namespace Phoenix.Platform.Droid
             var url = Url(value);
             if (string.IsNullOrEmpty(url))
             {
+                Picasso.With(target.Context).CancelRequest(target);
                 target.SetImageDrawable(null);
                 return;
             }
