@@ -306,11 +306,12 @@ namespace Zenvimex.Play.Droid
 			//Play/pause toggle while the behavior controls are visible
 			if (PlayerControlState == PlayerControlState.Playing || PlayerControlState == PlayerControlState.Paused)
 			{
-				// Centre is handled on both down and up here, so in playing or paused states each
-				// press triggers PlayPauseCommand twice.
+				// Centre is taken on both down and up, and acted on only on key-down, so in playing
+				// or paused states each press triggers PlayPauseCommand once.
 				if (e.KeyCode == Keycode.DpadCenter)
 				{
-					PlayPauseCommand.Execute(null);
+					if (e.Action == KeyEventActions.Down)
+						PlayPauseCommand.Execute(null);
 					rtn = true;
 				}
 			}

@@ -238,7 +238,7 @@ namespace Zenvimex.Play.Droid
                     handled = true;
                     PlayPauseCommand.Execute(null);
                 }
-                else if (e.KeyCode == Keycode.DpadCenter)
+                else if (!handled && e.KeyCode == Keycode.DpadCenter)
                 {
                     if (_programList.HasFocus)
                     {
