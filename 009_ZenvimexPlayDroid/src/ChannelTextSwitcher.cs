@@ -95,7 +95,7 @@ namespace Zenvimex.Play.Droid
                     SetAnimatedChannelDisplay();
                     return true;
                 }
-                if (e.KeyCode == Keycode.DpadRight && _selectedIndex < _channels.Count-1)
+                if (e.KeyCode == Keycode.DpadRight && _channels != null && _selectedIndex < _channels.Count-1)
                 {
                     _selectedIndex++;
                     _ts.SetInAnimation(Context, Resource.Animation.slide_in_right);
