@@ -300,7 +300,7 @@ namespace Zenvimex.Play.Droid
             {
                 e.Handled = true;
             }
-            else if (e.Event.Action == KeyEventActions.Down && e.Event.KeyCode == Keycode.DpadCenter || e.Event.KeyCode == Keycode.DpadUp || e.Event.KeyCode == Keycode.DpadDown)
+            else if (e.Event.Action == KeyEventActions.Down && (e.Event.KeyCode == Keycode.DpadCenter || e.Event.KeyCode == Keycode.DpadUp || e.Event.KeyCode == Keycode.DpadDown))
             {
                 HandleInput(NavigationInput.ENTER);
                 e.Handled = true;
