@@ -52,7 +52,15 @@ namespace Zenvimex.Play.Droid
         /// </summary>
         private string GetPackageVersion(string version)
         {
-            var info = Android.App.Application.Context.PackageManager.GetPackageInfo(version, 0);
+            Android.Content.PM.PackageInfo info;
+            try
+            {
+                info = Android.App.Application.Context.PackageManager.GetPackageInfo(version, 0);
+            }
+            catch (Android.Content.PM.PackageManager.NameNotFoundException)
+            {
+                return "";
+            }
 
             if (info != null)
             {

@@ -47,7 +47,15 @@ namespace Zenvimex.Play.Droid
         /// </summary>
         private string GetPackageVersion(string version)
         {
-            var package = Application.Context.PackageManager.GetPackageInfo(version, 0);
+            Android.Content.PM.PackageInfo package;
+            try
+            {
+                package = Application.Context.PackageManager.GetPackageInfo(version, 0);
+            }
+            catch (Android.Content.PM.PackageManager.NameNotFoundException)
+            {
+                return "";
+            }
             if (package != null) return package.VersionName;
             return ("");
         }
