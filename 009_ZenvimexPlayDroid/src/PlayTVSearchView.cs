@@ -213,7 +213,7 @@ namespace Zenvimex.Play.Droid
             {
                 // Term stays null unless the text exactly matches a suggested term; the null is
                 // passed on to the search command.
-                term = _searchTerms.FirstOrDefault(arg => arg.Identifier.Term.Equals(_searchView.Text));
+                term = _searchTerms?.FirstOrDefault(arg => arg.Identifier.Term.Equals(_searchView.Text));
             }
             // The 100 ms delay runs on a thread-pool thread, so PerformSearch is not on the UI
             // thread.
