@@ -37,6 +37,11 @@ namespace Zenvimex.Play.Droid
                 imageWidth = overrideImage.Width;
                 imageHeight = overrideImage.Height;
             }
+            else if (imageHeight <= 0 && tvRecommendation.ContentImage != null)
+            {
+                imageWidth = tvRecommendation.ContentImage.Width;
+                imageHeight = tvRecommendation.ContentImage.Height;
+            }
 
             var cardHeight = resources.GetDimensionPixelSize(Resource.Dimension.carousel_catalog_item_height);
             // Integer arithmetic. Example: 640x360 at card height 300 gives 640 × 300 / 360 = 533.
