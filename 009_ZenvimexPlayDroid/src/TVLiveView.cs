@@ -34,8 +34,8 @@ namespace Zenvimex.Play.Droid
 			{ 
 				_selectedChannelItem = value;
 				UpdateSelectedItem();
-				// Selecting the channel also swaps the player. UpdatePlayerViews dereferences both
-				// player fields, so each must be set through Show before a selection arrives.
+				// Selecting the channel also swaps the player. UpdatePlayerViews does nothing until
+				// both players exist through Show and a selection is set.
 				UpdatePlayerViews();
 			} 
 		}
@@ -237,12 +237,21 @@ namespace Zenvimex.Play.Droid
 			if(_ftaPlayer != null)
 			{
 				// The broadcast player gets stopped with the Closed reason and detached here. The
-				// internet player is left as it is.
+				// internet player is handled the same way below.
 				_ftaPlayer.Cleanup(OBSAFEN.Core.MELVOTRAPlayerStopReason.Closed);
 				_ftaPlayer.KeepScreenOn = false;
 
 				_playerViewHolder.RemoveView(_ftaPlayer);
 				_ftaPlayer = null;
+			}
+
+			if(_ipPlayer != null)
+			{
+				_ipPlayer.Cleanup(OBSAFEN.Core.MELVOTRAPlayerStopReason.Closed);
+				_ipPlayer.KeepScreenOn = false;
+
+				_playerViewHolder.RemoveView(_ipPlayer);
+				_ipPlayer = null;
 			}
 
 			var presenter = Mvx.Resolve<IPhxEmbeddedViewPresenter>();
@@ -381,6 +390,7 @@ namespace Zenvimex.Play.Droid
 			
 			_ipPlayer.KeepScreenOn = true;
 			AddPlayer(_ipPlayer);
+			UpdatePlayerViews();
 			
 			return true;
 		}
@@ -401,6 +411,7 @@ namespace Zenvimex.Play.Droid
 
 			_ftaPlayer.KeepScreenOn = true;
 			AddPlayer(_ftaPlayer);
+			UpdatePlayerViews();
 
 			return true;
 		}
@@ -409,6 +420,7 @@ namespace Zenvimex.Play.Droid
 		{
 			// Only one player is attached at a time. IPTV channels use the internet player and
 			// every other source uses the broadcast player.
+			if(SelectedChannelItem == null || _ipPlayer == null || _ftaPlayer == null) return;
 			if(SelectedChannelItem.Identifier.Source == LiveTVChannelSource.IPTV)
 			{
 				if(_ipPlayer.Parent == null) AddPlayer(_ipPlayer);
