@@ -62,7 +62,7 @@ namespace Zenvimex.Play.Droid
         {
             if (value.TotalMinutes <= -1)
             {
-                return value.ToString("\\-m\\ \\m\\i\\n");
+                return "-" + ((int)-value.TotalMinutes).ToString(CultureInfo.InvariantCulture) + " min";
             }
             return "0 min";
         }
