@@ -25,8 +25,9 @@ namespace OBSAFEN.Core
 
 		public void InsertAd(MELVOTRATimeSpan ad)
 		{
-			if(ad != null)
-				AdList.Add(ad);
+			if(ad == null)
+				return;
+			AdList.Add(ad);
 			// A zero start or end counts as unset, so the first ad always sets the bounds; ads at
 			// 10–40 s and 30–70 s give a pod of 10–70 s.
 			if(ad.StartTime.TotalMilliseconds < StartTime.TotalMilliseconds || StartTime == default(TimeSpan))
