@@ -120,6 +120,7 @@ namespace OBSAFEN.Core
 
 		public void Reset()
 		{
+			CurrentAd = null;
 			_totalAdsDuration = TimeSpan.Zero;
 			_alreadyWatchedAdsDuration = TimeSpan.Zero;
 			PlayerPosition = TimeSpan.MinValue;
@@ -180,8 +181,8 @@ namespace OBSAFEN.Core
 				{
 					// look if one ad or more are ended, to set current ad to null
 					var endingAd = _adList.Find(x => x.EndTime == CurrentAd.EndTime && x.State == OBSAFENCuepointState.ENDING);
-					// The pod search matches any ENDING ad in any pod, whatever its end time.
-					var endingAdInAdPod = MELVOTRAAdPod.GetAdFromAdPodList(_adList.OfType<MELVOTRAAdPod>(), x => x.State == OBSAFENCuepointState.ENDING);
+					// The pod search matches an ENDING ad in any pod that ends with the current ad.
+					var endingAdInAdPod = MELVOTRAAdPod.GetAdFromAdPodList(_adList.OfType<MELVOTRAAdPod>(), x => x.EndTime == CurrentAd.EndTime && x.State == OBSAFENCuepointState.ENDING);
 					if (endingAd != null || endingAdInAdPod != null)
 					{
 						CurrentAd = null;
@@ -205,10 +206,11 @@ namespace OBSAFEN.Core
 		#region private helpers 
 		bool IsPositionWithinTimeRange(MELVOTRATimeSpan timeRange, TimeSpan position)
 		{
-			// Unlike the manager's check, the end is inclusive here and a negative start does not
-			// wait for a known duration.
+			// Unlike the manager's check, the end is inclusive here; a negative start still
+			// waits for a known duration.
 			return (position >= timeRange.StartTime && position <= timeRange.EndTime) || (
 								timeRange.StartTime.TotalMilliseconds < 0 && //this is a negative AD
+								PlayerDuration != TimeSpan.MinValue &&
 								PlayerDuration + timeRange.StartTime < position
 							  );
 		}

@@ -123,8 +123,11 @@ namespace Zenvimex.Tests.OBSAFEN
             Assert.Equal(TimeSpan.FromSeconds(10), positions.AdPosition);
             Assert.Equal(TimeSpan.FromSeconds(540), positions.ContentPosition);
 
+            // A reset leaves no ad current, so the next stream's position is its content's.
             positions.Reset();
             Assert.Equal(TimeSpan.Zero, positions.ContentDuration);
+            positions.PlayerPosition = TimeSpan.FromSeconds(5);
+            Assert.Equal(TimeSpan.Zero, positions.AdPosition);
         }
     }
 
