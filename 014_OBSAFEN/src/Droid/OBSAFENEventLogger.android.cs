@@ -147,11 +147,11 @@ namespace OBSAFEN.Droid
 
 		string ExportInternalError(string type, Java.Lang.Exception e)
 		{
-			return string.Format("internalError [" + SessionTimeString() + ", " + type + "]" + e);
+			return "internalError [" + SessionTimeString() + ", " + type + "]" + e;
 		}
         string ExportInternalError(string type, Exception e)
         {
-            return string.Format("internalError [" + SessionTimeString() + ", " + type + "]" + e);
+            return "internalError [" + SessionTimeString() + ", " + type + "]" + e;
         }
 
 		string StateString(int state)
