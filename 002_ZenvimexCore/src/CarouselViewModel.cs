@@ -834,7 +834,7 @@ namespace Zenvimex.Core
 			}
 
 			// ================================
-			// 	STV-373 – CONCURRENCY OPTIMIZING
+			// 	CONCURRENCY OPTIMIZING
 			// ================================
 			Action firstProcess = async () => {
 				// Fetch all carousel dependent values used in the future updates.
@@ -896,7 +896,7 @@ namespace Zenvimex.Core
 			}
 
 			// ================================
-			// 	STV-373 – END
+			// 	CONCURRENCY OPTIMIZING – END
 			// ================================
 			if (!Mvx.Resolve<IPhxBehaviours>().BoolBehaviourForKey("unmerged_page_bundle"))
 				Mvx.Resolve<IPhxBackgroundThreadDispatcher>().RequestBackgroundThreadAction (async () => {

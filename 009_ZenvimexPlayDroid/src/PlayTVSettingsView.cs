@@ -35,7 +35,7 @@ namespace Zenvimex.Play.Droid
 
             _settingsList = view.FindViewById<VerticalCarouselGridView>(Resource.Id.listSettings);
 
-            // Ensure focus out is allowed for all. Refer to JIRA 10784.
+            // Ensure focus out is allowed for all.
             var layoutManager = _settingsList.GetLayoutManager() as GridLayoutManager;
             // Lets focus leave the list in both directions.
             layoutManager.SetFocusOutAllowed(true, true);
