@@ -16,7 +16,7 @@ namespace Zenvimex.Tests.Core
     public class ContinueWatchingTests
     {
         [Fact]
-        public async Task G18_ProgressSavedThroughTheServiceIsReadBackAndFillsTheOnDemandRail()
+        public async Task ProgressSavedThroughTheServiceIsReadBackAndFillsTheOnDemandRail()
         {
             var host = Start();
             var messenger = Mvx.Resolve<IMvxMessenger>();

@@ -42,7 +42,7 @@ namespace Zenvimex.Tests.Core
         }
 
         [Fact]
-        public async Task G15_AnEntitledViewerWithinTheirLevelMayWatchWithoutAPin()
+        public async Task AnEntitledViewerWithinTheirLevelMayWatchWithoutAPin()
         {
             SignedIn();
             var worker = Worker(Asset());

@@ -20,7 +20,7 @@ namespace Zenvimex.Tests.Core
         static IMvxViewModel Instance(MvxViewModelRequest request) => ((MvxViewModelInstanceRequest)request).ViewModelInstance;
 
         [Fact]
-        public async Task G5_TheAppStartsOnMainAndARouteOpensItsTabInTheMainDeck()
+        public async Task TheAppStartsOnMainAndARouteOpensItsTabInTheMainDeck()
         {
             var (navigation, views) = NavigationTestApp.Start();
             var targets = new List<string>();

@@ -35,7 +35,7 @@ namespace Zenvimex.Tests.Core
         }
 
         [Fact]
-        public async Task G23_TheRightPinPassesOfflineAgainstThePinSetEarlierAndTheScreenCloses()
+        public async Task TheRightPinPassesOfflineAgainstThePinSetEarlierAndTheScreenCloses()
         {
             await SignedInWithPin("1234");
             var (receipt, pin) = await Open(PinFlowOperation.Validate);

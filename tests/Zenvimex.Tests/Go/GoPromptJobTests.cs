@@ -6,7 +6,7 @@ using Xunit;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The Go app's prompt jobs (G29's accept dialog, G36) through the host, from the app's start against the server
+    /// The Go app's prompt jobs (the terms' accept dialog, choosing a set-top box) through the host, from the app's start against the server
     /// stand-in.
     /// </summary>
     public class GoPromptJobTests
@@ -18,7 +18,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G36_AUserWithTwoSetTopBoxesPicksOneFromThePopoverAndDismissingItRecordsNothing()
+        public void AUserWithTwoSetTopBoxesPicksOneFromThePopoverAndDismissingItRecordsNothing()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -44,7 +44,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G29_APromptsFooterOpensTheTermsToAcceptOrDeclineAndBackClosesThemUnanswered()
+        public void APromptsFooterOpensTheTermsToAcceptOrDeclineAndBackClosesThemUnanswered()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {

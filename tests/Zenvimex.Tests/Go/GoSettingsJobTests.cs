@@ -9,7 +9,7 @@ using Zenvimex.API.Authentication;
 namespace Zenvimex.Tests.Go
 {
     /// <summary>
-    /// The Go app's settings jobs (G4, G21 to G30) through the host, from the app's start against
+    /// The Go app's settings jobs through the host, from the app's start against
     /// the server stand-in, each with a harmless mistake first.
     /// </summary>
     public class GoSettingsJobTests
@@ -63,7 +63,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G21_G26_G27_G29_TheHubListsTheBundlesEntriesAndOpensHelpPrivacyAndTheTerms()
+        public void TheHubListsTheBundlesEntriesAndOpensHelpPrivacyAndTheTerms()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
@@ -90,7 +90,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G22_G23_AWrongPinTellsTheAttemptsLeftTheRightOneOpensParentalControlsWhichSwitchOffAndChangeThePin()
+        public void AWrongPinTellsTheAttemptsLeftTheRightOneOpensParentalControlsWhichSwitchOffAndChangeThePin()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
@@ -119,7 +119,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G23_AUserWithoutAPinCreatesOneConfirmingItAfterAMismatchAndGetsParentalControls()
+        public void AUserWithoutAPinCreatesOneConfirmingItAfterAMismatchAndGetsParentalControls()
         {
             using (var host = SignedInSettings("carol", "meadowlark3"))
             {
@@ -140,7 +140,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G23_G24_G25_AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptTheMobileQualityIsChosenAndRemovingThisDeviceSignsOut()
+        public void AForgottenPinIsMailedADeviceIsRemovedAfterItsPromptTheMobileQualityIsChosenAndRemovingThisDeviceSignsOut()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {
@@ -175,7 +175,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G4_AtTheDeviceLimitSignInOffersTheDevicesToReplace()
+        public void AtTheDeviceLimitSignInOffersTheDevicesToReplace()
         {
             using (var host = AndroidHost.Host.Start("go"))
             {
@@ -197,7 +197,7 @@ namespace Zenvimex.Tests.Go
         }
 
         [Fact]
-        public void G28_G30_FeedbackNeedsAnEmailAndReachesTheServerSignOutAsksThenGoesBackToTheGate()
+        public void FeedbackNeedsAnEmailAndReachesTheServerSignOutAsksThenGoesBackToTheGate()
         {
             using (var host = SignedInSettings("anna", "sunflower42"))
             {

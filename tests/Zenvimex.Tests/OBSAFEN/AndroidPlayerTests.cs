@@ -104,7 +104,7 @@ namespace Zenvimex.Tests.OBSAFEN
         [InlineData(MELVOTRAStreamType.DASH, typeof(DashMediaSource), 30, true)]
         [InlineData(MELVOTRAStreamType.SMOOTHSTREAM, typeof(SsMediaSource), 45, true)]
         [InlineData(MELVOTRAStreamType.Mp4VoD, typeof(ExtractorMediaSource), 90, false)]
-        public void G15_PlayLoadsTheItemAndPlaysFromItsResumePoint(MELVOTRAStreamType type, Type sourceType, double resumeFrom, bool autoPlay)
+        public void PlayLoadsTheItemAndPlaysFromItsResumePoint(MELVOTRAStreamType type, Type sourceType, double resumeFrom, bool autoPlay)
         {
             var player = Exo();
             var url = Media("stream", 600);
@@ -128,7 +128,7 @@ namespace Zenvimex.Tests.OBSAFEN
         [Theory]
         [InlineData(true, 120, MELVOTRAPlayerStatus.PLAYING)]
         [InlineData(false, 45, MELVOTRAPlayerStatus.PAUSED)]
-        public void G15_ASeekLandsWhereAskedAndPlaybackGoesOnAsBefore(bool playing, double target, MELVOTRAPlayerStatus after)
+        public void ASeekLandsWhereAskedAndPlaybackGoesOnAsBefore(bool playing, double target, MELVOTRAPlayerStatus after)
         {
             var player = Exo();
             var item = Item(Media("seek.m3u8", 600), MELVOTRAStreamType.HLS);
@@ -155,7 +155,7 @@ namespace Zenvimex.Tests.OBSAFEN
         }
 
         [Fact]
-        public void G15_PauseAndResumeKeepThePosition()
+        public void PauseAndResumeKeepThePosition()
         {
             var player = Exo();
             var item = Item(Media("pause.m3u8", 600), MELVOTRAStreamType.HLS);
@@ -176,7 +176,7 @@ namespace Zenvimex.Tests.OBSAFEN
         }
 
         [Fact]
-        public void G15_ReachingTheEndStopsThePlayerAtTheEnd()
+        public void ReachingTheEndStopsThePlayerAtTheEnd()
         {
             var player = Exo();
             TimeSpan positionWhenStopped = TimeSpan.MinValue;
@@ -193,7 +193,7 @@ namespace Zenvimex.Tests.OBSAFEN
         }
 
         [Fact]
-        public void G16_AStreamThatCannotLoadReportsThePlayersError()
+        public void AStreamThatCannotLoadReportsThePlayersError()
         {
             var player = Exo();
             player.Play(Item("http://media.invalid/b.mpd", MELVOTRAStreamType.DASH));
@@ -208,7 +208,7 @@ namespace Zenvimex.Tests.OBSAFEN
         }
 
         [Fact]
-        public void P10_AFreeToAirChannelPlaysOnceTheTvInputHasItsVideo()
+        public void AFreeToAirChannelPlaysOnceTheTvInputHasItsVideo()
         {
             var player = Host(new XSUFTATVPlayer());
             Assert.True(Done(player.Play(Item(Channel, MELVOTRAStreamType.FREE_TO_AIR))));
@@ -227,7 +227,7 @@ namespace Zenvimex.Tests.OBSAFEN
         [InlineData(VideoUnavailableReason.Buffering, MELVOTRAPlayerStatus.BUFFERING, null)]
         [InlineData(VideoUnavailableReason.WeakSignal, MELVOTRAPlayerStatus.STOPPED, "PE8003")]
         [InlineData(VideoUnavailableReason.Unknown, MELVOTRAPlayerStatus.STOPPED, "PE8100")]
-        public void P10_AFreeToAirChannelWithoutVideoWaitsOrReportsAnError(VideoUnavailableReason reason, MELVOTRAPlayerStatus status, string errorCode)
+        public void AFreeToAirChannelWithoutVideoWaitsOrReportsAnError(VideoUnavailableReason reason, MELVOTRAPlayerStatus status, string errorCode)
         {
             var player = Host(new XSUFTATVPlayer());
             player.Play(Item(Channel, MELVOTRAStreamType.FREE_TO_AIR));

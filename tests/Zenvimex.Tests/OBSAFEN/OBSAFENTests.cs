@@ -23,7 +23,7 @@ namespace Zenvimex.Tests.OBSAFEN
         }
 
         [Fact]
-        public void O1_OverlappingAdsFormOnePodWhoseStateFollowsThePosition()
+        public void OverlappingAdsFormOnePodWhoseStateFollowsThePosition()
         {
             var (manager, events) = Manager(Ad(10, 40), Ad(30, 70));
             var states = new List<OBSAFENCuepointState>();
@@ -90,7 +90,7 @@ namespace Zenvimex.Tests.OBSAFEN
     public class StreamPositionManagerTests
     {
         [Fact]
-        public void O3_ContentPositionAndDurationLeaveTheAdsOut()
+        public void ContentPositionAndDurationLeaveTheAdsOut()
         {
             var duration = TimeSpan.FromSeconds(630);
             var cuepoints = new List<MELVOTRACuePoint>
@@ -134,7 +134,7 @@ namespace Zenvimex.Tests.OBSAFEN
     public class SeekStateMachineTests
     {
         [Fact]
-        public void O2_OneSeekEndedPerSeekWithoutWaitingForTheHandler()
+        public void OneSeekEndedPerSeekWithoutWaitingForTheHandler()
         {
             var machine = new MELVOTRASeekStateMachine();
             var gate = new ManualResetEventSlim();
@@ -175,7 +175,7 @@ namespace Zenvimex.Tests.OBSAFEN
     public class AsyncLockTests
     {
         [Fact]
-        public async Task O4_OneHolderAtATime()
+        public async Task OneHolderAtATime()
         {
             var asyncLock = new MELVOTRAAsyncLock();
             var first = await asyncLock.LockAsync();
