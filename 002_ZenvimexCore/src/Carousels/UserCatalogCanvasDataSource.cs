@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using UnityMvx = MvvmCross.Platform.Mvx;
+using MvvmCross.Platform;
 
 namespace Zenvimex.Core.Carousels
 {
@@ -16,7 +16,7 @@ namespace Zenvimex.Core.Carousels
 
         public UserCatalogCanvasDataSource(Uri sourceUri)
         {
-            _userCatalogService = UnityMvx.Resolve<IUserCatalogService>();
+            _userCatalogService = Mvx.Resolve<IUserCatalogService>();
             _sourceUri = sourceUri;
         }
 
