@@ -75,17 +75,17 @@ namespace Zenvimex.Core.Carousels
 
             var cachedCatalogData = _userCatalogDataSourceCache.Fetch(_catalogType);
 
-            // Despite its name, true means the data came from the service, not the cache.
-            var fetchFromCache = false;
+            // True when the data came from the service, not the cache.
+            var fetchedFromService = false;
             if (cachedCatalogData == null || cachedCatalogData.Count == 0)
             {
-                fetchFromCache = true;
+                fetchedFromService = true;
                 cachedCatalogData = await _continueWatchingService.FetchCatalogData(_catalogType, _sourceUri, _baseData.Limit);
             }
 
             // Only ContinueWatching and Archived results from the service are cached, and only
             // when non-empty.
-            if ((_catalogType == PhxCatalogType.ContinueWatching || _catalogType == PhxCatalogType.Archived) && cachedCatalogData != null && cachedCatalogData.Count > 0 && fetchFromCache)
+            if ((_catalogType == PhxCatalogType.ContinueWatching || _catalogType == PhxCatalogType.Archived) && cachedCatalogData != null && cachedCatalogData.Count > 0 && fetchedFromService)
             {
                 _userCatalogDataSourceCache.Cache(cachedCatalogData, _catalogType);
             }

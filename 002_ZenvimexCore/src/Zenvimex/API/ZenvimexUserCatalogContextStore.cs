@@ -101,13 +101,12 @@ namespace Zenvimex.API
 			    _syncTokens = new List<UserCatalog>();
 
 		    var changedTokens = new List<UserCatalog>();
-		    // Despite the names, "added" holds old tokens that are now gone and "removed" holds
-		    // new ones. Both go into changedTokens, so the labels do not affect the outcome.
-		    // Matching is on Token only.
-		    var added = _syncTokens.Where(syncToken => !newTokens.Any(token => token.Token == syncToken.Token)).ToList();
-		    var removed = newTokens.Where(token => !_syncTokens.Any(syncToken => token.Token == syncToken.Token)).ToList();
-		    changedTokens.AddRange(added);
+		    // "removed" holds old tokens that are now gone and "added" holds new ones; both go into
+		    // changedTokens. Matching is on Token only.
+		    var removed = _syncTokens.Where(syncToken => !newTokens.Any(token => token.Token == syncToken.Token)).ToList();
+		    var added = newTokens.Where(token => !_syncTokens.Any(syncToken => token.Token == syncToken.Token)).ToList();
 		    changedTokens.AddRange(removed);
+		    changedTokens.AddRange(added);
 
 		    // The diff above reads _syncTokens outside the lock; only the swap itself is guarded.
 		    using (await _syncTokenLock.LockAsync())
