@@ -153,7 +153,7 @@ namespace Zenvimex.Play.Core
                 return;
             }
             var chList = new List<string>(); // To store the channel LCNs in local storage
-            bool sameOrder = true;
+            bool hasChanged = true;
             foreach (var group in Channels)
             {
                 // One LCN per group, in slot order; e.g. groups with selections "2", "21" and "7"
@@ -163,14 +163,14 @@ namespace Zenvimex.Play.Core
             var chString = string.Join(",", chList);
 
 
-            string[] oldLCNs = new string[]{};
+            string[] oldChannelIds = new string[]{};
             if (!string.IsNullOrEmpty(_appSettings.PreferredLCNList))
             {
                 var oldLcns = _appSettings.PreferredLCNList.Split(',');
                 var newLcns = chString.Split(',');
 
                 // checking if LCN positions have changed
-                sameOrder = oldLcns.Union(newLcns).Except(oldLcns.Intersect(newLcns)).Any();
+                hasChanged = oldLcns.Union(newLcns).Except(oldLcns.Intersect(newLcns)).Any();
 
                 // Checking if LCN slot has changed, if yes then add the ChannelIDs for that slot
                 var changedLCNs = oldLcns.Except(newLcns);
@@ -185,8 +185,8 @@ namespace Zenvimex.Play.Core
                     // A channel can appear in more than one group, so ids are made unique before
                     // they are sent.
                     var uniqueChCollection = channels.UniqueBy(c => c.ChannelId);
-                    // Despite its name, this holds channel ids of the dropped LCNs, not LCNs.
-                    oldLCNs = uniqueChCollection.Select(c => c.ChannelId).ToArray();
+                    // The channel ids of the dropped LCNs.
+                    oldChannelIds = uniqueChCollection.Select(c => c.ChannelId).ToArray();
                 }
             }
 
@@ -197,7 +197,7 @@ namespace Zenvimex.Play.Core
             // Send a message that the scannable channel list has changed
             if (_mvxMessenger.HasSubscriptionsFor<ScanChannelChangeMessage>())
             {
-                _mvxMessenger.Publish<ScanChannelChangeMessage>(new ScanChannelChangeMessage(this, sameOrder, oldLCNs));
+                _mvxMessenger.Publish<ScanChannelChangeMessage>(new ScanChannelChangeMessage(this, hasChanged, oldChannelIds));
             }
             await base.Finalize();
 		}

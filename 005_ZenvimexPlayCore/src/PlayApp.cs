@@ -502,13 +502,12 @@ namespace Zenvimex.Play.Core
                 DeckBackStack = true
             } );
 
-            // Despite the variable name, this holds the non-TV ForceUpdateViewModel on phones and
-            // tablets.
-            var updateTypeTV = props.DeviceFormFactor == FormFactor.TV ? typeof( PlayTVForceUpdateViewModel ) : typeof( ForceUpdateViewModel );
+            // The TV's ForceUpdateViewModel on a TV, the non-TV one on phones and tablets.
+            var forceUpdateViewModelType = props.DeviceFormFactor == FormFactor.TV ? typeof( PlayTVForceUpdateViewModel ) : typeof( ForceUpdateViewModel );
 
             service.AddNavigableViewModel( "force_update", new PhxNavigableViewModelConfig
             {
-                Type = updateTypeTV,
+                Type = forceUpdateViewModelType,
                 DefaultPresentationType = PhxNavigationPresentationType.Presentation,
                 Decks = new List<string> { "dialog_deck" },
                 DeckPresented = false,
