@@ -65,12 +65,12 @@ namespace Zenvimex.Core
         private void ToggleExpandChannelCommandExecute(Selection<FAQItem> sel)
         {
             // Found before toggling so that the previously open item can be collapsed.
-            var previousEnhance = FAQItems.FirstOrDefault(x => x.Identifier.IsExpanded == true);
+            var previouslyExpanded = FAQItems.FirstOrDefault(x => x.Identifier.IsExpanded == true);
             sel.Identifier.IsExpanded = !sel.Identifier.IsExpanded;
             // Skipped when the same item is tapped again, so it just toggles closed.
-            if (previousEnhance != null && previousEnhance != sel)
+            if (previouslyExpanded != null && previouslyExpanded != sel)
             {
-                previousEnhance.Identifier.IsExpanded = false;
+                previouslyExpanded.Identifier.IsExpanded = false;
             }
             SelectedItem = sel;
         }

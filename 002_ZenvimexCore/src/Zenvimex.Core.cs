@@ -105,7 +105,7 @@ namespace Zenvimex.Core
         /// <summary>
         /// isBlocked defaults to true when the caller leaves it out.
         /// </summary>
-        Task<List<AssetBase>> FetchYamlAssets(string programId, bool isBlocked = true);
+        Task<List<AssetBase>> FetchYmalAssets(string programId, bool isBlocked = true);
 
         Task<List<AssetBase>> FetchDiscoveryAssets(Uri RID);
 

@@ -98,7 +98,7 @@ namespace Zenvimex.Core
             return FetchAssetsAsync("rec/otherseasons", new Dictionary<string, string> { { "programId", programId } });
         }
 
-        public Task<List<AssetBase>> FetchYamlAssets(string programId, bool isBlocked = true)
+        public Task<List<AssetBase>> FetchYmalAssets(string programId, bool isBlocked = true)
         {
             return FetchAssetsAsync("rec/ymal", new Dictionary<string, string>
             {

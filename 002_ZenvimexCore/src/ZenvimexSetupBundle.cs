@@ -942,8 +942,8 @@ namespace Zenvimex.Core
 						} else {
 
 							var specialFoldersService = Mvx.Resolve<ISpecialFoldersService> ();
-							var plistSharePath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
-							var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (plistSharePath);
+							var resourcesFolderPath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
+							var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (resourcesFolderPath);
 							var text = await (await bundleFolder.GetFileAsync ("setup.json")).ReadAllTextAsync ();
 							var root = JObject.Parse (text);
 							var tmp = root [serviceID] ["faq"];
@@ -1059,8 +1059,8 @@ namespace Zenvimex.Core
 						} else {
 
 							var specialFoldersService = Mvx.Resolve<ISpecialFoldersService> ();
-							var plistSharePath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
-							var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (plistSharePath);
+							var resourcesFolderPath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
+							var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (resourcesFolderPath);
 							var text = await (await bundleFolder.GetFileAsync ("setup.json")).ReadAllTextAsync ();
 							var root = JObject.Parse (text);
 							// Serialising the terms token gives a quoted, escaped JSON string.
@@ -1104,8 +1104,8 @@ namespace Zenvimex.Core
 			// before the file exists. The FAQ and terms fetchers read that file.
 			Mvx.Resolve<IPhxBackgroundThreadDispatcher> ().RequestBackgroundThreadAction (async () => { 
 				var specialFoldersService = Mvx.Resolve<ISpecialFoldersService> ();
-				var plistSharePath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
-				var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (plistSharePath);
+				var resourcesFolderPath = specialFoldersService.GetOrCreateSpecialFolderPath (SpecialFolderType.Resources);
+				var bundleFolder = await FileSystem.Current.GetFolderFromPathAsync (resourcesFolderPath);
 				var jsonText = JsonConvert.SerializeObject (value);
 				await (await bundleFolder.CreateFileAsync ("setup.json", CreationCollisionOption.ReplaceExisting)).WriteAllTextAsync (jsonText);
 			});

@@ -302,7 +302,7 @@ namespace Zenvimex.Go.Core
             var progress = await _continueWatchingService.CompletionForAssetAsync(asset);
             var onWatchlist = _authSession.IsAuthenticated && await _userCatalogService.IsAssetInCatalog(asset, await WatchlistAsync());
             var locked = await _authSession.ShowEntitlementLockAsync(asset);
-            var ymal = string.IsNullOrEmpty(asset.ProgramId) ? new List<AssetBase>() : await _discoveryService.FetchYamlAssets(asset.ProgramId);
+            var ymal = string.IsNullOrEmpty(asset.ProgramId) ? new List<AssetBase>() : await _discoveryService.FetchYmalAssets(asset.ProgramId);
             var episodes = asset.ContentType == ContentItemType.TV_SHOW ? EpisodesBySeason(asset) : null;
             if (episodes != null)
             {
