@@ -132,8 +132,8 @@ namespace Zenvimex.Core
 							// The stream key is the API connection name in upper case followed by
 							// the quality. MEDIUM is mapped to HIGH, so for example "WIFI" with
 							// MEDIUM gives "WIFIHIGH".
-							string rawqual = settings.VideoQualityForConnectionType(props.ConnectionType).ToString();
-							string suffix = rawqual == "MEDIUM" ? "HIGH" : rawqual;
+							string videoQuality = settings.VideoQualityForConnectionType(props.ConnectionType).ToString();
+							string suffix = videoQuality == "MEDIUM" ? "HIGH" : videoQuality;
 							string apiStreamKey = props.ToZenvimexAPIConnection().ToUpper() + suffix;
 
 							VideoStream vStream = null;

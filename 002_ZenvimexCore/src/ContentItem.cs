@@ -259,8 +259,8 @@ namespace Zenvimex.Core
         {
             foreach (XElement child in value.Descendants("assetItem"))
             {
-                var atem = new AssetBase().Convert(child, typeof(AssetBase), null, CultureInfo.CurrentUICulture);
-                var item = new ContentItem(true) { Data = atem.Id, ShowID = atem.ShowId, Text1 = atem.Title, RenderMode = renderMode, ChannelID = atem.ChannelId };
+                var childAsset = new AssetBase().Convert(child, typeof(AssetBase), null, CultureInfo.CurrentUICulture);
+                var item = new ContentItem(true) { Data = childAsset.Id, ShowID = childAsset.ShowId, Text1 = childAsset.Title, RenderMode = renderMode, ChannelID = childAsset.ChannelId };
 
                 this.Children.Add(item);
             }

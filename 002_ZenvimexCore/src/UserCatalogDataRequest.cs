@@ -26,7 +26,7 @@ namespace Zenvimex.Core
 			IHttpClientFactory clientFactory, 
 			IEndPoint endpoint,
 			IApplicationProperties appProp,
-			IPlatformProperties platformpProp,
+			IPlatformProperties platformProperties,
 			IZenvimexAuthenticationSession authSession,
 			IUserCatalogContextStore userCatalogContextStore)
 			: base(clientFactory)
@@ -34,7 +34,7 @@ namespace Zenvimex.Core
 			//setup private fields
 			Endpoint = endpoint;
 			ApplicationProperties = appProp;
-			PlatformProperties = platformpProp;
+			PlatformProperties = platformProperties;
 			AuthSession = authSession;
 			UserCatalogContextStore = userCatalogContextStore;
 

@@ -246,12 +246,12 @@ namespace Zenvimex.Core
             {
                 bundleRequest = requestModifier(bundleRequest);
             }
-            HttpResponseMessage responsep = await bundleRequest.GetAsync(LogLevel.Warning);
+            HttpResponseMessage httpResponse = await bundleRequest.GetAsync(LogLevel.Warning);
             // Cancellation is only checked after the request completes. The request itself is not
             // given the token.
-            if (responsep != null && !cancellationToken.IsCancellationRequested)
+            if (httpResponse != null && !cancellationToken.IsCancellationRequested)
             {
-                ZenvimexAPIHomeBundleResponse response = await responsep.ToZenvimexAPIHomeBundleResponse(cancellationToken, false);
+                ZenvimexAPIHomeBundleResponse response = await httpResponse.ToZenvimexAPIHomeBundleResponse(cancellationToken, false);
                 List<CarouselViewModel> homeBundle = response.Content.Where(x => x is CarouselViewModel)
                                                                      .Select(x => (CarouselViewModel)x).ToList();
                 // The unique show filter is enabled only for bundles built from a real response.

@@ -293,7 +293,7 @@ namespace Zenvimex.Core
             if (status >= 0)
             {
                 //Notify of response
-                ContinueWatchingCompletionRecord cwcr = new ContinueWatchingCompletionRecord()
+                ContinueWatchingCompletionRecord notifiedRecord = new ContinueWatchingCompletionRecord()
                 {
                     AssetId = completionRecord.AssetId,
                     ShowId = completionRecord.ShowId,
@@ -314,7 +314,7 @@ namespace Zenvimex.Core
                     MessageHub.Publish(new PhxCatalogChangeMessage(this, PhxCatalogType.ON_DEMAND_CONTINUE_WATCHING, PhxCatalogChangeReason.CONTENT));
                 }
 
-                await SendContinueWatchingCompletionMessage(cwcr);
+                await SendContinueWatchingCompletionMessage(notifiedRecord);
             }
 
             // The last watched channel is updated even when the save fails or is skipped.

@@ -1145,10 +1145,10 @@ namespace Zenvimex.Core
 
 				// Only errors whose display field is "dialog" are kept; errors with no display
 				// field are left out. An error without an id is listed as "noId".
-				var dlgs = data.Where (x => x["display"] != null && x.GetNodeAtPath("display").ValueOrDefault("text") == "dialog");
+				var dialogErrorNodes = data.Where (x => x["display"] != null && x.GetNodeAtPath("display").ValueOrDefault("text") == "dialog");
 				// ToList takes a snapshot here, so later changes to the JSON do not affect the
 				// list.
-				DialogErrors = dlgs.Select (x => x.GetNodeAtPath("id").ValueOrDefault("noId")).ToList();
+				DialogErrors = dialogErrorNodes.Select (x => x.GetNodeAtPath("id").ValueOrDefault("noId")).ToList();
 			}
 
 			if (value["channels"] != null)
