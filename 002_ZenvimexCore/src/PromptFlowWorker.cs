@@ -150,7 +150,7 @@ namespace Zenvimex.Core
 				await _navigationService.NavigateCloseAsync(viewModel, false, false, NavigationContext);
                 // Short pause after closing, so a following flow does not navigate while the close
                 // is still in progress.
-                await Task.Delay(300);
+                await Task.Delay(ZenvimexConstants.NAVIGATION_BACK_DELAY_MS);
             }
 
             return await Task.FromResult(receipt);

@@ -6,6 +6,7 @@ using Phoenix.Platform.Droid;
 using MvvmCross.Droid.Views;
 using Android.Graphics.Drawables;
 using Android.Graphics;
+using Zenvimex.Core;
 
 namespace Zenvimex.Play.Droid
 {
@@ -41,7 +42,7 @@ namespace Zenvimex.Play.Droid
 				dialog.Window.SetBackgroundDrawable(new ColorDrawable(Android.Graphics.Color.Transparent));
                 // A transparent background with 0.9 dim lets the dimmed activity show through
                 // behind the dialog content.
-                dialog.Window.SetDimAmount(0.9f);
+                dialog.Window.SetDimAmount(ZenvimexConstants.DIALOG_DIM);
 			}
 
 			return dialog;

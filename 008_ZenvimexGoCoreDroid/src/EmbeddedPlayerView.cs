@@ -122,8 +122,8 @@ namespace Zenvimex.Go.Core.Droid
             
             _playerCoordinator = MvvmCross.Platform.Mvx.Resolve<IDroidPlayerCoordinator>();
 
-            // Same fade duration as FADE_DELAY_MS, which the remove path waits on.
-            _alphaAnimator = new PhxAlphaAnimator(this, 500);
+            // The remove path waits out the same fade.
+            _alphaAnimator = new PhxAlphaAnimator(this, FADE_DELAY_MS);
 
             _operationQueue = new PhxOperationQueue<PlayerViewOperationType>();
             
