@@ -530,7 +530,7 @@ namespace Zenvimex.Core
             add("seasonNumber", SeasonNumber != 0 ? SeasonNumber.ToString(CultureInfo.InvariantCulture) : null);
             add("episodeNumber", EpisodeNumber != 0 ? EpisodeNumber.ToString(CultureInfo.InvariantCulture) : null);
             add("year", Year != 0 ? Year.ToString(CultureInfo.InvariantCulture) : null);
-            add("rating", (object)Rating != null && Rating != ClassificationCategory.Unknown ? Rating.ToClassificationCategory() : null);
+            add("rating", Rating != ClassificationCategory.Unknown ? Rating.ToClassificationCategory() : null);
             add("duration", Duration != 0 ? Duration.ToString(CultureInfo.InvariantCulture) : null);
             add("startsAt", FormatDate(StartsAt));
             add("endsAt", FormatDate(EndsAt));

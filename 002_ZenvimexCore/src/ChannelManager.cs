@@ -62,7 +62,7 @@ namespace Phoenix.Core
         /// </summary>
         public Channel GetChannelForAsset(EntitlementBase item)
         {
-            return GetChannelForAsset(item as object as AssetBase);
+            return GetChannelForAsset(item as AssetBase);
         }
 
         public Channel GetChannelWithChannelId(string channelId)

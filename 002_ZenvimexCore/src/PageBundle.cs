@@ -821,7 +821,7 @@ namespace Zenvimex.Core
 					}
 
 					//Update the properties of the TileToBeReplaced with the TileToReplaceWith
-					((KidsCarouselTileViewModel)(object)unifiedTile).UpdateProperties((KidsCarouselTileViewModel)(object)tile);
+					((KidsCarouselTileViewModel)unifiedTile).UpdateProperties((KidsCarouselTileViewModel)tile);
 					break;
 				}
 			}

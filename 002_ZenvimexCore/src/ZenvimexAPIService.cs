@@ -269,8 +269,7 @@ namespace Zenvimex.Core
 	    public async Task<AssetBase> FetchDetailedAssetAsync(AssetBase asset, object errorSender = null)
 	    {
 	        var response = Headend.CreateDetailedAssetRequest(asset).GetAsync(LogLevel.Info);
-	        var result = response != null ? await response.ToZenvimexAsset(errorSender) : null;
-	        return result;
+	        return response != null ? await response.ToZenvimexAsset(errorSender) : null;
 	    }
 
 	    public async Task<bool> SendFeedbackAsync(string email, string message, string loginToken)
@@ -373,10 +372,9 @@ namespace Zenvimex.Core
 
         public async Task<UserCatalogDataResponse> RemoveAssetFromUserCatalog(UserCatalogAsset asset)
 		{
-            var response = await Headend.CreateUserCatalogDataRequest()
+            return await Headend.CreateUserCatalogDataRequest()
                 .WithUserCatalogAsset(asset, UserCatalogMethodType.Delete)
                 .GetAsync(LogLevel.Info).ToUserCatalogDataResponse();
-            return response;
 		}
 
 		public async Task<XDocument> FetchHomeBundleXDocumentAsync(CancellationToken token)
@@ -444,9 +442,7 @@ namespace Zenvimex.Core
 		public async Task<ZenvimexLiveTVBundle> FetchLiveTVBundle(string filter = null, string postcode = null, string regioncode = null)
 		{
             Task<HttpResponseMessage> response = Headend.CreateLiveBundleRequest(filter, postcode, regioncode).GetAsync(LogLevel.Warning);
-		    ZenvimexLiveTVBundle result = await response.ToLiveTVBundle();
-
-			return result;
+			return await response.ToLiveTVBundle();
 		}
 
 		/// <summary>

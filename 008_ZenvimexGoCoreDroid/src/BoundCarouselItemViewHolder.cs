@@ -22,7 +22,7 @@ namespace Zenvimex.Go.Core.Droid
 	        if (viewModel != null)
 	        {
                 // Items that are not catalog item view models keep their current size.
-                ViewHolderUtils.SizeViewForItem(base.ItemView, viewModel as IPhxCatalogItemViewModel);
+                ViewHolderUtils.SizeViewForItem(base.ItemView, viewModel);
 	        }
 	    }
 	}

@@ -326,7 +326,7 @@ namespace Zenvimex.Play.Droid
             var optionList = new List<IPromptOption>();
             optionList.Add(new PromptOption()
             {
-                Index = (int)0,
+                Index = 0,
                 Prompt = _copySetter.GetCopy(ZenvimexAppCopy.COPY_UPDATE_OK).StringValue,
                 Style = PromptStyle.Normal
             });
@@ -356,13 +356,13 @@ namespace Zenvimex.Play.Droid
             var optionList = new List<IPromptOption>();
             optionList.Add(new PromptOption()
             {
-                Index = (int)0,
+                Index = 0,
                 Prompt = _copySetter.GetCopy(ZenvimexAppCopy.COPY_UPDATE_OK).StringValue,
                 Style = PromptStyle.Recommended
             });
             optionList.Add(new PromptOption()
             {
-                Index = (int)1,
+                Index = 1,
                 Prompt = _copySetter.GetCopy(ZenvimexAppCopy.COPY_UPDATE_LATER).StringValue,
                 Style = PromptStyle.Normal
             });

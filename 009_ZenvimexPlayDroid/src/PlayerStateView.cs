@@ -105,7 +105,7 @@ namespace Zenvimex.Play.Droid
 
             // Fades the seek icon between alpha 0.3 and 1.0; the interval starts at 1000 and is
             // changed when the speed is set.
-            _animator = new PhxInfiniteAlphaAnimator(_seekIcon, (float)1000, (float)0.3, (float)1.0);
+            _animator = new PhxInfiniteAlphaAnimator(_seekIcon, 1000f, 0.3f, 1.0f);
             
         }
 

@@ -120,7 +120,7 @@ namespace Zenvimex.Play.Droid
 
             int topSpacingYmal = ApplicationContext.Resources.GetDimensionPixelSize(Resource.Dimension.grid_space_medium);
             int itemSpacingYmal = ApplicationContext.Resources.GetDimensionPixelSize(Resource.Dimension.grid_space_small);
-            ymalList.AddItemDecoration(new PhxVerticalCarouselItemSpacer(0, itemSpacingYmal, (int)itemSpacingYmal, topSpacingYmal, topSpacingYmal));
+            ymalList.AddItemDecoration(new PhxVerticalCarouselItemSpacer(0, itemSpacingYmal, itemSpacingYmal, topSpacingYmal, topSpacingYmal));
 
             _episodeList = FindViewById<VerticalCarouselGridView>(Resource.Id.episodeList);
             int episodeSpacing = ApplicationContext.Resources.GetDimensionPixelSize(Resource.Dimension.grid_space_large);

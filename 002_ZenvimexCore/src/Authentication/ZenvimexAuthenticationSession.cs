@@ -295,7 +295,7 @@ namespace Zenvimex.Core.Authentication
                         IsAuthenticated.ToString(),
                         string.Join(",", _entitlements.OrderBy(x => x, StringComparer.Ordinal)),
                         string.Join(",", _entitlementTiers.OrderBy(x => x, StringComparer.Ordinal)),
-                        ((object)ParentalLevel)?.ToString(),
+                        ParentalLevel.ToString(),
                         ChannelRestrictionsEnabled.ToString(),
                         string.Join(",", RestrictedChannelCodes().OrderBy(x => x, StringComparer.Ordinal)));
                 }

@@ -104,8 +104,7 @@ namespace Zenvimex.Core.Carousels
 
         protected virtual IPhxCatalogItemViewModel CreateCatalogItemViewModel(AssetBase asset)
         {
-            var catalogItem = new CatalogItemViewModel(asset);
-            return catalogItem;
+            return new CatalogItemViewModel(asset);
         }
 
         /// <summary>

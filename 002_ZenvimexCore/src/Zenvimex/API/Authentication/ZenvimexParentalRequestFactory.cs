@@ -41,7 +41,7 @@ namespace Zenvimex.API.Authentication
             }
 
 			postBody.Add ("versionNumber", ApplicationProperties.Version);
-            postBody.Add ("rating", ((ClassificationCategory)parentalLevel).ToClassificationCategory());
+            postBody.Add ("rating", parentalLevel.ToClassificationCategory());
 			postBody.Add ("loginToken", WebUtility.UrlEncode(loginToken));
 
             return new BaseDataRequest (HttpClientFactory)
@@ -61,7 +61,7 @@ namespace Zenvimex.API.Authentication
 			postBody.Add ("deviceID", PlatformProperties.DeviceID);
 			postBody.Add ("pin", SHA1Hasher.ToHashedHexString(pin));
 			postBody.Add ("versionNumber",ApplicationProperties.Version);
-            postBody.Add ("rating", ((ClassificationCategory)parentalLevel).ToClassificationCategory());
+            postBody.Add ("rating", parentalLevel.ToClassificationCategory());
 			postBody.Add ("loginToken", WebUtility.UrlEncode(loginToken));
 
             return new BaseDataRequest (HttpClientFactory)
