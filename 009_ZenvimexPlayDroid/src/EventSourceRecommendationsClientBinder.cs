@@ -1,57 +1,64 @@
-using MvvmCross.Platform.Core;
-
 using System;
 
 using Com.Google.Android.Tvrecommendations;
+using MvvmCross.Platform.Core;
 
 namespace Zenvimex.Play.Droid
 {
     /// <summary>
-    /// Callback object passed to RegisterRecommendationsClient. Each callback raises its matching
-    /// event synchronously on whatever thread delivers it.
+    /// A RecommendationsClient with callbacks to monitor it's activity
     /// </summary>
-    public class EventSourceRecommendationsClientBinder : Java.Lang.Object, IRecommendationsClient
+    public class EventSourceRecommendationsClientBinder : RecommendationsClientStub
     {
-        #region IRecommendationsClient Implementation
-        /// <summary>
-        /// Add, Update and Remove carry the affected recommendation, whose Key identifies it.
-        /// BatchStart and BatchEnd carry nothing and bracket a group of changes.
-        /// </summary>
         public event EventHandler<MvxValueEventArgs<TvRecommendation>> AddRecommendation;
-        public void OnAddRecommendation(TvRecommendation p0)
-        {
-            AddRecommendation?.Raise(this, p0);
-        }
+        public event EventHandler<MvxValueEventArgs<TvRecommendation>> UpdateRecommendation;
+        public event EventHandler<MvxValueEventArgs<TvRecommendation>> RemoveRecommendation;
 
         public event EventHandler ClearRecommendations;
-        public void OnClearRecommendations()
-        {
-            ClearRecommendations?.Raise(this);
-        }
-
         public event EventHandler RecommendationBatchEnd;
-        public void OnRecommendationBatchEnd()
-        {
-            RecommendationBatchEnd?.Raise(this);
-        }
-
         public event EventHandler RecommendationBatchStart;
-        public void OnRecommendationBatchStart()
+
+        public override void OnAddRecommendation(TvRecommendation p0)
         {
-            RecommendationBatchStart?.Raise(this);
+            // Each override forwards the platform callback unchanged as an event; Raise is
+            // expected to tolerate a handler list with no subscribers.
+            AddRecommendation.Raise(this, p0);
         }
 
-        public event EventHandler<MvxValueEventArgs<TvRecommendation>> RemoveRecommendation;
-        public void OnRemoveRecommendation(TvRecommendation p0)
+        /// <summary>
+        /// The count argument is dropped, so subscribers learn only that a clear happened, not how
+        /// many items went.
+        /// </summary>
+        public override void OnClearRecommendations(int p0)
         {
-            RemoveRecommendation?.Raise(this, p0);
+            ClearRecommendations.Raise(this);
         }
 
-        public event EventHandler<MvxValueEventArgs<TvRecommendation>> UpdateRecommendation;
-        public void OnUpdateRecommendation(TvRecommendation p0)
+        public override void OnRecommendationBatchEnd()
         {
-            UpdateRecommendation?.Raise(this, p0);
+            RecommendationBatchEnd.Raise(this);
         }
-        #endregion
+
+        public override void OnRecommendationBatchStart()
+        {
+            RecommendationBatchStart.Raise(this);
+        }
+
+        public override void OnRemoveRecommendation(TvRecommendation p0)
+        {
+            RemoveRecommendation.Raise(this, p0);
+        }
+
+        /// <summary>
+        /// Service status changes are swallowed and raise no event.
+        /// </summary>
+        public override void OnServiceStatusChanged(bool p0)
+        {
+        }
+
+        public override void OnUpdateRecommendation(TvRecommendation p0)
+        {
+            UpdateRecommendation.Raise(this, p0);
+        }
     }
 }
