@@ -48,7 +48,7 @@ namespace Zenvimex.Go.Core.Droid
 			var searchHolder = holder as SearchResultMvxRecyclerViewHolder;
 			if(searchHolder != null)
 				searchHolder.ShowKeyIcon = false;
-			if(holder as SearchResultMvxRecyclerViewHolder != null && GetItem(position) is EntitlementBase)
+			if(searchHolder != null && GetItem(position) is EntitlementBase)
 			{
 				var showKeyIcon = await _authSession.ShowEntitlementLockAsync(GetItem(position) as EntitlementBase);
 				if(searchHolder.AdapterPosition == position)
