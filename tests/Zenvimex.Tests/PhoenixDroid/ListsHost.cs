@@ -9,6 +9,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.Binders;
+using MvvmCross.Binding.Bindings;
 using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Core.ViewModels;
@@ -29,6 +30,7 @@ namespace Zenvimex.Tests.PhoenixDroid
     public sealed class ListsHost : IDisposable
     {
         readonly SynchronizationContext _previous = SynchronizationContext.Current;
+        readonly List<IMvxUpdateableBinding> _bindings = new List<IMvxUpdateableBinding>();
 
         public ListsHost()
         {
@@ -49,10 +51,13 @@ namespace Zenvimex.Tests.PhoenixDroid
             return new MvxAndroidBindingContext(Activity, new MvxSimpleLayoutInflaterHolder(Activity.LayoutInflater), dataContext);
         }
 
-        /// <summary>Binds the target to the data context by MvxBind text.</summary>
+        /// <summary>
+        /// Binds the target to the data context by MvxBind text; the host holds the bindings, as a
+        /// view's binding context does (the source holds them only weakly).
+        /// </summary>
         public void Bind(object dataContext, object target, string bindingText)
         {
-            Mvx.Resolve<IMvxBinder>().Bind(dataContext, target, bindingText);
+            _bindings.AddRange(Mvx.Resolve<IMvxBinder>().Bind(dataContext, target, bindingText));
         }
 
         /// <summary>Puts the view on the screen and runs the main queue.</summary>
