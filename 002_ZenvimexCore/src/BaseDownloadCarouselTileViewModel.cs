@@ -269,9 +269,9 @@ namespace Zenvimex.Core
                 // manager's text regardless of the minutes computed below.
                 var downloadState = await item.CurrentAperture();
                 System.DateTime timeWhenExpired = item.DownloadEstimateExpiryTime();
-                // The tick difference is later wrapped in a DateTime, whose Day/Hour/Minute
-                // components are read, so Day is one more than the whole days elapsed; e.g. 2 days
-                // 5 hours left gives Day 3 and "Expires in 3 days".
+                // The tick difference gives the whole days left (2 days 5 hours left gives
+                // "Expires in 2 days"); below a day it is wrapped in a DateTime, whose zero-based
+                // Hour/Minute components are read.
                 var differenceInTicks = ((timeWhenExpired.ToUniversalTime() - System.DateTime.Now.ToUniversalTime()).Ticks);
                 // Truncated toward zero, so 59.9 minutes counts as 59 and a past expiry yields
                 // zero or a negative value, which falls into the final branch.
@@ -297,7 +297,7 @@ namespace Zenvimex.Core
 
                     if (totalMinutesLeft > MinutesInOneDay)
                     {
-                        ExpiryText = string.Format("Expires in {0} days", new System.DateTime(differenceInTicks).Day);
+                        ExpiryText = string.Format("Expires in {0} days", System.TimeSpan.FromTicks(differenceInTicks).Days);
                     }
                     else if (totalMinutesLeft == MinutesInOneDay) //1 Day
                     {

@@ -193,6 +193,12 @@ namespace Zenvimex.Tests.Go
                 var file = item.DownloadPath;
                 Assert.True(System.IO.File.Exists(file));
 
+                // Two whole days and a minute left: the tile counts the whole days.
+                ((Zenvimex.Core.Services.DownloadItem)item).PlayWindowClosesAt = DateTime.UtcNow.AddDays(2).AddMinutes(1);
+                var expiring = new Zenvimex.Core.DownloadCarouselTileViewModel { Asset = (Zenvimex.Core.AssetBase)item };
+                host.Do("wait");
+                Assert.Equal("Expires in 2 days", expiring.ExpiryText);
+
                 var tile = new Zenvimex.Core.DownloadCarouselTileViewModel { Asset = (Zenvimex.Core.AssetBase)item, IsInEditMode = true };
                 tile.SelectionCommand.Execute(tile);
                 var synopsis = host.Do("wait");
