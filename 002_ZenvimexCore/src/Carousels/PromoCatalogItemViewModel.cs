@@ -238,13 +238,15 @@ namespace Zenvimex.Core.Carousels
                 PromoPlaybackState = PromoPlaybackState.IDLE;
 
                 // The timer is created on the main thread, so it is null until that work runs. A
-                // COUNTDOWN or IDLE transition before then would call a method on null.
+                // COUNTDOWN reached before then starts the timer once it is created.
                 PhxTask.RunOnMainThread(() =>
                 {
                     // Start dwell time countdown timer
                     _countdownTimer = Mvx.Resolve<IPhxCountdownTimer>()
                         .WithElapsedAction(CountdownTrigger)
                         .Create((int)DwellTimeMS, (int)DwellTimeMS, "PromoDwell");
+                    if (PromoPlaybackState == PromoPlaybackState.COUNTDOWN)
+                        _countdownTimer.Start();
                 });
             }
             else
@@ -328,11 +330,11 @@ namespace Zenvimex.Core.Carousels
                 case PromoPlaybackState.IDLE:
                     // This is reached only for preview items, because non-preview items are
                     // UNSUPPORTED and return early above.
-                    _countdownTimer.Cancel();
+                    _countdownTimer?.Cancel();
                     PlayWhenReady = false;
                     break;
                 case PromoPlaybackState.COUNTDOWN:
-                    _countdownTimer.Start();
+                    _countdownTimer?.Start();
                     break;
                 case PromoPlaybackState.READY:
                     PlayWhenReady = true;
