@@ -121,6 +121,23 @@ namespace Zenvimex.Core
         {
             return Convert((DeeplinkInfo)value, targetType, parameter, culture);
         }
+
+        /// <summary>
+        /// The rule as the XML element that Convert reads back: the regex and navigation path as
+        /// attributes, each valid pair as a child of validPairs named by its key.
+        /// </summary>
+        public XElement Convert(DeeplinkInfo value, Type targetType, object parameter, CultureInfo culture)
+        {
+            XElement validPairs = new XElement("validPairs");
+            foreach (var pair in value.ValidPairs ?? new Dictionary<string, string>())
+            {
+                validPairs.Add(new XElement(pair.Key, pair.Value));
+            }
+
+            return new XElement("info", validPairs)
+                .SetAttributeValueNullSafe("matchingRegex", value.MatchingRegex)
+                .SetAttributeValueNullSafe("navigationPath", value.NavPath);
+        }
         #endregion
 
         #region IMvxValueConvert implementation

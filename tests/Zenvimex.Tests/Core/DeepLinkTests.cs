@@ -103,5 +103,17 @@ namespace Zenvimex.Tests.Core
             Assert.Equal("://main/live", settings.parsedValue);
             Assert.Equal(ErrorCategoryConstants.DeeplinkNoValidPathFound, settings.errorMessage.Category);
         }
+
+        [Fact]
+        public void ARuleConvertedBackReadsAsTheSameRule()
+        {
+            var rule = new Zenvimex.Core.DeeplinkInfo().Convert(JToken.Parse(@"{ ""matchingRegex"": ""^(#/channel)"", ""navigationPath"": ""://main/live?id={code}"", ""validPairs"": { ""channel"": ""code"" } }"), null, null, null);
+
+            var back = new Zenvimex.Core.DeeplinkInfo().Convert((XElement)rule.ConvertBack(rule, typeof(XElement), null, null), null, null, null);
+
+            Assert.Equal("^(#/channel)", back.MatchingRegex);
+            Assert.Equal("://main/live?id={code}", back.NavPath);
+            Assert.Equal(rule.ValidPairs, back.ValidPairs);
+        }
     }
 }
