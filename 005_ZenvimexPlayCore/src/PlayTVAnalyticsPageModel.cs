@@ -64,9 +64,6 @@ namespace Zenvimex.Play.Core
                     pageState.LongTabId = pageState.TabId;
                     break;
                 case "settings":
-                    // Compared before the fields change, so this reflects the fresh state against
-                    // the previous one.
-                    tabEvent = (!pageState.Equals(State));
                     pageState.Page = "Tab";
                     pageState.Context = path.ToTitleCase (' ');
                     pageState.LongContext= "";
@@ -78,6 +75,7 @@ namespace Zenvimex.Play.Core
                     } else {
                         pageState.LongTabId = pageState.TabId;
                     }
+                    tabEvent = (!pageState.Equals(State));
                     break;
             }
 
