@@ -131,11 +131,11 @@ namespace Zenvimex.Play.Droid
             {
                 if (e.IsChecked)
                 {
-                    _password.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+                    _password.InputType = InputTypes.ClassText | InputTypes.TextFlagNoSuggestions;
                 }
                 else
                 {
-                    _password.InputType = InputTypes.ClassText | InputTypes.TextFlagNoSuggestions;
+                    _password.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
                 }
                 _password.SetTypeface(_usernameBlock.Typeface, TypefaceStyle.Normal);
             }; 

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Android.Text;
+using Android.Widget;
 using Xunit;
 
 namespace Zenvimex.Tests.Play
@@ -48,6 +50,15 @@ namespace Zenvimex.Tests.Play
                 Assert.Contains("#LoginView_Username EditText \"anna\" focused", host.Do("tap OK"));
                 Assert.Contains("#LoginView_Password EditText hint=\"Password\" focused", host.Do("key enter"));
                 host.Do("type LoginView_Password sunflower42");
+
+                // Show password unmasks the password, and unticked masks it again.
+                var password = host.Process.TopActivity.FindViewById<EditText>(Zenvimex.Play.Droid.Resource.Id.LoginView_Password);
+                host.Do("key down");
+                Assert.Contains("#LoginView_ShowPassword CheckBox checked focused", host.Do("key centre"));
+                Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagNoSuggestions, password.InputType);
+                host.Do("key centre");
+                Assert.Equal(InputTypes.ClassText | InputTypes.TextVariationPassword, password.InputType);
+                host.Do("key up");
                 var home = Lines(host.Do("key enter"));
 
                 Assert.Equal("activity MainView (MainViewModel)", home[0]);
