@@ -315,12 +315,16 @@ namespace Zenvimex.Core.Carousels
         }
 
         /// <summary>
-        /// Fire and forget: the load runs on a thread-pool task and nothing awaits it. Exceptions
-        /// inside the load are not seen here, and LoadingState stays ACTIVATED if it fails.
+        /// Fire and forget: the load runs on a thread-pool task and nothing awaits it. A load that
+        /// fails leaves LoadingState Errored.
         /// </summary>
         public virtual void PushCategoryTreeNode (CategoryTreeNode node)
         {
-            async Task action() { await PushCategoryTreeNodeAsync(node); }
+            async Task action()
+            {
+                try { await PushCategoryTreeNodeAsync(node); }
+                catch (Exception) { LoadingState = LoadingState.Errored; }
+            }
             Task.Run(action);
         }
 
