@@ -274,7 +274,7 @@ namespace Zenvimex.Go.Core
         public void PushContentPage(String rootId, String filter, Boolean showAll = false, Tuple<int, int> selectedPosition = null)
         {
             // Loading runs on a background task, so callers return before Menu, content or history
-            // title are updated.
+            // title are updated; a load that fails leaves LoadState Errored.
             Task.Run(async () =>
             {
                 ShowSortOptions = false;
@@ -340,7 +340,7 @@ namespace Zenvimex.Go.Core
                 // network calls were awaited.
                 var node = History.Peek();
                 this.AnalyticsEventBuilderWithId("CatchupContentLoad").WithAnytimeNode(node).Publish();
-            });
+            }).ContinueWith(load => LoadState = LoadingState.Errored, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void HandlePageSelectedItem()
