@@ -135,7 +135,7 @@ namespace Zenvimex.Core
 		public IUserCatalogDataRequest WithUserCatalogAsset(UserCatalogAsset asset, UserCatalogMethodType type)
 		{
 			string siteId = asset.IsLinear ? ApplicationProperties.LiveSiteID : ApplicationProperties.VODSiteID;
-			// Any method type other than SaveItem is treated as a removal.
+			// Any method type other than Save is treated as a removal.
 			string action = type == UserCatalogMethodType.Save ? "saveItem" : "removeItem";
 
 			WithUrl(Endpoint.SecureServerBase(BaseApiUrl + "/" + action + "/" + siteId + "/" + asset.CatalogName));
