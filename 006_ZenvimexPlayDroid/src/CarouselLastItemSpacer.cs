@@ -10,11 +10,11 @@ namespace Zenvimex.Play.Droid
 	/// Adds bottom space under the last item only, so the list can scroll its final row clear of
 	/// the screen edge.
 	/// </summary>
-	public class CarouselSpacer : RecyclerView.ItemDecoration
+	public class CarouselLastItemSpacer : RecyclerView.ItemDecoration
 	{
 		int _lastBottomSpace;
 
-        public CarouselSpacer(int lastBottomSpace)
+        public CarouselLastItemSpacer(int lastBottomSpace)
 		{
 			_lastBottomSpace = lastBottomSpace;
 		}
